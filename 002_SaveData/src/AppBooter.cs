@@ -1,5 +1,4 @@
 using UnityEngine;
-using VelteLio.Unity.Timers;
 
 /// <summary>
 /// Picks a render resolution at startup, then on later frames starts the online services and loads
@@ -38,7 +37,7 @@ public class AppBooter : MonoBehaviour{
         Debug.Log("debug3 >>> ScreenUtility.OriginalAspectRatio = "+ScreenUtility.OriginalAspectRatio);
         // On 4:3 screens the larger factor is taken instead, so the frame fills the screen in one
         // direction rather than fitting inside it.
-        if(ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.FourToThree){
+        if(ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.RATIO_4_3){
             if(wRatio < hRatio){
                 fScreenRate = hRatio;
             }

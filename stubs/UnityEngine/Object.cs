@@ -1,0 +1,95 @@
+// Stand-in for UnityEngine.Object: names, instance ids, Destroy at the end of the frame and Unity's null semantics.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int s_nextInstanceID = 1;
+
+		int m_instanceID;
+		string m_name;
+		internal bool m_destroyed;
+
+		public Object()
+		{
+			m_instanceID = s_nextInstanceID++;
+		}
+
+		public virtual string name
+		{
+			get { return m_name; }
+			set { m_name = value; }
+		}
+
+		public int GetInstanceID()
+		{
+			return m_instanceID;
+		}
+
+		public override string ToString()
+		{
+			return (name ?? "") + " (" + GetType().FullName + ")";
+		}
+
+		internal bool IsAlive
+		{
+			get { return !m_destroyed; }
+		}
+
+		static bool IsNull(Object o)
+		{
+			return ReferenceEquals(o, null) || o.m_destroyed;
+		}
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = IsNull(a), bn = IsNull(b);
+			if (an || bn) {
+				return an && bn;
+			}
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b)
+		{
+			return !(a == b);
+		}
+
+		public static implicit operator bool(Object o)
+		{
+			return !IsNull(o);
+		}
+
+		public static void Destroy(Object obj)
+		{
+			Destroy(obj, 0f);
+		}
+
+		public static void Destroy(Object obj, float t)
+		{
+			if (IsNull(obj)) {
+				return;
+			}
+			PlayerLoop.ScheduleDestroy(obj, t);
+		}
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject;
+			if (go == null && target is Component) {
+				go = ((Component)target).gameObject;
+			}
+			if (go != null) {
+				go.transform.root.gameObject.m_dontDestroyOnLoad = true;
+			}
+		}
+
+		// Called when the object goes, after OnDestroy.
+		internal virtual void DestroyNow()
+		{
+			m_destroyed = true;
+		}
+	}
+}
