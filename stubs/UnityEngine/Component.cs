@@ -1,11 +1,11 @@
-// Stand-in for UnityEngine.Component, Behaviour and the attributes that mark serialized fields.
+// Stand-in for UnityEngine.Component, Behaviour and the attributes on component classes and serialized fields.
 using System;
 
 namespace UnityEngine
 {
 	public class Component : Object
 	{
-		internal GameObject m_gameObject;
+		[NonSerialized] internal GameObject m_gameObject;
 
 		public GameObject gameObject
 		{
@@ -36,6 +36,19 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>()
 		{
 			return m_gameObject.GetComponentInChildren<T>();
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transform; t != null; t = t.m_parent) {
+				if (t.m_gameObject.activeInHierarchy) {
+					Component c = t.m_gameObject.FindComponent(typeof(T));
+					if (c != null) {
+						return (T)(object)c;
+					}
+				}
+			}
+			return default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -90,6 +103,30 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0;
+
+		public RequireComponent(Type requiredComponent)
+		{
+			m_Type0 = requiredComponent;
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName)
+		{
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute
 	{
 	}
 }

@@ -15,19 +15,30 @@ namespace UnityEngine
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
 		internal bool m_dontDestroyOnLoad;
+		// Made from a blank prefab or a blank scene object (see Blank); m_isAsset: a loaded prefab, not in the scene.
+		internal bool m_blank;
+		internal bool m_isAsset;
+		int m_layer;
 		Transform m_transform;
 
 		public GameObject() : this("New Game Object")
 		{
 		}
 
-		public GameObject(string name)
+		public GameObject(string name) : this(name, false)
+		{
+		}
+
+		internal GameObject(string name, bool asset)
 		{
 			this.name = name;
+			m_isAsset = asset;
 			m_transform = new Transform();
 			m_transform.m_gameObject = this;
 			m_components.Add(m_transform);
-			PlayerLoop.RegisterObject(this);
+			if (!asset) {
+				PlayerLoop.RegisterObject(this);
+			}
 		}
 
 		public GameObject(string name, params Type[] components) : this(name)
@@ -45,6 +56,23 @@ namespace UnityEngine
 		public GameObject gameObject
 		{
 			get { return this; }
+		}
+
+		public int layer
+		{
+			get { return m_layer; }
+			set {
+				if (value < 0 || value > 31) {
+					Debug.LogError("A game object can only be in one layer. The layer needs to be in the range [0...31]");
+					return;
+				}
+				m_layer = value;
+			}
+		}
+
+		internal bool IsAsset
+		{
+			get { return m_transform.root.m_gameObject.m_isAsset; }
 		}
 
 		public bool activeSelf
@@ -69,6 +97,10 @@ namespace UnityEngine
 			if (m_activeSelf == value) {
 				return;
 			}
+			if (IsAsset) {
+				m_activeSelf = value;
+				return;
+			}
 			bool parentActive = m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy;
 			m_activeSelf = value;
 			if (parentActive) {
@@ -81,23 +113,41 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
+		// As in Unity, the components a type requires come first; serialized fields are set before Awake.
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true)) {
+				if (r.m_Type0 != null && !r.m_Type0.IsAbstract && FindComponent(r.m_Type0) == null) {
+					AddComponent(r.m_Type0);
+				}
+			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
 			m_components.Add(c);
+			if (m_blank) {
+				Blank.Fill(c);
+			}
 			PlayerLoop.ComponentAdded(c);
 			return c;
 		}
 
-		public T GetComponent<T>()
+		internal Component FindComponent(Type type)
 		{
 			foreach (Component c in m_components) {
-				if (c is T && c.IsAlive) {
-					return (T)(object)c;
+				if (type.IsInstanceOfType(c) && c.IsAlive) {
+					return c;
 				}
 			}
-			return default(T);
+			return null;
+		}
+
+		public T GetComponent<T>()
+		{
+			Component c = FindComponent(typeof(T));
+			if (c != null) {
+				return (T)(object)c;
+			}
+			return m_blank ? Blank.Supply<T>(this) : default(T);
 		}
 
 		public T[] GetComponents<T>()
@@ -114,7 +164,10 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>()
 		{
 			T[] all = GetComponentsInChildren<T>(false);
-			return all.Length > 0 ? all[0] : default(T);
+			if (all.Length > 0) {
+				return all[0];
+			}
+			return m_blank ? Blank.Supply<T>(this) : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -142,6 +195,12 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
+			if (name.Contains("/")) {
+				string top = name.TrimStart('/').Split('/')[0];
+				GameObject root = Find(top);
+				Transform t = root == null ? null : root.transform.Find(name.TrimStart('/').Substring(top.Length).TrimStart('/'));
+				return t == null ? null : t.gameObject;
+			}
 			foreach (GameObject go in PlayerLoop.AllObjects()) {
 				if (go.name == name && go.activeInHierarchy) {
 					return go;

@@ -6,8 +6,8 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool m_awoken;
-		internal bool m_started;
+		[System.NonSerialized] internal bool m_awoken;
+		[System.NonSerialized] internal bool m_started;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

@@ -1,16 +1,29 @@
-// Stand-in for UnityEngine.Object: names, instance ids, Destroy at the end of the frame and Unity's null semantics.
+// Stand-in for UnityEngine.Object: names, instance ids, Instantiate, Destroy at the end of the frame and Unity's null semantics.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public enum HideFlags
+	{
+		None = 0,
+		HideInHierarchy = 1,
+		HideInInspector = 2,
+		DontSaveInEditor = 4,
+		NotEditable = 8,
+		DontSaveInBuild = 16,
+		DontUnloadUnusedAsset = 32,
+		DontSave = 52,
+		HideAndDontSave = 61
+	}
+
 	public class Object
 	{
 		static int s_nextInstanceID = 1;
 
-		int m_instanceID;
-		string m_name;
-		internal bool m_destroyed;
+		[NonSerialized] int m_instanceID;
+		[NonSerialized] string m_name;
+		[NonSerialized] internal bool m_destroyed;
 
 		public Object()
 		{
@@ -22,6 +35,8 @@ namespace UnityEngine
 			get { return m_name; }
 			set { m_name = value; }
 		}
+
+		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID()
 		{
@@ -38,7 +53,7 @@ namespace UnityEngine
 			get { return !m_destroyed; }
 		}
 
-		static bool IsNull(Object o)
+		internal static bool IsNull(Object o)
 		{
 			return ReferenceEquals(o, null) || o.m_destroyed;
 		}
@@ -62,6 +77,26 @@ namespace UnityEngine
 			return !IsNull(o);
 		}
 
+		public static Object Instantiate(Object original)
+		{
+			return Cloner.Instantiate(original, null, Quaternion.identity);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return Cloner.Instantiate(original, position, rotation);
+		}
+
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			return (T)Cloner.Instantiate(original, null, Quaternion.identity);
+		}
+
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+		{
+			return (T)Cloner.Instantiate(original, position, rotation);
+		}
+
 		public static void Destroy(Object obj)
 		{
 			Destroy(obj, 0f);
@@ -75,6 +110,18 @@ namespace UnityEngine
 			PlayerLoop.ScheduleDestroy(obj, t);
 		}
 
+		public static void DestroyObject(Object obj)
+		{
+			Destroy(obj, 0f);
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			if (!IsNull(obj)) {
+				obj.DestroyNow();
+			}
+		}
+
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -84,6 +131,24 @@ namespace UnityEngine
 			if (go != null) {
 				go.transform.root.gameObject.m_dontDestroyOnLoad = true;
 			}
+		}
+
+		// The first active scene object of the type (GameObject or a component type).
+		public static Object FindObjectOfType(Type type)
+		{
+			foreach (GameObject go in PlayerLoop.AllObjects()) {
+				if (!go.activeInHierarchy) {
+					continue;
+				}
+				if (type.IsInstanceOfType(go)) {
+					return go;
+				}
+				Component c = go.FindComponent(type);
+				if (c != null && (!(c is Behaviour) || ((Behaviour)c).enabled)) {
+					return c;
+				}
+			}
+			return null;
 		}
 
 		// Called when the object goes, after OnDestroy.

@@ -30,6 +30,42 @@ namespace UnityEngine
 			Screen.height = height;
 		}
 
+		// The folder Resources.Load reads (default: 002_SaveData/Resources above the current directory).
+		public static void SetResourcesPath(string path)
+		{
+			Resources.s_root = path;
+		}
+
+		// The folders behind Application's paths (default: under run/ in the current directory;
+		// streaming assets: 002_SaveData/StreamingAssets above the current directory). A null keeps the default.
+		public static void SetDataPaths(string persistentDataPath, string temporaryCachePath, string dataPath, string streamingAssetsPath)
+		{
+			Application.s_persistentDataPath = persistentDataPath ?? Application.s_persistentDataPath;
+			Application.s_temporaryCachePath = temporaryCachePath ?? Application.s_temporaryCachePath;
+			Application.s_dataPath = dataPath ?? Application.s_dataPath;
+			Application.s_streamingAssetsPath = streamingAssetsPath ?? Application.s_streamingAssetsPath;
+		}
+
+		// A scene object as the unwritten scene would hold it: blank (see Blank), so what the code asks of it is there.
+		public static GameObject CreateSceneObject(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.m_blank = true;
+			return go;
+		}
+
+		// Walks up from the current directory to the first folder that has the relative path.
+		internal static string FindUp(string relative)
+		{
+			for (System.IO.DirectoryInfo d = new System.IO.DirectoryInfo(System.IO.Directory.GetCurrentDirectory()); d != null; d = d.Parent) {
+				string path = System.IO.Path.Combine(d.FullName, relative);
+				if (System.IO.Directory.Exists(path)) {
+					return path;
+				}
+			}
+			return null;
+		}
+
 		// Loads a scene at once (the player's first scene); the game's own loads wait for the end of the frame.
 		public static void LoadScene(string name)
 		{
@@ -136,7 +172,7 @@ namespace UnityEngine
 		internal static void ComponentAdded(Component c)
 		{
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b == null) {
+			if (b == null || c.gameObject.IsAsset) {
 				return;
 			}
 			s_behaviours.Add(b);
@@ -167,13 +203,16 @@ namespace UnityEngine
 		internal static void EnabledChanged(Behaviour c, bool enabled)
 		{
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b != null && b.gameObject.activeInHierarchy) {
+			if (b != null && b.gameObject.activeInHierarchy && !b.gameObject.IsAsset) {
 				Call(b, enabled ? "OnEnable" : "OnDisable");
 			}
 		}
 
 		internal static void HierarchyActiveChanged(GameObject go, bool active)
 		{
+			if (go.IsAsset) {
+				return;
+			}
 			foreach (Component c in go.m_components.ToArray()) {
 				MonoBehaviour b = c as MonoBehaviour;
 				if (b == null || !b.IsAlive) {
@@ -319,6 +358,9 @@ namespace UnityEngine
 					continue;
 				}
 				if (co.m_wait is Coroutine && !((Coroutine)co.m_wait).m_done) {
+					continue;
+				}
+				if (co.m_wait is WWW && !((WWW)co.m_wait).isDone) {
 					continue;
 				}
 				Advance(co);

@@ -16,6 +16,7 @@ namespace UnityEngine
 		public static int width { get; internal set; } = 640;
 		public static int height { get; internal set; } = 1136;
 		public static bool fullScreen { get; set; }
+		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{

@@ -1,0 +1,89 @@
+// Stand-in for UnityEngine.Color.
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Color
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		public Color(float r, float g, float b) : this(r, g, b, 1f)
+		{
+		}
+
+		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
+		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
+		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
+		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
+
+		public static Color Lerp(Color a, Color b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+		}
+
+		// Reads "#RGB", "#RRGGBB" or "#RRGGBBAA" (the '#' is optional).
+		public static bool TryParseHexString(string hex, out Color color)
+		{
+			color = black;
+			if (hex == null) {
+				return false;
+			}
+			string h = hex.StartsWith("#") ? hex.Substring(1) : hex;
+			if (h.Length == 3) {
+				h = new string(new[] { h[0], h[0], h[1], h[1], h[2], h[2] });
+			}
+			if (h.Length != 6 && h.Length != 8) {
+				return false;
+			}
+			uint v;
+			if (!uint.TryParse(h, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v)) {
+				return false;
+			}
+			if (h.Length == 6) {
+				v = (v << 8) | 0xFF;
+			}
+			color = new Color(((v >> 24) & 0xFF) / 255f, ((v >> 16) & 0xFF) / 255f, ((v >> 8) & 0xFF) / 255f, (v & 0xFF) / 255f);
+			return true;
+		}
+
+		public static bool operator ==(Color lhs, Color rhs)
+		{
+			return lhs.r == rhs.r && lhs.g == rhs.g && lhs.b == rhs.b && lhs.a == rhs.a;
+		}
+
+		public static bool operator !=(Color lhs, Color rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Color && this == (Color)other;
+		}
+
+		public override int GetHashCode()
+		{
+			return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
+		}
+
+		public override string ToString()
+		{
+			return "RGBA(" + r.ToString("F3") + ", " + g.ToString("F3") + ", " + b.ToString("F3") + ", " + a.ToString("F3") + ")";
+		}
+	}
+}
