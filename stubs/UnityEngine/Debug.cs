@@ -34,5 +34,10 @@ namespace UnityEngine
 		{
 			LogError(message);
 		}
+
+		// Nothing is drawn headless.
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
+		{
+		}
 	}
 }

@@ -62,7 +62,7 @@ namespace UnityEngine
 		static float Wrap(float degrees)
 		{
 			degrees %= 360f;
-			return degrees < 0f ? degrees + 360f : degrees;
+			return (degrees < 0f ? degrees + 360f : degrees) + 0f;
 		}
 
 		public static Quaternion Inverse(Quaternion q)

@@ -239,6 +239,10 @@ namespace UnityEngine
 				if (json.ValueKind == JsonValueKind.String) {
 					return Convert.ChangeType(json.GetString(), type, System.Globalization.CultureInfo.InvariantCulture);
 				}
+				long whole;
+				if (json.TryGetInt64(out whole) && type != typeof(float) && type != typeof(double)) {
+					return Convert.ChangeType(whole, type, System.Globalization.CultureInfo.InvariantCulture);
+				}
 				return Convert.ChangeType(json.GetDouble(), type, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			if (type.IsArray) {
