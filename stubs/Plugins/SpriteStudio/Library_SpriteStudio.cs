@@ -1,0 +1,41 @@
+// Stand-in for SpriteStudio's library types: the draw-queue kinds, the play-end callback and the animation data.
+using UnityEngine;
+
+namespace Library_SpriteStudio
+{
+	// Called when an animation has played its times; returning false removes the animated object.
+	public delegate bool FunctionCallBackPlayEnd(GameObject objectControl);
+
+	public static class DrawManager
+	{
+		public enum KindDrawQueue
+		{
+			GEOMETRY,
+			TRANSPARENT
+		}
+
+		// The engine's render queue for each kind (Geometry, Transparent).
+		public static int[] ValueKindDrawQueue = new int[] { 2000, 3000 };
+
+		// The meshes a draw manager view draws in a frame, with the queue offset they are drawn at.
+		public class ArrayListMeshDraw
+		{
+			public int OffsetDrawQueue;
+		}
+	}
+
+	// One animation of the data: its name, frame range and speed.
+	public class AnimationInformationPlay
+	{
+		public string Name;
+		public int FrameStart;
+		public int FrameEnd;
+		public int FramePerSecond = 30;
+	}
+
+	// The animation data a parts root plays.
+	public class DataReferenced
+	{
+		public AnimationInformationPlay[] ListInformationAnimation = new AnimationInformationPlay[0];
+	}
+}

@@ -1,0 +1,61 @@
+// Stand-in for iTween's event component: a named tween whose kind and arguments come with the object; plays when it starts or on Play.
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class iTweenEvent : MonoBehaviour
+{
+	public enum TweenType
+	{
+		MoveTo,
+		ScaleTo,
+		RotateTo,
+		ValueTo,
+		ShakePosition,
+		ShakeRotation,
+		AudioTo
+	}
+
+	public string tweenName = "";
+
+	[SerializeField] TweenType type = TweenType.MoveTo;
+	[SerializeField] bool playAutomatically = true;
+	Dictionary<string, object> mValues = new Dictionary<string, object>();
+	iTween mTween;
+
+	public Dictionary<string, object> Values
+	{
+		get { return mValues; }
+		set { mValues = value ?? new Dictionary<string, object>(); }
+	}
+
+	void Start()
+	{
+		if (playAutomatically) {
+			Play();
+		}
+	}
+
+	public void Play()
+	{
+		Stop();
+		Hashtable args = new Hashtable();
+		foreach (KeyValuePair<string, object> kv in mValues) {
+			args[kv.Key] = kv.Value;
+		}
+		if (!string.IsNullOrEmpty(tweenName) && !args.ContainsKey("name")) {
+			args["name"] = tweenName;
+		}
+		string kind = type == TweenType.MoveTo ? "move" : type == TweenType.ScaleTo ? "scale" : type == TweenType.RotateTo ? "rotate"
+			: type == TweenType.ValueTo ? "value" : type == TweenType.ShakePosition ? "shakeposition" : type == TweenType.ShakeRotation ? "shakerotation" : "audio";
+		mTween = iTween.Launch(gameObject, args, kind);
+	}
+
+	public void Stop()
+	{
+		if (mTween != null) {
+			mTween.Dispose();
+			mTween = null;
+		}
+	}
+}
