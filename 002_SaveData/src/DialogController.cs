@@ -5,6 +5,12 @@ using UnityEngine;
 
 public class DialogController : MonoBehaviour
 {
+	// MessageWindowView.GetWindowType() の値（0〜5 は MessageWindowView が使う）
+	public enum WindowType
+	{
+		TUTORIAL = 6,
+	}
+
 	private List<DialogScenarioElement> scenario = new List<DialogScenarioElement>();
 	public float touchStartTime;
 	private Dictionary<string, SmallMessageWindowView> _smallMessageWindowViewDictionary = new Dictionary<string, SmallMessageWindowView>();

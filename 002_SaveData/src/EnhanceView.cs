@@ -859,7 +859,7 @@ public class EnhanceView : BaseInventory
 		{
 			return;
 		}
-		if (RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPressState.None)
+		if (RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPress.NONE)
 		{
 			return;
 		}
@@ -1061,7 +1061,7 @@ public class EnhanceView : BaseInventory
 		{
 			return;
 		}
-		if (RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPressState.None)
+		if (RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPress.NONE)
 		{
 			return;
 		}
@@ -1113,7 +1113,7 @@ public class EnhanceView : BaseInventory
 		{
 			return;
 		}
-		if (RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPressState.None)
+		if (RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPress.NONE)
 		{
 			return;
 		}

@@ -953,7 +953,7 @@ public class InventoryView : BaseInventory
 		}
 
 		//スワイプ中に装備アイテム詳細を呼び出された場合は何もしない
-		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.ePressState.None){
+		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPress.NONE){
 			return;
 		}
 
@@ -1172,7 +1172,7 @@ public class InventoryView : BaseInventory
 			return;
 		}
 
-		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.ePressState.None){
+		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPress.NONE){
 			return;
 		}
 
@@ -1231,7 +1231,7 @@ public class InventoryView : BaseInventory
 			return;
 		}
 
-		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.ePressState.None){
+		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPress.NONE){
 			return;
 		}
 

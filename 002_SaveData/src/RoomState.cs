@@ -8,6 +8,9 @@ using UnityEngine.PostProcessing;
 /// </summary>
 public class RoomState : StateMachine
 {
+	// ダンジョン側のステート名（ステート名はクラス名）
+	public const string GameStateName = "GameState";
+
 	public int exp = 0;
 
 	public bool isLevelUp = false;

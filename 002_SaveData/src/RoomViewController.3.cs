@@ -167,7 +167,7 @@ public partial class RoomViewController : MonoBehaviour
 		GameObject obj = FileUtility.LoadResource(RoomViewController.jalnotorMusicPrefName) as GameObject;
 		GameObject child = NGUITools.AddChild(roomContentsMenuPannelPref, obj);
 		_jalnotorMusicView = child.GetComponent<JalnotorMusicView> ();
-		_jalnotorMusicView.Initialize(JalnotorMusicView.eMode.BGMList, unlockBGMList, playList, RoomViewController.roomUICamera, unlockJalnotorMusicIDSelected);
+		_jalnotorMusicView.Initialize(JalnotorMusicView.eMode.BGMList, unlockBGMList, playList, roomUICamera, unlockJalnotorMusicIDSelected);
 		statusView.Hide ();
 	}
 	public JalnotorMusicView GetJalnotorMusicView()
@@ -610,7 +610,7 @@ public partial class RoomViewController : MonoBehaviour
 			this.statusView.Hide ();
 			_roomInventory.transform.parent = roomContentsMenuPannelPref.transform;
 			roomMessagePannelPref.SetActive (false);
-			roomContentsMenuPannelPref.transform.localPosition = RoomViewController.defaultRoomContentsMenuPannelPosition;
+			roomContentsMenuPannelPref.transform.localPosition = defaultRoomContentsMenuPannelPosition;
 		} else {
 			_roomInventory.transform.parent = roomContentsMenuPannelPref.transform;
 			// The parent is first set to the contents panel, and only one frame later moved to the
@@ -625,7 +625,7 @@ public partial class RoomViewController : MonoBehaviour
 			roomDetailWindowMenuPannelPref.GetComponent<UIPanel> ().renderQueue = UIPanel.RenderQueue.Automatic;
 			inventoryView.SetPanelDepth (71);
 			inventoryView.blockCollision.GetComponent<UIPanel>().depth = 70;
-			Vector3 temp = RoomViewController.defaultRoomContentsMenuPannelPosition;
+			Vector3 temp = defaultRoomContentsMenuPannelPosition;
 			// The contents panel is pushed back by 100 on z while the detail is open. For example,
 			// a default z of 0 becomes 100. DestroyInventory resets it to the default only on the
 			// dungeon detail path.
@@ -786,7 +786,7 @@ public partial class RoomViewController : MonoBehaviour
 			inventoryView.blockCollision.GetComponent<UIPanel>().depth = 58;
 			DungeonDetailView dungeonDetailView = _roomDungeonDetailView.GetComponent<DungeonDetailView> ();
 			dungeonDetailView.UpdateUserItems ();
-			roomContentsMenuPannelPref.transform.localPosition = RoomViewController.defaultRoomContentsMenuPannelPosition;
+			roomContentsMenuPannelPref.transform.localPosition = defaultRoomContentsMenuPannelPosition;
 		} else {
 			this.statusView.Show ();
 		}

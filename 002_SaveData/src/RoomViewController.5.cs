@@ -741,6 +741,8 @@ public partial class RoomViewController : MonoBehaviour
         }
     }
 
+    private Action bio;
+
     /// <summary>
     /// This returns without doing anything while the first UI camera is disabled, so the shop stays
     /// open and playability is not restored.

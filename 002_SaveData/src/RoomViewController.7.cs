@@ -109,6 +109,12 @@ public partial class RoomViewController : MonoBehaviour
 				END_LONGPRESS,
 		}
 
+		// uiCamera の添字
+		public enum eUI
+		{
+				BACKGROUND = 0,
+		}
+
 		/// <summary>
 		/// The early returns are ordered: no app, an open warning window and a game that has not
 		/// started all skip every per-frame update, including the debug overlays.

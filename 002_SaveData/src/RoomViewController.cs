@@ -270,7 +270,6 @@ public partial class RoomViewController : MonoBehaviour
     // dungeon detail openning
     public UIRoot uiRoot;
     public System.Action inventryVerticalScrollMoveDelegate;
-    public System.Action itemViewCloseDelegate;
     public System.Action shopViewCloseDelegate;
     public GameObject freeTweetBtn;
     public GameObject freeTweetBtnBody;

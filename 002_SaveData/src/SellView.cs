@@ -712,7 +712,7 @@ public class SellView : BaseInventory
 		{
 			return;
 		}
-		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eDetailPressState.DEFAULT)
+		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPress.NONE)
 		{
 			return;
 		}
@@ -922,7 +922,7 @@ public class SellView : BaseInventory
 		if(!enabled) return;
 		if(_isDrag) return;
 		
-		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eDetailPressState.DEFAULT)
+		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPress.NONE)
 		{
 			return;
 		}
@@ -976,7 +976,7 @@ public class SellView : BaseInventory
 		if(!enabled) return;
 		if(_isDrag) return;
 		
-		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eDetailPressState.DEFAULT)
+		if(RoomViewController.GetInstance().itemDetailPressState != RoomViewController.eItemDetailPress.NONE)
 		{
 			return;
 		}
