@@ -2301,7 +2301,7 @@ public class App : StateMachine
 				{
                     dungeonName = DungeonsMasterManager.GetInstance().ConvertDungeonName(incompleteDungeonID, dungeonSaveData.dungeonName, incompleteDungeonFolkCraftKey);
                     dungeonFloorNo = Mathf.Max(dungeonSaveData.floorNo, 1);
-					if (dungeonSaveData.floorType != DungeonSaveData.eFloorType.BASIC)
+					if (dungeonSaveData.floorType != MapLoader.eFloorType.Normal)
 					{
 						dungeonFloorNo = 0;
 					}

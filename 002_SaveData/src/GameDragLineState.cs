@@ -635,8 +635,8 @@ public class GameDragLineState : StateMachine
 								flag4 = true;
 								TileInfo tileInfo = currentMapData[(int)vector3.y, (int)vector3.x];
 								// The step is only allowed when the current tile's wall on that
-								// side is open (eNoEntry.None).
-								if ((current.direction == GameDragLineState.eDragDirection.Top && tileInfo.top == TileInfo.eNoEntry.None) || (current.direction == GameDragLineState.eDragDirection.Bottom && tileInfo.bottom == TileInfo.eNoEntry.None) || (current.direction == GameDragLineState.eDragDirection.Left && tileInfo.left == TileInfo.eNoEntry.None) || (current.direction == GameDragLineState.eDragDirection.Right && tileInfo.right == TileInfo.eNoEntry.None))
+								// side is open (eWall.Pass).
+								if ((current.direction == GameDragLineState.eDragDirection.Top && tileInfo.top == TileInfo.eWall.Pass) || (current.direction == GameDragLineState.eDragDirection.Bottom && tileInfo.bottom == TileInfo.eWall.Pass) || (current.direction == GameDragLineState.eDragDirection.Left && tileInfo.left == TileInfo.eWall.Pass) || (current.direction == GameDragLineState.eDragDirection.Right && tileInfo.right == TileInfo.eWall.Pass))
 								{
 									if (this.dragIndexList.IndexOf(current.index) < 0)
 									{
@@ -928,7 +928,7 @@ public class GameDragLineState : StateMachine
 						TileTreasureInfo tileTreasureInfo = tileInfo3.objectInfo as TileTreasureInfo;
 						if (tileTreasureInfo != null)
 						{
-							if (tileTreasureInfo.contentsType == TileTreasureInfo.eContents.None)
+							if (tileTreasureInfo.contentsType == TileTreasureInfo.eContentsType.Unknown)
 							{
 								GameViewController.GetInstance().GetMapView().PlayIdle(current3.row, current3.col, null);
 							}
@@ -1409,7 +1409,7 @@ public class GameDragLineState : StateMachine
 					TileTreasureInfo tileTreasureInfo = tileInfo.objectInfo as TileTreasureInfo;
 					if (tileTreasureInfo != null)
 					{
-						if (tileTreasureInfo.contentsType == TileTreasureInfo.eContents.None)
+						if (tileTreasureInfo.contentsType == TileTreasureInfo.eContentsType.Unknown)
 						{
 							GameViewController.GetInstance().GetMapView().PlayIdle(current.row, current.col, null);
 						}
@@ -1690,7 +1690,7 @@ public class GameDragLineState : StateMachine
 					{
 						position.y += monsterView.GetAddBarHeight(touchMonsterStatus.monsterSize);
 					}
-					if (touchMonsterStatus.monsterSize != MonsterMasterData.eSize.S)
+					if (touchMonsterStatus.monsterSize != MonsterMasterData.eMonsterSize.Small)
 					{
 						position.y += 5f;
 					}

@@ -438,7 +438,7 @@ public partial class GameState : StateMachine
 	{
 		Vector2 currentIndex = monsterStatus.GetCurrentIndex();
 		TileInfo tileInfo = currentMapData[(int)currentIndex.y, (int)currentIndex.x];
-		if (monsterStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Fire) && tileInfo.subType == TileInfo.eTypeSub.None)
+		if (monsterStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Fire) && tileInfo.subType == TileInfo.eSubType.None)
 		{
 			if (delay <= 0.0f)
 			{

@@ -389,7 +389,7 @@ public partial class GameState : StateMachine
 			Debug.LogError("GameState UpdateStatusUIWindow statusUI is null");
 			return;
 		}
-		if (player.floorType == GamePlayer.eFloorType.NORMAL) {
+		if (player.floorType == MapLoader.eFloorType.Normal) {
 			statusUI.UpdateFloorLabel (player.GetCurrentFloor (), _maxFloor);
 		} else {
 			statusUI.UpdateFloorUnknownLabel ();

@@ -496,10 +496,10 @@ public partial class GameState : StateMachine
 
                     // The monster counts only when the tile has no wall design on the side facing
                     // the caller.
-                    if (direction == BaseSSCharacterView.eDirection.Up && tileInfo.top == TileInfo.eDesign.None ||
-                        direction == BaseSSCharacterView.eDirection.Down && tileInfo.bottom == TileInfo.eDesign.None ||
-                        direction == BaseSSCharacterView.eDirection.Left && tileInfo.left == TileInfo.eDesign.None ||
-                        direction == BaseSSCharacterView.eDirection.Right && tileInfo.right == TileInfo.eDesign.None)
+                    if (direction == BaseSSCharacterView.eDirection.Up && tileInfo.top == TileInfo.eWall.Pass ||
+                        direction == BaseSSCharacterView.eDirection.Down && tileInfo.bottom == TileInfo.eWall.Pass ||
+                        direction == BaseSSCharacterView.eDirection.Left && tileInfo.left == TileInfo.eWall.Pass ||
+                        direction == BaseSSCharacterView.eDirection.Right && tileInfo.right == TileInfo.eWall.Pass)
                     {
                         targetMonsterStatus = monsterInfo.status;
                     }

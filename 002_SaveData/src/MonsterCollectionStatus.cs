@@ -143,7 +143,7 @@ public class MonsterCollectionStatus : MonoBehaviour {
 	/// </summary>
 	public void OnCloseStatus() {
 		DungeonMonsterWindowView windowView = statusWindow.GetComponent<DungeonMonsterWindowView>();
-		if (windowView.mode == DungeonMonsterWindowView.eMode.Detail) {
+		if (windowView.mode == DungeonMonsterWindowView.Mode.Detail) {
 			windowView.ShowDropItemWindow();
 		} else {
 			if (statusWindow != null) {
