@@ -10,9 +10,9 @@ public class AdjustScrollContentsBottomObj : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		float yaddi = Utility.GetScrollAditionalY();
-		// Only the SP aspect ratio shifts these objects. The tab moves down by the full extra
+		// Only the RATIO_16_9 aspect ratio shifts these objects. The tab moves down by the full extra
 		// scroll height and the collider by half of it.
-		if((ScreenUtility.AspectRatio)ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.SP){//スマートフォンのみ
+		if((ScreenUtility.AspectRatio)ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.RATIO_16_9){//スマートフォンのみ
 			//下のタブの位置調整
 			if(tab != null)tab.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, initialTabPosY-yaddi, gameObject.transform.localPosition.y);
 			//スクロールできる一番したの位置可変用コライダー

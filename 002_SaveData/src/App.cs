@@ -385,7 +385,7 @@ public class App : StateMachine
 
             float screenRate = (screenWidthRate < screenHeightRate) ? screenWidthRate : screenHeightRate;
             Debug.Log("devA >>> ScreenUtility.OriginalAspectRatio = "+ScreenUtility.OriginalAspectRatio);
-            if (ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.UNDER_16x10)
+            if (ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.RATIO_3_2)
             {
                 /*
                  * Android で 16:10 以下(3:2)の比率用のスクリーン比率を設定出来るように新規対応

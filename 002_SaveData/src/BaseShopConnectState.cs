@@ -48,7 +48,7 @@ public class BaseShopConnectState : StateMachine
 
                     ChangeState(nextStateName);
                 }
-                else if(result == App.eResult.NetworkError)
+                else if(result == App.eResult.ReturnToTitle)
                 {
                     // A network error reloads the whole scene instead of staying in the shop;
                     // other non-complete results are only logged and leave this state waiting.

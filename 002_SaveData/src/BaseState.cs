@@ -238,7 +238,7 @@ public class BaseInputSpellState : StateMachine
 					// present and dungeon lookups use current tables.
 					OnOk0(spell);
 				}
-				else if (result == App.eResult.RELOAD)
+				else if (result == App.eResult.ReturnToTitle)
 				{
 					App.GetInstance().ReloadScene();
 					return;

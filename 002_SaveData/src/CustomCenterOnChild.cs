@@ -170,7 +170,7 @@ public class CustomCenterOnChild : MonoBehaviour
 			if (!mScrollView.canMoveHorizontally) offset.x = 0f;
 			if (!mScrollView.canMoveVertically) offset.y = 0f;
 			
-			if( ScreenUtility.OriginalAspectRatio != ScreenUtility.AspectRatio._16x9 )
+			if( ScreenUtility.OriginalAspectRatio != ScreenUtility.AspectRatio.RATIO_16_9 )
 			{
 				offset.y -= 7.5f;
 			}

@@ -1009,16 +1009,16 @@ public class DialogUIController : MonoBehaviour
 			Vector3 pos = this._messageWindow.transform.localPosition;
 			
 	  		// Half of half the extra height beyond 640, scaled by the panel. For example a height
-	  		// of 1136 gives 124 before scaling. It applies only to HEIGHT_LONGER screens that are
-	  		// not NORMAL_2, and is 0 otherwise.
+	  		// of 1136 gives 124 before scaling. It applies only to RATIO_16_9 screens that are
+	  		// not RATIO_3_2, and is 0 otherwise.
 	  		float y = (Screen.height - 640f) / 2f / 2f;
 	    		y /= pannel.transform.localScale.y;
 		
-	    		if(ScreenUtility.OriginalAspectRatio != ScreenUtility.AspectRatio.HEIGHT_LONGER)
+	    		if(ScreenUtility.OriginalAspectRatio != ScreenUtility.AspectRatio.RATIO_16_9)
 	     		{
 	     			y = 0;
 	     		}
-	   			if(ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.NORMAL_2)
+	   			if(ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.RATIO_3_2)
 	   			{
 	   				y = 0;
 	   			}

@@ -16,10 +16,10 @@ public class MonsterCollectionView : MonoBehaviour {
 	}
 
 	void Start(){
-		// On SmallWide screens the clip height becomes the screen height, and the region and
+		// On RATIO_16_9 screens the clip height becomes the screen height, and the region and
 		// offset shift by half the difference from 960. e.g. height 1136 shifts the region by -88
 		// and sets offset y to 80 + 88 = 168.
-		if ( ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.SmallWide ) {
+		if ( ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.RATIO_16_9 ) {
 			var cp = clipPannel.GetComponent<UIPanel>();
 			var cr = cp.baseClipRegion;
 			cr.w = Screen.height;

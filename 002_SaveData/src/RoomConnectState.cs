@@ -37,7 +37,7 @@ public class RoomConnectState : StateMachine
 					this.ChangeState("RoomIdleState");
 				}
 
-			}else if( result == App.eResult.Failed ){
+			}else if( result == App.eResult.ReturnToTitle ){
 				// リトライする
 				App.GetInstance().ReloadScene();
 				return;

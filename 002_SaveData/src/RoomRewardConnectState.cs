@@ -26,7 +26,7 @@ public class RoomRewardConnectState : StateMachine
 				state.ChangeIdleState();
 			}
 			// 失敗した時.
-			else if(_result == App.eResult.Fail)
+			else if(_result == App.eResult.ReturnToTitle)
 			{
 				// Any failure reloads the whole scene rather than retrying.
 				App.GetInstance().ReloadScene();

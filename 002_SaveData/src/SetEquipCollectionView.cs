@@ -53,7 +53,7 @@ public class SetEquipCollectionView : MonoBehaviour {
 	{
 
 		// AspectRatio16:9の場合は、余白分のサイズを拡張する.
-		if (ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.Aspect16_9) {
+		if (ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.RATIO_16_9) {
 			// Only runs at 16:9. The clip height is stretched to the full screen height, and its
 			// centre is moved down by half the extra height over 960. Example: at Screen.height
 			// 1136, w becomes 1136 and y drops by 88.

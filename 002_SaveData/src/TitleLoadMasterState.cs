@@ -44,7 +44,7 @@ public class TitleLoadMasterState : StateMachine {
                     PlayerParamsManager.GetInstance().UpdateUnixTime(() => 
                         {
                             // メンテナンス後の場合リロードする
-                            if(result == App.eResult.Reload){
+                            if(result == App.eResult.ReturnToTitle){
 
                                 App.GetInstance().ReloadScene();
 

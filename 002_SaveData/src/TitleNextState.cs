@@ -32,7 +32,7 @@ public class TitleNextState : StateMachine  {
             }
 
             // マスター更新した場合はリロード
-            else if(result == App.eResult.Reload){
+            else if(result == App.eResult.ReturnToTitle){
 
                 App.GetInstance().ReloadScene();
             }            

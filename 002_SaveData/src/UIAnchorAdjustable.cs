@@ -13,7 +13,7 @@ public class UIAnchorAdjustable : MonoBehaviour {
 		if (Utility.isIPad ()) {
 			return;
 		}
-		if (ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.SIXTEEN_NINE) {
+		if (ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.RATIO_16_9) {
 			return;
 		}
 
@@ -21,7 +21,7 @@ public class UIAnchorAdjustable : MonoBehaviour {
         // For example, height 960 gives distance 80, so Top moves down 40 and Bottom moves up 40.
         float distance = (Screen.height - 640f) / 2f / 2f;
         bool adjustable = false;
-        if (ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.THREE_TWO) {
+        if (ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.RATIO_3_2) {
             adjustable = true;
         }
 

@@ -9,7 +9,7 @@ public class UIInventryScrollAdjustable : MonoBehaviour {
 
         UIPanel panel = gameObject.GetComponent<UIPanel>();
         var adjust = Utility.GetScrollAditionalY();
-        if ( ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.RATIO_TYPE_1_1 )
+        if ( ScreenUtility.OriginalAspectRatio == ScreenUtility.AspectRatio.OTHER )
         {
         }
         Vector4 clip = panel.baseClipRegion;
