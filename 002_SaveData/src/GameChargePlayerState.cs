@@ -1572,7 +1572,7 @@ public class GameChargePlayerState : StateMachine
 
 		TileTrapInfo trapInfo = this.GetCurrentTileObjectInfo() as TileTrapInfo;
 
-		if(trapInfo != null && (trapInfo.state == TileTrapInfo.eState.NotYet || trapInfo.state == TileTrapInfo.eState.Active))
+		if(trapInfo != null && (trapInfo.state == TileTrapInfo.eState.Idle || trapInfo.state == TileTrapInfo.eState.Active))
         {
 			// Only Stepped traps with turns left fire here. Any other trap falls through to the
 			// common tail and reports its current state.
@@ -1602,7 +1602,7 @@ public class GameChargePlayerState : StateMachine
 					{
 						trapInfo.state = TileTrapInfo.eState.Used;
 					}
-					else if (trapInfo.state == TileTrapInfo.eState.NotYet)
+					else if (trapInfo.state == TileTrapInfo.eState.Idle)
 					{
 						trapInfo.state = TileTrapInfo.eState.Active;
 						GameState.GetInstance().UpdateChallengeMissionResultWhenChangeTrapState(trapInfo.master.trapID);

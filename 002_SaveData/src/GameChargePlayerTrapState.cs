@@ -296,7 +296,7 @@ public class GameChargePlayerTrapState : StateMachine
 		if (trapInfo != null)
 		{
 			// Only front-type traps with turns left and not yet used fire a skill before the move.
-			if ((trapInfo.state == TileTrapInfo.eState.Ready || trapInfo.state == TileTrapInfo.eState.Active) && 
+			if ((trapInfo.state == TileTrapInfo.eState.Idle || trapInfo.state == TileTrapInfo.eState.Active) && 
 				trapInfo.currentTurn > 0 && trapInfo.master.type == TrapMasterData.eType.Front)
 			{
 				// スキルを実行する
@@ -333,7 +333,7 @@ public class GameChargePlayerTrapState : StateMachine
 						{
 							trapInfo.state = TileTrapInfo.eState.Used;
 						}
-						else if (trapInfo.state == TileTrapInfo.eState.Ready)
+						else if (trapInfo.state == TileTrapInfo.eState.Idle)
 						{
 							trapInfo.state = TileTrapInfo.eState.Active;
 						}

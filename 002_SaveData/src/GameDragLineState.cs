@@ -245,9 +245,9 @@ public class GameDragLineState : StateMachine
 				// steps do not pile up after death.
 				if (!playerStatus.IsDead() && this.UpdatePenaltyCount())
 				{
-					// The looping penalty animation is only used while dragging. In Idle, Invalid
+					// The looping penalty animation is only used while dragging. In Idle, None
 					// is passed.
-					PlayerView.eAnim penaltyAnim = (this.phase != GameDragLineState.eDragPhase.Drag) ? PlayerView.eAnim.Invalid : PlayerView.eAnim.PenaltyLoop;
+					PlayerView.eAnim penaltyAnim = (this.phase != GameDragLineState.eDragPhase.Drag) ? PlayerView.eAnim.None : PlayerView.eAnim.PenaltyDamage;
 					GameState.GetInstance().PlayDragLinePenalty(null, delegate
 					{
 						// After the penalty plays, a pending item comes first. Continue is only

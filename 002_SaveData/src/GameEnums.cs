@@ -65,6 +65,7 @@ public enum TweetBonusPresentCategory : int {
     Equip = 1,
     Event = 2,
     Haraheri = 3,
+    PRESENT_MENU = 4,	// 通常メニュー
 }
 
 public enum eApi : int {

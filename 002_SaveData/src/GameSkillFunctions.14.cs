@@ -27,28 +27,28 @@ public partial class GameSkillFunctions : MonoBehaviour
 						bool isMovedTile = GameState.GetInstance ().IsMovedTile (pulledIndex + d);
 						bool isBlockTile = GameState.GetInstance().IsBlockTile(pulledIndex + d);
 						// 上
-						if (diff.y > 0 && Mathf.Abs (diff.y) >= Mathf.Abs (diff.x) && pulledTileInfo.top == TileInfo.eWall.None && isMovedTile == false && isBlockTile == false) {
+						if (diff.y > 0 && Mathf.Abs (diff.y) >= Mathf.Abs (diff.x) && pulledTileInfo.top == TileInfo.eWall.Pass && isMovedTile == false && isBlockTile == false) {
 								return d;
 						}
 						d = new Vector2 (0, 1);
 						isMovedTile = GameState.GetInstance ().IsMovedTile (pulledIndex + d);
 						isBlockTile = GameState.GetInstance().IsBlockTile(pulledIndex + d);
 						// 下
-						if (diff.y < 0 && Mathf.Abs (diff.y) >= Mathf.Abs (diff.x) && pulledTileInfo.bottom == TileInfo.eWall.None && isMovedTile == false && isBlockTile == false) {
+						if (diff.y < 0 && Mathf.Abs (diff.y) >= Mathf.Abs (diff.x) && pulledTileInfo.bottom == TileInfo.eWall.Pass && isMovedTile == false && isBlockTile == false) {
 								return d;
 						}
 						d = new Vector2 (-1, 0);
 						isMovedTile = GameState.GetInstance ().IsMovedTile (pulledIndex + d);
 						isBlockTile = GameState.GetInstance().IsBlockTile(pulledIndex + d);
 						// 左
-						if (diff.x > 0 && Mathf.Abs (diff.x) >= Mathf.Abs (diff.y) && pulledTileInfo.left == TileInfo.eWall.None && isMovedTile == false && isBlockTile == false) {
+						if (diff.x > 0 && Mathf.Abs (diff.x) >= Mathf.Abs (diff.y) && pulledTileInfo.left == TileInfo.eWall.Pass && isMovedTile == false && isBlockTile == false) {
 								return d;
 						}
 						d = new Vector2 (1, 0);
 						isMovedTile = GameState.GetInstance ().IsMovedTile (pulledIndex + d);
 						isBlockTile = GameState.GetInstance().IsBlockTile(pulledIndex + d);
 						// 右
-						if (diff.x < 0 && Mathf.Abs (diff.x) >= Mathf.Abs (diff.y) && pulledTileInfo.right == TileInfo.eWall.None && isMovedTile == false && isBlockTile == false) {
+						if (diff.x < 0 && Mathf.Abs (diff.x) >= Mathf.Abs (diff.y) && pulledTileInfo.right == TileInfo.eWall.Pass && isMovedTile == false && isBlockTile == false) {
 								return d;
 						}
 				} else if (searchCount == 1) {
@@ -59,28 +59,28 @@ public partial class GameSkillFunctions : MonoBehaviour
 						bool isMovedTile = GameState.GetInstance ().IsMovedTile (pulledIndex + d);
 						bool isBlockTile = GameState.GetInstance().IsBlockTile(pulledIndex + d);
 						// 右
-						if (diff.x < 0 && pulledTileInfo.right == TileInfo.eWall.None && isMovedTile == false && isBlockTile == false) {
+						if (diff.x < 0 && pulledTileInfo.right == TileInfo.eWall.Pass && isMovedTile == false && isBlockTile == false) {
 								return d;
 						}
 						d = new Vector2 (-1, 0);
 						isMovedTile = GameState.GetInstance ().IsMovedTile (pulledIndex + d);
 						isBlockTile = GameState.GetInstance().IsBlockTile(pulledIndex + d);
 						// 左
-						if (diff.x > 0 && pulledTileInfo.left == TileInfo.eWall.None && isMovedTile == false && isBlockTile == false) {
+						if (diff.x > 0 && pulledTileInfo.left == TileInfo.eWall.Pass && isMovedTile == false && isBlockTile == false) {
 								return d;
 						}
 						d = new Vector2 (0, 1);
 						isMovedTile = GameState.GetInstance ().IsMovedTile (pulledIndex + d);
 						isBlockTile = GameState.GetInstance().IsBlockTile(pulledIndex + d);
 						// 下
-						if (diff.y < 0 && pulledTileInfo.bottom == TileInfo.eWall.None && isMovedTile == false && isBlockTile == false) {
+						if (diff.y < 0 && pulledTileInfo.bottom == TileInfo.eWall.Pass && isMovedTile == false && isBlockTile == false) {
 								return d;
 						}
 						d = new Vector2 (0, -1);
 						isMovedTile = GameState.GetInstance ().IsMovedTile (pulledIndex + d);
 						isBlockTile = GameState.GetInstance().IsBlockTile(pulledIndex + d);
 						// 上
-						if (diff.y > 0 && pulledTileInfo.top == TileInfo.eWall.None && isMovedTile == false && isBlockTile == false) {
+						if (diff.y > 0 && pulledTileInfo.top == TileInfo.eWall.Pass && isMovedTile == false && isBlockTile == false) {
 								return d;
 						}
 				}
@@ -222,19 +222,19 @@ public partial class GameSkillFunctions : MonoBehaviour
 				for (int i=1; i<=4; i++)
 				{
 						Vector2 index = baseIndex;
-						if (i == 1 && (!isCheckWall || tileInfo.top == TileInfo.eWall.None))
+						if (i == 1 && (!isCheckWall || tileInfo.top == TileInfo.eWall.Pass))
 						{
 								index.y -= 1;
 						}
-						else if (i == 2 && (!isCheckWall || tileInfo.bottom == TileInfo.eWall.None))
+						else if (i == 2 && (!isCheckWall || tileInfo.bottom == TileInfo.eWall.Pass))
 						{
 								index.y += 1;
 						}
-						else if (i == 3 && (!isCheckWall || tileInfo.left == TileInfo.eWall.None))
+						else if (i == 3 && (!isCheckWall || tileInfo.left == TileInfo.eWall.Pass))
 						{
 								index.x -= 1;
 						}
-						else if (i == 4 && (!isCheckWall || tileInfo.right == TileInfo.eWall.None))
+						else if (i == 4 && (!isCheckWall || tileInfo.right == TileInfo.eWall.Pass))
 						{
 								index.x += 1;
 						}

@@ -143,7 +143,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 				// handled again.
 				if (tileInfo.type == TileInfo.eType.Goal) {
 					GameViewController.GetInstance().GetMapView().GetGoalDoorView().gameObject.SetActive(isActive);
-					var tileType = isActive ? TileView.eType.Forward : TileView.eType.Wall;
+					var tileType = isActive ? TileView.eType.Door : TileView.eType.Block;
 					var tileDesignID = isActive ? tileInfo.designID : 0;
 					GameViewController.GetInstance().GetMapView().SetTileSpriteWithType(i, j, tileType, TileInfo.eSubType.None, tileDesignID);
 					break;

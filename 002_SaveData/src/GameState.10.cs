@@ -105,7 +105,7 @@ public partial class GameState : StateMachine
 
         // Ignition needs a flame element and a tile that is not the start tile. An oil-coated
         // monster or a Monster_SlimeOil that is not already burning will catch fire.
-        if (currentTileInfo.subType != TileInfo.eSubType.Start && elementData != null && elementData.type == ElementMasterData.eType.Element_Flame)
+        if (currentTileInfo.type != TileInfo.eType.Start && elementData != null && elementData.type == ElementMasterData.eType.Element_Flame)
         {
             // オイル状態の場合は着火
 			if (monsterStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Oil) || (monsterStatus.monsterID == "Monster_SlimeOil" && !monsterStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Fire)))

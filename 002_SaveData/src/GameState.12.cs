@@ -501,7 +501,7 @@ public partial class GameState : StateMachine {
                 GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ArmorEquip);
             } else {
                 //状態異常を追加成功
-                if (result.phaseChange != PhaseChangeMasterData.ePhaseChange.Unknown) {
+                if (result.phaseChange != PhaseChangeMasterData.ePhaseChange.None) {
                     PhaseChangeMasterData pcd = PhaseChangeMasterManager.GetInstance().GetMasterData(result.phaseChange);
                     this.player.status.damageInfo.phaseData = pcd;
 
@@ -564,7 +564,7 @@ public partial class GameState : StateMachine {
                 		}
                 	} else {
                 		//状態異常を追加成功
-                		if (result.phaseChange != PhaseChangeMasterData.ePhaseChange.Unknown) {
+                		if (result.phaseChange != PhaseChangeMasterData.ePhaseChange.None) {
                 			PhaseChangeMasterData pcd = PhaseChangeMasterManager.GetInstance().GetMasterData(result.phaseChange);
                 			tagetStatus.damageInfo.phaseData = pcd;
                 			int turn = pcd.turn;

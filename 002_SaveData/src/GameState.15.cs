@@ -732,7 +732,7 @@ public partial class GameState : StateMachine
                     if (treasureInfo != null)
                     {
                         // ミミックでない場合
-                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.None)
+                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.Unknown)
                         {
                             MapItemView mapItemView = GameViewController.GetInstance().GetMapView().GetMapItemView(row, col);
 
@@ -769,7 +769,7 @@ public partial class GameState : StateMachine
                     if (treasureInfo != null)
                     {
                         // ミミックでない場合
-                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.None)
+                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.Unknown)
                         {
                             MapItemView mapItemView = GameViewController.GetInstance().GetMapView().GetMapItemView(row, col);
 
@@ -815,7 +815,7 @@ public partial class GameState : StateMachine
                     if (treasureInfo != null)
                     {
                         // ミミックでない場合
-                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.None)
+                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.Unknown)
                         {
                             // Each non-mimic chest adds its contentsValue; e.g. chests worth 100
                             // and 50 give a total of 150.

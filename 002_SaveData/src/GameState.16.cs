@@ -125,7 +125,7 @@ public partial class GameState : StateMachine {
 				if( mapItemView != null && mapItemView.GetActive() && mapItemView.GetCurrentAnim() != nextAnim )  {
 					// A pitfall still at None is never sent to Close, so untouched traps keep
 					// their initial look.
-					if( nextAnim == MapItemView.eAnim.Close && mapItemView.GetCurrentAnim() == MapItemView.eAnim.None ) {
+					if( nextAnim == MapItemView.eAnim.Close && mapItemView.GetCurrentAnim() == MapItemView.eAnim.Idle ) {
 						//なにもしない
                     } else if( dragIndexList == null || dragIndexList.IndexOf( mapItemView.GetFloorIndex() ) < 0 || ( dragIndexList.Count > 0 && dragIndexList[dragIndexList.Count - 1] == mapItemView.GetFloorIndex() ) ) {
 						mapItemView.PlayAnimation( nextAnim );
@@ -233,14 +233,14 @@ public partial class GameState : StateMachine {
 		
 		//前回のアニメから再生するのか成長ステージを巻き戻す必要があるので
 		if( currentGrowAnimation == MonsterView.eAnim.None ) {
-			// None is treated as the stage just below GrowJirijiri_1, so a monster with no growth
-			// yet counts one step to reach GrowJirijiri_1.
-			currentGrowAnimation = (MonsterView.eAnim)Enum.ToObject( typeof( MonsterView.eAnim ), (int)MonsterView.eAnim.GrowJirijiri_1 - 1 );
+			// None is treated as the stage just below Grow1, so a monster with no growth
+			// yet counts one step to reach Grow1.
+			currentGrowAnimation = (MonsterView.eAnim)Enum.ToObject( typeof( MonsterView.eAnim ), (int)MonsterView.eAnim.Grow1 - 1 );
 		}
 		
 		// Steps are the enum distance between stages; reversing adds one because the first
-		// reversed step plays the current stage itself. Example: current GrowJirijiri_1, next
-		// GrowJirijiri_3 gives 2 steps forward, or 3 in reverse.
+		// reversed step plays the current stage itself. Example: current Grow1, next
+		// Grow3 gives 2 steps forward, or 3 in reverse.
 		growAnimationInfo.growCount = Mathf.Abs( nextGrowAnimation - currentGrowAnimation );
 		if( isRevarse ) {
 			growAnimationInfo.growCount++;
@@ -272,9 +272,9 @@ public partial class GameState : StateMachine {
 				enemyView.SetRevarseAnimation( true );
 			}
 			bool isLoop = false;
-			// Only the GrowJirijiri_1 to GrowJirijiri_3 range is played; any stage outside it ends
+			// Only the Grow1 to Grow3 range is played; any stage outside it ends
 			// the request and restores the default animation.
-			if( (int)growAnimationInfo.currentGrowAnimation >= (int)MonsterView.eAnim.GrowJirijiri_1 && (int)growAnimationInfo.currentGrowAnimation <= (int)MonsterView.eAnim.GrowJirijiri_3 ) {
+			if( (int)growAnimationInfo.currentGrowAnimation >= (int)MonsterView.eAnim.Grow1 && (int)growAnimationInfo.currentGrowAnimation <= (int)MonsterView.eAnim.Grow3 ) {
 				// Each finished clip calls back to play the next step; the chain stops once
 				// growCount reaches zero or the entry is removed.
 				enemyView.PlayAnimation( growAnimationInfo.currentGrowAnimation, ()=> { NextPlayGrowUpMonsterAnimation( target ); }, isLoop, BaseSSCharacterView.eDirection.None, false, true, false );

@@ -116,7 +116,7 @@ public partial class GameState : StateMachine
         {
             switch (skillMasterData.rangeDisplay)
             {
-                case SkillMasterData.eRangeDisplay.Default:
+                case SkillMasterData.eRangeDisplay.Target:
                     switch (actorID)
                     {
                         // "All" covers the player's tile plus every monster, item and treasure
@@ -646,7 +646,7 @@ public partial class GameState : StateMachine
             view.PlayAnimation(MapItemView.eAnim.Out, null, true, true);
             // The treasure contents name is shown only when there are contents and the view is
             // allowed to reveal them. Otherwise a generic treasure display plays.
-            if (treasureInfo.contentsType == TileTreasureInfo.eContentsType.None || !view.IsShowTreasureContents())
+            if (treasureInfo.contentsType == TileTreasureInfo.eContentsType.Unknown || !view.IsShowTreasureContents())
             {
                 GameViewController.GetInstance().GetGameUIView().PlayTreasureDisplay(position);
             }
@@ -658,7 +658,7 @@ public partial class GameState : StateMachine
 
             GameViewController.GetInstance().GetGameUIView().GetItemInventoryView().AddDroppedTreasureIcon(treasureInfo.rare, _currentFloorTheme);
 
-            if (treasureInfo.contentsType == TileTreasureInfo.eContentsType.None)
+            if (treasureInfo.contentsType == TileTreasureInfo.eContentsType.Unknown)
             {
                 // 初期宝
                 player.UpdateAcquisitionTreasure(treasureInfo.rare);

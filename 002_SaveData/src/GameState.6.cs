@@ -953,7 +953,7 @@ public partial class GameState : StateMachine
     void PlayTileInfluence(SkillMasterData.eAttackTileInfluence attackTileInfluence, TileInfo info, int row, int col)
     {
         // Only Ice changes anything; other tile effects leave the tile unchanged here.
-        if (attackTileInfluence == SkillMasterData.eAttackTileInfluence.Ice)
+        if (attackTileInfluence == SkillMasterData.eAttackTileInfluence.ChangeIce)
         {
             info.subType = TileInfo.eSubType.Ice;
 

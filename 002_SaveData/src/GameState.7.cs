@@ -13,7 +13,7 @@ public partial class GameState : StateMachine{
 		TileTrapInfo tileTrapInfo = info.objectInfo as TileTrapInfo;
 		MapItemView mapTrapView = GameViewController.GetInstance().GetMapView().GetMapTrapView(tileTrapInfo.floorTrapID);
 
-		if(attackTrapInfluence == SkillMasterData.eAttackTrapInfluence.ShowTrap){
+		if(attackTrapInfluence == SkillMasterData.eAttackTrapInfluence.Show){
 			tileTrapInfo.isHidden = false;
 			if(mapTrapView != null){
 				mapTrapView.SetActive(true);
@@ -394,22 +394,22 @@ public partial class GameState : StateMachine{
 		int mapHorizontal = currentMapData.GetLength(1);	//マップの行
 
 		Vector2 targetPos = new Vector2(root.x, root.y - 1);
-		if(targetPos.y >= 0 && currentMapData[(int)root.y, (int)root.x].top == TileInfo.eWall.Empty && targetPos != prev){
+		if(targetPos.y >= 0 && currentMapData[(int)root.y, (int)root.x].top == TileInfo.eWall.Pass && targetPos != prev){
 			FindPivot pivot = new FindPivot(targetPos, root);
 			workRoot.Add(pivot);
 		}
 		targetPos = new Vector2(root.x, root.y + 1);
-		if(targetPos.y < mapVertical && currentMapData[(int)root.y, (int)root.x].bottom == TileInfo.eWall.Empty && targetPos != prev){
+		if(targetPos.y < mapVertical && currentMapData[(int)root.y, (int)root.x].bottom == TileInfo.eWall.Pass && targetPos != prev){
 			FindPivot pivot = new FindPivot(targetPos, root);
 			workRoot.Add(pivot);
 		}
 		targetPos = new Vector2(root.x - 1, root.y);
-		if(targetPos.x >= 0 && currentMapData[(int)root.y, (int)root.x].left == TileInfo.eWall.Empty && targetPos != prev){
+		if(targetPos.x >= 0 && currentMapData[(int)root.y, (int)root.x].left == TileInfo.eWall.Pass && targetPos != prev){
 			FindPivot pivot = new FindPivot(targetPos, root);
 			workRoot.Add(pivot);
 		}
 		targetPos = new Vector2(root.x + 1, root.y);
-		if(targetPos.x < mapHorizontal && currentMapData[(int)root.y, (int)root.x].right == TileInfo.eWall.Empty && targetPos != prev){
+		if(targetPos.x < mapHorizontal && currentMapData[(int)root.y, (int)root.x].right == TileInfo.eWall.Pass && targetPos != prev){
 			FindPivot pivot = new FindPivot(targetPos, root);
 			workRoot.Add(pivot);
 		}

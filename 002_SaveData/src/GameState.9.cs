@@ -975,7 +975,7 @@ public partial class GameState : StateMachine {
 
 				// Roof-and-wall-top removal acts only on Roof tiles. Roof-and-pipe removal acts on
 				// Roof or Pipe tiles. The whole group of that sub-type is removed.
-				if(data.attackSubTypeInfluence == SkillMasterData.eAttackSubTypeInfluence.RemoveRoofAndWallTop && subType == TileInfo.eSubType.Roof
+				if(data.attackSubTypeInfluence == SkillMasterData.eAttackSubTypeInfluence.RemoveRoof && subType == TileInfo.eSubType.Roof
 					|| (data.attackSubTypeInfluence == SkillMasterData.eAttackSubTypeInfluence.RemoveRoofAndPipe 
 						&& (subType == TileInfo.eSubType.Roof || subType == TileInfo.eSubType.Pipe))) {
 					RemoveSubTypeTopObjectInfoAndViewWithGroup(currentMapData[(int)index.y, (int)index.x].subType, currentMapData[(int)index.y, (int)index.x].subTypeGroupID, true);

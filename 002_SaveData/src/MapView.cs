@@ -365,7 +365,7 @@ public class MapView : MonoBehaviour
 					if (mapData [col, row].subType != TileInfo.eSubType.Pipe) {
 
 						// wall
-						if (mapData [col, row].bottom == TileInfo.eWall.Blocked || (mapData [col, row].bottom == TileInfo.eWall.Breakable && mapData [col, row].bottomDesign == TileInfo.eWallDesign.Crazing)) {
+						if (mapData [col, row].bottom == TileInfo.eWall.Blocked || (mapData [col, row].bottom == TileInfo.eWall.Blocked && mapData [col, row].bottomDesign == TileInfo.eWallDesign.Crazing)) {
 							if (col + 1 < rows && mapData [col + 1, row].subType != TileInfo.eSubType.Pipe) {
 								GameObject createWallBottom = NGUITools.AddChild (parentObject.gameObject, wallPref);
 								createWallBottom.transform.localPosition = Vector3.zero;
@@ -378,7 +378,7 @@ public class MapView : MonoBehaviour
 								wallSprite.MakePixelPerfect ();
 							}
 						}
-						if (mapData [col, row].right == TileInfo.eWall.Blocked || (mapData [col, row].right == TileInfo.eWall.Breakable && mapData [col, row].rightDesign == TileInfo.eWallDesign.Crazing)) {
+						if (mapData [col, row].right == TileInfo.eWall.Blocked || (mapData [col, row].right == TileInfo.eWall.Blocked && mapData [col, row].rightDesign == TileInfo.eWallDesign.Crazing)) {
 							if (row + 1 < cols && mapData [col, row + 1].subType != TileInfo.eSubType.Pipe) {
 								GameObject createWallRight = NGUITools.AddChild (parentObject.gameObject, wallPref);
 								createWallRight.transform.localPosition = Vector3.zero;
@@ -1416,7 +1416,7 @@ public class MapView : MonoBehaviour
 			string touchDescription = LocalizedStringManager.GetInstance().getLocalizedString ("Game_DungeonText_TouchTreasure_" + ((int)(info.rare + 1)).ToString("D3"), true);
 			mapItemView.SetTouchItemDescription(touchDescription);
 			mapItemView.SetTouchItemSEName("dungeon_hitofude_box");
-            if(info.contentsType != TileTreasureInfo.eContentsType.None) {
+            if(info.contentsType != TileTreasureInfo.eContentsType.Unknown) {
 				mapItemView.AddTreasureContents(info.contentsIconName, info.contentsType, true);
 				mapItemView.SetTouchTreasureContentsName(info.contentsName);
 				mapItemView.SetTouchTreasureContentsDescription(info.contentsDescription);

@@ -217,7 +217,7 @@ public class MonsterView : BaseSSCharacterView
 		if( monsterSize != MonsterMasterData.eMonsterSize.Small )
 		{
 			Vector3 offsetPosition = hitDecreasePhaseChangeOffset.transform.localPosition;
-			if( monsterSize == MonsterMasterData.eMonsterSize.Tiny )
+			if( monsterSize == MonsterMasterData.eMonsterSize.Mini )
 			{
 				offsetPosition.y -= 5f;
 			}

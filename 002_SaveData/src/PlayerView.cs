@@ -86,6 +86,8 @@ public class PlayerView : BaseSSCharacterView
 		Shield_Down,					// 盾下向きポーズ
 		Shield_Left,					// 盾左向きポーズ
 		Shield_Right,					// 盾右向きポーズ
+		Avoid,							// 回避
+		AvoidFalcon,					// 回避（ファルコン）
 	};
 
 	/// <summary>

@@ -577,7 +577,7 @@ public class RoomRewardInitState : StateMachine
 		PlayerView.eAnim escapeAnim = PlayerView.eAnim.None;
 		if (GameState.GetInstance ().GetPlayer ().status.IsContainSkillBonusParam (Status.eSkillBonus.DropBonus.ToString ())) {
 			isPlayEscapeAnimation = true;
-			escapeAnim = (layer3ItemFolderName == "Armor_Goemon") ? PlayerView.eAnim.Escape1 : PlayerView.eAnim.Escape;
+			escapeAnim = (layer3ItemFolderName == "Armor_Goemon") ? PlayerView.eAnim.Escape2 : PlayerView.eAnim.Escape;
 		}
 
 		int getRewardCount = 0;

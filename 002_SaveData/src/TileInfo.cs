@@ -31,7 +31,8 @@ public class TileInfo
 		Submerge = 1,
         Roof = 2,
         Pipe = 3,
-        Ice = 4
+        Ice = 4,
+        Road = 5
 	}
 	
 	// 壁のタイプ
