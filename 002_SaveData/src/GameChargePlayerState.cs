@@ -208,7 +208,7 @@ public class GameChargePlayerState : StateMachine
 
 			GameViewController.GetInstance().GetMapView().GetStartDoorView().PlayAnimation(DoorView.eAnim.Closing, delegate
 			{
-				GameViewController.GetInstance().GetMapView().GetStartDoorView().PlayAnimation(DoorView.eAnim.Close);
+				GameViewController.GetInstance().GetMapView().GetStartDoorView().PlayAnimation(DoorView.eAnim.Close, null);
 				DRAudioManager.GetInstance().PlaySE("dungeon_doorclose", 2f);
             });
 		}
@@ -713,7 +713,7 @@ public class GameChargePlayerState : StateMachine
 															if (elevatorDoorView != null)
 															{
 																int queue = 3210;
-																elevatorDoorView.PlayAnimation(DoorView.eAnim.Owl_BgFadeOut);
+																elevatorDoorView.PlayAnimation(DoorView.eAnim.Owl_BgFadeOut, null);
 																elevatorDoorView.SetOffsetDrawQueue(queue);
 															}
 														}

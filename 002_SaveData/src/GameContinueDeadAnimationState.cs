@@ -115,7 +115,7 @@ public class GameContinueDeadAnimationState : StateMachine
 			GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.Dead, () =>
             {
                 ChangeState("GameContinueCheckResurrectionState");
-            });
+            }, false);
 		}		
 	}
 	

@@ -128,7 +128,7 @@ public class GamePenaltyState : StateMachine {
         // even when no door is active.
         if (GameViewController.GetInstance().GetMapView().IsActiveGoalDoor() == true)
         {
-            GameViewController.GetInstance().GetMapView().GetGoalDoorView().PlayAnimation(DoorView.eAnim.Close);
+            GameViewController.GetInstance().GetMapView().GetGoalDoorView().PlayAnimation(DoorView.eAnim.Close, null);
         }
         
         DRAudioManager.GetInstance().PlaySE("dungeon_doorclose");
@@ -293,7 +293,7 @@ public class GamePenaltyState : StateMachine {
                         GameViewController.GetInstance().GetPlayerView().UpdateHPInfo(beforePlayerHP, afterPlayerHP);
                         // The callback fires when the damage animation ends, which lets that
                         // animation finish before the state change.
-                        GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.PenaltyDamage, callback);
+                        GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.PenaltyDamage, callback, false);
                     }
                     else
                     {

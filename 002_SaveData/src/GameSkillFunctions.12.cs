@@ -948,7 +948,7 @@ public partial class GameSkillFunctions : MonoBehaviour {
 				eDoorType = (DoorView.eDoorType)System.Enum.Parse(typeof(DoorView.eDoorType), doorTypeStr);
 			}
 			doorView.SetDoorType(eDoorType);
-			doorView.PlayAnimation(DoorView.eAnim.Close);
+			doorView.PlayAnimation(DoorView.eAnim.Close, null);
 		}
 		
 		// The tile becomes a Guerrilla tile only when a special floor is given; its object ID is

@@ -83,7 +83,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 						var animation = enemy.status == null ? MonsterView.eAnim.Die : enemy.status.GetReplaceDieAnimation(MonsterView.eAnim.Die, swipeDirection);
 						view.PlayAnimation(animation, () => {
 							view.SetActiveSprite(false);
-						});
+						}, false);
 					}
 				}
 			}
@@ -187,13 +187,13 @@ public partial class GameSkillFunctions : MonoBehaviour
 	public void PlayStartDoorAnimation(string animName)
 	{
 		var anim = (DoorView.eAnim)Enum.Parse(typeof(DoorView.eAnim), animName);
-		GameViewController.GetInstance().GetMapView().GetStartDoorView().PlayAnimation(anim);
+		GameViewController.GetInstance().GetMapView().GetStartDoorView().PlayAnimation(anim, null);
 	}
 
 	public void GoalStartDoorAnimation(string animName)
 	{
 		var anim = (DoorView.eAnim)Enum.Parse(typeof(DoorView.eAnim), animName);
-		GameViewController.GetInstance().GetMapView().GetGoalDoorView().PlayAnimation(anim);
+		GameViewController.GetInstance().GetMapView().GetGoalDoorView().PlayAnimation(anim, null);
 	}
 
 	// イベント再生

@@ -565,12 +565,12 @@ public partial class GameSkillFunctions : MonoBehaviour {
 		// never opened here.
 		if (isShowAnimation) {
 			GameViewController.GetInstance().GetMapView().GetEscapeDoorView().PlayAnimation(DoorView.eAnim.Opening, ()=>{
-				GameViewController.GetInstance().GetMapView().GetEscapeDoorView().PlayAnimation(DoorView.eAnim.Open);
+				GameViewController.GetInstance().GetMapView().GetEscapeDoorView().PlayAnimation(DoorView.eAnim.Open, null);
 			});
 		} else {
 			DoorView doorView = GameViewController.GetInstance().GetMapView().GetEscapeDoorView();
 			if (doorView != null) {
-				doorView.PlayAnimation(DoorView.eAnim.Close);
+				doorView.PlayAnimation(DoorView.eAnim.Close, null);
 				doorView.isIgnoreDoorShowMessage = true;
 			}
 		}
@@ -864,7 +864,7 @@ public partial class GameSkillFunctions : MonoBehaviour {
 							GameViewController.GetInstance().GetMapView().RemoveMonster(floorMonsterID);
 							GameViewController.GetInstance().GetGameUIView().RemoveMonsterHPBar(floorMonsterID);
 							GameViewController.GetInstance().GetGameUIView().RemoveMonsterTimeCountText(floorMonsterID);
-						});
+						}, false);
 					}
 					GameState.GetInstance().UpdateChallengeMissionResultWhenBeatMonsters(enemyInfo.status.monsterID);
 					enemyInfo.status.ResetDropInfo();

@@ -476,7 +476,7 @@ public partial class GameSkillFunctions : MonoBehaviour
                         GameState.GetInstance().UpdateItemRange();
 
                         StartCoroutine(DelayOnCompleteMoveToEmptyTile(view, inAnimName, interval));
-                    });
+                    }, false);
             }
             else
             {
@@ -498,7 +498,7 @@ public partial class GameSkillFunctions : MonoBehaviour
         view.PlayAnimation(inAnim, () =>
             {
                 OnCompleteFunction();
-            });
+            }, true);
     }
 
     /// <summary>

@@ -396,11 +396,11 @@ public partial class GameState : StateMachine
             if (target == "Player")
             {
                 // Here the callback is tied to the defence animation, not to a tween.
-                targetPlayerView.PlayAnimation(PlayerView.eAnim.Defense, callback);
+                targetPlayerView.PlayAnimation(PlayerView.eAnim.Defense, callback, false);
             }
             else
             {
-                targetMonsterView.PlayAnimation(MonsterView.eAnim.Defense, callback);
+                targetMonsterView.PlayAnimation(MonsterView.eAnim.Defense, callback, true);
             }
 
             if (isShowHitEffect)

@@ -779,7 +779,7 @@ public partial class GameState : StateMachine
                                             {
                                                 ExecuteNextOnDeadMonsterSkill(index, callback);
                                             }, null, true);
-                                        });
+                                        }, false);
 					                }
 					                else
 					                {

@@ -72,7 +72,7 @@ public partial class GameState : StateMachine
 					{
 						GameViewController.GetInstance().GetPlayerView().PlayAnimation(afterDamageAnim);
 					}
-				});
+				}, false);
 		}
 
         DRAudioManager.GetInstance().PlaySE("dungeon_wisp");

@@ -385,7 +385,7 @@ public partial class GameState : StateMachine
                     isSelectThrowAwayItem = true;
 
                     // プレイヤーのアイテムゲットはこちらで出るように
-                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null);
+                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null, false);
                     DRAudioManager.GetInstance().PlaySE("dungeon_itemget");
                     localPosition = GameViewController.GetInstance().GetPlayerView().GetPosition();
                     GameViewController.GetInstance().ShowSmallMessageWindow("GetItem", itemInfo.itemParam.master.GetLocalizedName(), localPosition, null, getItemInterval);
@@ -532,7 +532,7 @@ public partial class GameState : StateMachine
             // Only its close animation is played here.
             if (!isMaxInventory)
             {
-                GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null);
+                GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null, false);
                 Vector2 position = GameViewController.GetInstance().GetPlayerView().GetPosition();
                 GameViewController.GetInstance().ShowSmallMessageWindow("GetItem", master.GetLocalizedName(), position, null, getItemInterval);
                 yield return new WaitForSeconds(getItemInterval);
@@ -560,7 +560,7 @@ public partial class GameState : StateMachine
             {
                 if (GameViewController.GetInstance().GetPlayerView().GetCurrentAnim() != PlayerView.eAnim.ItemGet)
                 {
-                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null);
+                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null, false);
                 }
                 yield return new WaitForSeconds(getGoldInterval);
             }
@@ -582,7 +582,7 @@ public partial class GameState : StateMachine
         string seName = "dungeon_itemget";
         DRAudioManager.GetInstance().PlaySE(seName);
 
-        GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null);
+        GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null, false);
         Vector2 position = GameViewController.GetInstance().GetPlayerView().GetPosition();
         GameViewController.GetInstance().ShowSmallMessageWindow("GetItem", master.GetLocalizedName(), position, null, getItemInterval);
 
@@ -732,7 +732,7 @@ public partial class GameState : StateMachine
 
     private IEnumerator PlayGetPlayerTreasure(System.Action callback, TileTreasureInfo.eRare rare, bool isStackCall = false)
     {
-        GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null);
+        GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null, false);
         yield return new WaitForSeconds(getItemInterval);
 
         // リセット

@@ -113,7 +113,7 @@ public partial class GameState : StateMachine
                     bool isConfuse = player.status.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Confusion) ||
                                      player.status.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Drunk);
                     bool isReversal = player.status.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Reversal);
-                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(anim, direction: direction, isLoop: false, isConfuse: isConfuse);
+                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(anim, null, false, direction: direction, isLoop: false, isConfuse: isConfuse);
                     float interval = normalAttackInterval;
                     // Confusion, drunkenness or reversal fall back to the normal interval even
                     // while a skill runs, so the swing keeps the plain timing.
@@ -157,7 +157,7 @@ public partial class GameState : StateMachine
                     anim = (MonsterView.eAnim)System.Enum.Parse(typeof(MonsterView.eAnim), exeAttackInfo.attackAnimName);
                 }
 
-                monsterView.PlayAnimation(anim, direction: direction);
+                monsterView.PlayAnimation(anim, null, true, direction: direction);
                 float interval = monsterStatus.attackInterval;
                 if (monsterStatus.GetDuringExecutionSkillData() != null)
                 {

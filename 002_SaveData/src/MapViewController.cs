@@ -592,12 +592,12 @@ public class MapViewController : MonoBehaviour
                     if (_floorType == MapLoader.eFloorType.Warp)
                     {
                         view.SetDoorType(DoorView.eDoorType.WarpSpecial);
-                        view.PlayAnimation(DoorView.eAnim.Close);
+                        view.PlayAnimation(DoorView.eAnim.Close, null);
                     }
                     else
                     {
                         view.SetDoorType(DoorView.eDoorType.Special);
-                        view.PlayAnimation(DoorView.eAnim.Close);
+                        view.PlayAnimation(DoorView.eAnim.Close, null);
                     }
                 }
             }
@@ -714,12 +714,12 @@ public class MapViewController : MonoBehaviour
             if (designID > 0)
             {
                 _mapView.GetGoalDoorView().SetDoorType(DoorView.eDoorType.Custom, designID);
-                _mapView.GetGoalDoorView().PlayAnimation(DoorView.eAnim.Close);
+                _mapView.GetGoalDoorView().PlayAnimation(DoorView.eAnim.Close, null);
             }
             else if (_floorNo >= _floorMax)
             {
                 _mapView.GetGoalDoorView().SetDoorType(DoorView.eDoorType.Goal);
-                _mapView.GetGoalDoorView().PlayAnimation(DoorView.eAnim.Close);
+                _mapView.GetGoalDoorView().PlayAnimation(DoorView.eAnim.Close, null);
             }
 
             if (dungeonTheme == DungeonsMasterData.eTheme.LonelyIsland || dungeonTheme == DungeonsMasterData.eTheme.Shrine)
@@ -727,18 +727,18 @@ public class MapViewController : MonoBehaviour
                 if (designID > 0)
                 {
                     _mapView.GetStartDoorView().SetDoorType(DoorView.eDoorType.Custom, designID);
-                    _mapView.GetStartDoorView().PlayAnimation(DoorView.eAnim.Close);
+                    _mapView.GetStartDoorView().PlayAnimation(DoorView.eAnim.Close, null);
                 }
                 else
                 {
                     _mapView.GetStartDoorView().SetDoorType(DoorView.eDoorType.Normal);
-                    _mapView.GetStartDoorView().PlayAnimation(DoorView.eAnim.Close);
+                    _mapView.GetStartDoorView().PlayAnimation(DoorView.eAnim.Close, null);
                 }
             }
             else
             {
                 _mapView.GetStartDoorView().SetDoorType(DoorView.eDoorType.Normal);
-                _mapView.GetStartDoorView().PlayAnimation(DoorView.eAnim.Close);
+                _mapView.GetStartDoorView().PlayAnimation(DoorView.eAnim.Close, null);
             }
 
             if (_floorNo >= _floorMax)
