@@ -37,7 +37,7 @@ public class CSharpEventHaraheriAdventurerEnter : CSharpEvent
         yield return new WaitForSeconds(0.15f);
 
         ActorManager.GetInstance().PlayAnimation("door", "Open2", "false");
-        EventSequenceFunctions.GetInstance().ExcuteEventPlaySE("event_door_open");
+        EventSequenceFunctions.GetInstance().ExcuteEventPlaySE("event_door_open", null, "false", "false");
         yield return new WaitForSeconds(0.25f);
 
         // This effect is destroyed after the walk through the door, so it has to be created before
@@ -64,7 +64,7 @@ public class CSharpEventHaraheriAdventurerEnter : CSharpEvent
 
         // The door closes only after the adventurer is past the frame, so it doesn't clip through
         // him.
-        EventSequenceFunctions.GetInstance().ExcuteEventPlaySE("event_door_close");
+        EventSequenceFunctions.GetInstance().ExcuteEventPlaySE("event_door_close", null, "false", "false");
         ActorManager.GetInstance().PlayAnimation("door", "Close2", "false");
         yield return new WaitForSeconds(0.1f);
 

@@ -34,7 +34,7 @@ public class CSharpEventHaraheriAdventurerExit : CSharpEvent
         ActorManager.GetInstance().SetDepth("adventurer", _HA_EXIT_Z_D);
 
         ActorManager.GetInstance().PlayAnimation("door", "Open2", "false");
-        EventSequenceFunctions.GetInstance().ExcuteEventPlaySE("event_door_open");
+        EventSequenceFunctions.GetInstance().ExcuteEventPlaySE("event_door_open", null, "false", "false");
         yield return new WaitForSeconds(0.1f);
 
         ActorManager.GetInstance().AddActor("effGacha", "ss_Kakimoji", _HA_GACHA_Z);
@@ -61,7 +61,7 @@ public class CSharpEventHaraheriAdventurerExit : CSharpEvent
 
         ActorManager.GetInstance().DestroyActor("effGacha");
 
-        EventSequenceFunctions.GetInstance().ExcuteEventPlaySE("event_door_close");
+        EventSequenceFunctions.GetInstance().ExcuteEventPlaySE("event_door_close", null, "false", "false");
         ActorManager.GetInstance().PlayAnimation("door", "Close2", "false");
         yield return new WaitForSeconds(0.2f);
 

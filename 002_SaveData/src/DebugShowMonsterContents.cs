@@ -235,7 +235,7 @@ public class DebugShowMonsterContents : MonoBehaviour
 		// height 20, shows the localized name.
 		GameViewController.GetInstance().ShowSmallMessageWindow ("ShowMonsterContents1", monsterNameId, Vector2.up * 60f);
 		GameViewController.GetInstance().ShowSmallMessageWindow ("ShowMonsterContents2", monsterDescriptionId, Vector2.up * 45f);
-		GameViewController.GetInstance().ShowSmallMessageWindow("ShowMonsterContents", name , Vector2.up * 20f);
+		GameViewController.GetInstance().ShowSmallMessageWindow("ShowMonsterContents", name , Vector2.up * 20f, null);
 
 		// The prefab is loaded and instantiated on every call. CloseMonsterContent destroys the
 		// instance, so only one model exists at a time.

@@ -185,7 +185,7 @@ public class DownloadAssetBundleFileListManager
 				if (errorCallback != null) {
 					errorCallback(error);
 				}
-			}, null, zipPass: zipPass, isDelayDeleteDownloadedFile: true);
+			}, null, password: zipPass);
 		} else {
 			// Null tells the caller the list was not checked, as opposed to an empty array from a
 			// check that found nothing new.

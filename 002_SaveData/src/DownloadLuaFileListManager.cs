@@ -138,7 +138,7 @@ public class DownloadLuaFileListManager
 				if (errorCallback != null) {
 					errorCallback(error);
 				}
-			}, null, zipPass: zipPass, isDelayDeleteDownloadedFile: true);
+			}, null, password: zipPass);
 		} else {
 			// Null here means no check was made; an empty array means a list was read with no
 			// rows.

@@ -39,7 +39,7 @@ public class GameChargePlayerBattleEnemyAttackState : StateMachine
             MonsterView targetMonsterView = GameViewController.GetInstance().GetMapView().GetMonsterView(monsterStatus.floorMonsterID);
             effectParentView.AddEffect(effectKey, "Effect_02", targetMonsterView.GetPosition());
 
-            effectParentView.PlayEffect(effectKey, "anime_1", true, 1);
+            effectParentView.PlayEffect(effectKey, "anime_1", true, 1, null);
         }
 
         //モンスターは常に攻撃可能とは限らない

@@ -74,7 +74,7 @@ public class GameChargePlayerBattlePlayerAttackState : StateMachine
 			EffectParentView effectParentView = GameViewController.GetInstance().GetEffectParentView();
 			string effectID = "Player_Metamorphosis";
 			effectParentView.AddEffect(effectID, "Effect_02", GameViewController.GetInstance().GetPlayerView().GetPosition());
-			effectParentView.PlayEffect(effectID, "anime_1");
+			effectParentView.PlayEffect(effectID, "anime_1", true, 1, null);
 		}
 
 		// Ghost is only broken when the target is a real monster; hitting an obstacle keeps the

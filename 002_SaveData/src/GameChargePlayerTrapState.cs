@@ -21,7 +21,7 @@ public class GameChargePlayerTrapState : StateMachine
 			EffectParentView effectParentView = GameViewController.GetInstance().GetEffectParentView();
 			string effectName = "Player_Metamorphosis";
 			effectParentView.AddEffect(effectName, "Effect_02", (Vector3)GameViewController.GetInstance().GetPlayerView().GetPosition());
-			effectParentView.PlayEffect(effectName, "anime_1");
+			effectParentView.PlayEffect(effectName, "anime_1", true, 1, null);
 		}
 
 		if (GameState.GetInstance().GetPlayer().status.HasPhaseType(PhaseChangeMasterData.eType.Ghost))

@@ -571,7 +571,7 @@ public partial class GameSkillFunctions : MonoBehaviour
             // overwrite each other.
             string reflectionKey = caller + "_Reflection";
             effectParentView.AddEffect(reflectionKey, "Effect_04", positionStart);
-            effectParentView.PlayEffect(reflectionKey, "Barrier", true, 1);
+            effectParentView.PlayEffect(reflectionKey, "Barrier", true, 1, null);
 
 			string text = LocalizedStringManager.GetInstance().getLocalizedString("Game_ReflectionText_000");
 			// The message is moved one tile up when the bounce heads downward, so it does not
@@ -580,7 +580,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 			{
 				positionStart.y = positionStart.y - MapView.GetTileSize().y;	
 			}
-            GameViewController.GetInstance().ShowSmallMessageWindow(reflectionKey, text, positionStart);
+            GameViewController.GetInstance().ShowSmallMessageWindow(reflectionKey, text, positionStart, null);
             
             if(caller != null)
 			{
@@ -674,7 +674,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 			string key = caller + "_ReflectionLoop";
 			EffectParentView effectView = GameViewController.GetInstance().GetEffectParentView();
 			effectView.AddEffect(key, "Effect_ReflectEffect", pos);
-			effectView.PlayEffect(key, effect, false, 0);
+			effectView.PlayEffect(key, effect, false, 0, null);
 
 			float delay = 0.5f;
             yield return new WaitForSeconds (delay);

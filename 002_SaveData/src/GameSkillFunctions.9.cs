@@ -458,7 +458,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 
 		effectParentView.AddEffect(effectName, prefName, new Vector3(x, y, 0.0f));
 
-		effectParentView.PlayEffect(effectName, animName, true, direction:direction, resetRenderQueue:addRenderQueue);
+		effectParentView.PlayEffect(effectName, animName, true, 1, null, direction:direction, addRenderQueue:addRenderQueue);
 	}
 
 	public void PlaySingleTargetEffectWithAddRenderQ(string target, string prefName, string animName, int addRenderQueue, string range = null, string layer = "Top", string targetTypeString = "All", string caller = null, string reuseFlyEffectTarget = null)
@@ -704,7 +704,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 			effectParentView.AddEffect(key, prefName, new Vector3(x, y, 0.0f));
 		}
 
-		effectParentView.PlayEffect(key, animName, false, direction:direction, layerMode:layerMode, resetRenderQueue:addRenderQueue);
+		effectParentView.PlayEffect(key, animName, false, 1, null, direction:direction, mode:layerMode, addRenderQueue:addRenderQueue);
 	}
 
 	public void PlaySingleTargetReuseEffect(string key, string target, string prefName, string animName, int addRenderQueue, string range = null, string layer = "Top", string targetTypeString = "All", string caller = null)

@@ -30,7 +30,7 @@ public partial class GameState : StateMachine
             EffectParentView effectParent = GameViewController.GetInstance().GetEffectParentView();
             string loadEffectName = "Player_Metamorphosis";
             effectParent.AddEffect(loadEffectName, "Effect_02", GameViewController.GetInstance().GetPlayerView().GetPosition());
-            effectParent.PlayEffect(loadEffectName, "anime_1", true, 1);
+            effectParent.PlayEffect(loadEffectName, "anime_1", true, 1, null);
         }
         //ゴースト状態ならダメージを食らった時点で解除
 		if (player.status.HasPhaseType(PhaseChangeMasterData.eType.Ghost, true))

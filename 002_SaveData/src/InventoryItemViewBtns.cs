@@ -1298,7 +1298,7 @@ public class InventoryItemViewBtns : MonoBehaviour
                     // The item-get animation is delayed 0.1 s.
                     QUABERENActionDelay.Action(0.1f).Play(() =>
                     {
-                        iView.PlayPlayerAnimation(PlayerView.eAnim.ItemGet);
+                        iView.PlayPlayerAnimation(PlayerView.eAnim.ItemGet, 1);
                     });
                     DoEquip(true);
                     DRAudioManager.GetInstance().PlaySE("system_item_hold");
@@ -1389,7 +1389,7 @@ public class InventoryItemViewBtns : MonoBehaviour
 
                         anim = PlayerView.eAnim.Victory_BigWepon;
                     }
-                    iView.PlayPlayerAnimation(anim);
+                    iView.PlayPlayerAnimation(anim, 1);
 
                     // Only weapons pass a real enhance level to the player model; other slots pass
                     // 0.
@@ -1440,7 +1440,7 @@ public class InventoryItemViewBtns : MonoBehaviour
                         Debug.Log ("@@@ [METAPS]: TrackEvent( equip_helmet, " + helmetData.name + " )");
                         MetapsAnalyticsScript.TrackEvent ("equip_helmet", helmetData.name);
                     }
-                    iView.PlayPlayerAnimation(PlayerView.eAnim.HelmetEquip);
+                    iView.PlayPlayerAnimation(PlayerView.eAnim.HelmetEquip, 1);
                     iView.ChangePlayerEquipment(existWP, existSH, existAR, itemID, itemType, 0);
                     DoEquip(true);
                     DRAudioManager.GetInstance().PlaySE("system_weapon_hold");
@@ -1481,7 +1481,7 @@ public class InventoryItemViewBtns : MonoBehaviour
                     }
 
 
-                    iView.PlayPlayerAnimation(PlayerView.eAnim.ArmorEquip);
+                    iView.PlayPlayerAnimation(PlayerView.eAnim.ArmorEquip, 1);
                     iView.ChangePlayerEquipment(existWP, existSH, itemID, existHL, itemType, 0);
                     DoEquip(true);
                     DRAudioManager.GetInstance().PlaySE("system_weapon_hold");
@@ -1512,7 +1512,7 @@ public class InventoryItemViewBtns : MonoBehaviour
                     {
                         return;
                     }
-                    iView.PlayPlayerAnimation(PlayerView.eAnim.ShieldEquip);
+                    iView.PlayPlayerAnimation(PlayerView.eAnim.ShieldEquip, 1);
                     if (didProtectionSelectDelegate != null)
                     {
                         didProtectionSelectDelegate(itemType);

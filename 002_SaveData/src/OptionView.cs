@@ -552,7 +552,7 @@ public class OptionView : MonoBehaviour
 		GameObject roomMessagePannelPref = RoomViewController.GetInstance().roomMessagePannelPref;
 		string localizedString = LocalizedStringManager.GetInstance().getLocalizedString("ReviewQuestion_000", true);
 		DialogController.GetInstance().dialogUI.AddModal();
-		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, localizedString, "center", 0, spacialWindow: true, delegate
+		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, localizedString, "center", 0, isAnimate: true, delegate
 		{
 			DialogController.GetInstance().HideCommonWindow();
 			DialogController.GetInstance().dialogUI.RemoveModal();
@@ -590,9 +590,9 @@ public class OptionView : MonoBehaviour
 	{
 		DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 		GameObject roomMessagePannelPref = RoomViewController.GetInstance().roomMessagePannelPref;
-		string text = string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Text", hasCovertMacro: false), new object[0]);
+		string text = string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Text"), new object[0]);
 		DialogController.GetInstance().dialogUI.AddModal();
-		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, text, "center", 0, spacialWindow: true, delegate
+		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, text, "center", 0, isAnimate: true, delegate
 		{
 			DialogController.GetInstance().HideCommonWindow();
 			DRAudioManager.GetInstance().PlaySE("system_button_possitive");
@@ -629,7 +629,7 @@ public class OptionView : MonoBehaviour
 		SystemUIController.GetInstance().HideConnectionLoopText();
 		GameObject messagePannelPref = DialogController.GetInstance().dialogUI.messagePannelPref;
 		string[] array = new string[1];
-		array[0] = ((!flag) ? string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Nothing", hasCovertMacro: false), new object[0]) : string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Complete", hasCovertMacro: false), new object[0]));
+		array[0] = ((!flag) ? string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Nothing"), new object[0]) : string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Complete"), new object[0]));
 		if (flag)
 		{
 			SaveDataManager.GetInstance().PersistentData.isRestoredItem = true;
@@ -652,9 +652,9 @@ public class OptionView : MonoBehaviour
 	{
 		DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 		GameObject roomMessagePannelPref = RoomViewController.GetInstance().roomMessagePannelPref;
-		string text = string.Format(LocalizedStringManager.GetInstance().getLocalizedString("ReloadResource_Text", hasCovertMacro: false), new object[0]);
+		string text = string.Format(LocalizedStringManager.GetInstance().getLocalizedString("ReloadResource_Text"), new object[0]);
 		DialogController.GetInstance().dialogUI.AddModal();
-		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, text, "center", 0, spacialWindow: true, delegate
+		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, text, "center", 0, isAnimate: true, delegate
 		{
 			DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 			// Clearing the download date before saving and reloading makes the next scene load

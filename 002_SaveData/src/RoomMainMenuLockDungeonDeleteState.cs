@@ -42,7 +42,7 @@ public class RoomMainMenuLockDungeonDeleteState : StateMachine
 		// when the delete is confirmed.
 		layer.transform.localScale = new Vector3(3f, 3f, 1f);
 		string message = LocalizedStringManager.GetInstance().getLocalizedString("UI_LockDungeon_024");
-		DialogController.GetInstance().ShowCommonSelectWindow(layer, message, "center", 0, show: false, delegate
+		DialogController.GetInstance().ShowCommonSelectWindow(layer, message, "center", 0, isAnimate: false, delegate
 		{
 			roomView.GetLockDungeonListView().DeleteSelectedItems();
 			DRAudioManager.GetInstance().PlaySE("system_button_possitive");

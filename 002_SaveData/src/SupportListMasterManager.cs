@@ -117,7 +117,7 @@ public class SupportListMasterManager
 			}else{
 				CheckSupportList(successCallback,errorCallback,supportList,updateDate);
 			}
-		}, progressCallback: null, zipPass: zipPass, needCopyOnly: true, needClearSaveFolder:false);
+		}, callbackProgress: null, password: zipPass);
 
 	}
 	public void CheckSupportList(Action<SupportListMasterData []> successCallback, Action<string> errorCallback, List<SupportListMasterData> supportList, string updateDate){
@@ -172,7 +172,7 @@ public class SupportListMasterManager
 				errorCallback (error);
 			}
 			
-		}, progressCallback: null, zipPass: zipPass, needCopyOnly: true, needClearSaveFolder:false);
+		}, callbackProgress: null, password: zipPass);
 		
 	}
 	
