@@ -403,7 +403,7 @@ public class GameChargePlayerState : StateMachine
 					MapItemView view = GameViewController.GetInstance().GetMapView().GetMapTrapView(trapInfo.floorTrapID);
 					if (view != null)
 					{
-						view.PlayAnimation(MapItemView.eAnim.FadeIn);
+						view.PlayAnimation(MapItemView.eAnim.FadeIn, null, false);
 					}
 				}
 			}
@@ -1648,7 +1648,7 @@ public class GameChargePlayerState : StateMachine
 					MapItemView view = GameViewController.GetInstance().GetMapView().GetMapTrapView(trapInfo.floorTrapID);
 					if (view != null)
 					{
-						view.PlayAnimation(MapItemView.eAnim.In);
+						view.PlayAnimation(MapItemView.eAnim.In, null, false);
 						if(!String.IsNullOrEmpty(trapInfo.master.updateSE))
                         {
 							DRAudioManager.GetInstance().PlaySE(trapInfo.master.updateSE);

@@ -290,7 +290,7 @@ public class GamePenaltyState : StateMachine {
                         GameViewController.GetInstance().GetGameUIView().PlayDamageDisplay(penaltyDamage, playerPosition);
 
                         int afterPlayerHP = (int)Mathf.Max(beforePlayerHP - penaltyDamage, 0.0f);
-                        GameViewController.GetInstance().GetPlayerView().UpdateHPInfo(beforePlayerHP, afterPlayerHP);
+                        GameViewController.GetInstance().GetPlayerView().UpdateHPInfo(beforePlayerHP, afterPlayerHP, false);
                         // The callback fires when the damage animation ends, which lets that
                         // animation finish before the state change.
                         GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.PenaltyDamage, callback, false);

@@ -306,11 +306,11 @@ public partial class GameSkillFunctions : MonoBehaviour
 			DRAudioManager.GetInstance().PlaySE("dungeon_vanish");
 		});
 		if (target == "Player") {
-			GameViewController.GetInstance().GetPlayerView().PlayFallAnimation(time);
+			GameViewController.GetInstance().GetPlayerView().PlayFallAnimation(time, null);
 		} else {
 			var view = GameViewController.GetInstance().GetMapView().GetMonsterView(target);
 			if (view != null) {
-				view.PlayFallAnimation(time);
+				view.PlayFallAnimation(time, null);
 			}
 		}
 	}

@@ -367,7 +367,7 @@ public partial class GameSkillFunctions : MonoBehaviour
     {
 	    _isShowPakoWindow = false;
         GameViewController.GetInstance().GetGameUIView().GetItemInventoryView().GetPakoView().PlayAnimation(
-            PakoView.eAnim.DogIdle);
+            PakoView.eAnim.DogIdle, null);
 
         // Both the data list and the content views are cleared, so the refill below cannot produce
         // duplicate entries.
@@ -428,7 +428,7 @@ public partial class GameSkillFunctions : MonoBehaviour
                 pakoView.PlayMoveAnimation(distance, moveTime);
             }, () =>
             {
-                pakoView.PlayAnimation(PakoView.eAnim.Bow_NoWan);
+                pakoView.PlayAnimation(PakoView.eAnim.Bow_NoWan, null);
                 DRAudioManager.GetInstance().PlaySE("event_bark_pako");
                 DRAudioManager.GetInstance().PlaySE("dungeon_yuryopako_itemrecover");
             }, () =>

@@ -903,7 +903,7 @@ public partial class GameState : StateMachine
 				
 				// 仮設定
 				mapData[row, col].type = TileInfo.eType.Monster;
-				mapData[row, col].SetupTileObjectInfo(monsterID, tempFloorMonstereID);
+				mapData[row, col].SetupTileObjectInfo(monsterID, tempFloorMonstereID, null);
 				
 				UpdateCurrentMonsterStatusArray();
 				TileEnemyInfo info = mapData[row, col].objectInfo as TileEnemyInfo;
@@ -1131,7 +1131,7 @@ public partial class GameState : StateMachine
 			if (mapData[row, col].type == TileInfo.eType.Normal)
 			{
 				mapData[row, col].type = TileInfo.eType.Item;
-				mapData[row, col].SetupTileObjectInfo(itemID);
+				mapData[row, col].SetupTileObjectInfo(itemID, null, null);
 				TileItemInfo info = mapData[row, col].objectInfo as TileItemInfo;
 				if (info != null)
 				{

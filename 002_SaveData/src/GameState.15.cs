@@ -54,7 +54,7 @@ public partial class GameState : StateMachine
 		GameViewController.GetInstance().GetGameUIView().PlayDamageDisplay(damage, playerPos);
         // Passed as a negative delta; with Iron this is a zero change.
         player.status.UpdateCurrentHP(-damage);
-        GameViewController.GetInstance().GetPlayerView().UpdateHPInfo(beforeHp, afterHp);
+        GameViewController.GetInstance().GetPlayerView().UpdateHPInfo(beforeHp, afterHp, false);
         UpdateChallengeMissionResultWhenPenaltyDamage();
 
         // ダメージのアニメーション

@@ -123,12 +123,12 @@ public partial class GameState : StateMachine {
 
 			foreach( MapItemView mapItemView in trapPitfallViewList ) {
 				if( mapItemView != null && mapItemView.GetActive() && mapItemView.GetCurrentAnim() != nextAnim )  {
-					// A pitfall still at None is never sent to Close, so untouched traps keep
+					// A pitfall still at Idle is never sent to Close, so untouched traps keep
 					// their initial look.
 					if( nextAnim == MapItemView.eAnim.Close && mapItemView.GetCurrentAnim() == MapItemView.eAnim.Idle ) {
 						//なにもしない
                     } else if( dragIndexList == null || dragIndexList.IndexOf( mapItemView.GetFloorIndex() ) < 0 || ( dragIndexList.Count > 0 && dragIndexList[dragIndexList.Count - 1] == mapItemView.GetFloorIndex() ) ) {
-						mapItemView.PlayAnimation( nextAnim );
+						mapItemView.PlayAnimation( nextAnim, null, false );
 					}
 				} else if( mapItemView == null ) {
 					Debug.LogWarning( "GameState UpdateAllPitfallAnimation view is null." );

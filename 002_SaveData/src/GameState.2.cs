@@ -801,7 +801,7 @@ public partial class GameState : StateMachine
 		// values.
 		if (levelupIndex == 0) {
 			// プレイヤーView内表示を更新
-			GameViewController.GetInstance().GetPlayerView().UpdateHPInfo(beforeHp, hp);
+			GameViewController.GetInstance().GetPlayerView().UpdateHPInfo(beforeHp, hp, false);
 		}
 		
 		// レベルアップのダイアログを表示

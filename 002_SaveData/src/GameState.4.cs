@@ -76,7 +76,7 @@ public partial class GameState : StateMachine
     public void CancelUseInventoryItem()
     {
         // 最後にリクエストに残ったインベントリアイテムを消す
-        RemoveLastRequestInventoryItem();
+        RemoveLastRequestInventoryItem(false);
         // Tempアイテムの削除
         GameViewController.GetInstance().GetPlayerView().GetTempItemView().RemoveItemContent();
         // アイテム使用待機を解除

@@ -333,7 +333,7 @@ public partial class GameState : StateMachine
             if (index == 0)
             {
                 bool isConfusion = callerStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Confusion) || callerStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Drunk);
-                callerView.PlayAttackTween(direction, isConfusion: isConfusion);
+                callerView.PlayAttackTween(direction, isConfuse: isConfusion);
             }
         }
 
@@ -579,7 +579,7 @@ public partial class GameState : StateMachine
         if(callerStatus != null && callerView != null)
         {
             bool isConfusion = callerStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Confusion) || callerStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Drunk);
-            callerView.PlayAttackTween(confuseDirection, isConfusion: isConfusion);
+            callerView.PlayAttackTween(confuseDirection, isConfuse: isConfusion);
 
             // Up lowers y and Down raises it, matching the map's row order.
             Vector2 targetIndex = callerStatus.GetCurrentIndex();

@@ -200,7 +200,7 @@ public partial class GameState : StateMachine
             _isDarknessFloor = false;
             GameViewController.GetInstance().GetDarknessFloorView().SetActiveDarknessCircle(false);
             GameViewController.GetInstance().GetDarknessFloorView().RemoveGuideWall();
-            GameViewController.GetInstance().GetPlayerView().SetDarknessFloorView( null );
+            GameViewController.GetInstance().GetPlayerView().SetDarknessFloorView( null, 0f );
         }
 
         // 特殊フロアドア
@@ -296,7 +296,7 @@ public partial class GameState : StateMachine
         }
 
 		// RequestInventoryItemが残っていたら削除する
-        RemoveLastRequestInventoryItem();
+        RemoveLastRequestInventoryItem(false);
         // The leftover request item is removed before the state is reset, so its view content is
         // cleared first.
         GameViewController.GetInstance().GetPlayerView().GetTempItemView().RemoveItemContent();

@@ -578,7 +578,7 @@ public class MapViewController : MonoBehaviour
 
         _darknessFloorView.SetActiveDarknessCircle(false);
         _darknessFloorView.RemoveGuideWall();
-        _playerView.SetDarknessFloorView(null);
+        _playerView.SetDarknessFloorView(null, 0f);
 
         // 特殊扉のタイプを設定
         var specialDoorKeys = _mapView.GetSpecialDoorKeys();

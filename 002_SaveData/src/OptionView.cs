@@ -508,7 +508,7 @@ public class OptionView : MonoBehaviour
 		ReplayKitBridge.I.onStopRecordingWithErrorCallback = delegate
 		{
 			UpdateRecordingButton();
-			DialogController.GetInstance().ShowCommonWindow(DialogController.GetInstance().dialogUI.messagePannelPref, new string[1] { string.Format(LocalizedStringManager.GetInstance().getLocalizedString("Recording_Error", true), new object[0]) }, "center", 0, center_pivot: false, 0f, delegate
+			DialogController.GetInstance().ShowCommonWindow(DialogController.GetInstance().dialogUI.messagePannelPref, new string[1] { string.Format(LocalizedStringManager.GetInstance().getLocalizedString("Recording_Error", true), new object[0]) }, "center", 0, isAuto: false, 0f, delegate
 			{
 				DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 				ReplayKitBridge.DismissPreviewView();
@@ -634,7 +634,7 @@ public class OptionView : MonoBehaviour
 		{
 			SaveDataManager.GetInstance().PersistentData.isRestoredItem = true;
 		}
-		DialogController.GetInstance().ShowCommonWindow(messagePannelPref, array, "center", 0, center_pivot: false, 0f, delegate
+		DialogController.GetInstance().ShowCommonWindow(messagePannelPref, array, "center", 0, isAuto: false, 0f, delegate
 		{
 			DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 			DialogController.GetInstance().dialogUI.RemoveModal();

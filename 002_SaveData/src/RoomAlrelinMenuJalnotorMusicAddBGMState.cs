@@ -88,7 +88,7 @@ public class RoomAlrelinMenuJalnotorMusicAddBGMState : StateMachine
             if(playListCount + _tempAddBGMList.Count < 99)
             {
                 _tempAddBGMList.Add(bgmID);
-                view.SetSelectBGMListCell(bgmID, true);
+                view.SetSelectBGMListCell(bgmID, true, false);
             }
             else
             {
@@ -98,7 +98,7 @@ public class RoomAlrelinMenuJalnotorMusicAddBGMState : StateMachine
         else
         {
             _tempAddBGMList.Remove(bgmID);
-            view.SetSelectBGMListCell(bgmID, false);
+            view.SetSelectBGMListCell(bgmID, false, false);
         }
     }
 

@@ -114,8 +114,8 @@ public class RoomMainMenuDungeonDetailCheckAPState : StateMachine
 					pages,
 					"center",
 					0,
-					isAddCollider: false, pannelDistance: 0f,
-					evCloseCallback: () => {
+					isAuto: false, delay: 0f,
+					completeCallback: () => {
 						DRAudioManager.GetInstance().PlaySE( "system_button_negative" );
 						ChangeState( "RoomMainMenuDungeonDetailIdleState" );
 					}

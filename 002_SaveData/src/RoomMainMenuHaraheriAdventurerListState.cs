@@ -11,8 +11,8 @@ public class RoomMainMenuHaraheriAdventurerListState : RoomMainMenuDungeonListSt
 		PressDungeonListButtonAction();
 		// The list callback is cleared first so a second tap cannot start the transition twice.
 		RoomViewController.GetInstance().GetDungeonListView().SetOnPressButtonCallback(null);
-		RoomViewController.GetInstance().SetActiveMainMenu(active: false);
-		RoomViewController.GetInstance().SetActiveDungeonListView(active: false);
+		RoomViewController.GetInstance().SetActiveMainMenu(isActive: false);
+		RoomViewController.GetInstance().SetActiveDungeonListView(isActive: false);
 		DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 		Debug.Log("RoomMainMenuHaraheriAdventurerListState EvOnPressDungeonListButton id:" + RoomState.GetInstance().onSelectedDungeonInfo.id);
 		ChangeState("RoomMainMenuHaraheriAdventurerDetailState");

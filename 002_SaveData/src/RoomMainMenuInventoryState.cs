@@ -36,14 +36,14 @@ public class RoomMainMenuInventoryState : StateMachine
 
 	protected override void EvStateEnter()
 	{
-		RoomViewController.GetInstance().SetActiveMainMenu(active: false);
+		RoomViewController.GetInstance().SetActiveMainMenu(isActive: false);
 		RoomViewController.GetInstance().AddInventory();
 		ChangeSubState("RoomMainMenuInventoryIdleState");
 	}
 
 	protected override void EvStateExit()
 	{
-		RoomViewController.GetInstance().SetActiveMainMenu(active: true);
+		RoomViewController.GetInstance().SetActiveMainMenu(isActive: true);
 		RoomViewController.GetInstance().DestroyInventory();
 	}
 

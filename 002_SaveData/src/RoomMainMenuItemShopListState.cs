@@ -6,8 +6,8 @@ public class RoomMainMenuItemShopListState : RoomMainMenuDungeonListState
 	{
 		PressDungeonListButtonAction();
 		RoomViewController.GetInstance().GetDungeonListView().SetOnPressButtonCallback(null);
-		RoomViewController.GetInstance().SetActiveMainMenu(active: false);
-		RoomViewController.GetInstance().SetActiveDungeonListView(active: false);
+		RoomViewController.GetInstance().SetActiveMainMenu(isActive: false);
+		RoomViewController.GetInstance().SetActiveDungeonListView(isActive: false);
 		DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 		Debug.Log("RoomMainMenuItemShopListState EvOnPressDungeonListButton id:" + RoomState.GetInstance().onSelectedDungeonInfo.id);
 		// "NONE" is not recorded as a selected menu.

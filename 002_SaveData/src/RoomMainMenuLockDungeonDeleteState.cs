@@ -12,8 +12,8 @@ public class RoomMainMenuLockDungeonDeleteState : StateMachine
 		lockDungeonListView.onPressDeleteButtonCallBack = OnPressDeleteButton;
 		lockDungeonListView.onPressExitDeleteModeButtonCallBack = OnPressExitDeleteModeButton;
 		lockDungeonListView.SetOnPressLockDungeonListButtonCallback(OnPressLockDungeonListButton);
-		lockDungeonListView.SetItemsSelectable(selectable: true);
-		lockDungeonListView.SetUIsForDeleteMode(isDeleteMode: true);
+		lockDungeonListView.SetItemsSelectable(isSelectable: true);
+		lockDungeonListView.SetUIsForDeleteMode(isEnabled: true);
 	}
 
 	protected override void EvStateExit()
@@ -23,8 +23,8 @@ public class RoomMainMenuLockDungeonDeleteState : StateMachine
 		lockDungeonListView.onPressDeleteButtonCallBack = null;
 		lockDungeonListView.onPressExitDeleteModeButtonCallBack = null;
 		lockDungeonListView.SetOnPressLockDungeonListButtonCallback(null);
-		lockDungeonListView.SetItemsSelectable(selectable: false);
-		lockDungeonListView.SetUIsForDeleteMode(isDeleteMode: false);
+		lockDungeonListView.SetItemsSelectable(isSelectable: false);
+		lockDungeonListView.SetUIsForDeleteMode(isEnabled: false);
 	}
 
 	public void OnClose()

@@ -408,7 +408,7 @@ namespace SaveData
 					if ( y != dateAppendTime ) {
 
 						//年が変わったら表示
-						line = new ItemLogLine( y );
+						line = new ItemLogLine( y, true, false, false );
 						lines.Add( line );
 
 						dateAppendTime = y;
@@ -416,7 +416,7 @@ namespace SaveData
 
 					string str = " " + md + " " + typeAppendTime + " " + type3AppendTime;
 
-					line = new ItemLogLine( str );
+					line = new ItemLogLine( str, true, false, false );
 					lines.Add( line );
 				
 					date2AppendTime = dateStr;

@@ -2112,10 +2112,10 @@ namespace SaveData {
 		public void CheckCleanupTimeLeftThenInitLastCleanupServerTime(long timerApiSec, long pastSec) {
 			if (cleanupTimeLeft >= 0) {
 				SetLastCleanupTime(timerApiSec, pastSec + cleanupTimeLeft);
-				PlayerParamsManager.GetInstance().AddItemLog("CUTL: "+cleanupTimeLeft, UserItem.eLogType.I.ToString(), UserItem.eLogFrom.Unk.ToString());
-				PlayerParamsManager.GetInstance().AddItemLog("pastSec: "+pastSec, UserItem.eLogType.I.ToString(), UserItem.eLogFrom.Unk.ToString());
-				PlayerParamsManager.GetInstance().AddItemLog("lastCUST: "+lastCleanupServerTime, UserItem.eLogType.I.ToString(), UserItem.eLogFrom.Unk.ToString());
-				PlayerParamsManager.GetInstance().AddItemLog("** INIT CLEANUP TIME **", UserItem.eLogType.I.ToString(), UserItem.eLogFrom.Unk.ToString());
+				PlayerParamsManager.GetInstance().AddItemLog("CUTL: "+cleanupTimeLeft, UserItem.eLogType.I.ToString(), UserItem.eLogFrom.Unk.ToString(), 1);
+				PlayerParamsManager.GetInstance().AddItemLog("pastSec: "+pastSec, UserItem.eLogType.I.ToString(), UserItem.eLogFrom.Unk.ToString(), 1);
+				PlayerParamsManager.GetInstance().AddItemLog("lastCUST: "+lastCleanupServerTime, UserItem.eLogType.I.ToString(), UserItem.eLogFrom.Unk.ToString(), 1);
+				PlayerParamsManager.GetInstance().AddItemLog("** INIT CLEANUP TIME **", UserItem.eLogType.I.ToString(), UserItem.eLogFrom.Unk.ToString(), 1);
 				cleanupTimeLeft = -1;
 			}
 		}
