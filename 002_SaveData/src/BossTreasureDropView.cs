@@ -57,7 +57,7 @@ public class BossTreasureDropView : MonoBehaviour {
 					tmpVec += go.transform.localPosition;
 				}
 
-				dropBossContentsView.UpdatePosition(tmpVec, Vector3.zero, defaultDepth: 20, range: 15);
+				dropBossContentsView.UpdatePosition(tmpVec, Vector3.zero);
 			}
 		}
 	}

@@ -3108,7 +3108,7 @@ public class EventSequenceFunctions : MonoBehaviour
             Debug.LogError("@@@ ExecuteUnlockDuck( " + duckId + " )");
             break;
         }
-        PlayerParamsManager.GetInstance().updateAp(0);  //ストップしていたタイマーをリスタート
+        PlayerParamsManager.GetInstance().updateAp(0, false);  //ストップしていたタイマーをリスタート
     }
     //所持しているアヒル数を取得する
     public int ExecuteGetDuckTotal()

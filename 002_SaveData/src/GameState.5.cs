@@ -150,7 +150,7 @@ public partial class GameState : StateMachine {
 		GameObject prefab = FileUtility.LoadResource("Prefabs/Game/ItemWindow_Content") as GameObject;
 		GameObject viewObject = NGUITools.AddChild( GameViewController.GetInstance().GetUiDialogPanel(), prefab );
 		ItemContentView content = viewObject.GetComponent<ItemContentView>();
-		content.InitItemContent( null, null, "Star_00" );
+		content.InitItemContent( null, null, "Star_00", null );
 
 		string yesButtonText = LocalizedStringManager.GetInstance().getLocalizedString( "Game_InventoryButtonText_000" );
 		DialogController.GetInstance().ShowCommonItemSelectWindow( GameViewController.GetInstance().GetUiDialogPanel(), viewObject, 0, yesButtonText, name, description, "bottom", -100,

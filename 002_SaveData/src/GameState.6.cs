@@ -249,7 +249,7 @@ public partial class GameState : StateMachine
                 }
                 else
                 {
-                    GameSkillFunctions.GetInstance().PlaySingleTargetEffect(target, currentRoundAttackEffectName);
+                    GameSkillFunctions.GetInstance().PlaySingleTargetEffect(target, currentRoundAttackEffectName, "anime_1");
                 }
                 if (!string.IsNullOrEmpty(skillMasterData.roundAttackSEName))
                 {

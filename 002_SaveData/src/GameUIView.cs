@@ -977,7 +977,7 @@ public class GameUIView : MonoBehaviour {
 		// The name window is placed just above the reward item's local position, 0.1 units higher.
 		Vector2 pos = floorPerfectClearView.itemView.transform.localPosition;
 		pos.y += 0.1f;
-		DialogController.GetInstance().ShowSmallItemMessageWindow(UIRoot , "PERFECT_REWARD_ITEM" , name , pos );
+		DialogController.GetInstance().ShowSmallItemMessageWindow(UIRoot , "PERFECT_REWARD_ITEM" , name , pos , null );
 	}
 
 	public void PlayFloorPerfectClearFinish(Action callback) {

@@ -335,7 +335,7 @@ public class MapView : MonoBehaviour
 							if (floorTheme != DungeonsMasterData.eTheme.LonelyIsland) {
 								CreateSubTypeObject (col, row, mapData [col, row].subType, tileView, mapData, floorTheme, subTheme);
 							} else {
-								tileView.PlayLoopAnimation ();
+								tileView.PlayLoopAnimation (null);
 							}
 						} else if (mapData [col, row].subType == TileInfo.eSubType.Roof || mapData [col, row].subType == TileInfo.eSubType.Pipe) {
 							// tile and roof or pipe

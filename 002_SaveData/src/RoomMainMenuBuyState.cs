@@ -37,7 +37,7 @@ public class RoomMainMenuBuyState : StateMachine {
 
 		ItemShopListView view = RoomViewController.GetInstance().GetItemShopListView();
 		// Old value 0 with no animation shows the current gp at once.
-		view.UpdateGp(SaveDataManager.GetInstance().PlayerParams.gp, 0, isAnimation : false);
+		view.UpdateGp(SaveDataManager.GetInstance().PlayerParams.gp, 0, isAnim : false);
 		
 		int ownedNumMax = PlayerParamsManager.GetInstance().GetItemMax();
 		int ownedNumCurrent = SaveDataManager.GetInstance().PlayerParams.getUserItemNum();

@@ -43,7 +43,7 @@ public class RoomMainMenuHaraheriAdventurerDetailReturnState : StateMachine
 
 	private void OnExit()
 	{
-		RoomViewController.GetInstance().ShowAlrelin(visible: true);
+		RoomViewController.GetInstance().ShowAlrelin();
 		// This state only works as a substate of RoomMainMenuHaraheriAdventurerDetailState; under
 		// any other parent the cast yields null.
 		RoomMainMenuHaraheriAdventurerDetailState roomMainMenuHaraheriAdventurerDetailState = GetParentStateMachine() as RoomMainMenuHaraheriAdventurerDetailState;

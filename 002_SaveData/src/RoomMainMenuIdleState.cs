@@ -22,7 +22,7 @@ public class RoomMainMenuIdleState : StateMachine
 		}
 		if (RoomViewController.GetInstance().IsItemDetailOpen())
 		{
-			RoomViewController.GetInstance().RemoveItemDetailWindow(isForceDetailWindow: false);
+			RoomViewController.GetInstance().RemoveItemDetailWindow();
 		}
 	}
 

@@ -33,7 +33,7 @@ public class RoomRewardPlayDemoState : StateMachine
 			// After a bad-access purchase error the flow stops here and shows the error dialog; no
 			// transition to the event state happens.
 			if (PlayerParamsManager.GetInstance().purchaseState == ePurchaseState.BAD_ACCESS_ERROR) {
-				PlayerParamsManager.GetInstance().ShowInAppPurchaseErrorDialog();
+				PlayerParamsManager.GetInstance().ShowInAppPurchaseErrorDialog(-1);
 			} else {
 				// 次のステートへ
 				ChangeState("RoomRewardPlayEventState");

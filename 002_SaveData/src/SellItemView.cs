@@ -328,8 +328,8 @@ public class SellItemView : BaseItemView
         // The latest button for each actual ID is stored so that RemoveSetSellItem and
         // ResetItemData can reach it later.
         _iDict[actualItemID] = script_InventoryItemViewBtns;
-        UpdateLockIconStatusToButton(userItemID: _iiList[i].id, userItemActualID: actualItemID, inventryItemButton: script_InventoryItemViewBtns);
-        UpdateFavoriteIconStatusToButton(userItemID:_iiList[i].id, userItemActualID:actualItemID, inventryItemButton:script_InventoryItemViewBtns);
+        UpdateLockIconStatusToButton(itemID: _iiList[i].id, actualItemID: actualItemID, button: script_InventoryItemViewBtns);
+        UpdateFavoriteIconStatusToButton(itemID:_iiList[i].id, actualItemID:actualItemID, button:script_InventoryItemViewBtns);
 
         if (InventryItemManager.GetInstance().IsNew(actualItemID))
         {

@@ -343,7 +343,7 @@ public class ThiefSatoRoulette : MonoBehaviour
         var item = NGUITools.AddChild(this.gameObject, m_TatgetItemSpriteBase.gameObject);
         var animationItemPic = item.GetComponent<ThiefSatoItemPic>();
         animationItemPic.name = "GoldItemPic";
-        animationItemPic.Init(thiefSatoItemPic.itemId, thiefSatoItemPic.GetSizeRate());
+        animationItemPic.Init(thiefSatoItemPic.itemId, thiefSatoItemPic.GetSizeRate(), thiefSatoItemPic.isGoldModeItem);
         animationItemPic.transform.position = thiefSatoItemPic.transform.position;
         animationItemPic.transform.localScale = thiefSatoItemPic.transform.localScale;
 

@@ -648,7 +648,7 @@ public class ThiefSatoView : MonoBehaviour
         foreach (var direct in directonList)
         {
             if (GameSkillFunctions.GetInstance().IsExistTargetDirection(
-                "Player", target, direct))
+                "Player", target, direct, 1))
             {
                 found = true;
                 break;
@@ -688,7 +688,7 @@ public class ThiefSatoView : MonoBehaviour
             result = true;  // 3回目か、8回毎か、1/8の確率のいずれか
         }
 
-        GameSkillFunctions.GetInstance().SetStackEventFlagInfoIntValue(counterKey, count);
+        GameSkillFunctions.GetInstance().SetStackEventFlagInfoIntValue(counterKey, count, "bigreward|middlereward|smallreward");
 
         return result;
     }
