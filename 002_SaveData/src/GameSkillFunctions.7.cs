@@ -471,7 +471,7 @@ public partial class GameSkillFunctions : MonoBehaviour
                         // The map object is moved while the monster is hidden by the out
                         // animation. The monster status array and item ranges are then rebuilt,
                         // because they depend on positions.
-                        GameState.GetInstance().ReplaceMapObject(currentIndex, nextIndex, false);
+                        GameState.GetInstance().ReplaceMapObject(currentIndex, nextIndex, false, null);
                         GameState.GetInstance().UpdateCurrentMonsterStatusArray();
                         GameState.GetInstance().UpdateItemRange();
 

@@ -481,7 +481,7 @@ public partial class GameSkillFunctions : MonoBehaviour
             // used.
             if (delay == 0f)
             {
-                GameViewController.GetInstance().ShowDialogWindow(texts, "bottom");
+                GameViewController.GetInstance().ShowDialogWindow(texts, "bottom", null);
             }
             else
             {

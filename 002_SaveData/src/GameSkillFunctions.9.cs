@@ -191,7 +191,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 			              {
 				OnCompleteFunction();
 			},
-			              easeType, time, isRevertSide:false, resetRenderQueue:renderQueue);
+			              easeType, time, isSetRenderQueue:false, renderQueue:renderQueue);
 		}
 	}
 

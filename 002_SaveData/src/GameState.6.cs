@@ -392,7 +392,7 @@ public partial class GameState : StateMachine
                 {
                     NextPlayAction(callback, caller, target, targetsStatus, results, index, exeAttackInfo);
                 }
-            }, caller, targetStatus.floorUniqueID, isCritical, exeAttackInfo, isPlayRoundEffect: (isRoundAttack && index > 0));
+            }, caller, targetStatus.floorUniqueID, isCritical, exeAttackInfo, isRoundAttack: (isRoundAttack && index > 0));
         }
 
         // Non-final results advance here on a timer rather than from the damage callback, so
@@ -433,9 +433,7 @@ public partial class GameState : StateMachine
 
         GameBaseStatus targetStatus = targetsStatus[index];
 
-        // The unexecuted-attack sound plays when no attack animation ran, during a sweep, or when
-        // there are several targets.
-        PlayMissAnimation(null, caller, targetStatus.floorUniqueID, exeAttackInfo.hitEffectName, exeAttackInfo.flyEffectName, exeAttackInfo.flyEffectSpeed, isPlayRoundEffect: isPlayRoundEffect, attachEffectName: exeAttackInfo.attachEffectName, isPlayUnExecSE: exeAttackInfo.attackAnimName == "None" || isPlayRoundEffect || targetsStatus.Length > 1);
+        PlayMissAnimation(null, caller, targetStatus.floorUniqueID, exeAttackInfo.hitEffectName, exeAttackInfo.flyEffectName, exeAttackInfo.flyEffectSpeed, isPlayRoundEffect: isPlayRoundEffect, attachEffectName: exeAttackInfo.attachEffectName);
 
         // The final result waits the whole battle wait time; earlier results wait only when an
         // attack animation is used.

@@ -360,7 +360,7 @@ public partial class GameState : StateMachine
                 // not.
                 monsterView.SetHPBarView( hpBarView, status_dt.type == MonsterMasterData.eType.Boss, status_dt.type != MonsterMasterData.eType.Boss || status_dt.monsterLevel <= 1 );
                 monsterView.SetHPInfo( status_dt.currentHP, status_dt.GetCurrentMaxHP(), status_dt.type == MonsterMasterData.eType.Boss );
-                monsterView.SetScale( status_dt.ssObjectScale * status_dt.scaleRate );
+                monsterView.SetScale( status_dt.ssObjectScale * status_dt.scaleRate, 0f );
                 monsterView.GetHPBarView().UpdateHPBarHeight( status_dt.monsterSize, status_dt.ssObjectScale * status_dt.scaleRate );
 
                 // モンスターごとの制限時間表示の設定

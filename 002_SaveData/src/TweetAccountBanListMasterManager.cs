@@ -106,8 +106,8 @@ public class TweetAccountBanListMasterManager {
 		string zipPass = AppInfo.zipPass;
 		string savedPath = SAVE_FOLDER_NAME + '/';
 		StreamAssetDownloader.GetInstance().UnpackResources(zipName, savedPath, zipPass, 
-		                                                    isLocalFile : true,
-		                                                    completeCallback : (() => {
+		                                                    delay : true,
+		                                                    delayCallback : (() => {
 
 			//ここからリストを読み込む
 			string data = null;
