@@ -98,7 +98,7 @@ public class InventoryProtectionView : BaseItemView
                 // cates[0] is the category prefix of the id (the part before the first "_"). It
                 // also selects the Helmet/Armor/Shield branch in UpdateItemObj, so ids are
                 // expected to start with one of those words.
-                Dictionary<string, System.Object> enhanceData = EnhanceMatrixMasterManager.GetInstance().GetEnhanceMatrixLevelData(cates[0], ed.enhanceMatrixType, "level_" + enhanceLevel);
+                SLua.LuaTable enhanceData = EnhanceMatrixMasterManager.GetInstance().GetEnhanceMatrixLevelData(cates[0], ed.enhanceMatrixType, "level_" + enhanceLevel);
                 numPerformance = int.Parse(enhanceData[eEnhanceMatrixLevel.def.ToString()].ToString());
                 numPerformance += ed.def;
             }

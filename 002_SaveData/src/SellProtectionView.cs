@@ -119,7 +119,7 @@ public class SellProtectionView : BaseItemView
 			// level plus the master def; for example a matrix def of 12 on a master def of 30
 			// gives 46.
 			if (level != "0") {
-				Dictionary<string, object> enhanceLevelAndParamData = EnhanceMatrixMasterManager.GetInstance().GetEnhanceMatrixLevelData(splitStrs[0], emd.enhanceMatrixType, "level_" + level);
+				SLua.LuaTable enhanceLevelAndParamData = EnhanceMatrixMasterManager.GetInstance().GetEnhanceMatrixLevelData(splitStrs[0], emd.enhanceMatrixType, "level_" + level);
 				def = int.Parse(enhanceLevelAndParamData["def"].ToString());
 				def += emd.def;
 			}
