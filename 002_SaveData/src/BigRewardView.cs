@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using VelteLio.Unity.Timers;
 
 /// <summary>
 /// クエスト結果表示

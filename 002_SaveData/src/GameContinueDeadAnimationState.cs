@@ -1,4 +1,3 @@
-using MultiEvent;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

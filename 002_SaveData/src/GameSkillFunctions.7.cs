@@ -4,8 +4,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEditor;
-using Torlatia.GunGirl;
 using SLua;
 
 public partial class GameSkillFunctions : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SimpleJSON_DR;
 
 public partial class GameState : StateMachine
 {

@@ -1,6 +1,4 @@
-using DungeonsMasterData;
 using ICSharpCode.SharpZipLib.Zip;
-using MasterDataTable;
 using System;
 using System.Collections;
 using System.Collections.Generic;

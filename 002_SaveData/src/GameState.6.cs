@@ -5,8 +5,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MaterialUI;
-using GameDataEditor;
 using System.Linq;
 
 public partial class GameState : StateMachine

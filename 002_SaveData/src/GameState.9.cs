@@ -1,7 +1,4 @@
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
-using FullSerializer;
-using DG.Tweening;
 using System;
 
 public partial class GameState : StateMachine {

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TALVORA.Mst;
 using UnityEngine;
-using TALVORA.Common;
-using TALVORA.R2Room.MyRoom.Define;
-using Master;
-using Belvilor.UI;
 using SLua;
 
 /// <summary>

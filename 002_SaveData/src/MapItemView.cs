@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DebugTools;
 using Library_SpriteStudio;
 using UnityEngine;
 

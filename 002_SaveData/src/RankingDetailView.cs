@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using dr1_config;
 
 /// <summary>
 /// ランキング詳細

@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 /// <summary>

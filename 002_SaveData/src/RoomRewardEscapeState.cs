@@ -1,4 +1,3 @@
-using DataTable;
 
 /// <summary>
 /// ホーム画面->報酬画面->リザルト状態.

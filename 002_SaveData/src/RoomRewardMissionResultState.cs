@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Network;
 using SaveData;
-using TownData;
 
 /// <summary>
 /// Room報酬ミッション結果画面ステートマシン.

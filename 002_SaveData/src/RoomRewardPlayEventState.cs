@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Network;
 using SaveData;
-using TownData;
 
 /// <summary>
 /// Room報酬演出画面Eventステートマシン.

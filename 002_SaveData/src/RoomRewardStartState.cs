@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Network;
 using SaveData;
-using Town;
 
 /// <summary>
 /// Room報酬画面初期化ステートマシン.

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Network;
 using SaveData;
-using TownData;
 
 /// <summary>
 /// エスケープ時の演出処理に使うパラメータ.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Network;
-using ItemData;
 
 /// <summary>
 /// Room商店ガチャ購入ステートマシン.

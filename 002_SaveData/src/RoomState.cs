@@ -1,5 +1,4 @@
 using System;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.PostProcessing;
 

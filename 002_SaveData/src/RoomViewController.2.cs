@@ -1,16 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using CodeStage.AntiCheat.ObscuredTypes;
-using Info = DgInfomationViewController.Info;
-using InspectionSettings = InspectionValue.InspectionSettings;
 
 using System;
 using System.Linq;
-using SpriteStudio;
 
-using CommonEventAPI.Util;
-using TitleView = TitleViewController.TitleView;
 
 public partial class RoomViewController : MonoBehaviour
 {

@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Library_SpriteStudio.KeyFrame;
 using SaveData;
-using MiniJSON;
 public partial class RoomViewController : MonoBehaviour
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-using RoomViewControllerSystemDefine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -6,9 +5,7 @@ using System.Xml.Schema;
 using System;
 using System.Security.Cryptography.X509Certificates;
 using ICSharpCode.SharpZipLib.Zip;
-using VideoAdsManagerSystemDefine;
 
-using STONE_GROUP = RoomDetailManager.eStoneGroup;
 using UnityEngine;
 using PointGroup = System.String;
 

@@ -1,4 +1,3 @@
-using Metaps.Gameguide;
 using System;
 using LitJson;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Metaps.Gameguide;
 using LitJson;
 using UnityEngine;
 

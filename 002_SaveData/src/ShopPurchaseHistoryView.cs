@@ -1,4 +1,3 @@
-using Metaps.Gameguide;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;

@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Security.Cryptography;
 using LitJson;
 using System.Xml.Serialization;
-using gulliver;
-using gulliver.initializer;
 
 public class SupportMovingView : MonoBehaviour
 {
