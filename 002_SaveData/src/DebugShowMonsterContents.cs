@@ -233,8 +233,8 @@ public class DebugShowMonsterContents : MonoBehaviour
 
 		// The two upper labels show the raw localized IDs at heights 60 and 45. The lowest, at
 		// height 20, shows the localized name.
-		GameViewController.GetInstance().ShowSmallMessageWindow ("ShowMonsterContents1", monsterNameId, Vector2.up * 60f);
-		GameViewController.GetInstance().ShowSmallMessageWindow ("ShowMonsterContents2", monsterDescriptionId, Vector2.up * 45f);
+		GameViewController.GetInstance().ShowSmallMessageWindow ("ShowMonsterContents1", monsterNameId, Vector2.up * 60f, null);
+		GameViewController.GetInstance().ShowSmallMessageWindow ("ShowMonsterContents2", monsterDescriptionId, Vector2.up * 45f, null);
 		GameViewController.GetInstance().ShowSmallMessageWindow("ShowMonsterContents", name , Vector2.up * 20f, null);
 
 		// The prefab is loaded and instantiated on every call. CloseMonsterContent destroys the

@@ -808,7 +808,7 @@ public partial class GameState : StateMachine {
                         }));
                     }));
                 }));
-            }),skipStopAnimation);
+            },skipStopAnimation));
         } else {
             if (callback != null) {
                 callback();

@@ -546,7 +546,7 @@ public class InventoryView : BaseInventory
 		//======================Idleアニメーション End=================
 
 		//プレイヤー着せ替え
-		PlayerParams playerParams = SaveDataManager.GetInstance().PlayerParams;
+		SaveData.PlayerParams playerParams = SaveDataManager.GetInstance().PlayerParams;
 		string weaponID = playerParams.weapon;
 		string shieldID = playerParams.shield;
 		string armorID = playerParams.armor;

@@ -52,8 +52,8 @@ public class RoomMainMenuLockDungeonDeleteState : StateMachine
 			// Expiration data is rewritten and the view rebuilt after deleting, so the list
 			// matches the save.
 			roomMainMenuLockDungeonState.UpdateExpirationDateSaveData();
-			RoomViewController.GetInstance().DestroyLockDungeonView(isForceDetailWindow: false);
-			RoomViewController.GetInstance().AddLockDungeonView(isForceDetailWindow: false);
+			RoomViewController.GetInstance().DestroyLockDungeonView();
+			RoomViewController.GetInstance().AddLockDungeonView();
 			ChangeState<RoomMainMenuLockDungeonListState>();
 		}, delegate
 		{
