@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SkillMasterData = CustomDataOuter.MasterDataDefine.SkillMasterData;
 
 public class GameChargePlayerState : StateMachine
 {
@@ -208,7 +207,7 @@ public class GameChargePlayerState : StateMachine
 
 			GameViewController.GetInstance().GetMapView().GetStartDoorView().PlayAnimation(DoorView.eAnim.Closing, delegate
 			{
-				GameViewController.GetInstance().GetMapView().GetStartDoorView().PlayAnimation(DoorView.eAnim.Close);
+				GameViewController.GetInstance().GetMapView().GetStartDoorView().PlayAnimation(DoorView.eAnim.Close, null);
 				DRAudioManager.GetInstance().PlaySE("dungeon_doorclose", 2f);
             });
 		}
@@ -403,7 +402,7 @@ public class GameChargePlayerState : StateMachine
 					MapItemView view = GameViewController.GetInstance().GetMapView().GetMapTrapView(trapInfo.floorTrapID);
 					if (view != null)
 					{
-						view.PlayAnimation(MapItemView.eAnim.FadeIn);
+						view.PlayAnimation(MapItemView.eAnim.FadeIn, null, false);
 					}
 				}
 			}
@@ -713,7 +712,7 @@ public class GameChargePlayerState : StateMachine
 															if (elevatorDoorView != null)
 															{
 																int queue = 3210;
-																elevatorDoorView.PlayAnimation(DoorView.eAnim.Owl_BgFadeOut);
+																elevatorDoorView.PlayAnimation(DoorView.eAnim.Owl_BgFadeOut, null);
 																elevatorDoorView.SetOffsetDrawQueue(queue);
 															}
 														}
@@ -1572,7 +1571,7 @@ public class GameChargePlayerState : StateMachine
 
 		TileTrapInfo trapInfo = this.GetCurrentTileObjectInfo() as TileTrapInfo;
 
-		if(trapInfo != null && (trapInfo.state == TileTrapInfo.eState.NotYet || trapInfo.state == TileTrapInfo.eState.Active))
+		if(trapInfo != null && (trapInfo.state == TileTrapInfo.eState.Idle || trapInfo.state == TileTrapInfo.eState.Active))
         {
 			// Only Stepped traps with turns left fire here. Any other trap falls through to the
 			// common tail and reports its current state.
@@ -1602,7 +1601,7 @@ public class GameChargePlayerState : StateMachine
 					{
 						trapInfo.state = TileTrapInfo.eState.Used;
 					}
-					else if (trapInfo.state == TileTrapInfo.eState.NotYet)
+					else if (trapInfo.state == TileTrapInfo.eState.Idle)
 					{
 						trapInfo.state = TileTrapInfo.eState.Active;
 						GameState.GetInstance().UpdateChallengeMissionResultWhenChangeTrapState(trapInfo.master.trapID);
@@ -1648,7 +1647,7 @@ public class GameChargePlayerState : StateMachine
 					MapItemView view = GameViewController.GetInstance().GetMapView().GetMapTrapView(trapInfo.floorTrapID);
 					if (view != null)
 					{
-						view.PlayAnimation(MapItemView.eAnim.In);
+						view.PlayAnimation(MapItemView.eAnim.In, null, false);
 						if(!String.IsNullOrEmpty(trapInfo.master.updateSE))
                         {
 							DRAudioManager.GetInstance().PlaySE(trapInfo.master.updateSE);

@@ -1,4 +1,3 @@
-using MultiEvent;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -115,7 +114,7 @@ public class GameContinueDeadAnimationState : StateMachine
 			GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.Dead, () =>
             {
                 ChangeState("GameContinueCheckResurrectionState");
-            });
+            }, false);
 		}		
 	}
 	

@@ -83,7 +83,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 						var animation = enemy.status == null ? MonsterView.eAnim.Die : enemy.status.GetReplaceDieAnimation(MonsterView.eAnim.Die, swipeDirection);
 						view.PlayAnimation(animation, () => {
 							view.SetActiveSprite(false);
-						});
+						}, false);
 					}
 				}
 			}
@@ -143,7 +143,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 				// handled again.
 				if (tileInfo.type == TileInfo.eType.Goal) {
 					GameViewController.GetInstance().GetMapView().GetGoalDoorView().gameObject.SetActive(isActive);
-					var tileType = isActive ? TileView.eType.Forward : TileView.eType.Wall;
+					var tileType = isActive ? TileView.eType.Door : TileView.eType.Block;
 					var tileDesignID = isActive ? tileInfo.designID : 0;
 					GameViewController.GetInstance().GetMapView().SetTileSpriteWithType(i, j, tileType, TileInfo.eSubType.None, tileDesignID);
 					break;
@@ -187,13 +187,13 @@ public partial class GameSkillFunctions : MonoBehaviour
 	public void PlayStartDoorAnimation(string animName)
 	{
 		var anim = (DoorView.eAnim)Enum.Parse(typeof(DoorView.eAnim), animName);
-		GameViewController.GetInstance().GetMapView().GetStartDoorView().PlayAnimation(anim);
+		GameViewController.GetInstance().GetMapView().GetStartDoorView().PlayAnimation(anim, null);
 	}
 
 	public void GoalStartDoorAnimation(string animName)
 	{
 		var anim = (DoorView.eAnim)Enum.Parse(typeof(DoorView.eAnim), animName);
-		GameViewController.GetInstance().GetMapView().GetGoalDoorView().PlayAnimation(anim);
+		GameViewController.GetInstance().GetMapView().GetGoalDoorView().PlayAnimation(anim, null);
 	}
 
 	// イベント再生
@@ -306,11 +306,11 @@ public partial class GameSkillFunctions : MonoBehaviour
 			DRAudioManager.GetInstance().PlaySE("dungeon_vanish");
 		});
 		if (target == "Player") {
-			GameViewController.GetInstance().GetPlayerView().PlayFallAnimation(time);
+			GameViewController.GetInstance().GetPlayerView().PlayFallAnimation(time, null);
 		} else {
 			var view = GameViewController.GetInstance().GetMapView().GetMonsterView(target);
 			if (view != null) {
-				view.PlayFallAnimation(time);
+				view.PlayFallAnimation(time, null);
 			}
 		}
 	}

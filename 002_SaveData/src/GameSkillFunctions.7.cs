@@ -4,8 +4,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEditor;
-using Torlatia.GunGirl;
 using SLua;
 
 public partial class GameSkillFunctions : MonoBehaviour
@@ -471,12 +469,12 @@ public partial class GameSkillFunctions : MonoBehaviour
                         // The map object is moved while the monster is hidden by the out
                         // animation. The monster status array and item ranges are then rebuilt,
                         // because they depend on positions.
-                        GameState.GetInstance().ReplaceMapObject(currentIndex, nextIndex, false);
+                        GameState.GetInstance().ReplaceMapObject(currentIndex, nextIndex, false, null);
                         GameState.GetInstance().UpdateCurrentMonsterStatusArray();
                         GameState.GetInstance().UpdateItemRange();
 
                         StartCoroutine(DelayOnCompleteMoveToEmptyTile(view, inAnimName, interval));
-                    });
+                    }, false);
             }
             else
             {
@@ -498,7 +496,7 @@ public partial class GameSkillFunctions : MonoBehaviour
         view.PlayAnimation(inAnim, () =>
             {
                 OnCompleteFunction();
-            });
+            }, true);
     }
 
     /// <summary>

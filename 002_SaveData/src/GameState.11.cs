@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ValraLix;
 
 /// <summary>
 /// ゲーム中の状態
@@ -438,7 +437,7 @@ public partial class GameState : StateMachine
 	{
 		Vector2 currentIndex = monsterStatus.GetCurrentIndex();
 		TileInfo tileInfo = currentMapData[(int)currentIndex.y, (int)currentIndex.x];
-		if (monsterStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Fire) && tileInfo.subType == TileInfo.eTypeSub.None)
+		if (monsterStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Fire) && tileInfo.subType == TileInfo.eSubType.None)
 		{
 			if (delay <= 0.0f)
 			{
@@ -779,7 +778,7 @@ public partial class GameState : StateMachine
                                             {
                                                 ExecuteNextOnDeadMonsterSkill(index, callback);
                                             }, null, true);
-                                        });
+                                        }, false);
 					                }
 					                else
 					                {
@@ -903,7 +902,7 @@ public partial class GameState : StateMachine
 				
 				// 仮設定
 				mapData[row, col].type = TileInfo.eType.Monster;
-				mapData[row, col].SetupTileObjectInfo(monsterID, tempFloorMonstereID);
+				mapData[row, col].SetupTileObjectInfo(monsterID, tempFloorMonstereID, null);
 				
 				UpdateCurrentMonsterStatusArray();
 				TileEnemyInfo info = mapData[row, col].objectInfo as TileEnemyInfo;
@@ -1131,7 +1130,7 @@ public partial class GameState : StateMachine
 			if (mapData[row, col].type == TileInfo.eType.Normal)
 			{
 				mapData[row, col].type = TileInfo.eType.Item;
-				mapData[row, col].SetupTileObjectInfo(itemID);
+				mapData[row, col].SetupTileObjectInfo(itemID, null, null);
 				TileItemInfo info = mapData[row, col].objectInfo as TileItemInfo;
 				if (info != null)
 				{

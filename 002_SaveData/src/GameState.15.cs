@@ -30,7 +30,7 @@ public partial class GameState : StateMachine
             EffectParentView effectParent = GameViewController.GetInstance().GetEffectParentView();
             string loadEffectName = "Player_Metamorphosis";
             effectParent.AddEffect(loadEffectName, "Effect_02", GameViewController.GetInstance().GetPlayerView().GetPosition());
-            effectParent.PlayEffect(loadEffectName, "anime_1", true, 1);
+            effectParent.PlayEffect(loadEffectName, "anime_1", true, 1, null);
         }
         //ゴースト状態ならダメージを食らった時点で解除
 		if (player.status.HasPhaseType(PhaseChangeMasterData.eType.Ghost, true))
@@ -54,7 +54,7 @@ public partial class GameState : StateMachine
 		GameViewController.GetInstance().GetGameUIView().PlayDamageDisplay(damage, playerPos);
         // Passed as a negative delta; with Iron this is a zero change.
         player.status.UpdateCurrentHP(-damage);
-        GameViewController.GetInstance().GetPlayerView().UpdateHPInfo(beforeHp, afterHp);
+        GameViewController.GetInstance().GetPlayerView().UpdateHPInfo(beforeHp, afterHp, false);
         UpdateChallengeMissionResultWhenPenaltyDamage();
 
         // ダメージのアニメーション
@@ -72,7 +72,7 @@ public partial class GameState : StateMachine
 					{
 						GameViewController.GetInstance().GetPlayerView().PlayAnimation(afterDamageAnim);
 					}
-				});
+				}, false);
 		}
 
         DRAudioManager.GetInstance().PlaySE("dungeon_wisp");
@@ -732,7 +732,7 @@ public partial class GameState : StateMachine
                     if (treasureInfo != null)
                     {
                         // ミミックでない場合
-                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.None)
+                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.Unknown)
                         {
                             MapItemView mapItemView = GameViewController.GetInstance().GetMapView().GetMapItemView(row, col);
 
@@ -769,7 +769,7 @@ public partial class GameState : StateMachine
                     if (treasureInfo != null)
                     {
                         // ミミックでない場合
-                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.None)
+                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.Unknown)
                         {
                             MapItemView mapItemView = GameViewController.GetInstance().GetMapView().GetMapItemView(row, col);
 
@@ -815,7 +815,7 @@ public partial class GameState : StateMachine
                     if (treasureInfo != null)
                     {
                         // ミミックでない場合
-                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.None)
+                        if (treasureInfo.contentsType != TileTreasureInfo.eContentsType.Unknown)
                         {
                             // Each non-mimic chest adds its contentsValue; e.g. chests worth 100
                             // and 50 give a total of 150.

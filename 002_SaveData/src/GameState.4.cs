@@ -1,6 +1,4 @@
-using DungeonsMasterData;
 using ICSharpCode.SharpZipLib.Zip;
-using MasterDataTable;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -76,7 +74,7 @@ public partial class GameState : StateMachine
     public void CancelUseInventoryItem()
     {
         // 最後にリクエストに残ったインベントリアイテムを消す
-        RemoveLastRequestInventoryItem();
+        RemoveLastRequestInventoryItem(false);
         // Tempアイテムの削除
         GameViewController.GetInstance().GetPlayerView().GetTempItemView().RemoveItemContent();
         // アイテム使用待機を解除
@@ -116,7 +114,7 @@ public partial class GameState : StateMachine
         {
             switch (skillMasterData.rangeDisplay)
             {
-                case SkillMasterData.eRangeDisplay.Default:
+                case SkillMasterData.eRangeDisplay.Target:
                     switch (actorID)
                     {
                         // "All" covers the player's tile plus every monster, item and treasure
@@ -385,7 +383,7 @@ public partial class GameState : StateMachine
                     isSelectThrowAwayItem = true;
 
                     // プレイヤーのアイテムゲットはこちらで出るように
-                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null);
+                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null, false);
                     DRAudioManager.GetInstance().PlaySE("dungeon_itemget");
                     localPosition = GameViewController.GetInstance().GetPlayerView().GetPosition();
                     GameViewController.GetInstance().ShowSmallMessageWindow("GetItem", itemInfo.itemParam.master.GetLocalizedName(), localPosition, null, getItemInterval);
@@ -532,7 +530,7 @@ public partial class GameState : StateMachine
             // Only its close animation is played here.
             if (!isMaxInventory)
             {
-                GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null);
+                GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null, false);
                 Vector2 position = GameViewController.GetInstance().GetPlayerView().GetPosition();
                 GameViewController.GetInstance().ShowSmallMessageWindow("GetItem", master.GetLocalizedName(), position, null, getItemInterval);
                 yield return new WaitForSeconds(getItemInterval);
@@ -560,7 +558,7 @@ public partial class GameState : StateMachine
             {
                 if (GameViewController.GetInstance().GetPlayerView().GetCurrentAnim() != PlayerView.eAnim.ItemGet)
                 {
-                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null);
+                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null, false);
                 }
                 yield return new WaitForSeconds(getGoldInterval);
             }
@@ -582,7 +580,7 @@ public partial class GameState : StateMachine
         string seName = "dungeon_itemget";
         DRAudioManager.GetInstance().PlaySE(seName);
 
-        GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null);
+        GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null, false);
         Vector2 position = GameViewController.GetInstance().GetPlayerView().GetPosition();
         GameViewController.GetInstance().ShowSmallMessageWindow("GetItem", master.GetLocalizedName(), position, null, getItemInterval);
 
@@ -646,7 +644,7 @@ public partial class GameState : StateMachine
             view.PlayAnimation(MapItemView.eAnim.Out, null, true, true);
             // The treasure contents name is shown only when there are contents and the view is
             // allowed to reveal them. Otherwise a generic treasure display plays.
-            if (treasureInfo.contentsType == TileTreasureInfo.eContentsType.None || !view.IsShowTreasureContents())
+            if (treasureInfo.contentsType == TileTreasureInfo.eContentsType.Unknown || !view.IsShowTreasureContents())
             {
                 GameViewController.GetInstance().GetGameUIView().PlayTreasureDisplay(position);
             }
@@ -658,7 +656,7 @@ public partial class GameState : StateMachine
 
             GameViewController.GetInstance().GetGameUIView().GetItemInventoryView().AddDroppedTreasureIcon(treasureInfo.rare, _currentFloorTheme);
 
-            if (treasureInfo.contentsType == TileTreasureInfo.eContentsType.None)
+            if (treasureInfo.contentsType == TileTreasureInfo.eContentsType.Unknown)
             {
                 // 初期宝
                 player.UpdateAcquisitionTreasure(treasureInfo.rare);
@@ -732,7 +730,7 @@ public partial class GameState : StateMachine
 
     private IEnumerator PlayGetPlayerTreasure(System.Action callback, TileTreasureInfo.eRare rare, bool isStackCall = false)
     {
-        GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null);
+        GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.ItemGet, null, false);
         yield return new WaitForSeconds(getItemInterval);
 
         // リセット

@@ -5,8 +5,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MaterialUI;
-using GameDataEditor;
 using System.Linq;
 
 public partial class GameState : StateMachine
@@ -113,7 +111,7 @@ public partial class GameState : StateMachine
                     bool isConfuse = player.status.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Confusion) ||
                                      player.status.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Drunk);
                     bool isReversal = player.status.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Reversal);
-                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(anim, direction: direction, isLoop: false, isConfuse: isConfuse);
+                    GameViewController.GetInstance().GetPlayerView().PlayAnimation(anim, null, false, direction: direction, isLoop: false, isConfuse: isConfuse);
                     float interval = normalAttackInterval;
                     // Confusion, drunkenness or reversal fall back to the normal interval even
                     // while a skill runs, so the swing keeps the plain timing.
@@ -157,7 +155,7 @@ public partial class GameState : StateMachine
                     anim = (MonsterView.eAnim)System.Enum.Parse(typeof(MonsterView.eAnim), exeAttackInfo.attackAnimName);
                 }
 
-                monsterView.PlayAnimation(anim, direction: direction);
+                monsterView.PlayAnimation(anim, null, true, direction: direction);
                 float interval = monsterStatus.attackInterval;
                 if (monsterStatus.GetDuringExecutionSkillData() != null)
                 {
@@ -249,7 +247,7 @@ public partial class GameState : StateMachine
                 }
                 else
                 {
-                    GameSkillFunctions.GetInstance().PlaySingleTargetEffect(target, currentRoundAttackEffectName);
+                    GameSkillFunctions.GetInstance().PlaySingleTargetEffect(target, currentRoundAttackEffectName, "anime_1");
                 }
                 if (!string.IsNullOrEmpty(skillMasterData.roundAttackSEName))
                 {
@@ -333,7 +331,7 @@ public partial class GameState : StateMachine
             if (index == 0)
             {
                 bool isConfusion = callerStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Confusion) || callerStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Drunk);
-                callerView.PlayAttackTween(direction, isConfusion: isConfusion);
+                callerView.PlayAttackTween(direction, isConfuse: isConfusion);
             }
         }
 
@@ -392,7 +390,7 @@ public partial class GameState : StateMachine
                 {
                     NextPlayAction(callback, caller, target, targetsStatus, results, index, exeAttackInfo);
                 }
-            }, caller, targetStatus.floorUniqueID, isCritical, exeAttackInfo, isPlayRoundEffect: (isRoundAttack && index > 0));
+            }, caller, targetStatus.floorUniqueID, isCritical, exeAttackInfo, isRoundAttack: (isRoundAttack && index > 0));
         }
 
         // Non-final results advance here on a timer rather than from the damage callback, so
@@ -433,9 +431,7 @@ public partial class GameState : StateMachine
 
         GameBaseStatus targetStatus = targetsStatus[index];
 
-        // The unexecuted-attack sound plays when no attack animation ran, during a sweep, or when
-        // there are several targets.
-        PlayMissAnimation(null, caller, targetStatus.floorUniqueID, exeAttackInfo.hitEffectName, exeAttackInfo.flyEffectName, exeAttackInfo.flyEffectSpeed, isPlayRoundEffect: isPlayRoundEffect, attachEffectName: exeAttackInfo.attachEffectName, isPlayUnExecSE: exeAttackInfo.attackAnimName == "None" || isPlayRoundEffect || targetsStatus.Length > 1);
+        PlayMissAnimation(null, caller, targetStatus.floorUniqueID, exeAttackInfo.hitEffectName, exeAttackInfo.flyEffectName, exeAttackInfo.flyEffectSpeed, isPlayRoundEffect: isPlayRoundEffect, attachEffectName: exeAttackInfo.attachEffectName);
 
         // The final result waits the whole battle wait time; earlier results wait only when an
         // attack animation is used.
@@ -496,10 +492,10 @@ public partial class GameState : StateMachine
 
                     // The monster counts only when the tile has no wall design on the side facing
                     // the caller.
-                    if (direction == BaseSSCharacterView.eDirection.Up && tileInfo.top == TileInfo.eDesign.None ||
-                        direction == BaseSSCharacterView.eDirection.Down && tileInfo.bottom == TileInfo.eDesign.None ||
-                        direction == BaseSSCharacterView.eDirection.Left && tileInfo.left == TileInfo.eDesign.None ||
-                        direction == BaseSSCharacterView.eDirection.Right && tileInfo.right == TileInfo.eDesign.None)
+                    if (direction == BaseSSCharacterView.eDirection.Up && tileInfo.top == TileInfo.eWall.Pass ||
+                        direction == BaseSSCharacterView.eDirection.Down && tileInfo.bottom == TileInfo.eWall.Pass ||
+                        direction == BaseSSCharacterView.eDirection.Left && tileInfo.left == TileInfo.eWall.Pass ||
+                        direction == BaseSSCharacterView.eDirection.Right && tileInfo.right == TileInfo.eWall.Pass)
                     {
                         targetMonsterStatus = monsterInfo.status;
                     }
@@ -579,7 +575,7 @@ public partial class GameState : StateMachine
         if(callerStatus != null && callerView != null)
         {
             bool isConfusion = callerStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Confusion) || callerStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Drunk);
-            callerView.PlayAttackTween(confuseDirection, isConfusion: isConfusion);
+            callerView.PlayAttackTween(confuseDirection, isConfuse: isConfusion);
 
             // Up lowers y and Down raises it, matching the map's row order.
             Vector2 targetIndex = callerStatus.GetCurrentIndex();
@@ -953,7 +949,7 @@ public partial class GameState : StateMachine
     void PlayTileInfluence(SkillMasterData.eAttackTileInfluence attackTileInfluence, TileInfo info, int row, int col)
     {
         // Only Ice changes anything; other tile effects leave the tile unchanged here.
-        if (attackTileInfluence == SkillMasterData.eAttackTileInfluence.Ice)
+        if (attackTileInfluence == SkillMasterData.eAttackTileInfluence.ChangeIce)
         {
             info.subType = TileInfo.eSubType.Ice;
 

@@ -200,7 +200,7 @@ public partial class GameState : StateMachine
             _isDarknessFloor = false;
             GameViewController.GetInstance().GetDarknessFloorView().SetActiveDarknessCircle(false);
             GameViewController.GetInstance().GetDarknessFloorView().RemoveGuideWall();
-            GameViewController.GetInstance().GetPlayerView().SetDarknessFloorView( null );
+            GameViewController.GetInstance().GetPlayerView().SetDarknessFloorView( null, 0f );
         }
 
         // 特殊フロアドア
@@ -296,7 +296,7 @@ public partial class GameState : StateMachine
         }
 
 		// RequestInventoryItemが残っていたら削除する
-        RemoveLastRequestInventoryItem();
+        RemoveLastRequestInventoryItem(false);
         // The leftover request item is removed before the state is reset, so its view content is
         // cleared first.
         GameViewController.GetInstance().GetPlayerView().GetTempItemView().RemoveItemContent();
@@ -360,7 +360,7 @@ public partial class GameState : StateMachine
                 // not.
                 monsterView.SetHPBarView( hpBarView, status_dt.type == MonsterMasterData.eType.Boss, status_dt.type != MonsterMasterData.eType.Boss || status_dt.monsterLevel <= 1 );
                 monsterView.SetHPInfo( status_dt.currentHP, status_dt.GetCurrentMaxHP(), status_dt.type == MonsterMasterData.eType.Boss );
-                monsterView.SetScale( status_dt.ssObjectScale * status_dt.scaleRate );
+                monsterView.SetScale( status_dt.ssObjectScale * status_dt.scaleRate, 0f );
                 monsterView.GetHPBarView().UpdateHPBarHeight( status_dt.monsterSize, status_dt.ssObjectScale * status_dt.scaleRate );
 
                 // モンスターごとの制限時間表示の設定

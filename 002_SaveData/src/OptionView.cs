@@ -508,7 +508,7 @@ public class OptionView : MonoBehaviour
 		ReplayKitBridge.I.onStopRecordingWithErrorCallback = delegate
 		{
 			UpdateRecordingButton();
-			DialogController.GetInstance().ShowCommonWindow(DialogController.GetInstance().dialogUI.messagePannelPref, new string[1] { string.Format(LocalizedStringManager.GetInstance().getLocalizedString("Recording_Error", true), new object[0]) }, "center", 0, center_pivot: false, 0f, delegate
+			DialogController.GetInstance().ShowCommonWindow(DialogController.GetInstance().dialogUI.messagePannelPref, new string[1] { string.Format(LocalizedStringManager.GetInstance().getLocalizedString("Recording_Error", true), new object[0]) }, "center", 0, isAuto: false, 0f, delegate
 			{
 				DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 				ReplayKitBridge.DismissPreviewView();
@@ -552,7 +552,7 @@ public class OptionView : MonoBehaviour
 		GameObject roomMessagePannelPref = RoomViewController.GetInstance().roomMessagePannelPref;
 		string localizedString = LocalizedStringManager.GetInstance().getLocalizedString("ReviewQuestion_000", true);
 		DialogController.GetInstance().dialogUI.AddModal();
-		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, localizedString, "center", 0, spacialWindow: true, delegate
+		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, localizedString, "center", 0, isAnimate: true, delegate
 		{
 			DialogController.GetInstance().HideCommonWindow();
 			DialogController.GetInstance().dialogUI.RemoveModal();
@@ -590,9 +590,9 @@ public class OptionView : MonoBehaviour
 	{
 		DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 		GameObject roomMessagePannelPref = RoomViewController.GetInstance().roomMessagePannelPref;
-		string text = string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Text", hasCovertMacro: false), new object[0]);
+		string text = string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Text"), new object[0]);
 		DialogController.GetInstance().dialogUI.AddModal();
-		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, text, "center", 0, spacialWindow: true, delegate
+		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, text, "center", 0, isAnimate: true, delegate
 		{
 			DialogController.GetInstance().HideCommonWindow();
 			DRAudioManager.GetInstance().PlaySE("system_button_possitive");
@@ -629,12 +629,12 @@ public class OptionView : MonoBehaviour
 		SystemUIController.GetInstance().HideConnectionLoopText();
 		GameObject messagePannelPref = DialogController.GetInstance().dialogUI.messagePannelPref;
 		string[] array = new string[1];
-		array[0] = ((!flag) ? string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Nothing", hasCovertMacro: false), new object[0]) : string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Complete", hasCovertMacro: false), new object[0]));
+		array[0] = ((!flag) ? string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Nothing"), new object[0]) : string.Format(LocalizedStringManager.GetInstance().getLocalizedString("RestoreItem_Complete"), new object[0]));
 		if (flag)
 		{
 			SaveDataManager.GetInstance().PersistentData.isRestoredItem = true;
 		}
-		DialogController.GetInstance().ShowCommonWindow(messagePannelPref, array, "center", 0, center_pivot: false, 0f, delegate
+		DialogController.GetInstance().ShowCommonWindow(messagePannelPref, array, "center", 0, isAuto: false, 0f, delegate
 		{
 			DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 			DialogController.GetInstance().dialogUI.RemoveModal();
@@ -652,9 +652,9 @@ public class OptionView : MonoBehaviour
 	{
 		DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 		GameObject roomMessagePannelPref = RoomViewController.GetInstance().roomMessagePannelPref;
-		string text = string.Format(LocalizedStringManager.GetInstance().getLocalizedString("ReloadResource_Text", hasCovertMacro: false), new object[0]);
+		string text = string.Format(LocalizedStringManager.GetInstance().getLocalizedString("ReloadResource_Text"), new object[0]);
 		DialogController.GetInstance().dialogUI.AddModal();
-		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, text, "center", 0, spacialWindow: true, delegate
+		DialogController.GetInstance().ShowCommonSelectWindow(roomMessagePannelPref, text, "center", 0, isAnimate: true, delegate
 		{
 			DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 			// Clearing the download date before saving and reloading makes the next scene load

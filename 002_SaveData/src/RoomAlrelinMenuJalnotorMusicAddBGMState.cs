@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 /// <summary>
@@ -88,7 +87,7 @@ public class RoomAlrelinMenuJalnotorMusicAddBGMState : StateMachine
             if(playListCount + _tempAddBGMList.Count < 99)
             {
                 _tempAddBGMList.Add(bgmID);
-                view.SetSelectBGMListCell(bgmID, true);
+                view.SetSelectBGMListCell(bgmID, true, false);
             }
             else
             {
@@ -98,7 +97,7 @@ public class RoomAlrelinMenuJalnotorMusicAddBGMState : StateMachine
         else
         {
             _tempAddBGMList.Remove(bgmID);
-            view.SetSelectBGMListCell(bgmID, false);
+            view.SetSelectBGMListCell(bgmID, false, false);
         }
     }
 

@@ -12,8 +12,8 @@ public class RoomMainMenuLockDungeonDeleteState : StateMachine
 		lockDungeonListView.onPressDeleteButtonCallBack = OnPressDeleteButton;
 		lockDungeonListView.onPressExitDeleteModeButtonCallBack = OnPressExitDeleteModeButton;
 		lockDungeonListView.SetOnPressLockDungeonListButtonCallback(OnPressLockDungeonListButton);
-		lockDungeonListView.SetItemsSelectable(selectable: true);
-		lockDungeonListView.SetUIsForDeleteMode(isDeleteMode: true);
+		lockDungeonListView.SetItemsSelectable(isSelectable: true);
+		lockDungeonListView.SetUIsForDeleteMode(isEnabled: true);
 	}
 
 	protected override void EvStateExit()
@@ -23,8 +23,8 @@ public class RoomMainMenuLockDungeonDeleteState : StateMachine
 		lockDungeonListView.onPressDeleteButtonCallBack = null;
 		lockDungeonListView.onPressExitDeleteModeButtonCallBack = null;
 		lockDungeonListView.SetOnPressLockDungeonListButtonCallback(null);
-		lockDungeonListView.SetItemsSelectable(selectable: false);
-		lockDungeonListView.SetUIsForDeleteMode(isDeleteMode: false);
+		lockDungeonListView.SetItemsSelectable(isSelectable: false);
+		lockDungeonListView.SetUIsForDeleteMode(isEnabled: false);
 	}
 
 	public void OnClose()
@@ -42,7 +42,7 @@ public class RoomMainMenuLockDungeonDeleteState : StateMachine
 		// when the delete is confirmed.
 		layer.transform.localScale = new Vector3(3f, 3f, 1f);
 		string message = LocalizedStringManager.GetInstance().getLocalizedString("UI_LockDungeon_024");
-		DialogController.GetInstance().ShowCommonSelectWindow(layer, message, "center", 0, show: false, delegate
+		DialogController.GetInstance().ShowCommonSelectWindow(layer, message, "center", 0, isAnimate: false, delegate
 		{
 			roomView.GetLockDungeonListView().DeleteSelectedItems();
 			DRAudioManager.GetInstance().PlaySE("system_button_possitive");
@@ -52,8 +52,8 @@ public class RoomMainMenuLockDungeonDeleteState : StateMachine
 			// Expiration data is rewritten and the view rebuilt after deleting, so the list
 			// matches the save.
 			roomMainMenuLockDungeonState.UpdateExpirationDateSaveData();
-			RoomViewController.GetInstance().DestroyLockDungeonView(isForceDetailWindow: false);
-			RoomViewController.GetInstance().AddLockDungeonView(isForceDetailWindow: false);
+			RoomViewController.GetInstance().DestroyLockDungeonView();
+			RoomViewController.GetInstance().AddLockDungeonView();
 			ChangeState<RoomMainMenuLockDungeonListState>();
 		}, delegate
 		{

@@ -1,4 +1,3 @@
-using RoomViewControllerSystemDefine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -6,9 +5,7 @@ using System.Xml.Schema;
 using System;
 using System.Security.Cryptography.X509Certificates;
 using ICSharpCode.SharpZipLib.Zip;
-using VideoAdsManagerSystemDefine;
 
-using STONE_GROUP = RoomDetailManager.eStoneGroup;
 using UnityEngine;
 using PointGroup = System.String;
 
@@ -740,6 +737,8 @@ public partial class RoomViewController : MonoBehaviour
             DebugUtility.updateForcePlayableHistory(false);
         }
     }
+
+    private Action bio;
 
     /// <summary>
     /// This returns without doing anything while the first UI camera is disabled, so the shop stays

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
-using Network;
 using System;
 using System.Text;
 
@@ -117,7 +116,7 @@ public class SupportListMasterManager
 			}else{
 				CheckSupportList(successCallback,errorCallback,supportList,updateDate);
 			}
-		}, progressCallback: null, zipPass: zipPass, needCopyOnly: true, needClearSaveFolder:false);
+		}, callbackProgress: null, password: zipPass);
 
 	}
 	public void CheckSupportList(Action<SupportListMasterData []> successCallback, Action<string> errorCallback, List<SupportListMasterData> supportList, string updateDate){
@@ -172,7 +171,7 @@ public class SupportListMasterManager
 				errorCallback (error);
 			}
 			
-		}, progressCallback: null, zipPass: zipPass, needCopyOnly: true, needClearSaveFolder:false);
+		}, callbackProgress: null, password: zipPass);
 		
 	}
 	
