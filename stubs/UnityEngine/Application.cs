@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Application: scene loading at the end of the frame, frame rate, quit.
 namespace UnityEngine
 {
-	public sealed class Application
+	public sealed partial class Application
 	{
 		public static int targetFrameRate { get; set; } = -1;
 
