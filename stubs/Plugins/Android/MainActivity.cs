@@ -41,11 +41,10 @@ namespace jp.dratara.plugin
 			return m_packageManager;
 		}
 
-		// No activity on this machine takes the intent: the result comes back as cancelled.
+		// No activity on this machine takes the intent; it is logged.
 		public void startActivityForResult(Intent intent, int requestCode)
 		{
-			Debug.Log("[MainActivity] startActivityForResult " + requestCode + " " + intent);
-			UnityPlayer.UnitySendMessage(Receiver, "OnFinishedTwitterApp", "0");
+			Debug.Log("[MainActivity] startActivityForResult " + requestCode + ": no activity for " + intent);
 		}
 
 		//=== Billing ===
