@@ -723,7 +723,7 @@ public class InAppPurchasePlugin : UnityEngine.Object {
 				text = string.Empty;
 			}
 			// Ends the wait thread early so that Join returns as soon as the text is available.
-			callThread.Abort();
+			callThread.Interrupt();
 		}));
 		
 		callThread.Join(); //Thread内部の処理が終わるまで、メインスレッドを停止させる。
@@ -735,7 +735,11 @@ public class InAppPurchasePlugin : UnityEngine.Object {
 	/// </summary>
 	private static void WaitThread()
 	{
-		System.Threading.Thread.Sleep(3000);
+		try {
+			System.Threading.Thread.Sleep(3000);
+		}
+		catch (System.Threading.ThreadInterruptedException) {
+		}
 	}
 	
 	/// <summary>

@@ -4,7 +4,6 @@ using System.Text;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using ICSharpCode.SharpZipLib.Zip;
 using SLua;
 
 [CustomLuaClass]

@@ -8,7 +8,6 @@ using UnityEngine;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
-using ICSharpCode.SharpZipLib.Zip;
 
 public class LockDungeonContentsManager {
 	/// <summary>

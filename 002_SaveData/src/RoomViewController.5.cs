@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using System;
 using System.Security.Cryptography.X509Certificates;
-using ICSharpCode.SharpZipLib.Zip;
 
 using UnityEngine;
 using PointGroup = System.String;
