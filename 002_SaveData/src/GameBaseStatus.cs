@@ -374,7 +374,7 @@ public class GameBaseStatus : BaseStatusInfo {
 		// Only a Normal-subtype tile together with a Flame element divides the value by 3, for
 		// example -10 becomes RoundToInt(-3.33) = -3. This runs after the reaction, so a weakness
 		// hit is divided as well.
-		if( tileInfo!=null && elementData!=null && tileInfo.subType==TileMasterData.eSubType.Normal && elementData.type==ElementMasterData.eType.Element_Flame ){
+		if( tileInfo!=null && elementData!=null && tileInfo.subType==TileInfo.eSubType.None && elementData.type==ElementMasterData.eType.Element_Flame ){
 			// オバケの炎床x炎ダメージ x1/3.
 			result.value = Mathf.RoundToInt( result.value/3f );
 		}
