@@ -515,7 +515,7 @@ public partial class GameState : StateMachine
 		return false;
 	}
 
-	/// <summary>ドラッグで踏まなかった通常床をペナルティタイルとする（x = 列, y = 行）</summary>
+	/// <summary>ドラッグで踏まなかった床（アイテム・宝箱・罠の床を含む）をペナルティタイルとする（x = 列, y = 行）</summary>
 	public void UpdatePenaltyTileIndexArray()
 	{
 		List<Vector2> indexList = new List<Vector2>();
@@ -525,7 +525,9 @@ public partial class GameState : StateMachine
 			for( int c = 0; c < currentMapData.GetLength( 1 ); c++ )
 			{
 				Vector2 index = new Vector2( c, r );
-				if( currentMapData[r, c].type != TileInfo.eType.Normal || index == playerIndex ) continue;
+				TileInfo.eType type = currentMapData[r, c].type;
+				if( type != TileInfo.eType.Normal && type != TileInfo.eType.Item && type != TileInfo.eType.Treasure && type != TileInfo.eType.Trap ) continue;
+				if( index == playerIndex ) continue;
 				if( !IsMovedTile( index ) ) indexList.Add( index );
 			}
 		}
