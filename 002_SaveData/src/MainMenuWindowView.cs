@@ -83,14 +83,14 @@ public class MainMenuWindowView: MonoBehaviour
                 if (pair.key.ToString() == unlockAlrelinFunctions[i])
                 {
                     AlrelinFunctionsMasterData alrelin = AlrelinFunctionsMasterManager.GetInstance().GetMasterData(pair.key.ToString());
-                    if (alrelin.functionType == (int)AlrelinType.Popup && alrelin.menuType == (int)MenuType.Popup)
+                    if (alrelin.functionType == (int)AlrelinFunctionType.MENU && alrelin.menuType == (int)AlrelinMenuType.DEFAULT)
                     {
                         string menuName = alrelin.name;
                         int menuIndex = alrelin.index;
                         string actionType = alrelin.actionType;
 
                         //0件の場合はボタン表示しない
-                        if (actionType == AlrelinActionType.EVENTDUNGEON)
+                        if (actionType == AlrelinFunctionActionType.EVENTDUNGEON)
                         {
                             var events = SaveDataManager.GetInstance().PlayerParams.unlockEventDungeons;
                             if (events == null || events.Count == 0)
@@ -164,7 +164,7 @@ public class MainMenuWindowView: MonoBehaviour
                             // unlocked adventurer, and every id related to it, that has
                             // update-notice info must have a last-select time and must not report
                             // an update since that time.
-                            if (actionType == AlrelinActionType.HARAHERI)
+                            if (actionType == AlrelinFunctionActionType.HARAHERI)
                             {
                                 if (myroom)
                                 {

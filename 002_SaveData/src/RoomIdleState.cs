@@ -214,7 +214,7 @@ public class RoomIdleState : StateMachine {
 	//ハラヘリボタンをタップ
 	private void OnPressHaraheriButton(){
 		RoomViewController roomViewController = RoomViewController.GetInstance();
-		HaraheriButton haraheriButton = roomViewController.haraheriBtn;
+		HaraheriBtns haraheriButton = roomViewController.haraheriBtn;
 		if(haraheriButton != null && haraheriButton.haraheriButtonInfo != null){
 			DRAudioManager.GetInstance().PlaySE("system_button_possitive");
 			//コントローラ周りのリセット

@@ -480,7 +480,7 @@ public class SellView : BaseInventory
 						false
 					);
 					
-					NFMDialogMessageWindowView messageView = DialogController.GetInstance().dialogUI.GetMessageWindowView();
+					MessageWindowView messageView = DialogController.GetInstance().dialogUI.GetMessageWindowView();
 					messageView.UpdateLbTxtPos(23);
 					DialogController.GetInstance().ShowCommonOverlay();
 					
@@ -507,7 +507,7 @@ public class SellView : BaseInventory
 			                                                                        false
 			                                                                        );
 			
-			NFMDialogMessageWindowView messageViewInventry = DialogController.GetInstance().dialogUI.GetMessageWindowView();
+			MessageWindowView messageViewInventry = DialogController.GetInstance().dialogUI.GetMessageWindowView();
 			messageViewInventry.UpdateLbTxtPos(23);
 			DialogController.GetInstance().ShowCommonOverlay();
 		}

@@ -118,7 +118,7 @@ public class ShopContentView : MonoBehaviour
 		}
 
 		// 競合する演出再生中.
-		if (ShopView.GetInstance().purchaseActiveState != ShopPurchaseActiveState.None) {
+		if (ShopView.GetInstance().purchaseActiveState != ePurchaseActiveState.NONE) {
 			return;
 		}
 

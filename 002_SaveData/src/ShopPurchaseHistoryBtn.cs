@@ -24,7 +24,7 @@ public class ShopPurchaseHistoryBtn : MonoBehaviour {
 		}
 
 		// 競合する演出再生中.
-		if (ShopView.GetInstance().purchaseActiveState != ShopPurchaseActiveState.None) {
+		if (ShopView.GetInstance().purchaseActiveState != ePurchaseActiveState.NONE) {
 			return;
 		}
 
@@ -50,7 +50,7 @@ public class ShopPurchaseHistoryBtn : MonoBehaviour {
 		}
 
 		// 競合する演出再生中.
-		if (ShopView.GetInstance().purchaseActiveState != ShopPurchaseActiveState.None) {
+		if (ShopView.GetInstance().purchaseActiveState != ePurchaseActiveState.NONE) {
 			return;
 		}
 
@@ -76,7 +76,7 @@ public class ShopPurchaseHistoryBtn : MonoBehaviour {
 		}
 
 		// 競合する演出再生中.
-		if (ShopView.GetInstance().purchaseActiveState != ShopPurchaseActiveState.None) {
+		if (ShopView.GetInstance().purchaseActiveState != ePurchaseActiveState.NONE) {
 			return;
 		}
 

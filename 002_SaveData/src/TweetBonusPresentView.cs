@@ -146,7 +146,7 @@ public class TweetBonusPresentView : MonoBehaviour
     private string GetItemName(TweetBonusPresent present)
     {
         var name = "Present";
-        if (present.tweetBonusPresentType == TweetBonusPresentType.ITEM)
+        if (present.tweetBonusPresentType == TweetBonusPresent.TweetBonusPresentType.Item)
         {
             var itemData = BonusItemMasterManager.GetInstance().GetMasterData(present.bonusPresentId);
             if (itemData != null)
@@ -181,7 +181,7 @@ public class TweetBonusPresentView : MonoBehaviour
     {
         string spriteName = "TreasureG01";
 
-        if (present.tweetBonusPresentType == TweetBonusPresentType.ITEM)
+        if (present.tweetBonusPresentType == TweetBonusPresent.TweetBonusPresentType.Item)
         {
             var itemData = BonusItemMasterManager.GetInstance().GetMasterData(present.bonusPresentId);
             if (itemData != null)

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// タイトル - 地域選択.
+/// </summary>
+// TitleState
+// └ TitleSelectRegionState
+// 　├ TitleSelectRegionIdleState (地域選択ダイアログ)
+// 　└ TitleSelectRegionSelectedState
+public class TitleSelectRegionState : StateMachine
+{
+	// 選択された地域
+	private RegionInfo.eRegion _selectedRegion;
+
+	public RegionInfo.eRegion selectedRegion
+	{
+		get { return _selectedRegion; }
+		set { _selectedRegion = value; }
+	}
+
+	public TitleSelectRegionState()
+	{
+	}
+
+	protected override void EvStateEnter()
+	{
+		ChangeSubState("TitleSelectRegionIdleState");
+	}
+
+	protected override void EvStateExit()
+	{
+	}
+
+	/// <summary>
+	/// 戻るボタン. 戻るボタンはタイトルの待機中から開いた時だけ表示される.
+	/// </summary>
+	public void ReturnPreviousState()
+	{
+		ChangeState("TitleIdleState");
+	}
+}
