@@ -23,7 +23,7 @@ public class ShopPurchaseHistoryBtn : MonoBehaviour {
 		}
 
 		// 競合する演出再生中.
-		if (ShopView.GetInstance().purchaseActiveState != ShopPurchaseActiveState.None) {
+		if (ShopView.GetInstance().purchaseActiveState != ePurchaseActiveState.NONE) {
 			return;
 		}
 
@@ -49,7 +49,7 @@ public class ShopPurchaseHistoryBtn : MonoBehaviour {
 		}
 
 		// 競合する演出再生中.
-		if (ShopView.GetInstance().purchaseActiveState != ShopPurchaseActiveState.None) {
+		if (ShopView.GetInstance().purchaseActiveState != ePurchaseActiveState.NONE) {
 			return;
 		}
 
@@ -75,7 +75,7 @@ public class ShopPurchaseHistoryBtn : MonoBehaviour {
 		}
 
 		// 競合する演出再生中.
-		if (ShopView.GetInstance().purchaseActiveState != ShopPurchaseActiveState.None) {
+		if (ShopView.GetInstance().purchaseActiveState != ePurchaseActiveState.NONE) {
 			return;
 		}
 
