@@ -61,7 +61,7 @@ public class CreditLabelData
 		string region = LangInfo.Lang;
 
 		string s;
-		if(region == LangInfo.eLang.JP.ToString())
+		if(region == Locale.eLang.JP.ToString())
 		{
 			s = m_strLabelJp;
 		}

@@ -7,7 +7,6 @@ using UnityEngine;
 using System.Diagnostics;
 using System.Collections.Generic;
 
-using Debug = UnityEngine.Debug;
 using SaveData;
 
 #endregion

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Network;
 
 /// <summary>
 /// 指定したサーバーからの返答が短時間の場合はサーバーから受け取った時間を返します.

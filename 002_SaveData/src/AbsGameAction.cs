@@ -1,0 +1,14 @@
+using System;
+
+/// <summary>
+/// 実行して、終わったらコールバックを呼ぶアクション.
+/// </summary>
+public abstract class AbsGameAction
+{
+	public abstract void Play(Action completeCallback);
+
+	/// <summary>
+	/// 止める(コールバックは呼ばれない).
+	/// </summary>
+	public abstract void Stop();
+}

@@ -1,0 +1,175 @@
+using UnityEngine;
+using System;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+
+/// <summary>
+/// 階層型ステートマシン.
+/// 各ステートはクラス名と同じ名前の子GameObjectで、そのクラスのコンポーネントを持つ.
+/// 親を持たないステートマシン(App)は、Start時にEvStateEnterを呼ぶ.
+/// </summary>
+public class StateMachine : MonoBehaviour
+{
+	// 親のステートマシン(ルートはnull).
+	private StateMachine _parentStateMachine;
+	// 現在のサブステート(子GameObjectのステート).
+	private StateMachine _currentSubState;
+
+	protected virtual void Start()
+	{
+		// ルート(シーン上のオブジェクト)は、ここで開始する.
+		if (_parentStateMachine == null)
+		{
+			EvStateEnter();
+		}
+	}
+
+	/// <summary>
+	/// ステートクラスが生成され、親が設定された後に呼ばれる.
+	/// </summary>
+	protected virtual void EvStateEnter()
+	{
+	}
+
+	/// <summary>
+	/// ステートオブジェクトが破棄される前に呼ばれる.
+	/// </summary>
+	protected virtual void EvStateExit()
+	{
+	}
+
+	/// <summary>
+	/// 親のステートマシンで、自分を指定のステートに置き換える.
+	/// </summary>
+	public void ChangeState(string stateName)
+	{
+		if (_parentStateMachine == null)
+		{
+			Debug.LogError("StateMachine ChangeState no parent state machine. state:" + this.name + " next:" + stateName);
+			return;
+		}
+		_parentStateMachine.ChangeSubState(stateName);
+	}
+
+	public void ChangeState<T>() where T : StateMachine
+	{
+		ChangeState(typeof(T).Name);
+	}
+
+	/// <summary>
+	/// ネストしたステートマシンに状態遷移.
+	/// 現在のサブステートを終了・破棄し、指定のクラスのステートを子として生成して開始する.
+	/// </summary>
+	public void ChangeSubState(string stateName)
+	{
+		if (_currentSubState != null)
+		{
+			StateMachine prevState = _currentSubState;
+			_currentSubState = null;
+			prevState.EvStateExit();
+			Destroy(prevState.gameObject);
+		}
+
+		Type stateType = typeof(StateMachine).Assembly.GetType(stateName);
+		if (stateType == null || !typeof(StateMachine).IsAssignableFrom(stateType))
+		{
+			Debug.LogError("StateMachine ChangeSubState state class not found:" + stateName);
+			return;
+		}
+
+		GameObject stateObject = new GameObject(stateName);
+		stateObject.transform.parent = this.transform;
+		StateMachine nextState = stateObject.AddComponent(stateType) as StateMachine;
+		nextState._parentStateMachine = this;
+		_currentSubState = nextState;
+		nextState.EvStateEnter();
+	}
+
+	public StateMachine GetParentStateMachine()
+	{
+		return _parentStateMachine;
+	}
+
+	/// <summary>
+	/// 直下のサブステート(無ければnull).
+	/// </summary>
+	public StateMachine GetCurrentSubState()
+	{
+		return _currentSubState;
+	}
+
+	/// <summary>
+	/// 一番深いところで動いているステート.
+	/// </summary>
+	public StateMachine GetActiveState()
+	{
+		StateMachine state = this;
+		while (state._currentSubState != null)
+		{
+			state = state._currentSubState;
+		}
+		return state;
+	}
+
+	/// <summary>
+	/// 配下のステートから、名前が一致するものを探す.
+	/// </summary>
+	public StateMachine GetSubState(string stateName)
+	{
+		StateMachine state = _currentSubState;
+		while (state != null)
+		{
+			if (state.name == stateName)
+			{
+				return state;
+			}
+			state = state._currentSubState;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// カレントのステートにイベントを投げる.
+	/// ハンドラは EvXxx() か EvXxx(EventContext). shouldThrowEventToParent の間、親へも投げる.
+	/// </summary>
+	public void CallEvent(GameObject sender, string eventName)
+	{
+		EventContext context = new EventContext();
+		context.sender = sender;
+
+		StateMachine state = GetActiveState();
+		while (state != null)
+		{
+			state.InvokeEvent(eventName, context);
+			if (!context.shouldThrowEventToParent)
+			{
+				break;
+			}
+			state = state._parentStateMachine;
+		}
+	}
+
+	private void InvokeEvent(string eventName, EventContext context)
+	{
+		BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		MethodInfo method = this.GetType().GetMethod(eventName, flags, null, new Type[] { typeof(EventContext) }, null);
+		object[] args = new object[] { context };
+		if (method == null)
+		{
+			method = this.GetType().GetMethod(eventName, flags, null, Type.EmptyTypes, null);
+			args = null;
+		}
+		if (method == null)
+		{
+			return;
+		}
+		try
+		{
+			method.Invoke(this, args);
+		}
+		catch (TargetInvocationException e)
+		{
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+		}
+	}
+}
