@@ -816,7 +816,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 	/// </summary>
 	public void DelaySetActiveSprite(string target, bool active, float delay)
 	{
-		iTween itwn = QUABERENActionDelay.Action (delay);
+		AbsGameAction itwn = QUABERENActionDelay.Action (delay);
 		itwn.Play (() => {
 			SetActiveSprite(target, active);
 		});
@@ -828,7 +828,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 	/// </summary>
 	public void DelayPlaySingleAnim(string target, string anim, float delay)
 	{
-		iTween itwn = QUABERENActionDelay.Action (delay);
+		AbsGameAction itwn = QUABERENActionDelay.Action (delay);
 		itwn.Play (() => {
 			PlaySingleAnim(target, anim);
 		});
