@@ -57,8 +57,20 @@ namespace GameHost
 		{
 			PlayerLoop.SetScreenSize(width, height);
 			PlayerLoop.RegisterScene("boot", () => new GameObject("AppBooter").AddComponent<AppBooter>());
-			PlayerLoop.RegisterScene("druyoro", () => { });
+			PlayerLoop.RegisterScene("druyoro", BuildDruyoro);
 			PlayerLoop.LoadScene("boot");
+		}
+
+		// Scene druyoro: the scene singletons (their Awake sets the instance), then App, whose Start enters it.
+		static void BuildDruyoro()
+		{
+			PlayerLoop.CreateSceneObject("RoomViewController").AddComponent<RoomViewController>();
+			PlayerLoop.CreateSceneObject("SystemUIController").AddComponent<SystemUIController>();
+			PlayerLoop.CreateSceneObject("DialogController").AddComponent<DialogController>();
+			PlayerLoop.CreateSceneObject("GameViewController").AddComponent<GameViewController>();
+			PlayerLoop.CreateSceneObject("DebugViewController").AddComponent<DebugViewController>();
+			PlayerLoop.CreateSceneObject("NativeEventReciever").AddComponent<NativeEventReciever>();
+			PlayerLoop.CreateSceneObject("App").AddComponent<App>();
 		}
 
 		public static int RunFrames(int count)

@@ -261,8 +261,8 @@ public class DungeonDetailView : MonoBehaviour
 			ssPartsRootRightGate.RateTimeAnimation = 1f;
 			
 			string lang = LangInfo.Lang;
-			int index = ssPartsRootLeftGate.AnimationGetLocalizedIndexNo(eGateAnime.Start.ToString(), lang);
-			ssPartsRootLeftGate.AnimationPlay(index, 1);
+			int index1 = ssPartsRootLeftGate.AnimationGetLocalizedIndexNo(eGateAnime.Start.ToString(), lang);
+			ssPartsRootLeftGate.AnimationPlay(index1, 1);
 			int index2 = ssPartsRootRightGate.AnimationGetLocalizedIndexNo(eGateAnime.Start.ToString(), lang);
 			ssPartsRootRightGate.AnimationPlay(index2, 1);
 			

@@ -99,7 +99,7 @@ public class InventoryProtectionView : BaseItemView
                 // also selects the Helmet/Armor/Shield branch in UpdateItemObj, so ids are
                 // expected to start with one of those words.
                 SLua.LuaTable enhanceData = EnhanceMatrixMasterManager.GetInstance().GetEnhanceMatrixLevelData(cates[0], ed.enhanceMatrixType, "level_" + enhanceLevel);
-                numPerformance = int.Parse(enhanceData[eEnhanceMatrixLevel.def.ToString()].ToString());
+                numPerformance = int.Parse(enhanceData["def"].ToString());
                 numPerformance += ed.def;
             }
 

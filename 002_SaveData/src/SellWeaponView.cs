@@ -459,7 +459,7 @@ public class SellWeaponView : BaseItemView
 
 	public void UpdateScrollContents (bool isInit = false, bool isUpdateItemNone = false) {
 		var clist = gameObject.GetComponent<ScrollManager>().GetChildren();
-		for (var i = 0, j = RoomViewController.MAX_INVENTRY_ITEM_ADD; i < j; i++) {
+		for (int i = 0, j = RoomViewController.MAX_INVENTRY_ITEM_ADD; i < j; i++) {
 			// This guards only an empty child list. A non-empty list shorter than
 			// MAX_INVENTRY_ITEM_ADD would still throw.
 			if (clist.Count == 0) {

@@ -6,7 +6,7 @@ using System.Runtime.ExceptionServices;
 /// <summary>
 /// 階層型ステートマシン.
 /// 各ステートはクラス名と同じ名前の子GameObjectで、そのクラスのコンポーネントを持つ.
-/// 親を持たないステートマシン(App)は、Start時にEvStateEnterを呼ぶ.
+/// ステートは生成された後、最初のStartでEvStateEnterを呼ぶ(生成した側がその前に値を渡せる).
 /// </summary>
 public class StateMachine : MonoBehaviour
 {
@@ -14,14 +14,13 @@ public class StateMachine : MonoBehaviour
 	private StateMachine _parentStateMachine;
 	// 現在のサブステート(子GameObjectのステート).
 	private StateMachine _currentSubState;
+	// EvStateEnterが呼ばれたか.
+	private bool _isEntered;
 
 	protected virtual void Start()
 	{
-		// ルート(シーン上のオブジェクト)は、ここで開始する.
-		if (_parentStateMachine == null)
-		{
-			EvStateEnter();
-		}
+		_isEntered = true;
+		EvStateEnter();
 	}
 
 	/// <summary>
@@ -58,7 +57,7 @@ public class StateMachine : MonoBehaviour
 
 	/// <summary>
 	/// ネストしたステートマシンに状態遷移.
-	/// 現在のサブステートを終了・破棄し、指定のクラスのステートを子として生成して開始する.
+	/// 現在のサブステートを終了・破棄し、指定のクラスのステートを子として生成する(開始は次のStart).
 	/// </summary>
 	public void ChangeSubState(string stateName)
 	{
@@ -66,11 +65,15 @@ public class StateMachine : MonoBehaviour
 		{
 			StateMachine prevState = _currentSubState;
 			_currentSubState = null;
-			prevState.EvStateExit();
+			if (prevState._isEntered)
+			{
+				prevState.EvStateExit();
+			}
 			Destroy(prevState.gameObject);
 		}
 
-		Type stateType = typeof(StateMachine).Assembly.GetType(stateName);
+		// ステートクラスは、このステートマシンと同じアセンブリ、またはゲーム本体から探す.
+		Type stateType = this.GetType().Assembly.GetType(stateName) ?? typeof(StateMachine).Assembly.GetType(stateName);
 		if (stateType == null || !typeof(StateMachine).IsAssignableFrom(stateType))
 		{
 			Debug.LogError("StateMachine ChangeSubState state class not found:" + stateName);
@@ -82,7 +85,6 @@ public class StateMachine : MonoBehaviour
 		StateMachine nextState = stateObject.AddComponent(stateType) as StateMachine;
 		nextState._parentStateMachine = this;
 		_currentSubState = nextState;
-		nextState.EvStateEnter();
 	}
 
 	public StateMachine GetParentStateMachine()

@@ -210,7 +210,7 @@ public class ThiefSatoView : MonoBehaviour
         QUABERENActionDelay.Action(0.7f).Play(() =>         // ルーレットの箱が開いて敵が出た後演出再生
         {
             m_SsTarget.gameObject.SetActive(true);
-            PlayAnimation(m_SsTarget, "Roulette_TargetBase");
+            PlayAnimation(m_SsTarget, "Roulette_TargetBase", null);
         });
     }
 

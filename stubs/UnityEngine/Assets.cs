@@ -36,6 +36,65 @@ namespace UnityEngine
 			m_height = height;
 		}
 
+		// No renderer draws here, so the screen read is blank and the texture keeps its pixels.
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+		}
+
+		public void Apply()
+		{
+		}
+
+		// A real PNG of the texture's size; its pixels are blank (transparent black).
+		public byte[] EncodeToPNG()
+		{
+			MemoryStream raw = new MemoryStream();
+			using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Fastest, true)) {
+				byte[] row = new byte[1 + m_width * 4];
+				for (int y = 0; y < m_height; y++) {
+					z.Write(row, 0, row.Length);
+				}
+			}
+			MemoryStream png = new MemoryStream();
+			png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
+			byte[] header = new byte[13];
+			PutBigEndian(header, 0, m_width);
+			PutBigEndian(header, 4, m_height);
+			header[8] = 8;
+			header[9] = 6;
+			WriteChunk(png, "IHDR", header);
+			WriteChunk(png, "IDAT", raw.ToArray());
+			WriteChunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+
+		static void WriteChunk(Stream s, string type, byte[] data)
+		{
+			byte[] chunk = new byte[8 + data.Length + 4];
+			PutBigEndian(chunk, 0, data.Length);
+			for (int i = 0; i < 4; i++) {
+				chunk[4 + i] = (byte)type[i];
+			}
+			Buffer.BlockCopy(data, 0, chunk, 8, data.Length);
+			uint crc = 0xFFFFFFFF;
+			for (int i = 4; i < 8 + data.Length; i++) {
+				crc ^= chunk[i];
+				for (int k = 0; k < 8; k++) {
+					crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+				}
+			}
+			PutBigEndian(chunk, 8 + data.Length, (int)~crc);
+			s.Write(chunk, 0, chunk.Length);
+		}
+
+		static void PutBigEndian(byte[] data, int offset, int value)
+		{
+			data[offset] = (byte)(value >> 24);
+			data[offset + 1] = (byte)(value >> 16);
+			data[offset + 2] = (byte)(value >> 8);
+			data[offset + 3] = (byte)value;
+		}
+
 		// Takes the size from a PNG or JPEG image, as Unity resizes the texture to the image.
 		public bool LoadImage(byte[] data)
 		{
