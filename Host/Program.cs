@@ -73,12 +73,21 @@ namespace GameHost
 			PlayerLoop.CreateSceneObject("App").AddComponent<App>();
 		}
 
+		// Runs frames at the game's frame rate in real time, as the player does, so that waits on the
+		// network keep their length.
 		public static int RunFrames(int count)
 		{
 			int run = 0;
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+			double due = 0;
 			while (run < count && !PlayerLoop.quitRequested) {
 				PlayerLoop.Frame();
 				run++;
+				due += 1000.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+				int wait = (int)(due - clock.Elapsed.TotalMilliseconds);
+				if (wait > 0) {
+					System.Threading.Thread.Sleep(wait);
+				}
 			}
 			return run;
 		}

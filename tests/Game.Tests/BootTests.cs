@@ -11,11 +11,12 @@ namespace Game.Tests
 	public class BootTests
 	{
 		[Fact]
-		public void BootSceneSetsTheResolutionStartsServicesOnceThenLoadsDruyoro()
+		public void BootSceneSetsTheResolutionStartsServicesThenDruyoroRunsApp()
 		{
 			StringWriter log = new StringWriter();
 			TextWriter stdout = Console.Out;
 			Console.SetOut(log);
+			PlayerLoop.SetDataPaths(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), null, null, null);
 			try {
 				// A 4:3 tablet: AppBooter takes the larger scale (1136/2048), then pins the height to 960.
 				GameHost.Program.Boot(1536, 2048);
@@ -30,6 +31,11 @@ namespace Game.Tests
 			Assert.Single(Regex.Matches(text, "START API SERVICES"));
 			Assert.True(text.IndexOf("START API SERVICES") < text.IndexOf("[Host] Loaded scene druyoro"));
 			Assert.Equal("druyoro", Application.loadedLevelName);
+
+			// App on scene druyoro: master data, a fresh save (none stored yet), then the country-code step.
+			Assert.NotNull(App.GetInstance());
+			Assert.Contains("@@@ RESET SAVE DATA", text);
+			Assert.Contains("NetworkRequest Send  url:" + ServerInfo.CcServerURL, text);
 		}
 	}
 }
