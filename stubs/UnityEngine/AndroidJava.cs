@@ -73,11 +73,6 @@ namespace UnityEngine
 			return Result<ReturnType>(Invoke(methodName, m_instance == null, args));
 		}
 
-		public void CallStatic(string methodName, params object[] args)
-		{
-			Invoke(methodName, true, args);
-		}
-
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			return Result<ReturnType>(Invoke(methodName, true, args));

@@ -1,25 +1,12 @@
 // Stand-in for UnityEngine.Application, SystemInfo and SleepTimeout: an Android player with the host's folders;
 // scene loading at the end of the frame, frame rate, quit.
-using System;
 using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
-	}
-
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
 	}
 
@@ -33,11 +20,6 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static string loadedLevelName { get; internal set; }
-
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.Android; }
-		}
 
 		public static bool isEditor
 		{
@@ -97,7 +79,7 @@ namespace UnityEngine
 
 		public static void OpenURL(string url)
 		{
-			Console.Out.WriteLine("[Application] OpenURL " + url);
+			Debug.Log("[Application] OpenURL " + url);
 		}
 
 		public static void Quit()

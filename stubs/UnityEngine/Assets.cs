@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -173,13 +172,11 @@ namespace UnityEngine
 
 		public Material(Shader shader) : this()
 		{
-			this.shader = shader;
 			name = shader != null ? shader.name : "";
 		}
 
 		public Material(Material source) : this()
 		{
-			shader = source.shader;
 			name = source.name;
 			renderQueue = source.renderQueue;
 			m_floats = new Dictionary<string, float>(source.m_floats);
@@ -187,25 +184,20 @@ namespace UnityEngine
 			m_textures = new Dictionary<string, Texture>(source.m_textures);
 		}
 
-		public Shader shader { get; set; }
-
 		public int renderQueue { get; set; }
 
 		public Texture mainTexture
 		{
-			get { return GetTexture("_MainTex"); }
+			get {
+				Texture t;
+				return m_textures.TryGetValue("_MainTex", out t) ? t : null;
+			}
 			set { SetTexture("_MainTex", value); }
 		}
 
 		public void SetFloat(string name, float value)
 		{
 			m_floats[name] = value;
-		}
-
-		public float GetFloat(string name)
-		{
-			float v;
-			return m_floats.TryGetValue(name, out v) ? v : 0f;
 		}
 
 		public void SetVector(string name, Vector4 value)
@@ -228,18 +220,11 @@ namespace UnityEngine
 		{
 			m_textures[name] = value;
 		}
-
-		public Texture GetTexture(string name)
-		{
-			Texture t;
-			return m_textures.TryGetValue(name, out t) ? t : null;
-		}
 	}
 
 	public enum AudioClipLoadType
 	{
 		DecompressOnLoad = 0,
-		CompressedInMemory = 1,
 		Streaming = 2
 	}
 
@@ -303,9 +288,6 @@ namespace UnityEngine
 		// By full asset path or by file name without extension, as Unity finds them.
 		public Object LoadAsset(string name, Type type)
 		{
-			if (m_destroyed) {
-				return null;
-			}
 			string found = null;
 			foreach (string n in m_names) {
 				if (string.Equals(n, name, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileNameWithoutExtension(n), name, StringComparison.OrdinalIgnoreCase)) {
@@ -317,34 +299,26 @@ namespace UnityEngine
 				return null;
 			}
 			byte[] data = m_entries[found];
+			string assetName = Path.GetFileNameWithoutExtension(found);
 			Object asset;
 			if (typeof(ScriptableObject).IsAssignableFrom(type)) {
-				ScriptableObject so = ScriptableObject.CreateInstance(type);
-				using (JsonDocument doc = JsonDocument.Parse(data, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip })) {
-					SerializedJson.Fill(so, doc.RootElement);
-				}
-				asset = so;
-			}
-			else if (type == typeof(TextAsset)) {
-				asset = new TextAsset(data);
+				asset = SerializedJson.Load(type, data);
 			}
 			else if (type == typeof(GameObject)) {
-				GameObject prefab = new GameObject(Path.GetFileNameWithoutExtension(found), true);
-				prefab.m_blank = true;
-				asset = prefab;
+				asset = Blank.Create(assetName, true);
 			}
-			else if (type == typeof(Texture2D) || type == typeof(Texture)) {
+			else if (type == typeof(Texture2D)) {
 				Texture2D texture = new Texture2D();
 				texture.LoadImage(data);
 				asset = texture;
 			}
-			else if (type == typeof(AudioClip) || type == typeof(Font) || type == typeof(Material)) {
-				asset = (Object)Activator.CreateInstance(type, true);
+			else if (type == typeof(AudioClip)) {
+				asset = new AudioClip();
 			}
 			else {
 				return null;
 			}
-			asset.name = Path.GetFileNameWithoutExtension(found);
+			asset.name = assetName;
 			return asset;
 		}
 

@@ -16,17 +16,7 @@ namespace UnityEngine
 			if (Object.IsNull(original)) {
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
-			GameObject go = original as GameObject;
-			Component component = original as Component;
-			if (go == null && component == null) {
-				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				CopyFields(original, copy, new Dictionary<object, Object>(ReferenceEqualityComparer.Instance));
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
-			if (go == null) {
-				go = component.gameObject;
-			}
+			GameObject go = (GameObject)original;
 			Dictionary<object, Object> map = new Dictionary<object, Object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject clone = CopyObjects(go, null, map, pairs);
@@ -38,11 +28,11 @@ namespace UnityEngine
 			t.m_localPosition = position.HasValue ? position.Value : go.transform.position;
 			t.m_localRotation = position.HasValue ? rotation : go.transform.rotation;
 			foreach (KeyValuePair<Component, Component> p in pairs) {
-				if (p.Value.IsAlive && !(p.Value is Transform)) {
+				if (p.Value.IsAlive) {
 					PlayerLoop.ComponentAdded(p.Value);
 				}
 			}
-			return component == null ? (Object)clone : map[component];
+			return clone;
 		}
 
 		static GameObject CopyObjects(GameObject original, Transform parent, Dictionary<object, Object> map, List<KeyValuePair<Component, Component>> pairs)
@@ -51,7 +41,6 @@ namespace UnityEngine
 			clone.m_activeSelf = original.m_activeSelf;
 			clone.m_blank = original.m_blank;
 			clone.layer = original.layer;
-			clone.hideFlags = original.hideFlags;
 			if (parent != null) {
 				clone.transform.AttachLocal(parent);
 			}
@@ -87,7 +76,7 @@ namespace UnityEngine
 						continue;
 					}
 					object value;
-					if (TryCopyValue(f.GetValue(source), f.FieldType, map, 0, engine, out value)) {
+					if (TryCopyValue(f.GetValue(source), f.FieldType, map, 0, out value)) {
 						f.SetValue(target, value);
 					}
 				}
@@ -100,7 +89,7 @@ namespace UnityEngine
 		}
 
 		// False when Unity would not serialize a field of this type (the copy keeps its own value).
-		static bool TryCopyValue(object value, Type type, Dictionary<object, Object> map, int depth, bool engine, out object copy)
+		static bool TryCopyValue(object value, Type type, Dictionary<object, Object> map, int depth, out object copy)
 		{
 			copy = value;
 			if (typeof(Object).IsAssignableFrom(type)) {
@@ -111,7 +100,7 @@ namespace UnityEngine
 				}
 				return true;
 			}
-			if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type.IsValueType) {
+			if (type == typeof(string) || type.IsValueType) {
 				return true;
 			}
 			if (value == null) {
@@ -127,7 +116,7 @@ namespace UnityEngine
 				Array array = Array.CreateInstance(element, source.Length);
 				for (int i = 0; i < source.Length; i++) {
 					object item;
-					if (!TryCopyValue(source.GetValue(i), element, map, depth + 1, engine, out item)) {
+					if (!TryCopyValue(source.GetValue(i), element, map, depth + 1, out item)) {
 						return false;
 					}
 					array.SetValue(item, i);
@@ -140,7 +129,7 @@ namespace UnityEngine
 				IList list = (IList)Activator.CreateInstance(type);
 				foreach (object e in (IList)value) {
 					object item;
-					if (!TryCopyValue(e, element, map, depth + 1, engine, out item)) {
+					if (!TryCopyValue(e, element, map, depth + 1, out item)) {
 						return false;
 					}
 					list.Add(item);
@@ -156,7 +145,7 @@ namespace UnityEngine
 							continue;
 						}
 						object item;
-						if (TryCopyValue(f.GetValue(value), f.FieldType, map, depth + 1, false, out item)) {
+						if (TryCopyValue(f.GetValue(value), f.FieldType, map, depth + 1, out item)) {
 							f.SetValue(target, item);
 						}
 					}
@@ -164,7 +153,7 @@ namespace UnityEngine
 				copy = target;
 				return true;
 			}
-			return engine;
+			return false;
 		}
 	}
 }

@@ -63,12 +63,7 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName)
 		{
-			m_gameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_gameObject.SendMessage(methodName, value);
+			m_gameObject.SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		}
 
 		internal override void DestroyNow()

@@ -10,34 +10,14 @@ namespace UnityEngine
 			Console.Out.WriteLine(message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Console.Out.WriteLine("[Warning] " + message);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			LogWarning(message);
-		}
-
 		public static void LogError(object message)
 		{
 			Console.Out.WriteLine("[Error] " + message);
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
-		}
-
-		// Nothing is drawn headless.
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-		{
 		}
 	}
 }

@@ -45,10 +45,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static void Label(Rect position, string text)
-		{
-		}
-
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
 		}

@@ -209,11 +209,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			SendMessage(methodName, null, options);

@@ -51,18 +51,12 @@ namespace UnityEngine
 			this.origin = origin;
 			this.direction = direction.magnitude > 0f ? direction / direction.magnitude : direction;
 		}
-
-		public Vector3 GetPoint(float distance)
-		{
-			return origin + direction * distance;
-		}
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
 		public float distance { get; internal set; }
-		public Vector3 point { get; internal set; }
 	}
 
 	public struct LayerMask

@@ -39,18 +39,9 @@ namespace UnityEngine
 		{
 			PlayerLoop.StopCoroutines(this, null, methodName);
 		}
-
-		public void StopAllCoroutines()
-		{
-			PlayerLoop.StopCoroutines(this, null, null);
-		}
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour m_owner;
 		internal IEnumerator m_root;
@@ -62,7 +53,7 @@ namespace UnityEngine
 		internal bool m_done;
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float m_seconds;
 
@@ -72,7 +63,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 }

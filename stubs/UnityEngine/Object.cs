@@ -6,14 +6,6 @@ namespace UnityEngine
 {
 	public enum HideFlags
 	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
 		HideAndDontSave = 61
 	}
 
@@ -75,16 +67,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o)
 		{
 			return !IsNull(o);
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Instantiate(original, null, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, position, rotation);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object

@@ -30,12 +30,6 @@ namespace UnityEngine
 			Screen.height = height;
 		}
 
-		// The folder Resources.Load reads (default: 002_SaveData/Resources above the current directory).
-		public static void SetResourcesPath(string path)
-		{
-			Resources.s_root = path;
-		}
-
 		// The folders behind Application's paths (default: under run/ in the current directory;
 		// streaming assets: 002_SaveData/StreamingAssets above the current directory). A null keeps the default.
 		public static void SetDataPaths(string persistentDataPath, string temporaryCachePath, string dataPath, string streamingAssetsPath)
@@ -49,9 +43,7 @@ namespace UnityEngine
 		// A scene object as the unwritten scene would hold it: blank (see Blank), so what the code asks of it is there.
 		public static GameObject CreateSceneObject(string name)
 		{
-			GameObject go = new GameObject(name);
-			go.m_blank = true;
-			return go;
+			return Blank.Create(name, false);
 		}
 
 		// Walks up from the current directory to the first folder that has the relative path.
@@ -80,7 +72,7 @@ namespace UnityEngine
 				}
 			}
 			Application.loadedLevelName = name;
-			Console.Out.WriteLine("[Host] Loaded scene " + name);
+			Debug.Log("[Host] Loaded scene " + name);
 			builder();
 		}
 
@@ -88,7 +80,6 @@ namespace UnityEngine
 		{
 			float step = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
 			Time.frameCount++;
-			Time.unscaledDeltaTime = step;
 			Time.deltaTime = step * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += step;

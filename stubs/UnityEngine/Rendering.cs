@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		Material m_material;
 
-		public bool enabled { get; set; } = true;
-
 		// A renderer always has a material; one made here stands in for the unshipped default.
 		public Material material
 		{
@@ -78,21 +76,14 @@ namespace UnityEngine
 	{
 		public float duration { get; set; } = 5f;
 		public float startSize { get; set; } = 1f;
-		public bool isPlaying { get; private set; }
 
-		// As in Unity, the children's systems play and stop with this one.
+		// Nothing is simulated headless.
 		public void Play()
 		{
-			foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) {
-				p.isPlaying = true;
-			}
 		}
 
 		public void Stop()
 		{
-			foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) {
-				p.isPlaying = false;
-			}
 		}
 	}
 
@@ -144,7 +135,6 @@ namespace UnityEngine
 			}
 			hitInfo.collider = this;
 			hitInfo.distance = distance;
-			hitInfo.point = ray.GetPoint(distance);
 			return true;
 		}
 	}

@@ -12,19 +12,9 @@ namespace UnityEngine
 {
 	public sealed class Resources
 	{
-		internal static string s_root;
+		static readonly string s_root = PlayerLoop.FindUp(Path.Combine("002_SaveData", "Resources")) ?? Path.Combine("002_SaveData", "Resources");
 		static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
 		static readonly string[] s_textExtensions = { ".txt", ".bytes", ".json", ".csv", ".lua" };
-
-		static string Root
-		{
-			get {
-				if (s_root == null) {
-					s_root = PlayerLoop.FindUp(Path.Combine("002_SaveData", "Resources")) ?? Path.Combine("002_SaveData", "Resources");
-				}
-				return s_root;
-			}
-		}
 
 		public static Object Load(string path)
 		{
@@ -44,7 +34,7 @@ namespace UnityEngine
 			if (s_loaded.TryGetValue(key, out asset) && asset != null) {
 				return asset;
 			}
-			asset = LoadFile(Path.Combine(Root, path), systemTypeInstance);
+			asset = LoadFile(Path.Combine(s_root, path), systemTypeInstance);
 			if (asset == null) {
 				return null;
 			}
@@ -53,42 +43,21 @@ namespace UnityEngine
 			return asset;
 		}
 
-		internal static Object LoadFile(string file, Type type)
+		static Object LoadFile(string file, Type type)
 		{
-			if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject)) {
-				if (!File.Exists(file + ".json")) {
-					return null;
-				}
-				ScriptableObject so = ScriptableObject.CreateInstance(type);
-				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllBytes(file + ".json"), new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip })) {
-					SerializedJson.Fill(so, doc.RootElement);
-				}
-				return so;
+			if (typeof(ScriptableObject).IsAssignableFrom(type)) {
+				return File.Exists(file + ".json") ? SerializedJson.Load(type, File.ReadAllBytes(file + ".json")) : null;
 			}
-			if (type == typeof(TextAsset) || type == typeof(Object)) {
+			if (type == typeof(Object)) {
 				foreach (string ext in s_textExtensions) {
 					if (File.Exists(file + ext)) {
 						return new TextAsset(File.ReadAllBytes(file + ext));
 					}
 				}
-				if (type == typeof(TextAsset)) {
-					return null;
-				}
 				type = GuessType(file);
 			}
 			// Art, sounds, fonts and prefabs are not shipped: they load blank.
-			if (type == typeof(GameObject)) {
-				GameObject prefab = new GameObject(Path.GetFileName(file), true);
-				prefab.m_blank = true;
-				return prefab;
-			}
-			if (type == typeof(Texture)) {
-				type = typeof(Texture2D);
-			}
-			if (type == typeof(Texture2D) || type == typeof(AudioClip) || type == typeof(Font) || type == typeof(Material)) {
-				return (Object)Activator.CreateInstance(type, true);
-			}
-			return null;
+			return type == typeof(GameObject) ? Blank.Create(Path.GetFileName(file), true) : (Object)Activator.CreateInstance(type, true);
 		}
 
 		// An untyped load of an unshipped asset: the kind its folder names.
@@ -103,9 +72,6 @@ namespace UnityEngine
 			}
 			if (p.Contains("/sound") || p.Contains("/audio")) {
 				return typeof(AudioClip);
-			}
-			if (p.Contains("/materials/")) {
-				return typeof(Material);
 			}
 			return typeof(GameObject);
 		}
@@ -126,12 +92,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
-		public bool isDone
-		{
-			get { return true; }
-		}
 	}
 
 	public class ScriptableObject : Object
@@ -156,11 +118,6 @@ namespace UnityEngine
 			m_bytes = bytes;
 		}
 
-		public byte[] bytes
-		{
-			get { return m_bytes; }
-		}
-
 		public string text
 		{
 			get { return new UTF8Encoding(false).GetString(m_bytes).TrimStart('\uFEFF'); }
@@ -172,9 +129,13 @@ namespace UnityEngine
 	// as a loaded asset has it: empty strings, arrays and lists, new nested objects.
 	internal static class SerializedJson
 	{
-		internal static void Fill(object target, JsonElement json)
+		internal static ScriptableObject Load(Type type, byte[] json)
 		{
-			Fill(target, json, 0);
+			ScriptableObject so = ScriptableObject.CreateInstance(type);
+			using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip })) {
+				Fill(so, doc.RootElement, 0);
+			}
+			return so;
 		}
 
 		static void Fill(object target, JsonElement json, int depth)
@@ -235,7 +196,7 @@ namespace UnityEngine
 				}
 				return Enum.ToObject(type, json.GetInt64());
 			}
-			if (type.IsPrimitive || type == typeof(decimal)) {
+			if (type.IsPrimitive) {
 				if (json.ValueKind == JsonValueKind.String) {
 					return Convert.ChangeType(json.GetString(), type, System.Globalization.CultureInfo.InvariantCulture);
 				}
@@ -266,40 +227,14 @@ namespace UnityEngine
 				}
 				return list;
 			}
-			if (typeof(Object).IsAssignableFrom(type)) {
-				// References to other assets are not shipped.
-				return null;
-			}
 			if (type.IsValueType || IsSerializableClass(type)) {
 				object o = Activator.CreateInstance(type, true);
 				if (depth <= 7) {
-					FillAny(o, json, depth);
+					Fill(o, json, depth);
 				}
 				return o;
 			}
 			return null;
-		}
-
-		// Engine structs (Vector3, Color, Rect...) keep their values in fields or properties.
-		static void FillAny(object target, JsonElement json, int depth)
-		{
-			if (target.GetType().Assembly != typeof(Object).Assembly) {
-				Fill(target, json, depth);
-				return;
-			}
-			if (json.ValueKind != JsonValueKind.Object) {
-				return;
-			}
-			foreach (JsonProperty p in json.EnumerateObject()) {
-				FieldInfo f = target.GetType().GetField(p.Name);
-				PropertyInfo prop = target.GetType().GetProperty(p.Name);
-				if (f != null) {
-					f.SetValue(target, Read(p.Value, f.FieldType, depth + 1));
-				}
-				else if (prop != null && prop.CanWrite) {
-					prop.SetValue(target, Read(p.Value, prop.PropertyType, depth + 1));
-				}
-			}
 		}
 	}
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
@@ -15,19 +14,12 @@ namespace UnityEngine
 	{
 		public static int width { get; internal set; } = 640;
 		public static int height { get; internal set; } = 1136;
-		public static bool fullScreen { get; set; }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			SetResolution(width, height, fullscreen, 0);
-		}
 
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 	}
 }

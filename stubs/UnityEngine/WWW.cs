@@ -12,10 +12,7 @@ namespace UnityEngine
 {
 	public enum ThreadPriority
 	{
-		Low = 0,
-		BelowNormal = 1,
-		Normal = 2,
-		High = 4
+		Low = 0
 	}
 
 	public sealed class WWWForm
@@ -63,7 +60,6 @@ namespace UnityEngine
 		// With postData the request is a POST, as in Unity; headers go with it.
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) {
 				ReadFile(url);
 				return;
@@ -148,8 +144,6 @@ namespace UnityEngine
 			m_isDone = true;
 		}
 
-		public string url { get; private set; }
-
 		public bool isDone
 		{
 			get { return m_isDone; }
@@ -189,7 +183,7 @@ namespace UnityEngine
 			}
 		}
 
-		public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
+		public ThreadPriority threadPriority { get; set; }
 
 		void CheckDone()
 		{
