@@ -236,11 +236,11 @@ namespace UnityEngine
 	}
 
 	// An asset bundle file here is a zip archive of the bundle's assets by asset path
-	// ("assets/resources/.../name.asset"); a ScriptableObject entry holds its fields as JSON, a text entry
-	// its text; prefabs and art load blank.
+	// ("assets/resources/.../name.asset"); a ScriptableObject entry holds its fields as JSON, a texture entry
+	// its image; prefabs and sounds load blank.
 	public sealed class AssetBundle : Object
 	{
-		readonly Dictionary<string, byte[]> m_entries = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+		readonly Dictionary<string, byte[]> m_entries = new Dictionary<string, byte[]>();
 		readonly List<string> m_names = new List<string>();
 
 		public static AssetBundle CreateFromFile(string path)

@@ -21,12 +21,6 @@ namespace UnityEngine
 
 	public sealed class GUILayoutOption
 	{
-		internal readonly float m_value;
-
-		internal GUILayoutOption(float value)
-		{
-			m_value = value;
-		}
 	}
 
 	public class GUI
@@ -77,12 +71,12 @@ namespace UnityEngine
 	{
 		public static GUILayoutOption Width(float width)
 		{
-			return new GUILayoutOption(width);
+			return new GUILayoutOption();
 		}
 
 		public static GUILayoutOption Height(float height)
 		{
-			return new GUILayoutOption(height);
+			return new GUILayoutOption();
 		}
 
 		public static void BeginArea(Rect screenRect)

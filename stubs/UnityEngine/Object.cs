@@ -115,15 +115,12 @@ namespace UnityEngine
 			}
 		}
 
-		// The first active scene object of the type (GameObject or a component type).
+		// The first component of the type on an active scene object.
 		public static Object FindObjectOfType(Type type)
 		{
 			foreach (GameObject go in PlayerLoop.AllObjects()) {
 				if (!go.activeInHierarchy) {
 					continue;
-				}
-				if (type.IsInstanceOfType(go)) {
-					return go;
 				}
 				Component c = go.FindComponent(type);
 				if (c != null && (!(c is Behaviour) || ((Behaviour)c).enabled)) {

@@ -87,10 +87,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in s_behaviours.ToArray()) {
 				if (!b.m_started && b.IsAlive && b.isActiveAndEnabled) {
 					b.m_started = true;
-					object r = Call(b, "Start");
-					if (r is IEnumerator) {
-						StartCoroutine(b, (IEnumerator)r, null);
-					}
+					Invoke(b, "Start", null);
 				}
 			}
 			CallAll("Update");
@@ -268,13 +265,12 @@ namespace UnityEngine
 			return found;
 		}
 
-		static object Call(MonoBehaviour b, string method)
+		static void Call(MonoBehaviour b, string method)
 		{
 			MethodInfo m = FindMethod(b.GetType(), method);
-			if (m == null || m.GetParameters().Length != 0) {
-				return null;
+			if (m != null && m.GetParameters().Length == 0) {
+				InvokeMethod(b, m, null);
 			}
-			return InvokeMethod(b, m, null);
 		}
 
 		// Calls a method by name with zero or one argument, as SendMessage does; true when one was found.
