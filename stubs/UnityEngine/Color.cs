@@ -36,26 +36,13 @@ namespace UnityEngine
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 
-		// Reads "#RGB", "#RRGGBB" or "#RRGGBBAA" (the '#' is optional).
+		// Reads "#RRGGBBAA".
 		public static bool TryParseHexString(string hex, out Color color)
 		{
 			color = black;
-			if (hex == null) {
-				return false;
-			}
-			string h = hex.StartsWith("#") ? hex.Substring(1) : hex;
-			if (h.Length == 3) {
-				h = new string(new[] { h[0], h[0], h[1], h[1], h[2], h[2] });
-			}
-			if (h.Length != 6 && h.Length != 8) {
-				return false;
-			}
 			uint v;
-			if (!uint.TryParse(h, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v)) {
+			if (hex.Length != 9 || hex[0] != '#' || !uint.TryParse(hex.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v)) {
 				return false;
-			}
-			if (h.Length == 6) {
-				v = (v << 8) | 0xFF;
 			}
 			color = new Color(((v >> 24) & 0xFF) / 255f, ((v >> 16) & 0xFF) / 255f, ((v >> 8) & 0xFF) / 255f, (v & 0xFF) / 255f);
 			return true;
