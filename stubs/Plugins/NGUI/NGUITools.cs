@@ -7,13 +7,8 @@ public static class NGUITools
 	public static GameObject AddChild(this GameObject parent, GameObject prefab)
 	{
 		GameObject go = Object.Instantiate(prefab) as GameObject;
-		if (go != null && parent != null) {
-			Transform t = go.transform;
-			t.parent = parent.transform;
-			t.localPosition = Vector3.zero;
-			t.localEulerAngles = Vector3.zero;
-			t.localScale = Vector3.one;
-			go.layer = parent.layer;
+		if (go != null) {
+			Attach(parent, go);
 		}
 		return go;
 	}
@@ -21,15 +16,21 @@ public static class NGUITools
 	public static T AddChild<T>(GameObject parent) where T : Component
 	{
 		GameObject go = new GameObject(typeof(T).Name);
-		if (parent != null) {
-			Transform t = go.transform;
-			t.parent = parent.transform;
-			t.localPosition = Vector3.zero;
-			t.localEulerAngles = Vector3.zero;
-			t.localScale = Vector3.one;
-			go.layer = parent.layer;
-		}
+		Attach(parent, go);
 		return go.AddComponent<T>();
+	}
+
+	static void Attach(GameObject parent, GameObject go)
+	{
+		if (parent == null) {
+			return;
+		}
+		Transform t = go.transform;
+		t.parent = parent.transform;
+		t.localPosition = Vector3.zero;
+		t.localEulerAngles = Vector3.zero;
+		t.localScale = Vector3.one;
+		go.layer = parent.layer;
 	}
 
 	// The nearest T on go or above it.

@@ -33,9 +33,6 @@ public class UIGrid : MonoBehaviour
 				children.Add(child);
 			}
 		}
-		if (sorted) {
-			children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		}
 		for (int i = 0; i < children.Count; i++) {
 			Vector3 pos = children[i].localPosition;
 			children[i].localPosition = new Vector3(0f, -cellHeight * i, pos.z);

@@ -15,13 +15,12 @@ public class UIInput : MonoBehaviour
 	{
 		get { return mValue; }
 		set {
-			string v = value ?? "";
-			if (mValue == v) {
+			if (mValue == value) {
 				return;
 			}
-			mValue = v;
+			mValue = value;
 			if (label != null) {
-				label.text = v;
+				label.text = value;
 			}
 			EventDelegate.Execute(onChange);
 		}

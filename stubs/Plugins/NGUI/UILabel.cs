@@ -24,7 +24,6 @@ public class UILabel : UIWidget
 	public UIFont bitmapFont
 	{
 		get { return mFont; }
-		set { mFont = value; }
 	}
 
 	public string text
@@ -58,9 +57,6 @@ public class UILabel : UIWidget
 				int wraps = (glyph > 0 && w > wrapWidth && wrapWidth > 0) ? (w + wrapWidth - 1) / wrapWidth : 1;
 				lineCount += wraps;
 				maxWidth = System.Math.Max(maxWidth, wraps > 1 ? wrapWidth : w);
-			}
-			if (maxLineCount > 0 && lineCount > maxLineCount) {
-				lineCount = maxLineCount;
 			}
 			return new Vector2(maxWidth, lineCount * c_glyphSize);
 		}

@@ -24,13 +24,11 @@ namespace Library_SpriteStudio
 		}
 	}
 
-	// One animation of the data: its name, frame range and speed.
+	// One animation of the data: its name and last frame.
 	public class AnimationInformationPlay
 	{
 		public string Name;
-		public int FrameStart;
 		public int FrameEnd;
-		public int FramePerSecond = 30;
 	}
 
 	// The animation data a parts root plays.

@@ -17,12 +17,13 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 	// Times the animation plays before it ends (0: for ever).
 	public int PlayTimes = 1;
 
+	const float c_framesPerSecond = 30f;
+
 	int mAnimationNo = -1;
 	bool mPlaying;
 	bool mPaused;
 	float mTime;
 	int mTimesPlayed;
-	int mFrameStart;
 	int mFrameEnd;
 
 	public int AnimationNo
@@ -63,18 +64,14 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 		return AnimationGetIndexNo(name);
 	}
 
-	// Negative or zero arguments keep the present setting; offsets move the start and end frames.
-	public bool AnimationPlay(int no = -1, int playTimes = -1, int frameInitial = -1, float rateTime = 0f, PlayStyle kindStylePlay = PlayStyle.NO_CHANGE,
+	// A negative playTimes or a zero rateTime keeps the present setting; frames run from 0 to the animation's FrameEnd.
+	public bool AnimationPlay(int no, int playTimes = -1, int frameInitial = -1, float rateTime = 0f, PlayStyle kindStylePlay = PlayStyle.NO_CHANGE,
 		string labelStart = "", int frameOffsetStart = int.MinValue, string labelEnd = "", int frameOffsetEnd = int.MaxValue)
 	{
-		if (no < 0) {
-			no = mAnimationNo;
-		}
 		AnimationInformationPlay[] list = ListInformationPlay;
 		if (no < 0 || no >= list.Length) {
 			return false;
 		}
-		AnimationInformationPlay info = list[no];
 		mAnimationNo = no;
 		if (playTimes >= 0) {
 			PlayTimes = playTimes;
@@ -82,13 +79,8 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 		if (rateTime > 0f) {
 			RateTimeAnimation = rateTime;
 		}
-		mFrameStart = info.FrameStart + (frameOffsetStart != int.MinValue ? frameOffsetStart : 0);
-		mFrameEnd = info.FrameEnd + (frameOffsetEnd != int.MaxValue ? frameOffsetEnd : 0);
-		if (mFrameEnd < mFrameStart) {
-			mFrameEnd = mFrameStart;
-		}
-		int first = frameInitial >= 0 ? System.Math.Clamp(frameInitial, mFrameStart, mFrameEnd) : mFrameStart;
-		mTime = (float)(first - mFrameStart) / FramesPerSecond(info);
+		mFrameEnd = list[no].FrameEnd;
+		mTime = System.Math.Clamp(frameInitial, 0, mFrameEnd) / c_framesPerSecond;
 		mTimesPlayed = 0;
 		mPaused = false;
 		mPlaying = true;
@@ -110,25 +102,18 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 		return mPlaying;
 	}
 
-	static float FramesPerSecond(AnimationInformationPlay info)
-	{
-		return info.FramePerSecond > 0 ? info.FramePerSecond : 30;
-	}
-
 	void Update()
 	{
-		if (!mPlaying || mPaused || mAnimationNo < 0 || mAnimationNo >= ListInformationPlay.Length) {
+		if (!mPlaying || mPaused) {
 			return;
 		}
-		float fps = FramesPerSecond(ListInformationPlay[mAnimationNo]);
-		float length = (mFrameEnd - mFrameStart + 1) / fps;
+		float length = (mFrameEnd + 1) / c_framesPerSecond;
 		mTime += Time.deltaTime * RateTimeAnimation;
 		while (mTime >= length) {
 			mTime -= length;
 			mTimesPlayed++;
 			if (PlayTimes > 0 && mTimesPlayed >= PlayTimes) {
 				mPlaying = false;
-				mTime = length;
 				if (FunctionPlayEnd != null && !FunctionPlayEnd(gameObject)) {
 					Destroy(gameObject);
 				}

@@ -1,5 +1,7 @@
 // Stand-in for UniBulletHell's linear shot: bullets fired along one angle.
-public class UbhLinearShot : UbhBaseShot
+using UnityEngine;
+
+public class UbhLinearShot : MonoBehaviour
 {
 	public float m_angle;
 }

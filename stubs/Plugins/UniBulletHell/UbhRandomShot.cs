@@ -1,5 +1,7 @@
 // Stand-in for UniBulletHell's random shot: bullets fired at random around a centre angle.
-public class UbhRandomShot : UbhBaseShot
+using UnityEngine;
+
+public class UbhRandomShot : MonoBehaviour
 {
 	public float m_randomCenterAngle;
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Random = System.Random;
 
@@ -56,7 +55,7 @@ public class iTween : MonoBehaviour
 		pingPong
 	}
 
-	// The arguments of every running tween, with its "type", "target" and (when given) "name".
+	// The arguments of every running tween, with its "target" and (when given) "name".
 	public static List<Hashtable> tweens = new List<Hashtable>();
 
 	static readonly Random s_random = new Random();
@@ -170,7 +169,6 @@ public class iTween : MonoBehaviour
 		foreach (DictionaryEntry e in args) {
 			h[e.Key.ToString().ToLowerInvariant()] = e.Value;
 		}
-		h["type"] = type;
 		h["target"] = target;
 		tweens.Add(h);
 
@@ -278,12 +276,8 @@ public class iTween : MonoBehaviour
 			break;
 		case "audio":
 			mAudio = mArgs["audiosource"] as AudioSource;
-			if (mAudio == null) {
-				AudioSource[] own = GetComponents<AudioSource>();
-				mAudio = own.Length > 0 ? own[0] : null;
-			}
 			mFromValue = mAudio != null ? mAudio.volume : 0f;
-			mToValue = mArgs.Contains("volume") ? Convert.ToSingle(mArgs["volume"]) : mFromValue;
+			mToValue = Convert.ToSingle(mArgs["volume"]);
 			break;
 		}
 	}
@@ -372,11 +366,11 @@ public class iTween : MonoBehaviour
 		}
 		float total = 0f;
 		for (int i = 1; i < path.Length; i++) {
-			total += (float)Math.Sqrt((path[i] - path[i - 1]).sqrMagnitude);
+			total += Vector3.Distance(path[i], path[i - 1]);
 		}
 		float left = total * Math.Clamp(t, 0f, 1f);
 		for (int i = 1; i < path.Length; i++) {
-			float len = (float)Math.Sqrt((path[i] - path[i - 1]).sqrMagnitude);
+			float len = Vector3.Distance(path[i], path[i - 1]);
 			if (left <= len && len > 0f) {
 				return path[i - 1] + (path[i] - path[i - 1]) * (left / len);
 			}
@@ -400,47 +394,7 @@ public class iTween : MonoBehaviour
 		if (name == "onupdate" && mType == "value") {
 			arg = mIntValue ? (object)(int)Math.Round(mValue) : mValue;
 		}
-		Send(target, method, arg);
-	}
-
-	// Like SendMessage, with the argument converted to the receiver's parameter type.
-	static void Send(GameObject target, string method, object arg)
-	{
-		foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>()) {
-			MethodInfo m = FindMethod(mb.GetType(), method);
-			if (m == null) {
-				continue;
-			}
-			ParameterInfo[] ps = m.GetParameters();
-			object[] args = null;
-			if (ps.Length == 1) {
-				Type pt = ps[0].ParameterType;
-				args = new object[] { arg is IConvertible && !pt.IsInstanceOfType(arg) && typeof(IConvertible).IsAssignableFrom(pt) ? Convert.ChangeType(arg, pt) : arg };
-			}
-			object r;
-			try {
-				r = m.Invoke(mb, args);
-			}
-			catch (TargetInvocationException e) {
-				Debug.LogError(e.InnerException.GetType().FullName + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
-				continue;
-			}
-			if (r is IEnumerator) {
-				mb.StartCoroutine((IEnumerator)r);
-			}
-		}
-	}
-
-	static MethodInfo FindMethod(Type type, string name)
-	{
-		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-				if (m.Name == name && m.GetParameters().Length <= 1) {
-					return m;
-				}
-			}
-		}
-		return null;
+		target.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
 	}
 
 	internal void Dispose()

@@ -8,32 +8,24 @@ public class iTweenEvent : MonoBehaviour
 	public enum TweenType
 	{
 		MoveTo,
-		ScaleTo,
-		RotateTo,
-		ValueTo,
-		ShakePosition,
-		ShakeRotation,
-		AudioTo
+		ScaleTo
 	}
 
 	public string tweenName = "";
 
 	[SerializeField] TweenType type = TweenType.MoveTo;
-	[SerializeField] bool playAutomatically = true;
 	Dictionary<string, object> mValues = new Dictionary<string, object>();
 	iTween mTween;
 
 	public Dictionary<string, object> Values
 	{
 		get { return mValues; }
-		set { mValues = value ?? new Dictionary<string, object>(); }
+		set { mValues = value; }
 	}
 
 	void Start()
 	{
-		if (playAutomatically) {
-			Play();
-		}
+		Play();
 	}
 
 	public void Play()
@@ -46,9 +38,7 @@ public class iTweenEvent : MonoBehaviour
 		if (!string.IsNullOrEmpty(tweenName) && !args.ContainsKey("name")) {
 			args["name"] = tweenName;
 		}
-		string kind = type == TweenType.MoveTo ? "move" : type == TweenType.ScaleTo ? "scale" : type == TweenType.RotateTo ? "rotate"
-			: type == TweenType.ValueTo ? "value" : type == TweenType.ShakePosition ? "shakeposition" : type == TweenType.ShakeRotation ? "shakerotation" : "audio";
-		mTween = iTween.Launch(gameObject, args, kind);
+		mTween = iTween.Launch(gameObject, args, type == TweenType.ScaleTo ? "scale" : "move");
 	}
 
 	public void Stop()
