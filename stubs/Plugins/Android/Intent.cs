@@ -54,7 +54,7 @@ namespace android.content
 				sb.Append(" typ=" + m_type);
 			}
 			foreach (KeyValuePair<string, object> e in m_extras) {
-				sb.Append(" " + e.Key + "=" + (ReferenceEquals(e.Value, this) ? "(this)" : e.Value));
+				sb.Append(" " + e.Key + "=" + e.Value);
 			}
 			return sb.Append(" }").ToString();
 		}

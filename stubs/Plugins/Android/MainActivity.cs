@@ -21,9 +21,6 @@ namespace jp.dratara.plugin
 		const string Alphabet = "0123456789abcdefghijklmnopqrstuvwxyz";
 
 		static string s_clipboard = string.Empty;
-		static readonly System.Random s_random = new System.Random();
-
-		PackageManager m_packageManager = new PackageManager();
 
 		static PluginDatabase db
 		{
@@ -38,7 +35,7 @@ namespace jp.dratara.plugin
 
 		public PackageManager getPackageManager()
 		{
-			return m_packageManager;
+			return new PackageManager();
 		}
 
 		// No activity on this machine takes the intent; it is logged.
@@ -457,10 +454,8 @@ namespace jp.dratara.plugin
 		static string randomString(int length)
 		{
 			StringBuilder sb = new StringBuilder();
-			lock (s_random) {
-				for (int i = 0; i < length; i++) {
-					sb.Append(Alphabet[s_random.Next(Alphabet.Length)]);
-				}
+			for (int i = 0; i < length; i++) {
+				sb.Append(Alphabet[System.Random.Shared.Next(Alphabet.Length)]);
 			}
 			return sb.ToString();
 		}

@@ -39,7 +39,6 @@ namespace jp.dratara.plugin
 			public string productId;
 			public string inventoryId;
 			public string amount;
-			public string consume;
 		}
 
 		internal class InventoryMaster

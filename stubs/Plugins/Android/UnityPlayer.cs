@@ -37,12 +37,7 @@ namespace com.unity3d.player
 		{
 			while (s_queue.Count > 0) {
 				string[] m = s_queue.Dequeue();
-				GameObject target = GameObject.Find(m[0]);
-				if (target == null) {
-					Debug.Log("UnitySendMessage: object " + m[0] + " not found");
-					continue;
-				}
-				target.SendMessage(m[1], m[2]);
+				PlayerLoop.Send(m[0], m[1], m[2]);
 			}
 		}
 	}

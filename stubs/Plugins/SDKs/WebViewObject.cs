@@ -10,7 +10,7 @@ public class WebViewObject : MonoBehaviour
 	Callback m_onHttpError;
 	Callback m_onLoaded;
 
-	public void Init(Callback cb = null, bool transparent = false, string ua = "", Callback err = null, Callback httpErr = null, Callback ld = null)
+	public void Init(Callback cb = null, Callback err = null, Callback httpErr = null, Callback ld = null)
 	{
 		m_onError = err;
 		m_onHttpError = httpErr;

@@ -3,12 +3,10 @@ using System;
 
 namespace SLua
 {
-	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Interface)]
 	public sealed class CustomLuaClassAttribute : Attribute
 	{
 	}
 
-	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Constructor | AttributeTargets.Event)]
 	public sealed class DoNotToLuaAttribute : Attribute
 	{
 	}

@@ -18,7 +18,6 @@ namespace LuaInterface
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class MonoPInvokeCallbackAttribute : Attribute
 	{
 		public MonoPInvokeCallbackAttribute(Type type)

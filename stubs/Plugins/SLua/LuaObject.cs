@@ -34,10 +34,7 @@ namespace SLua
 		public static void addMember(IntPtr l, Delegate func)
 		{
 			Lua L = Lua.FromIntPtr(l);
-			Func<IntPtr, int> f = func as Func<IntPtr, int>;
-			if (f == null) {
-				f = (Func<IntPtr, int>)Delegate.CreateDelegate(typeof(Func<IntPtr, int>), func.Target, func.Method);
-			}
+			Func<IntPtr, int> f = (Func<IntPtr, int>)Delegate.CreateDelegate(typeof(Func<IntPtr, int>), func.Target, func.Method);
 			string name = func.Method.Name;
 			if (name.EndsWith("_s")) {
 				name = name.Substring(0, name.Length - 2);
@@ -49,8 +46,8 @@ namespace SLua
 			L.SetField(-2, name);
 		}
 
-		// Ends the type: objects of type self get a metatable whose __index is the type table, and
-		// the type table looks up the parent's table when the parent is registered.
+		// Ends the type: objects of type self get a metatable whose __index is the type table.
+		// The parent (MonoBehaviour) has no binding, so there is nothing to chain to.
 		public static void createTypeMetatable(IntPtr l, Delegate con, Type self, Type parent)
 		{
 			Lua L = Lua.FromIntPtr(l);
@@ -58,13 +55,6 @@ namespace SLua
 			setupMetatable(L);
 			L.PushCopy(-2);
 			L.SetField(-2, "__index");
-			L.Pop(1);
-			if (parent != null && L.GetMetaTable(metaName(parent)) == LuaType.Table) {
-				L.NewTable();
-				L.GetField(-2, "__index");
-				L.SetField(-2, "__index");
-				L.SetMetaTable(-3);
-			}
 			L.Pop(2);
 		}
 

@@ -89,23 +89,10 @@ return MARK, wrap, get, set, index, debug.traceback
 			return run(str, str);
 		}
 
-		// A name is looked up as a file first, then along package.path as require does.
+		// The name is looked up along package.path, as require does.
 		public object doFile(string fn)
 		{
-			string path = fn;
-			if (!File.Exists(path)) {
-				path = null;
-				string search = this["package.path"] as string;
-				if (search != null) {
-					foreach (string pattern in search.Split(';')) {
-						string candidate = pattern.Replace("?", fn.Replace('.', '/'));
-						if (File.Exists(candidate)) {
-							path = candidate;
-							break;
-						}
-					}
-				}
-			}
+			string path = getFunction("package.searchpath").call(fn, this["package.path"]) as string;
 			if (path == null) {
 				UnityEngine.Debug.LogError("Can't find " + fn);
 				return null;

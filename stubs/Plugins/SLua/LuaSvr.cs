@@ -13,7 +13,7 @@ namespace SLua
 		{
 			luaState = new LuaState();
 			GameObject go = new GameObject("LuaSvrProxy");
-			go.AddComponent<LuaSvrGameObject>().state = luaState;
+			go.AddComponent<LuaSvrGameObject>();
 			UnityEngine.Object.DontDestroyOnLoad(go);
 			bind();
 		}
@@ -47,6 +47,5 @@ namespace SLua
 	// The Lua server's object in the scene.
 	public class LuaSvrGameObject : MonoBehaviour
 	{
-		internal LuaState state;
 	}
 }
