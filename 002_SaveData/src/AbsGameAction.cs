@@ -6,9 +6,4 @@ using System;
 public abstract class AbsGameAction
 {
 	public abstract void Play(Action completeCallback);
-
-	/// <summary>
-	/// 止める(コールバックは呼ばれない).
-	/// </summary>
-	public abstract void Stop();
 }

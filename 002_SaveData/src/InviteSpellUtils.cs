@@ -1,20 +1,17 @@
 using System;
-using System.Collections.Generic;
-using System.Security.Cryptography;
 using System.Text;
 
 /// <summary>
 /// 招待コード(招待した人のユーザーID)と感謝コード(招待した人のID・招待された時刻・送り主)の作成と読み取り.
-/// コードは内容+チェック用の2バイトをBase32(A-Z, 2-7)にしたもの. 空白と大文字小文字は無視する.
+/// コードは内容+チェック用の文字を16進にしたもの. 空白と大文字小文字は無視する.
 /// </summary>
 public static class InviteSpellUtils
 {
 	// 感謝コードの有効日数.
 	public const int SPELL_ENABLE_DAY = 7;
 
-	private const string BASE32_CHARS = "ABCDEFGHIJKLMNOPQRSTUVWXYZ234567";
 	private const char SEPARATOR = '|';
-	private const int CHECK_BYTES = 2;
+	private const int CHECK_LENGTH = 4;
 	private const long SECONDS_PER_DAY = 24L * 60L * 60L;
 
 	/// <summary>
@@ -78,31 +75,12 @@ public static class InviteSpellUtils
 		return fields[2];
 	}
 
+	/// <summary>
+	/// 内容 + MD5(Utility.CalcMd5)の先頭 CHECK_LENGTH 桁 を、UTF-8の16進にする.
+	/// </summary>
 	private static string Encode(string text)
 	{
-		byte[] body = Encoding.UTF8.GetBytes(text ?? string.Empty);
-		byte[] data = new byte[body.Length + CHECK_BYTES];
-		Array.Copy(body, data, body.Length);
-		Array.Copy(CalcCheck(body), 0, data, body.Length, CHECK_BYTES);
-
-		StringBuilder sb = new StringBuilder();
-		int buffer = 0;
-		int bits = 0;
-		foreach (byte b in data)
-		{
-			buffer = ((buffer << 8) | b) & 0xFFF;
-			bits += 8;
-			while (bits >= 5)
-			{
-				bits -= 5;
-				sb.Append(BASE32_CHARS[(buffer >> bits) & 0x1F]);
-			}
-		}
-		if (bits > 0)
-		{
-			sb.Append(BASE32_CHARS[(buffer << (5 - bits)) & 0x1F]);
-		}
-		return sb.ToString();
+		return Convert.ToHexString(Encoding.UTF8.GetBytes(text + Utility.CalcMd5(text).Substring(0, CHECK_LENGTH)));
 	}
 
 	/// <summary>
@@ -114,56 +92,20 @@ public static class InviteSpellUtils
 		{
 			return null;
 		}
-		List<byte> data = new List<byte>();
-		int buffer = 0;
-		int bits = 0;
-		foreach (char c in spell.ToUpperInvariant())
-		{
-			if (char.IsWhiteSpace(c))
-			{
-				continue;
-			}
-			int value = BASE32_CHARS.IndexOf(c);
-			if (value < 0)
-			{
-				return null;
-			}
-			buffer = ((buffer << 5) | value) & 0xFFF;
-			bits += 5;
-			if (bits >= 8)
-			{
-				bits -= 8;
-				data.Add((byte)(buffer >> bits));
-			}
-		}
-		if (data.Count <= CHECK_BYTES)
-		{
-			return null;
-		}
-		byte[] body = data.GetRange(0, data.Count - CHECK_BYTES).ToArray();
-		byte[] check = CalcCheck(body);
-		for (int i = 0; i < CHECK_BYTES; i++)
-		{
-			if (data[body.Length + i] != check[i])
-			{
-				return null;
-			}
-		}
+		string text;
 		try
 		{
-			return new UTF8Encoding(false, true).GetString(body);
+			text = Encoding.UTF8.GetString(Convert.FromHexString(string.Concat(spell.Split((char[])null, StringSplitOptions.RemoveEmptyEntries))));
 		}
-		catch (ArgumentException)
+		catch (FormatException)
 		{
 			return null;
 		}
-	}
-
-	private static byte[] CalcCheck(byte[] body)
-	{
-		using (MD5 md5 = MD5.Create())
+		if (text.Length <= CHECK_LENGTH)
 		{
-			return md5.ComputeHash(body);
+			return null;
 		}
+		string body = text.Substring(0, text.Length - CHECK_LENGTH);
+		return Utility.CalcMd5(body).StartsWith(text.Substring(body.Length), StringComparison.Ordinal) ? body : null;
 	}
 }

@@ -6,8 +6,8 @@ using System;
 public static class LangInfo
 {
 	private static string _lang = Locale.eLang.JP.ToString();
-	// SetLangForceForRegion の前の言語(強制中でなければnull).
-	private static string _langBeforeForce = null;
+	// SetLangForceForRegion の前の言語.
+	private static string _langBeforeForce;
 
 	public static string Lang
 	{
@@ -31,7 +31,6 @@ public static class LangInfo
 			lang = GetLangForRegion();
 		}
 		_lang = lang;
-		_langBeforeForce = null;
 	}
 
 	/// <summary>
@@ -50,20 +49,13 @@ public static class LangInfo
 	/// </summary>
 	public static void SetLangForceForRegion()
 	{
-		if (_langBeforeForce == null)
-		{
-			_langBeforeForce = _lang;
-		}
+		_langBeforeForce = _lang;
 		_lang = GetLangForRegion();
 	}
 
 	public static void ResetLangForce()
 	{
-		if (_langBeforeForce != null)
-		{
-			_lang = _langBeforeForce;
-			_langBeforeForce = null;
-		}
+		_lang = _langBeforeForce;
 	}
 
 	private static string GetLangForRegion()

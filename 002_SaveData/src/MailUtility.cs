@@ -1,16 +1,13 @@
-using UnityEngine;
-using System;
-
 /// <summary>
-/// メール作成画面を開く(mailto).
+/// メール作成画面を開く.
 /// </summary>
 public static class MailUtility
 {
+	/// <summary>
+	/// 宛先(to)は渡さない(呼び出し側は空で呼ぶ).
+	/// </summary>
 	public static void Mail(string subject, string body, string to)
 	{
-		string url = "mailto:" + Uri.EscapeDataString(to ?? string.Empty)
-			+ "?subject=" + Uri.EscapeDataString(subject ?? string.Empty)
-			+ "&body=" + Uri.EscapeDataString(body ?? string.Empty);
-		Application.OpenURL(url);
+		QUABERENSocial.ShareWithMail(subject, body);
 	}
 }

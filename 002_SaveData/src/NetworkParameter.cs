@@ -1,39 +1,22 @@
-using System;
-using System.Collections.Generic;
-using System.Text;
+using UnityEngine;
 
 /// <summary>
-/// POSTで送るパラメータ(application/x-www-form-urlencoded).
+/// POSTで送るパラメータ(フォーム).
 /// </summary>
 public class NetworkParameter
 {
-	private List<KeyValuePair<string, string>> _parameters = new List<KeyValuePair<string, string>>();
-
-	public NetworkParameter()
-	{
-	}
+	private WWWForm _form = new WWWForm();
 
 	public void Add(string key, string value)
 	{
-		_parameters.Add(new KeyValuePair<string, string>(key, value));
+		_form.AddField(key, value);
 	}
 
 	/// <summary>
-	/// 送信するボディ("key=value&key=value"をUTF-8で).
+	/// 送信するボディ.
 	/// </summary>
 	public byte[] ToFormData()
 	{
-		StringBuilder sb = new StringBuilder();
-		foreach (KeyValuePair<string, string> param in _parameters)
-		{
-			if (sb.Length > 0)
-			{
-				sb.Append('&');
-			}
-			sb.Append(Uri.EscapeDataString(param.Key));
-			sb.Append('=');
-			sb.Append(Uri.EscapeDataString(param.Value ?? string.Empty));
-		}
-		return Encoding.UTF8.GetBytes(sb.ToString());
+		return _form.data;
 	}
 }

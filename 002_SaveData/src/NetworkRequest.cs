@@ -11,12 +11,14 @@ public class NetworkRequest
 	private NetworkParameter _parameter;
 	// 送信直前に呼ぶ.
 	private Action _startHandler;
-	// レスポンス受信時に呼ぶ. 渡したAction<bool>にtrueを返すと再送する.
+	// レスポンス受信時に呼ぶ(再送の指示は使われていない).
 	private Action<NetworkRequest, Action<bool>> _responseHandler;
 	// 失敗時にSendWWWのリトライを使うかどうか.
 	private bool _isRetry;
-	private Hashtable _headers;
 
+	/// <summary>
+	/// headers は使われていない(呼び出し側は常にnull).
+	/// </summary>
 	public NetworkRequest(string name, string url, NetworkParameter parameter, Action startHandler, Action<NetworkRequest, Action<bool>> responseHandler, bool isRetry = true, Hashtable headers = null)
 	{
 		_name = name;
@@ -25,7 +27,6 @@ public class NetworkRequest
 		_startHandler = startHandler;
 		_responseHandler = responseHandler;
 		_isRetry = isRetry;
-		_headers = headers;
 	}
 
 	/// <summary>
@@ -33,7 +34,7 @@ public class NetworkRequest
 	/// </summary>
 	public void SendGet(Action<NetworkResponse> succeedHandler, Action<NetworkResponse> failedHandler)
 	{
-		Send(null, _headers, succeedHandler, failedHandler);
+		Send(null, succeedHandler, failedHandler);
 	}
 
 	/// <summary>
@@ -49,13 +50,10 @@ public class NetworkRequest
 	/// </summary>
 	public void SendHikitsugi(Action<NetworkResponse> succeedHandler, Action<NetworkResponse> failedHandler)
 	{
-		Hashtable headers = (_headers != null) ? new Hashtable(_headers) : new Hashtable();
-		headers["Content-Type"] = "application/x-www-form-urlencoded";
-		byte[] data = (_parameter != null) ? _parameter.ToFormData() : new byte[0];
-		Send(data, headers, succeedHandler, failedHandler);
+		Send(_parameter.ToFormData(), succeedHandler, failedHandler);
 	}
 
-	private void Send(byte[] data, Hashtable headers, Action<NetworkResponse> succeedHandler, Action<NetworkResponse> failedHandler)
+	private void Send(byte[] data, Action<NetworkResponse> succeedHandler, Action<NetworkResponse> failedHandler)
 	{
 		Debug.Log("NetworkRequest Send " + _name + " url:" + _url);
 		if (_startHandler != null)
@@ -64,20 +62,12 @@ public class NetworkRequest
 		}
 
 		Action<NetworkResponse> handler = (NetworkResponse response) => {
-			bool isResend = false;
 			if (_responseHandler != null)
 			{
-				_responseHandler(this, (bool resend) => {
-					isResend = resend;
-				});
-			}
-			if (isResend)
-			{
-				Send(data, headers, succeedHandler, failedHandler);
-				return;
+				_responseHandler(this, (bool resend) => {});
 			}
 
-			if (response != null && response.error == null)
+			if (response.error == null)
 			{
 				if (succeedHandler != null)
 				{
@@ -86,7 +76,7 @@ public class NetworkRequest
 			}
 			else
 			{
-				Debug.LogWarning("NetworkRequest failed " + _name + " url:" + _url + " error:" + (response != null ? response.error : "null"));
+				Debug.LogWarning("NetworkRequest failed " + _name + " url:" + _url + " error:" + response.error);
 				if (failedHandler != null)
 				{
 					failedHandler(response);
@@ -96,11 +86,11 @@ public class NetworkRequest
 
 		if (_isRetry)
 		{
-			SendWWW.Instance.Send(_url, data, headers, handler);
+			SendWWW.Instance.Send(_url, data, null, handler);
 		}
 		else
 		{
-			SendWWW.Instance.StartCoroutine(SendWWW.Instance.SendCoroutine(_url, data, headers, handler, 0));
+			SendWWW.Instance.StartCoroutine(SendWWW.Instance.SendCoroutine(_url, data, null, handler, 0));
 		}
 	}
 }

@@ -40,7 +40,10 @@ public class QUABERENActionDelay : AbsGameAction
 		_runner.StartCoroutine(Wait(completeCallback));
 	}
 
-	public override void Stop()
+	/// <summary>
+	/// 止める(コールバックは呼ばれない).
+	/// </summary>
+	public void Stop()
 	{
 		_isStopped = true;
 	}

@@ -7,10 +7,6 @@ public static class RadixConvert
 
 	public static long ToInt64(string value, int radix)
 	{
-		if (radix < 2 || radix > DIGITS.Length)
-		{
-			throw new System.ArgumentOutOfRangeException("radix");
-		}
 		long result = 0;
 		foreach (char c in value.ToLowerInvariant())
 		{

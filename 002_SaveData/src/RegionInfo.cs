@@ -38,7 +38,7 @@ public static class RegionInfo
 
 	public static void SetRegion(string region)
 	{
-		if (string.IsNullOrEmpty(region) || !Enum.IsDefined(typeof(eRegion), region) || region == eRegion.NUM.ToString())
+		if (string.IsNullOrEmpty(region) || !Enum.IsDefined(typeof(eRegion), region))
 		{
 			// 国コードが分からない間は日本.
 			string countryCode = SaveDataManager.GetInstance().COUNTRY_CODE;

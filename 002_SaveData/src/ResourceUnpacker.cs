@@ -1,4 +1,3 @@
-using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>
@@ -12,29 +11,9 @@ public static class ResourceUnpacker
 	public static void Unpack(string zipFileName, string targetDirectory, string password)
 	{
 		string zipFilePath = FileUtility.cachesFolder + zipFileName;
-
-		using (ZipFile zipFile = new ZipFile(zipFilePath))
-		{
-			if (!string.IsNullOrEmpty(password))
-			{
-				zipFile.Password = password;
-			}
-			foreach (ZipEntry entry in zipFile)
-			{
-				string entryPath = Path.Combine(targetDirectory, entry.Name);
-				if (entry.IsDirectory)
-				{
-					Directory.CreateDirectory(entryPath);
-					continue;
-				}
-				Directory.CreateDirectory(Path.GetDirectoryName(entryPath));
-				using (Stream input = zipFile.GetInputStream(entry))
-				using (FileStream output = File.Create(entryPath))
-				{
-					input.CopyTo(output);
-				}
-			}
-		}
+		FastZip fastZip = new FastZip();
+		fastZip.Password = password;
+		fastZip.ExtractZip(zipFilePath, targetDirectory, null);
 		Debug.Log("ResourceUnpacker Unpack:" + zipFilePath + " -> " + targetDirectory);
 	}
 }

@@ -6,7 +6,6 @@ using System;
 /// </summary>
 public static class SaveUtility
 {
-	public const string SERIALIZE_KEY = "serializeSaveData";
 	public const string TABLE_NAME = "SaveDataTable";
 	public const string RECORD_NAME = "Advertise";
 

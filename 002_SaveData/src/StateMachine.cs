@@ -17,7 +17,7 @@ public class StateMachine : MonoBehaviour
 	// EvStateEnterが呼ばれたか.
 	private bool _isEntered;
 
-	protected virtual void Start()
+	private void Start()
 	{
 		_isEntered = true;
 		EvStateEnter();

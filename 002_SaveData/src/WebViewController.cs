@@ -60,14 +60,10 @@ public class WebViewController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// URLを開く. queryがあれば"?"の後に付ける.
+	/// URLを開く. queryは使われていない(呼び出し側は常にnull).
 	/// </summary>
 	public void ShowWithURL(string url, string query = null, bool isShowIndicator = true)
 	{
-		if (!string.IsNullOrEmpty(query))
-		{
-			url = url + "?" + query;
-		}
 		Debug.Log("WebViewController ShowWithURL:" + url);
 		WebViewObject webViewObject = GetWebViewObj();
 		if (isShowIndicator)
