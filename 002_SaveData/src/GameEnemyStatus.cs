@@ -35,7 +35,7 @@ public class GameEnemyStatus : GameBaseStatus
 	/// <summary>ラッキーの呪文の対象か</summary>
 	public bool isLuckySpellMode;
 	/// <summary>カウントダウン行動が有効か</summary>
-	public bool isEnableCountdown;
+	public bool isEnableCountdown = true;
 
 	public string floorMonsterID				{ get { return _floorMonsterID; } }
 	public MonsterView.eAnim battleIdleAnim		{ get { return _battleIdleAnim; } }
@@ -44,27 +44,27 @@ public class GameEnemyStatus : GameBaseStatus
 	public List<BossBattleDropInfo> luckySpellBossDropItemInfoList	{ get { return _luckySpellBossDropItemInfoList; } }
 
 	// マスターデータの値
-	public string description				{ get { return _master == null ? null : _master.GetLocalizedDescription(); } }
-	public int beatExp						{ get { return _master == null ? 0 : _master.beatExp; } }
-	public bool isEndPoint					{ get { return _master != null && _master.isEndPoint; } }
-	public bool isEnableEndPenalty			{ get { return _master != null && _master.isEnableEndPenalty; } }
-	public bool isTakeoverStatus			{ get { return _master != null && _master.isTakeoverStatus; } }
-	public bool isOnMoveEventTriger			{ get { return _master != null && _master.isOnMoveEventTriger; } }
-	public MonsterMasterData.eMonsterSize monsterSize	{ get { return _master == null ? MonsterMasterData.eMonsterSize.Small : _master.monsterSize; } }
-	public MonsterMasterData.eHPBarSize hpBarSize		{ get { return _master == null ? MonsterMasterData.eHPBarSize.Normal : _master.hpBarSize; } }
-	public string deadEffectPass			{ get { return _master == null ? null : _master.deadEffectPass; } }
-	public float attackInterval				{ get { return _master == null ? 0.2f : _master.attackInterval; } }
-	public string mimicryName				{ get { return _master == null ? null : _master.GetLocalizedMimicryName(); } }
-	public string mimicryDescription		{ get { return _master == null ? null : _master.GetLocalizedMimicryDescription(); } }
-	public string hitofudeSEName			{ get { return _master == null ? null : _master.hitofudeSEName; } }
-	public string attackSEName				{ get { return _master == null ? null : _master.attackSEName; } }
-	public int attackSECount				{ get { return _master == null ? 1 : _master.attackSECount; } }
-	public string attackAfterSEName			{ get { return _master == null ? null : _master.attackAfterSEName; } }
-	public string deadSEName				{ get { return _master == null ? null : _master.deadSEName; } }
-	public string beatEventID				{ get { return _master == null ? null : _master.beatEventID; } }
-	public string rescueEventID				{ get { return _master == null ? null : _master.rescueEventID; } }
-	public string[] specialDropKeyArray		{ get { return _master == null ? null : _master.specialDropKeyArray; } }
-	public bool hasBossDropItem				{ get { return _master != null && _master.HasBossDropItem(); } }
+	public string description				{ get { return _master.GetLocalizedDescription(); } }
+	public int beatExp						{ get { return _master.beatExp; } }
+	public bool isEndPoint					{ get { return _master.isEndPoint; } }
+	public bool isEnableEndPenalty			{ get { return _master.isEnableEndPenalty; } }
+	public bool isTakeoverStatus			{ get { return _master.isTakeoverStatus; } }
+	public bool isOnMoveEventTriger			{ get { return _master.isOnMoveEventTriger; } }
+	public MonsterMasterData.eMonsterSize monsterSize	{ get { return _master.monsterSize; } }
+	public MonsterMasterData.eHPBarSize hpBarSize		{ get { return _master.hpBarSize; } }
+	public string deadEffectPass			{ get { return _master.deadEffectPass; } }
+	public float attackInterval				{ get { return _master.attackInterval; } }
+	public string mimicryName				{ get { return _master.GetLocalizedMimicryName(); } }
+	public string mimicryDescription		{ get { return _master.GetLocalizedMimicryDescription(); } }
+	public string hitofudeSEName			{ get { return _master.hitofudeSEName; } }
+	public string attackSEName				{ get { return _master.attackSEName; } }
+	public int attackSECount				{ get { return _master.attackSECount; } }
+	public string attackAfterSEName			{ get { return _master.attackAfterSEName; } }
+	public string deadSEName				{ get { return _master.deadSEName; } }
+	public string beatEventID				{ get { return _master.beatEventID; } }
+	public string rescueEventID				{ get { return _master.rescueEventID; } }
+	public string[] specialDropKeyArray		{ get { return _master.specialDropKeyArray; } }
+	public bool hasBossDropItem				{ get { return _master.HasBossDropItem(); } }
 
 	/// <summary>
 	/// コンストラクタ。マスターデータから能力値と耐性を写し、ドロップを抽選する。
@@ -77,19 +77,8 @@ public class GameEnemyStatus : GameBaseStatus
 		_floorMonsterID = fID;
 		_floorUniqueID = fID;
 		_battleIdleAnim = MonsterView.eAnim.Idle;
-		isForceBossDropItem = false;
-		isLuckySpellMode = false;
-		isEnableCountdown = true;
 
 		_master = MonsterMasterManager.GetInstance().GetMasterData( mID );
-		if( _master == null )
-		{
-			Debug.LogError( "GameEnemyStatus master data is null. id:" + mID );
-			_dropInfo = new MonsterDropInfo( "None" );
-			_specialDropInfo = new MonsterDropInfo( "None" );
-			return;
-		}
-
 		_name = _master.GetLocalizedName();
 		_hp = _master.hp;
 		_atk = _master.atk;
@@ -135,7 +124,7 @@ public class GameEnemyStatus : GameBaseStatus
 		_dropInfo = info;
 	}
 
-	public void SetDropInfo( MonsterDropInfo.eDropType type, string value, int useCount = 0 )
+	public void SetDropInfo( MonsterDropInfo.eDropType type, string value, int useCount )
 	{
 		_dropInfo = new MonsterDropInfo();
 		_dropInfo.dropType = type;
@@ -179,11 +168,6 @@ public class GameEnemyStatus : GameBaseStatus
 	public void SetBossDropLotteryAlreadyFlagDictionary( Dictionary<eBossDropLottery, bool> dictionary )
 	{
 		_bossDropLotteryAlreadyFlagDictionary = dictionary == null ? new Dictionary<eBossDropLottery, bool>() : new Dictionary<eBossDropLottery, bool>( dictionary );
-	}
-
-	public Dictionary<eBossDropLottery, bool> GetBossDropLotteryAlreadyFlagDictionary()
-	{
-		return _bossDropLotteryAlreadyFlagDictionary;
 	}
 
 	/// <summary>ボスドロップ抽選を全段階行い終えたか</summary>
@@ -266,7 +250,7 @@ public class GameEnemyStatus : GameBaseStatus
 
 	public bool HasAI()
 	{
-		return _master != null && !string.IsNullOrEmpty( _master.monsterAI );
+		return !string.IsNullOrEmpty( _master.monsterAI );
 	}
 
 	/// <summary>AIのLua関数を呼び、返されたスキル名を返す（関数が無ければnull）</summary>

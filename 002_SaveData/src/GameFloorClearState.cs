@@ -44,10 +44,6 @@ public class GameFloorClearState : StateMachine
 		GameViewController.GetInstance().GetGameUIView().PlayFloorClear(OnFinishedFloorClear);
 	}
 
-	protected override void EvStateExit()
-	{
-	}
-
 	/// <summary>
 	/// このフロアに出たゲリラフロアを履歴に残す（同じゲリラフロアを続けて出さない・出現数の上限に数える）
 	/// </summary>

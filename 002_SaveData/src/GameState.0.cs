@@ -443,8 +443,7 @@ public partial class GameState : StateMachine
 		if( !mapView.IsInitBaseMapObject() )
 		{
 			mapView.RemoveBaseMapObject();
-			DungeonsMasterData master = DungeonsMasterManager.GetInstance().GetMasterData( PlayerParamsManager.GetInstance().dungeonID );
-			var ignoreTileDesignIDList = ( master == null ) ? null : DungeonsMasterManager.GetInstance().GetCommonMasterData().GetIgnoreTileDesignIDList( _currentFloorTheme, _currentSubTheme );
+			var ignoreTileDesignIDList = ( PlayerParamsManager.GetInstance().getDungeonMaster() == null ) ? null : DungeonsMasterManager.GetInstance().GetCommonMasterData().GetIgnoreTileDesignIDList( _currentFloorTheme, _currentSubTheme );
 			mapView.InitBaseMapObject( (int)_currentFloorTheme, _currentSubTheme, ignoreTileDesignIDList );
 
 			GameUIView gameUIView = GameViewController.GetInstance().GetGameUIView();
@@ -729,8 +728,6 @@ public partial class GameState : StateMachine
 	/// <summary>ボスと抽選段階ごとに決まった種を返す（中断から再開しても同じドロップになる）</summary>
 	public int CalculateBossDropSeed( string monsterID, string floorMonsterID, GameEnemyStatus.eBossDropLottery lotteryID )
 	{
-		if( _bossDropLotteryDataArray == null ) ResetBossDropLotteryDataArray();
-
 		string key = monsterID + "_" + floorMonsterID;
 		BossDropLotteryData lotteryData = null;
 		foreach( BossDropLotteryData data in _bossDropLotteryDataArray )
@@ -745,7 +742,7 @@ public partial class GameState : StateMachine
 				if( data.key == "None" ) { lotteryData = data; lotteryData.key = key; break; }
 			}
 		}
-		if( lotteryData == null || (int)lotteryID >= lotteryData.bossDropSeedArray.Length )
+		if( lotteryData == null )
 		{
 			Debug.LogWarning( "GameState CalculateBossDropSeed no lottery data. key:" + key );
 			return UnityEngine.Random.Range( -10000000, 10000000 );

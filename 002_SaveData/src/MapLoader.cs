@@ -298,7 +298,6 @@ public class MapLoader
 				}
 				data.objectID = groupData.GetMonsterID();
 			}
-			if( string.IsNullOrEmpty( data.fID ) ) data.fID = string.Format( "Monster_{0}", count );
 			count++;
 		}
 
