@@ -16,8 +16,7 @@ public class AlrelinFunctionsMasterManager
 	}
 
 	/// <summary>
-	/// Returns a new instance on every call, read from the Lua table AlrelinFunctions.{key}. A
-	/// missing table is logged and gives null; unknown keys in the table are ignored.
+	/// Lua の AlrelinFunctions.{key} から作る. テーブルが無い時は null.
 	/// </summary>
 	public AlrelinFunctionsMasterData GetMasterData( string key )
 	{

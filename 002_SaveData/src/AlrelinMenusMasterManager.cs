@@ -16,8 +16,7 @@ public class AlrelinMenusMasterManager
 	}
 
 	/// <summary>
-	/// Returns a new instance on every call, read from the Lua table AlrelinMenus.{key}. A missing
-	/// table is logged and gives null; unknown keys in the table are ignored.
+	/// Lua の AlrelinMenus.{key} から作る. テーブルが無い時は null.
 	/// </summary>
 	public AlrelinMenusMasterData GetMasterData( string key )
 	{

@@ -17,8 +17,7 @@ public class DigitEffect : MonoBehaviour
 	private Action _onCompleteCallback;
 
 	/// <summary>
-	/// A time of 0 or less shows the final value at once. The update callback runs each time the
-	/// shown number changes, and the complete callback once at the end.
+	/// time が 0 以下なら最後の数字をすぐに表示する.
 	/// </summary>
 	public void UpdateDigit(UILabel label, int from, int to, float time, Action updateCallback = null, Action completeCallback = null)
 	{

@@ -33,9 +33,8 @@ public class GuideView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays the guide animation animName in a loop. The guide takes taps only after time seconds;
-	/// with autoHideTime above 0 it closes by itself after that many seconds. callback runs when
-	/// the guide is closed by a tap or by the auto hide, not by HideGuide.
+	/// ガイドを表示する. time 秒後からタップを受け付け、autoHideTime が 0 より大きければその秒数で閉じる.
+	/// callback はタップか自動非表示で閉じた時に呼ぶ.
 	/// </summary>
 	public void ShowGuide(string animName, Action callback, float time, eGuideType type, string contentID = null, UIButtonMessage.Trigger trigger = UIButtonMessage.Trigger.OnClick, float autoHideTime = 0f, bool isColliderScreenSize = false)
 	{

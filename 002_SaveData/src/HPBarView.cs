@@ -22,9 +22,6 @@ public class HPBarView : MonoBehaviour
 	public float barAnimSpeed = 0.3f;       // HPバーが変わる時間
 	public Color blinkBGColor = new Color(1f, 0f, 0f, 1f);
 
-	private bool _isShowHPLabel = false;
-	private bool _isCenterHPLabel = true;
-	private int _currentHP;
 	private int _maxHP = 1;
 	private Vector2 _rootPosition = Vector2.zero;
 	private float _barHeight;
@@ -45,12 +42,7 @@ public class HPBarView : MonoBehaviour
 	/// </summary>
 	public bool isShowHPLabel
 	{
-		get { return _isShowHPLabel; }
-		set
-		{
-			_isShowHPLabel = value;
-			hpLabel.gameObject.SetActive(value);
-		}
+		set { hpLabel.gameObject.SetActive(value); }
 	}
 
 	/// <summary>
@@ -58,12 +50,7 @@ public class HPBarView : MonoBehaviour
 	/// </summary>
 	public bool isCenterHPLabel
 	{
-		get { return _isCenterHPLabel; }
-		set
-		{
-			_isCenterHPLabel = value;
-			hpLabel.pivot = value ? UIWidget.Pivot.Center : UIWidget.Pivot.Left;
-		}
+		set { hpLabel.pivot = value ? UIWidget.Pivot.Center : UIWidget.Pivot.Left; }
 	}
 
 	void Awake()
@@ -110,7 +97,7 @@ public class HPBarView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The bar height is the base height plus the height for size, times the character's scale.
+	/// バーの高さ = (基本の高さ + サイズ分の高さ) * キャラクターのスケール.
 	/// </summary>
 	public void UpdateHPBarHeight(MonsterMasterData.eMonsterSize size, float scale)
 	{
@@ -150,7 +137,7 @@ public class HPBarView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// HPと最大HPを設定する. size is kept by the caller through UpdateHPBarHeight.
+	/// HPと最大HPを設定する. 高さは UpdateHPBarHeight で合わせる.
 	/// </summary>
 	public void SetHPInfo(int current, int max, MonsterMasterData.eMonsterSize size, bool isBoss)
 	{
@@ -169,13 +156,11 @@ public class HPBarView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Changes the HP from current to next. The bar moves over time seconds with barAnimation
-	/// (a time below 0 uses barAnimSpeed), and shakes when the HP goes down with useShake. callback
-	/// runs when the bar has reached next.
+	/// HPを current から next へ time 秒 (0未満なら barAnimSpeed) で変える. 変わり終わると callback を呼ぶ.
 	/// </summary>
 	public void UpdateHPInfo(int current, int next, bool useShake, bool barAnimation = true, float time = -1f, Action callback = null)
 	{
-		// A change still running is finished first, so its callback is not lost.
+		// 変化中のコールバックは先に呼んでおく
 		_isAnimateHP = false;
 		RunUpdateHPCallback();
 		_onCompleteUpdateHPCallback = callback;
@@ -212,9 +197,9 @@ public class HPBarView : MonoBehaviour
 
 	private void SetHP(int hp)
 	{
-		_currentHP = Mathf.Clamp(hp, 0, _maxHP);
-		hpBarSprite.fillAmount = (float)_currentHP / (float)_maxHP;
-		hpLabel.text = string.Format("{0}/{1}", _currentHP, _maxHP);
+		int currentHP = Mathf.Clamp(hp, 0, _maxHP);
+		hpBarSprite.fillAmount = (float)currentHP / (float)_maxHP;
+		hpLabel.text = string.Format("{0}/{1}", currentHP, _maxHP);
 	}
 
 	public void SetMonsterLevel(int level)

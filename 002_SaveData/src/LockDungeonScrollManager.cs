@@ -1,33 +1,27 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
-/// Attach to the grid holding the lock dungeon rows and call Initialize after setting
-/// activeChildNum. Rows are the grid's cellHeight apart; only rows near the panel's clip region
-/// and among the first activeChildNum children are shown.
+/// ロックダンジョンの一覧 (UIGrid) のスクロール. activeChildNum を設定してから Initialize を呼ぶ.
+/// クリップ範囲の近くで、先頭から activeChildNum 個の行だけを表示する.
 /// </summary>
 public class LockDungeonScrollManager : MonoBehaviour
 {
 	public int activeChildNum = 0;
 
 	// メンバ変数
-	bool isInitialized = false;
 	float itemSize;
 	Transform mTrans;
 	UIPanel mPanel;
-	UIScrollView mScroll;
 
 	/// <summary>
 	/// 初期化
 	/// </summary>
 	public void Initialize()
 	{
-		isInitialized = true;
 		mTrans = transform;
 		itemSize = GetComponent<UIGrid>().cellHeight;
 		mPanel = NGUITools.FindInParents<UIPanel>(gameObject);
-		mScroll = mPanel.GetComponent<UIScrollView>();
-		if (mScroll != null)
+		if (mPanel.GetComponent<UIScrollView>() != null)
 		{
 			mPanel.onClipMove = OnMove;
 		}
@@ -38,16 +32,11 @@ public class LockDungeonScrollManager : MonoBehaviour
 	/// </summary>
 	void OnMove(UIPanel panel)
 	{
-		if (!isInitialized)
-		{
-			return;
-		}
 		UpdateScrollItem();
 	}
 
 	/// <summary>
-	/// スクロールアイテムを更新します. Rows are read from the children each time, since the list
-	/// view adds them after Initialize.
+	/// スクロールアイテムを更新します. 行は Initialize の後に追加されるので毎回子から読む.
 	/// </summary>
 	public void UpdateScrollItem()
 	{
@@ -56,7 +45,7 @@ public class LockDungeonScrollManager : MonoBehaviour
 		{
 			corners[i] = mTrans.InverseTransformPoint(corners[i]);
 		}
-		// Visible band is the panel's clip rect widened by one row on each side.
+		// クリップ範囲の上下に1行分を足した範囲を表示
 		float min = corners[0].y - itemSize;
 		float max = corners[2].y + itemSize;
 		for (int i = 0, imax = mTrans.childCount; i < imax; i++)

@@ -22,8 +22,7 @@ public class MessageWindowTypoEffect : MonoBehaviour
 	private Action _completeTextMessCallback;
 
 	/// <summary>
-	/// Runs each time a non-empty text has been shown in full. It stays set for later texts until
-	/// replaced.
+	/// メッセージを全て表示した時に呼ばれる.
 	/// </summary>
 	public Action completeTextMessCallback
 	{
@@ -46,11 +45,7 @@ public class MessageWindowTypoEffect : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Types txt into label. Without animation (or while forced off) the whole text shows at once
-	/// and the complete callback runs on the next frame, so a callback set right after this call
-	/// is the one that runs. NGUI markup such as [ff0000] or [-] is shown as one step.
-	/// isSkipLuaCommand and targetActorName come from the message window; this effect types the
-	/// text only and does not use them.
+	/// label に txt を文字送りで表示する. アニメーション無しでも完了のコールバックは次のフレームで呼ぶ.
 	/// </summary>
 	public void UpdateText(UILabel label, string txt, bool isAnimate = true, bool isSkipLuaCommand = false, string targetActorName = "")
 	{
@@ -127,7 +122,7 @@ public class MessageWindowTypoEffect : MonoBehaviour
 
 		if (_showLength < _text.Length)
 		{
-			// A speed of 0 or less shows the whole text at once.
+			// 速度 0 以下は一度に全て表示
 			if (_messageSpeed <= 0)
 			{
 				_showLength = _text.Length;

@@ -6,9 +6,7 @@ using UnityEngine;
 /// </summary>
 public class PenaltyView : MonoBehaviour
 {
-	/// <summary>
-	/// Names equal the SpriteStudio animation names.
-	/// </summary>
+	// SpriteStudio のアニメーション名
 	public enum eAnim
 	{
 		BecomeWisp,     // 召喚獣化
@@ -46,10 +44,9 @@ public class PenaltyView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Moves to the local position p. callback gets this object's name when the move ends; a time
-	/// of 0 places it at once and calls back at once, since iTween would not complete.
+	/// p へ time 秒で移動し、終わったら callback にこのオブジェクトの名前を渡す. time 0 はすぐに移動する.
 	/// </summary>
-	public void MoveTo(Vector2 p, Action<string> callback, iTween.EaseType type = iTween.EaseType.linear, float time = 0.0f)
+	public void MoveTo(Vector2 p, Action<string> callback, iTween.EaseType type, float time)
 	{
 		_onMoveCallback = callback;
 

@@ -27,8 +27,7 @@ public class PlayerTempItemView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the icon iconName. With playAnimation the icon stays transparent until
-	/// PlayShowAnimation.
+	/// アイコンを表示する. playAnimation の時は PlayShowAnimation まで透明.
 	/// </summary>
 	public void AddItemContent(string iconName, bool playAnimation)
 	{
@@ -66,7 +65,7 @@ public class PlayerTempItemView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays the use animation: type 1 (use) floats up and fades, type 2 (eat) shrinks and fades.
+	/// 使用時のアニメーション. 1: 上に昇って消える、2 (食べる): 縮んで消える.
 	/// </summary>
 	public void PlayUseAnimation(int type)
 	{
@@ -129,7 +128,7 @@ public class PlayerTempItemView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A stopped animation still calls its callback, so a caller waiting on it goes on.
+	/// 止めたアニメーションのコールバックも呼ぶ.
 	/// </summary>
 	private void StopAnimation()
 	{

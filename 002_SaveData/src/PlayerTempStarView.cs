@@ -56,8 +56,7 @@ public class PlayerTempStarView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stops the request animation, then the star rises and fades out; callback runs when it has
-	/// gone.
+	/// 使用時のアニメーション. 星が上に昇って消え、callback を呼ぶ.
 	/// </summary>
 	public void PlayUseStarAnimation(Action callback)
 	{

@@ -30,8 +30,7 @@ public class RotateAroundObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Keeps turning while the radius shrinks by moveSpeed per second until it reaches the centre.
-	/// fadeTime is the length of the whole effect; the fade itself is started by FadeOut.
+	/// 回りながら 1秒に moveSpeed ずつ中心へ近づく. 消えるのは FadeOut.
 	/// </summary>
 	public void MoveToCenterPos(float moveSpeed, float fadeTime)
 	{
@@ -40,8 +39,7 @@ public class RotateAroundObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stops turning and flies off with a random speed between the given bounds; addY is added to
-	/// the vertical speed every second.
+	/// 回るのをやめて、範囲内のランダムな速さで飛ぶ. Y方向の速さに1秒ごとに addY を足す.
 	/// </summary>
 	public void PlayReleaseAnimation(float minX, float maxX, float minY, float maxY, float addY)
 	{
@@ -85,8 +83,7 @@ public class RotateAroundObject : MonoBehaviour
 			return;
 		}
 
-		// The offset from the centre is turned by the angle of this frame, and the object itself
-		// turns by the same angle so it keeps facing along the circle.
+		// 中心からの位置とオブジェクトの向きを同じ角度だけ回す
 		Vector3 center = _centerObject.transform.position;
 		Vector3 offset = transform.position - center;
 		float angle = _rotateSpeed * deltaTime;
@@ -97,7 +94,7 @@ public class RotateAroundObject : MonoBehaviour
 
 		if (_state == eState.MoveToCenter)
 		{
-			// The world offset shrinks in step with the local speed, scaled by the center's scale.
+			// 中心のスケールで割ったローカルの半径を moveSpeed で縮める
 			float radius = new Vector2(rotated.x, rotated.y).magnitude;
 			float localRadius = radius / Mathf.Max(_centerObject.transform.lossyScale.x, 0.0001f);
 			float nextLocalRadius = Mathf.Max(localRadius - _moveSpeed * deltaTime, 0f);

@@ -6,7 +6,7 @@ using UnityEngine;
 public class RotateTarget : MonoBehaviour
 {
 	/// <summary>
-	/// Turns the object to angle degrees around z over time seconds.
+	/// time 秒で z 軸の角度 angle に回す.
 	/// </summary>
 	public void Rotation(float angle, float time)
 	{

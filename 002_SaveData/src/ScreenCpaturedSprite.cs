@@ -13,7 +13,7 @@ public class ScreenCpaturedSprite : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Waits for the end of the frame so the capture holds the finished screen.
+	/// 描画が終わったフレームの画面を保存する.
 	/// </summary>
 	private IEnumerator Capture()
 	{

@@ -1,8 +1,5 @@
-using UnityEngine;
-
 /// <summary>
-/// Data of the dungeon button pressed in a dungeon list (TowerSelectBtns). The lock-dungeon
-/// fields are empty for a regular dungeon.
+/// ダンジョン一覧で押されたボタン (TowerSelectBtns) のダンジョン. 通常のダンジョンではロックダンジョンの項目は空.
 /// </summary>
 public class SelectedDungeonInfo
 {

@@ -7,10 +7,7 @@ using UnityEngine;
 /// </summary>
 public class ShopView : MonoBehaviour
 {
-	/// <summary>
-	/// Values start at 1: the tab index used by InitShopContents and UpdateShopContents is the
-	/// value minus one.
-	/// </summary>
+	// タブの番号は値 - 1
 	public enum eShopItemType
 	{
 		ALL = 1,
@@ -66,9 +63,6 @@ public class ShopView : MonoBehaviour
 		set { _onPressCloseButtonCallback = value; }
 	}
 
-	/// <summary>
-	/// Null while no shop view object is alive.
-	/// </summary>
 	public static ShopView GetInstance()
 	{
 		return instance;
@@ -101,9 +95,7 @@ public class ShopView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rebuilds the rows for the tab from the shop table, in master index order. Only unlocked
-	/// items are listed; the RICE tab lists only items of type RICE. A row is marked new until its
-	/// detail has been opened once.
+	/// 解放済みのアイテムの欄を index 順に作り直す. RICE タブは RICE のアイテムのみ.
 	/// </summary>
 	public void UpdateShopContents(int tabIndex)
 	{
@@ -207,9 +199,7 @@ public class ShopView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// アイテム履歴を開く. 端末に記録されたアイテムのログを1行ずつ表示する.
-	/// The rows sit in the item history view's container and are destroyed by HideHistory, which
-	/// that view's close button calls.
+	/// アイテム履歴を開く. 端末に記録されたアイテムのログを1行ずつ表示する (HideHistory で消す).
 	/// </summary>
 	public void ShowItemHistory()
 	{
@@ -239,7 +229,6 @@ public class ShopView : MonoBehaviour
 	{
 		GameObject row = NGUITools.AddChild(itemHistoryView.historyContainer, rowPref);
 		row.transform.localScale = new Vector3(3.0f, 3.0f, 1.0f);
-		// The rows are placed 96 units apart downward, as in the purchase history.
 		row.transform.localPosition = new Vector3(0.0f, -96 * _itemHistoryRowList.Count, 0.0f);
 		_itemHistoryRowList.Add(row);
 		return row.GetComponent<ShopLapContentView>();
@@ -271,9 +260,8 @@ public class ShopView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the shop message UI_ShopAlert_{key}. A key of the form "disabled_shop_item|A|B" shows
-	/// the message for that form with the names of items A and B. With isNeedRestoreNotice the
-	/// restore notice follows when the message is closed.
+	/// UI_ShopAlert_{key} を表示する. "disabled_shop_item|A|B" はアイテム A, B の名前を入れる.
+	/// isNeedRestoreNotice の時は閉じた後に復元のお知らせを出す.
 	/// </summary>
 	public void ShowDialog(string key, bool isNeedRestoreNotice)
 	{

@@ -9,7 +9,7 @@ public class SkillBtns : MonoBehaviour {
 	public string skillID;
 
 	/// <summary>
-	/// Nothing is shown for a locked skill (no id) or while another skill window is open.
+	/// スキルが無い時、他のスキルウィンドウを表示中は何もしない.
 	/// </summary>
 	void OnClick() {
 		if (string.IsNullOrEmpty(skillID))

@@ -51,8 +51,7 @@ public class SkillWindowView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// ウィンドウのタップで閉じる. The callback is taken before the window is destroyed, so it
-	/// runs after the window is gone.
+	/// ウィンドウのタップで閉じる. コールバックはウィンドウを消した後に呼ぶ.
 	/// </summary>
 	void OnClick() {
 		Action callback = _onCloseWindowCallback;

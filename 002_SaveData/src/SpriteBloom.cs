@@ -14,8 +14,7 @@ public class SpriteBloom : MonoBehaviour
 	private float _time = 0f;
 
 	/// <summary>
-	/// Copies the first sprite found under target into the bloom sprite, slightly larger, and
-	/// starts blinking it in the colour for rarity.
+	/// target のスプライトを少し大きく写して、レア度の色で明滅させる.
 	/// </summary>
 	public void Play(int rarity, GameObject target)
 	{
@@ -44,7 +43,7 @@ public class SpriteBloom : MonoBehaviour
 			return;
 
 		_time += Time.deltaTime;
-		// 0 -> 1 -> 0 over blinkTime, repeated.
+		// blinkTime ごとに 0 -> 1 -> 0
 		float rate = Mathf.Repeat(_time, blinkTime) / blinkTime;
 		bloomSprite.alpha = 1f - Mathf.Abs(rate * 2f - 1f);
 	}

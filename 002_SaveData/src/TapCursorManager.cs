@@ -31,8 +31,7 @@ public class TapCursorManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the cursor at the UI position (x, y) for a short time. A new tap moves it and
-	/// restarts the time.
+	/// (x, y) にカーソルを DISPLAY_TIME 秒表示する.
 	/// </summary>
 	public void SetPosition(float x, float y)
 	{

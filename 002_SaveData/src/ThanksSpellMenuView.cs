@@ -16,7 +16,7 @@ public class ThanksSpellMenuView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Lists the codes in the order they were entered.
+	/// 入力した順に表示する.
 	/// </summary>
 	public void Initialize()
 	{

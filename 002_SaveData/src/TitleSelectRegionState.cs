@@ -18,17 +18,9 @@ public class TitleSelectRegionState : StateMachine
 		set { _selectedRegion = value; }
 	}
 
-	public TitleSelectRegionState()
-	{
-	}
-
 	protected override void EvStateEnter()
 	{
 		ChangeSubState("TitleSelectRegionIdleState");
-	}
-
-	protected override void EvStateExit()
-	{
 	}
 
 	/// <summary>

@@ -9,10 +9,6 @@ using UnityEngine;
 // 　└ TitleLoadMasterState
 public class TitleState : StateMachine
 {
-	/// <summary>
-	/// Set on every state enter and cleared in OnDestroy, so GetInstance returns null while no
-	/// TitleState object is alive.
-	/// </summary>
 	private static TitleState instance = null;
 
 	// 国番号がわからない (CountryCodeInfo が保存する値)
@@ -76,8 +72,7 @@ public class TitleState : StateMachine
 	}
 
 	/// <summary>
-	/// May return null before the first EvStateEnter or after OnDestroy; callers must allow for
-	/// that.
+	/// TitleState が無い時は null.
 	/// </summary>
 	public static TitleState GetInstance()
 	{
@@ -97,10 +92,6 @@ public class TitleState : StateMachine
 		App.GetInstance().ReDownloadAssetBundleRequest(() => {
 			LoadNecessaryLuaFileRequest();
 		});
-	}
-
-	protected override void EvStateExit()
-	{
 	}
 
 	private void OnDestroy()

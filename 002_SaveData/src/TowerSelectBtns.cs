@@ -20,8 +20,7 @@ public class TowerSelectBtns : BaseMenuBtns
 	}
 
 	/// <summary>
-	/// Acts on press down only. Clears the new badge by putting back the plain name, then passes
-	/// this button's dungeon to the callback.
+	/// 押された時、NEW表示を消して、このボタンのダンジョンをコールバックに渡す.
 	/// </summary>
 	public void OnPress(bool isDown)
 	{

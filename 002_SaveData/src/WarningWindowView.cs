@@ -64,9 +64,6 @@ public class WarningWindowView : MonoBehaviour
 		_ssObjectName = name;
 	}
 
-	/// <summary>
-	/// Null until CreateSSObject has run.
-	/// </summary>
 	public string GetSSObjectName()
 	{
 		return _ssObjectName;
@@ -101,13 +98,5 @@ public class WarningWindowView : MonoBehaviour
 	public void SetTapEnableForSupportPage(bool isEnable)
 	{
 		supportPageCollider.enabled = isEnable;
-	}
-
-	/// <summary>
-	/// サポートページを開くタップ (不正利用の窓などで有効)
-	/// </summary>
-	private void OnPressSupportPage()
-	{
-		Application.OpenURL(ServerInfo.CustomerSupportURL);
 	}
 }

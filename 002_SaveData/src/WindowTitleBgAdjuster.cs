@@ -11,7 +11,7 @@ public class WindowTitleBgAdjuster : MonoBehaviour
 	public int minWidth = 0;        // 背景の最小の横幅
 
 	/// <summary>
-	/// Call after the title text is set: the width is taken from the label's printed size.
+	/// タイトル文字を設定した後に呼ぶ.
 	/// </summary>
 	public void AdjustWidth()
 	{
