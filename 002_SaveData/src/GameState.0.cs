@@ -267,10 +267,16 @@ public partial class GameState : StateMachine
 		ChangeSubState( "GameInitState" );
 	}
 
-	/// <summary>ダンジョン用の宝箱テーブル情報を保存データから複製する（キーは"id-from-to[-specialFloorID]"）</summary>
+	/// <summary>ダンジョン用の宝箱テーブル情報を保存データから複製する（キーは"id-from-to[-specialFloorID]"）.
+	/// 差し替えダンジョン(dungeonID_actual)があればそのテーブルを使う（RoomRewardInitStateの保存と同じキー）.</summary>
 	private void UpdateRewardTreasureBoxTableInfoDictionaryForDungeon( DungeonsMasterData dMasterData )
 	{
 		_rewardTreasureBoxTableInfoDictionaryForDungeon = new Dictionary<string, SaveData.RewardTreasureBoxTableInfo>();
+		string dungeonID_actual = PlayerParamsManager.GetInstance().dungeonID_actual;
+		if( dMasterData != null && !string.IsNullOrEmpty( dungeonID_actual ) && dMasterData.id != dungeonID_actual )
+		{
+			dMasterData = DungeonsMasterManager.GetInstance().GetMasterData( dungeonID_actual, true, 0 );
+		}
 		if( dMasterData == null || dMasterData.rewardItemInfoList == null ) return;
 
 		Dictionary<string, SaveData.RewardTreasureBoxTableInfo> saved = SaveDataManager.GetInstance().PlayerParams.rewardTreasureBoxTableInfoDictionary;
