@@ -138,7 +138,7 @@ namespace UnityEngine
 				return true;
 			}
 			if (type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type)) {
-				object target = Activator.CreateInstance(value.GetType(), true);
+				object target = SerializedJson.New(value.GetType());
 				for (Type t = value.GetType(); t != null && t != typeof(object); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(FieldFlags)) {
 						if (!IsSerialized(f)) {

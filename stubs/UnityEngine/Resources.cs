@@ -56,8 +56,8 @@ namespace UnityEngine
 				}
 				type = GuessType(file);
 			}
-			// Art, sounds, fonts and prefabs are not shipped: they load blank.
-			return type == typeof(GameObject) ? Blank.Create(Path.GetFileName(file), true) : (Object)Activator.CreateInstance(type, true);
+			// Art, sounds, fonts and prefabs are not shipped: they load blank, a prefab with its description if it has one.
+			return type == typeof(GameObject) ? Blank.Prefab(Path.GetFileName(file), file + ".prefab.json") : (Object)Activator.CreateInstance(type, true);
 		}
 
 		// An untyped load of an unshipped asset: the kind its folder names.
@@ -105,7 +105,7 @@ namespace UnityEngine
 
 		public static ScriptableObject CreateInstance(Type type)
 		{
-			return (ScriptableObject)Activator.CreateInstance(type, true);
+			return (ScriptableObject)SerializedJson.New(type);
 		}
 	}
 
@@ -129,6 +129,16 @@ namespace UnityEngine
 	// as a loaded asset has it: empty strings, arrays and lists, new nested objects.
 	internal static class SerializedJson
 	{
+		// As Unity's serializer: through the parameterless constructor when the class has one, else without any
+		// constructor or field initialiser.
+		internal static object New(Type type)
+		{
+			if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) {
+				return Activator.CreateInstance(type, true);
+			}
+			return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+		}
+
 		internal static ScriptableObject Load(Type type, byte[] json)
 		{
 			ScriptableObject so = ScriptableObject.CreateInstance(type);
@@ -170,7 +180,7 @@ namespace UnityEngine
 				return Activator.CreateInstance(type);
 			}
 			if (IsSerializableClass(type) && depth <= 7) {
-				object o = Activator.CreateInstance(type, true);
+				object o = New(type);
 				Fill(o, default(JsonElement), depth);
 				return o;
 			}
@@ -228,7 +238,7 @@ namespace UnityEngine
 				return list;
 			}
 			if (type.IsValueType || IsSerializableClass(type)) {
-				object o = Activator.CreateInstance(type, true);
+				object o = New(type);
 				if (depth <= 7) {
 					Fill(o, json, depth);
 				}
