@@ -63,7 +63,7 @@ namespace UnityEngine
 		// An untyped load of an unshipped asset: the kind its folder names.
 		static Type GuessType(string file)
 		{
-			string p = file.Replace('\\', '/').ToLowerInvariant();
+			string p = ("/" + Path.GetDirectoryName(file.Substring(s_root.Length)) + "/").Replace('\\', '/').ToLowerInvariant();
 			if (p.Contains("texture")) {
 				return typeof(Texture2D);
 			}
