@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
 
@@ -170,11 +171,20 @@ namespace UnityEngine
 				return Activator.CreateInstance(type);
 			}
 			if (IsSerializableClass(type) && depth <= 7) {
-				object o = Activator.CreateInstance(type, true);
+				object o = New(type);
 				Fill(o, default(JsonElement), depth);
 				return o;
 			}
 			return null;
+		}
+
+		// As Unity does, a class without a parameterless constructor is made without running one.
+		static object New(Type type)
+		{
+			if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) {
+				return Activator.CreateInstance(type, true);
+			}
+			return RuntimeHelpers.GetUninitializedObject(type);
 		}
 
 		static bool IsSerializableClass(Type type)
@@ -228,7 +238,7 @@ namespace UnityEngine
 				return list;
 			}
 			if (type.IsValueType || IsSerializableClass(type)) {
-				object o = Activator.CreateInstance(type, true);
+				object o = New(type);
 				if (depth <= 7) {
 					Fill(o, json, depth);
 				}
