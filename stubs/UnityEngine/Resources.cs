@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
 
@@ -186,15 +185,6 @@ namespace UnityEngine
 				return o;
 			}
 			return null;
-		}
-
-		// As Unity does, a class without a parameterless constructor is made without running one.
-		static object New(Type type)
-		{
-			if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) {
-				return Activator.CreateInstance(type, true);
-			}
-			return RuntimeHelpers.GetUninitializedObject(type);
 		}
 
 		static bool IsSerializableClass(Type type)
