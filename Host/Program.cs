@@ -58,19 +58,40 @@ namespace GameHost
 			PlayerLoop.SetScreenSize(width, height);
 			PlayerLoop.RegisterScene("boot", () => new GameObject("AppBooter").AddComponent<AppBooter>());
 			PlayerLoop.RegisterScene("druyoro", BuildDruyoro);
+			PlayerLoop.RegisterScene("druyoro_reload", BuildDruyoroReload);
 			PlayerLoop.LoadScene("boot");
 		}
 
 		// Scene druyoro: the scene singletons (their Awake sets the instance), then App, whose Start enters it.
 		static void BuildDruyoro()
 		{
-			PlayerLoop.CreateSceneObject("RoomViewController").AddComponent<RoomViewController>();
+			RoomViewController room = PlayerLoop.CreateSceneObject("RoomViewController").AddComponent<RoomViewController>();
+			// The room's UI camera carries NGUI's UICamera, which InitRoom collects from the children.
+			room.GetComponentInChildren<Camera>().gameObject.AddComponent<UICamera>();
+			// The status window comes with InitStatusWindow; until then the scene leaves statusView unset.
+			UnityEngine.Object.DestroyImmediate(room.statusView.gameObject);
+			room.statusView = null;
 			PlayerLoop.CreateSceneObject("SystemUIController").AddComponent<SystemUIController>();
-			PlayerLoop.CreateSceneObject("DialogController").AddComponent<DialogController>();
+			// The dialog sits on the object the code finds as RoomUIRoot; the top dialog shares its dialog UI,
+			// whose player panel holds the layers the actors are sorted into.
+			GameObject uiRoot = PlayerLoop.CreateSceneObject("RoomUIRoot");
+			DialogController dialog = uiRoot.AddComponent<DialogController>();
+			DialogControllerTop top = uiRoot.AddComponent<DialogControllerTop>();
+			UnityEngine.Object.DestroyImmediate(top.dialogUI.gameObject);
+			top.dialogUI = dialog.dialogUI;
+			for (int i = 0; i < 5; i++) {
+				PlayerLoop.CreateSceneObject("room_layer_0" + i, dialog.dialogUI.playerPannelPref.transform);
+			}
 			PlayerLoop.CreateSceneObject("GameViewController").AddComponent<GameViewController>();
 			PlayerLoop.CreateSceneObject("DebugViewController").AddComponent<DebugViewController>();
 			PlayerLoop.CreateSceneObject("NativeEventReciever").AddComponent<NativeEventReciever>();
 			PlayerLoop.CreateSceneObject("App").AddComponent<App>();
+		}
+
+		// Scene druyoro_reload (App.ReloadScene): its ReloadSceneController loads druyoro again.
+		static void BuildDruyoroReload()
+		{
+			PlayerLoop.CreateSceneObject("ReloadSceneController").AddComponent<ReloadSceneController>();
 		}
 
 		// Runs frames at the game's frame rate in real time, as the player does, so that waits on the

@@ -46,6 +46,12 @@ namespace UnityEngine
 			return Blank.Create(name, false);
 		}
 
+		// A blank scene object under another one, as the scene's hierarchy holds it.
+		public static GameObject CreateSceneObject(string name, Transform parent)
+		{
+			return Blank.CreateChild(parent, name);
+		}
+
 		// Walks up from the current directory to the first folder that has the relative path.
 		internal static string FindUp(string relative)
 		{
