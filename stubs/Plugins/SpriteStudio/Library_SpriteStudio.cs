@@ -8,14 +8,21 @@ namespace Library_SpriteStudio
 
 	public static class DrawManager
 	{
+		// The engine's render queues in their order, after the shader's own (no queue set); the game
+		// reads the transparent base as ValueKindDrawQueue[5].
 		public enum KindDrawQueue
 		{
+			SHADER,
+			BACKGROUND,
 			GEOMETRY,
-			TRANSPARENT
+			ALPHATEST,
+			GEOMETRYLAST,
+			TRANSPARENT,
+			OVERLAY
 		}
 
-		// The engine's render queue for each kind (Geometry, Transparent).
-		public static int[] ValueKindDrawQueue = new int[] { 2000, 3000 };
+		// The engine's render queue for each kind.
+		public static int[] ValueKindDrawQueue = new int[] { 0, 1000, 2000, 2450, 2500, 3000, 4000 };
 
 		// The meshes a draw manager view draws in a frame, with the queue offset they are drawn at.
 		public class ArrayListMeshDraw
