@@ -16,6 +16,8 @@ namespace jp.dratara.plugin
 		public static MainActivity mMainActivity = new MainActivity();
 
 		const string Receiver = "NativeEventReciever";
+		// The object the purchase history goes to.
+		const string HistoryReceiver = "RoomViewController";
 		// The billing library's "user cancelled" response (-1005), as the receiver reads it: response * 100 + error.
 		const int UserCancelledCode = -1005 * 100;
 		const string Alphabet = "0123456789abcdefghijklmnopqrstuvwxyz";
@@ -55,11 +57,26 @@ namespace jp.dratara.plugin
 			Debug.Log("[MainActivity] initIab (seed)");
 		}
 
-		// The store has no products for this app.
+		// The details of the asked products that the store's catalog holds, keyed by the id asked
+		// for. The catalog names a product as the shop list does; the app asks with its domain in front.
 		public void loadProductList(string productIds)
 		{
-			Debug.Log("[MainActivity] loadProductList " + productIds + ": no products");
-			UnityPlayer.UnitySendMessage(Receiver, "OnLoadProducts", "{}");
+			Dictionary<string, ProductCatalog.Product> catalog = ProductCatalog.Load();
+			Dictionary<string, object> details = new Dictionary<string, object>();
+			foreach (string asked in productIds.Split(',')) {
+				foreach (ProductCatalog.Product p in catalog.Values) {
+					if (asked.EndsWith(p.productId)) {
+						Dictionary<string, string> d = new Dictionary<string, string>();
+						d["localizedTitle"] = p.title;
+						d["currency"] = p.currency;
+						d["price"] = p.price;
+						d["priceLabel"] = p.priceLabel;
+						details[asked] = d;
+					}
+				}
+			}
+			Debug.Log("[MainActivity] loadProductList " + productIds + ": " + details.Count + " products");
+			UnityPlayer.UnitySendMessage(Receiver, "OnLoadProducts", JsonSerializer.Serialize(details));
 		}
 
 		public bool setupInventoryMaster(string json)
@@ -96,11 +113,19 @@ namespace jp.dratara.plugin
 			UnityPlayer.UnitySendMessage(Receiver, "OnLoadReceipt", JsonSerializer.Serialize(db.purchases, PluginDatabase.Options));
 		}
 
-		// Recorded purchases are already in the inventory; nothing more to restore.
+		// The purchases recorded here, oldest first: product id and purchase time (ms).
 		public void loadPurchaseHistory()
 		{
-			Debug.Log("[MainActivity] loadPurchaseHistory: " + db.purchases.Count + " purchases");
-			UnityPlayer.UnitySendMessage(Receiver, "OnRestored", "");
+			List<Dictionary<string, object>> history = new List<Dictionary<string, object>>();
+			foreach (PluginDatabase.Purchase p in db.purchases) {
+				Dictionary<string, object> h = new Dictionary<string, object>();
+				h["orderId"] = p.orderId;
+				h["productId"] = p.productId;
+				h["purchasedDate"] = p.purchaseTime;
+				history.Add(h);
+			}
+			Debug.Log("[MainActivity] loadPurchaseHistory: " + history.Count + " purchases");
+			UnityPlayer.UnitySendMessage(HistoryReceiver, "OnLoadPurchaseHistory", JsonSerializer.Serialize(history));
 		}
 
 		// A test's own purchase: recorded, its amount added to the inventory and reported as the
