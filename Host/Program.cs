@@ -7,6 +7,8 @@ namespace GameHost
 {
 	public static class Program
 	{
+		static int s_frames;
+
 		public static int Main(string[] args)
 		{
 			int width = Setting(args, "--width", "GAME_SCREEN_WIDTH", 1080);
@@ -14,23 +16,56 @@ namespace GameHost
 			int frameLimit = Setting(args, "--frames", "GAME_FRAME_LIMIT", 300);
 
 			Boot(width, height);
-			int frames = 0;
 			string line;
 			while (!PlayerLoop.quitRequested && (line = Console.In.ReadLine()) != null) {
-				string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
-				if (words.Length == 0) {
-					continue;
-				}
+				Command(line);
+			}
+			// Without further input the player runs on until the game quits or the frame limit.
+			RunFrames(frameLimit - s_frames);
+			Console.Out.WriteLine("[Host] Stopped after " + Time.frameCount + " frames");
+			return 0;
+		}
+
+		// One typed line of the player's input. Touches and keys take the frames they span.
+		public static void Command(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) {
+				return;
+			}
+			string rest = words.Length > 1 ? words[1] : "";
+			string[] args = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			try {
 				switch (words[0]) {
 				case "frames":
-					frames += RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1);
+					RunFrames(args.Length > 0 ? int.Parse(args[0]) : 1);
 					break;
 				case "send":
-					if (words.Length < 3) {
-						Console.Out.WriteLine("[Host] usage: send OBJECT METHOD [ARG]");
+					args = rest.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+					if (args.Length < 2) {
+						Console.Out.WriteLine("[Host] usage: send PATH METHOD [ARG]");
 						break;
 					}
-					PlayerLoop.Send(words[1], words[2], words.Length > 3 ? words[3] : null);
+					PlayerLoop.Send(args[0], args[1], args.Length > 2 ? args[2] : null);
+					break;
+				case "touch":
+					Touches(Number(args, 0), Number(args, 1), Number(args, 0), Number(args, 1), 0, null);
+					break;
+				case "drag":
+					Touches(Number(args, 0), Number(args, 1), Number(args, 2), Number(args, 3), (int)Number(args, 4), null);
+					break;
+				case "hold":
+					Touches(Number(args, 0), Number(args, 1), Number(args, 0), Number(args, 1), (int)Number(args, 2) - 2,
+						args.Length > 4 ? new Vector2(Number(args, 3), Number(args, 4)) : (Vector2?)null);
+					break;
+				case "key":
+					PlayerLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+					RunFrames(1);
+					break;
+				case "type":
+					if (!PlayerLoop.TypeText(rest)) {
+						Console.Out.WriteLine("[Host] no on-screen keyboard is open");
+					}
 					break;
 				case "pause":
 					PlayerLoop.Pause(true);
@@ -46,10 +81,31 @@ namespace GameHost
 					break;
 				}
 			}
-			// Without further input the player runs on until the game quits or the frame limit.
-			RunFrames(frameLimit - frames);
-			Console.Out.WriteLine("[Host] Stopped after " + Time.frameCount + " frames");
-			return 0;
+			catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException || e is IndexOutOfRangeException) {
+				Console.Out.WriteLine("[Host] can't read '" + line.Trim() + "': " + e.Message);
+			}
+		}
+
+		static float Number(string[] args, int index)
+		{
+			return float.Parse(args[index], System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		// A finger down at (x1, y1), moved to (x2, y2) over `steps` frames (held in place when it doesn't
+		// move), and lifted the frame after; a second finger, if given, is held at its own point alongside.
+		static void Touches(float x1, float y1, float x2, float y2, int steps, Vector2? second)
+		{
+			steps = Math.Max(steps, 0);
+			System.Collections.Generic.List<Touch[]> frames = new System.Collections.Generic.List<Touch[]>();
+			for (int i = 0; i <= steps + 1; i++) {
+				float f = steps > 0 ? Math.Min(1f, (float)i / steps) : 1f;
+				Vector2 p = i == 0 ? new Vector2(x1, y1) : new Vector2(x1 + (x2 - x1) * f, y1 + (y2 - y1) * f);
+				TouchPhase phase = i == 0 ? TouchPhase.Began : i > steps ? TouchPhase.Ended : (x1 == x2 && y1 == y2) ? TouchPhase.Stationary : TouchPhase.Moved;
+				Touch touch = new Touch { phase = phase, position = p };
+				frames.Add(second == null ? new[] { touch } : new[] { touch, new Touch { phase = phase, position = second.Value } });
+			}
+			PlayerLoop.QueueTouches(frames);
+			RunFrames(frames.Count);
 		}
 
 		// Registers the scenes (their root objects, as the scene files would hold them) and loads the first.
@@ -83,6 +139,7 @@ namespace GameHost
 			while (run < count && !PlayerLoop.quitRequested) {
 				PlayerLoop.Frame();
 				run++;
+				s_frames++;
 				due += 1000.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
 				int wait = (int)(due - clock.Elapsed.TotalMilliseconds);
 				if (wait > 0) {

@@ -83,6 +83,7 @@ namespace UnityEngine
 			Time.deltaTime = step * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += step;
+			Input.NextFrame();
 
 			foreach (MonoBehaviour b in s_behaviours.ToArray()) {
 				if (!b.m_started && b.IsAlive && b.isActiveAndEnabled) {
@@ -120,16 +121,100 @@ namespace UnityEngine
 			}
 		}
 
-		// Delivers a message to a named active object, as a tap on an NGUI widget does.
-		public static bool Send(string objectName, string method, object arg)
+		// Delivers a message to an active object, named or given by a path "A/B/C" of its last names (a
+		// leading "/" starts at a top object), as NGUI sends a tap to a widget and a plug-in its answer. The
+		// argument is converted to the parameter type of each receiving method.
+		public static bool Send(string path, string method, string arg)
 		{
-			GameObject go = GameObject.Find(objectName);
+			GameObject go = FindActive(path);
 			if (go == null) {
-				Debug.LogWarning("[Host] No active object named " + objectName);
+				Debug.LogWarning("[Host] No active object " + path);
 				return false;
 			}
-			go.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
-			return true;
+			bool received = false;
+			foreach (Component c in go.m_components.ToArray()) {
+				MethodInfo m = c is MonoBehaviour && c.IsAlive ? FindMethod(c.GetType(), method) : null;
+				if (m == null) {
+					continue;
+				}
+				ParameterInfo[] parameters = m.GetParameters();
+				object value = null;
+				if (parameters.Length == 1 && !ConvertArgument(arg, parameters[0].ParameterType, out value)) {
+					Debug.LogWarning("[Host] " + c.GetType().Name + "." + method + " takes " + parameters[0].ParameterType.Name + ", not '" + arg + "'");
+					continue;
+				}
+				received |= Invoke(c, method, value);
+			}
+			if (!received) {
+				Debug.LogWarning("[Host] " + path + " has no receiver for " + method);
+			}
+			return received;
+		}
+
+		// The player's input for the coming frames: the touches of each frame in turn (an empty array: none).
+		public static void QueueTouches(IEnumerable<Touch[]> frames)
+		{
+			Input.Queue(frames);
+		}
+
+		// A key down during the next frame.
+		public static void PressKey(KeyCode key)
+		{
+			Input.Press(key);
+		}
+
+		// Text entered into the open on-screen keyboard, which is then done; false when none is open.
+		public static bool TypeText(string text)
+		{
+			return TouchScreenKeyboard.Type(text);
+		}
+
+		// The first active object, in creation order, whose name and parents' names end with the path's parts.
+		static GameObject FindActive(string path)
+		{
+			string[] parts = path.TrimStart('/').Split('/');
+			foreach (GameObject go in s_objects.ToArray()) {
+				if (!go.IsAlive || !go.activeInHierarchy) {
+					continue;
+				}
+				Transform t = go.transform;
+				int i = parts.Length - 1;
+				while (i >= 0 && t != null && t.name == parts[i]) {
+					t = t.parent;
+					i--;
+				}
+				if (i < 0 && (!path.StartsWith("/") || t == null)) {
+					return go;
+				}
+			}
+			return null;
+		}
+
+		static bool ConvertArgument(string arg, Type type, out object value)
+		{
+			value = null;
+			try {
+				if (type == typeof(string) || type == typeof(object)) {
+					value = arg;
+				}
+				else if (arg == null) {
+					value = type.IsValueType ? Activator.CreateInstance(type) : null;
+				}
+				else if (type == typeof(GameObject)) {
+					value = FindActive(arg);
+					return value != null;
+				}
+				else if (type.IsEnum) {
+					value = Enum.Parse(type, arg, true);
+				}
+				else {
+					value = Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+				}
+				return true;
+			}
+			catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException) {
+				return false;
+			}
 		}
 
 		internal static IEnumerable<GameObject> AllObjects()
@@ -295,6 +380,11 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e) {
 				LogException(e.InnerException);
+				return null;
+			}
+			catch (ArgumentException e) {
+				// A message whose value does not fit the method, as Unity reports it, and the player runs on.
+				LogException(e);
 				return null;
 			}
 		}
