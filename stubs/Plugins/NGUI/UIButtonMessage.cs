@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIButtonMessage: on its trigger it sends functionName to the target (or its own object).
+// Stand-in for NGUI's UIButtonMessage: on its trigger (click, press, or a touch coming over it) it sends functionName to the target (or its own object).
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -31,6 +31,14 @@ public class UIButtonMessage : MonoBehaviour
 	void OnHover(bool isOver)
 	{
 		if (isOver && trigger == Trigger.OnTouchOver) {
+			Send();
+		}
+	}
+
+	// A dragging touch comes over this widget.
+	void OnDragOver(GameObject draggedObject)
+	{
+		if (trigger == Trigger.OnTouchOver) {
 			Send();
 		}
 	}
