@@ -153,6 +153,12 @@ namespace SLua
 			pushVar(Lua.FromIntPtr(l), v);
 		}
 
+		// Any other C# object (e.g. MelteRen, not a UnityEngine.Object) as userdata of its type.
+		public static void pushValue(IntPtr l, object v)
+		{
+			pushVar(Lua.FromIntPtr(l), v);
+		}
+
 		// C# value -> Lua value. Whole numbers go in as Lua integers, so they print without ".0" as
 		// scripts written for SLua's Lua expect.
 		internal static void pushVar(Lua L, object o)
