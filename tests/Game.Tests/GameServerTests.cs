@@ -33,7 +33,7 @@ namespace Game.Tests
 			PlayerLoop.SetDataPaths(Path.Combine(folder, "persistent"), Path.Combine(folder, "caches"), null, null);
 			bool masterRead = false;
 			try {
-				GameHost.Program.Boot(1080, 1920);
+				GameHost.Program.Boot(1536, 2048);
 				GameHost.Program.RunFrames(90);
 				// The title's master step (TitleLoadMasterState) comes after the title scene is set up; where the boot
 				// stops before it, the step is started here as that state starts it.
@@ -46,6 +46,8 @@ namespace Game.Tests
 				Console.SetOut(stdout);
 				Environment.SetEnvironmentVariable("GAME_SERVER_URL", oldUrl);
 				server.Stop();
+				// The next boot in this process reads its own save, as after the game's restart.
+				SaveDataManager.RemoveInstance();
 			}
 			string text = log.ToString();
 
