@@ -16,9 +16,13 @@ public class GameFloorClearState : StateMachine
 
 	protected override void EvStateEnter()
 	{
+		//アイテムエラー回避
+		PlayerParamsManager.GetInstance().SetUseUserItemsBackUp(true);
+
 		UpdateGuerrillaFloorIDHistory();
 
 		GameViewController.GetInstance().GetPlayerView().SetQuickIdleAnimation(false);
+		GameViewController.GetInstance().GetPlayerView().RemoveAllPhaseChangeAnimation(false);
 		DRAudioManager.GetInstance().StopAllMultipleLoopSE();
 
 		// アイテム選択のキャンセル
@@ -28,6 +32,14 @@ public class GameFloorClearState : StateMachine
 		GameState.GetInstance().GetPlayer().AddFloorClearBonus(false);
 
 		GameViewController.GetInstance().GetPlayerView().SetActiveHPInfo(false);
+
+		// スペシャルゲージ最大のまま次のフロアへ行かない
+		GameState.GetInstance().ResetSpecialPower();
+		if( GameViewController.GetInstance().GetGameUIView().GetItemInventoryView().GetSpecialPowerStarView() != null )
+		{
+			GameViewController.GetInstance().GetGameUIView().GetItemInventoryView().GetSpecialPowerStarView().SetEnabledStar( false );
+		}
+
 		GameViewController.GetInstance().GetGameUIView().GetItemInventoryView().SetEnabledButton(false);
 
 		// チャレンジミッション達成状態更新
@@ -42,6 +54,12 @@ public class GameFloorClearState : StateMachine
 		DRAudioManager.GetInstance().StopLoopSE();
 
 		GameViewController.GetInstance().GetGameUIView().PlayFloorClear(OnFinishedFloorClear);
+	}
+
+	protected override void EvStateExit()
+	{
+		// 入る時のSetUseUserItemsBackUp(true)と対
+		PlayerParamsManager.GetInstance().SetUseUserItemsBackUp(false);
 	}
 
 	/// <summary>
@@ -117,7 +135,7 @@ public class GameFloorClearState : StateMachine
 	}
 
 	/// <summary>次のフロアを読み込む。最後のフロアならダンジョンクリアで部屋へ戻る</summary>
-	protected IEnumerator LoadNextFloor()
+	protected virtual IEnumerator LoadNextFloor()
 	{
 		yield return new WaitForSeconds(loadNextFloorInterval);
 
@@ -140,6 +158,15 @@ public class GameFloorClearState : StateMachine
 		else
 		{
 			player.AddFloor();
+			// ワープ先のフロアを抜けたら通常のフロアへ戻る
+			player.floorType = MapLoader.eFloorType.Normal;
+			player.specialFloorID = null;
+		}
+		// 落とし穴で落ちたフロアは完全クリアボーナスに数えない
+		if( gameState.isPitfallFloor )
+		{
+			gameState.isPitfallFloor = false;
+			player.UpdatePitfallFloorIndexes( player.floor );
 		}
 		// 今のフロアのオブジェクトを消してから読み込む
 		GameViewController.GetInstance().DestroyFloorObject();

@@ -249,6 +249,12 @@ public partial class GameState : StateMachine
 		instance = this;
 
 		player = new GamePlayer();
+		// HP・フェイズ変化・ゴールドの変化でチャレンジミッションの成否を更新する
+		player.status.updateCurrentHPCallback = OnUpdateCurrentHP;
+		player.status.updatePhaseChangeCallback = OnUpdatePhaseChange;
+		player.updateGoldCallback = OnUpdateGold;
+		// 中断(バックグラウンド)時にダンジョンの状態を保存する
+		App.GetInstance().gameApplicationPauseCallback += GameApplicationPauseCallback;
 
 		DungeonsMasterData dMasterData = PlayerParamsManager.GetInstance().getDungeonMaster();
 		_dungeonLevel = PlayerParamsManager.GetInstance().GetIncompleteDungeonLevel();
@@ -258,6 +264,12 @@ public partial class GameState : StateMachine
 			_penaltyDamage = dMasterData.penaltyDamage;
 			_penaltyPrefName = dMasterData.penaltyPrefName;
 			UpdateCurrentFloorTheme( -1, -1 );
+			// ダンジョンのチャレンジミッション（中断データの追加ミッションはロード時に上書きされる）
+			if( !string.IsNullOrEmpty( dMasterData.challengeMissionID ) )
+			{
+				_currentChallengeMissionData = ChallengeMissionMasterManager.GetInstance().GetMasterData( dMasterData.challengeMissionID );
+			}
+			_challengeMissionResult = eChallengeMissionResult.ChallengeIn;
 		}
 		UpdateRewardTreasureBoxTableInfoDictionaryForDungeon( dMasterData );
 
@@ -265,6 +277,25 @@ public partial class GameState : StateMachine
 		isLoadSaveDataRequest = DungeonSaveDataManager.GetInstance().GetSaveData() != null;
 
 		ChangeSubState( "GameInitState" );
+	}
+
+	/// <summary>
+	/// ステート終了。ダンジョンのビューと音を片付けて、中断時の保存をやめる。
+	/// </summary>
+	protected override void EvStateExit()
+	{
+		App.GetInstance().gameApplicationPauseCallback -= GameApplicationPauseCallback;
+
+		DRAudioManager.GetInstance().StopAllMultipleLoopSE();
+		DRAudioManager.GetInstance().StopLoopSE();
+		// フロアのBGMが鳴ったままなら止める（リザルトのBGMはそのまま）
+		DungeonsMasterData dMasterData = PlayerParamsManager.GetInstance().getDungeonMaster();
+		if( dMasterData != null && DRAudioManager.GetInstance().GetCurrentPlayBgmName() == dMasterData.GetCurrentFloorBGM( player.GetCurrentFloor(), player.floorType, player.specialFloorID ) )
+		{
+			StopCurrentFloorBGM( false );
+		}
+
+		GameViewController.GetInstance().DestroyAll();
 	}
 
 	/// <summary>ダンジョン用の宝箱テーブル情報を保存データから複製する（キーは"id-from-to[-specialFloorID]"）.
