@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DungeonStateTests
+	{
+		const string DUNGEON_ID = "Dungeon_StateTest";
+
+		/// Enters a run of a three-floor dungeon, as RoomState.ChangeGameState does once a dungeon
+		/// is chosen. The level-1 row and the dungeon reach the game as it loads them: a Lua table
+		/// (when the boot's Lua has none) and a downloaded dungeon master.
+		[Fact]
+		public void EnteringTheRunGoesIntoGameInitStateWhichBuildsTheDungeonUIAndHooksThePauseSave()
+		{
+			StringWriter log = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(log);
+			try {
+				PlayerLoop.SetDataPaths(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), null, null, null);
+				GameHost.Program.Boot(1536, 2048);
+				GameHost.Program.RunFrames(30);
+				if (MelteRen.GetInstance().luaContext.getTable("InGamePlayerStatus") == null)
+				{
+					MelteRen.GetInstance().luaContext.doString("InGamePlayerStatus = { { level = 1, exp = 0, hp = 100, atk = 10, def = 10, speed = 10, accuracy = 100, luck = 10 } }");
+				}
+				DungeonsMasterData dungeon = new DungeonsMasterData();
+				dungeon.floorMax = 3;
+				DungeonsMasterDataObject dungeons = ScriptableObject.CreateInstance<DungeonsMasterDataObject>();
+				dungeons.masterDataKey = new[] { DUNGEON_ID };
+				dungeons.masterDataArray = new[] { dungeon };
+				DungeonsMasterManager.GetInstance().SetMasterDataObjectAdd(dungeons);
+				PlayerParamsManager.GetInstance().updateDungeonSelected(DUNGEON_ID, DUNGEON_ID);
+
+				App.GetInstance().ChangeSubState("GameState");
+				GameHost.Program.RunFrames(5);
+			}
+			finally {
+				Console.SetOut(stdout);
+			}
+
+			GameState gameState = GameState.GetInstance();
+			Assert.NotNull(gameState);
+			Assert.Equal(3, gameState.GetCurrentFloorMax());
+			// GameState is not left bare: its first sub-state ran and built the dungeon's UI.
+			Assert.NotNull(gameState.GetCurrentSubState());
+			Assert.DoesNotContain("state class not found", log.ToString());
+			Assert.NotNull(GameViewController.GetInstance().GetGameUIView().GetItemInventoryView());
+			// A pause mid-run reaches GameState, which saves the run.
+			Assert.NotNull(App.GetInstance().gameApplicationPauseCallback);
+		}
+	}
+}
