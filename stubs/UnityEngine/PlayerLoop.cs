@@ -35,6 +35,8 @@ namespace UnityEngine
 		public static void SetDataPaths(string persistentDataPath, string temporaryCachePath, string dataPath, string streamingAssetsPath)
 		{
 			Application.s_persistentDataPath = persistentDataPath ?? Application.s_persistentDataPath;
+			// Another data folder is another device: its preferences are read from there.
+			PlayerPrefs.s_prefs = null;
 			Application.s_temporaryCachePath = temporaryCachePath ?? Application.s_temporaryCachePath;
 			Application.s_dataPath = dataPath ?? Application.s_dataPath;
 			Application.s_streamingAssetsPath = streamingAssetsPath ?? Application.s_streamingAssetsPath;

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public sealed class PlayerPrefs
 	{
-		static Dictionary<string, string> s_prefs;
+		internal static Dictionary<string, string> s_prefs;
 
 		static string FilePath
 		{

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -13,19 +11,11 @@ namespace Game.Tests
 		[Fact]
 		public void BootSceneSetsTheResolutionStartsServicesThenDruyoroRunsApp()
 		{
-			StringWriter log = new StringWriter();
-			TextWriter stdout = Console.Out;
-			Console.SetOut(log);
-			PlayerLoop.SetDataPaths(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), null, null, null);
-			try {
-				// A 4:3 tablet: AppBooter takes the larger scale (1136/2048), then pins the height to 960.
-				GameHost.Program.Boot(1536, 2048);
-				GameHost.Program.RunFrames(30);
+			string text;
+			// A 4:3 tablet: AppBooter takes the larger scale (1136/2048), then pins the height to 960.
+			using (TestGame game = TestGame.Boot(false, 30)) {
+				text = game.log;
 			}
-			finally {
-				Console.SetOut(stdout);
-			}
-			string text = log.ToString();
 			Assert.Equal(720, Screen.width);
 			Assert.Equal(960, Screen.height);
 			Assert.Single(Regex.Matches(text, "START API SERVICES"));

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -15,13 +13,8 @@ namespace Game.Tests
 		[Fact]
 		public void EnteringTheRunGoesIntoGameInitStateWhichBuildsTheDungeonUIAndHooksThePauseSave()
 		{
-			StringWriter log = new StringWriter();
-			TextWriter stdout = Console.Out;
-			Console.SetOut(log);
-			try {
-				PlayerLoop.SetDataPaths(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), null, null, null);
-				GameHost.Program.Boot(1536, 2048);
-				GameHost.Program.RunFrames(30);
+			string log;
+			using (TestGame game = TestGame.Boot(false, 30)) {
 				if (MelteRen.GetInstance().luaContext.getTable("InGamePlayerStatus") == null)
 				{
 					MelteRen.GetInstance().luaContext.doString("InGamePlayerStatus = { { level = 1, exp = 0, hp = 100, atk = 10, def = 10, speed = 10, accuracy = 100, luck = 10 } }");
@@ -35,10 +28,8 @@ namespace Game.Tests
 				PlayerParamsManager.GetInstance().updateDungeonSelected(DUNGEON_ID, DUNGEON_ID);
 
 				App.GetInstance().ChangeSubState("GameState");
-				GameHost.Program.RunFrames(5);
-			}
-			finally {
-				Console.SetOut(stdout);
+				game.Frames(5);
+				log = game.log;
 			}
 
 			GameState gameState = GameState.GetInstance();
@@ -46,7 +37,7 @@ namespace Game.Tests
 			Assert.Equal(3, gameState.GetCurrentFloorMax());
 			// GameState is not left bare: its first sub-state ran and built the dungeon's UI.
 			Assert.NotNull(gameState.GetCurrentSubState());
-			Assert.DoesNotContain("state class not found", log.ToString());
+			Assert.DoesNotContain("state class not found", log);
 			Assert.NotNull(GameViewController.GetInstance().GetGameUIView().GetItemInventoryView());
 			// A pause mid-run reaches GameState, which saves the run.
 			Assert.NotNull(App.GetInstance().gameApplicationPauseCallback);

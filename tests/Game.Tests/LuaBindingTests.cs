@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
@@ -8,28 +7,14 @@ namespace Game.Tests
 {
 	public class LuaBindingTests
 	{
-		// Boots into druyoro (RoomUIRoot with its room layers) and gives the game's own Lua state.
-		static SLua.LuaState Boot()
-		{
-			TextWriter stdout = Console.Out;
-			Console.SetOut(new StringWriter());
-			PlayerLoop.SetDataPaths(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), null, null, null);
-			try {
-				GameHost.Program.Boot(1536, 2048);
-				GameHost.Program.RunFrames(30);
-			}
-			finally {
-				Console.SetOut(stdout);
-			}
-			return MelteRen.GetInstance().luaContext;
-		}
-
 		// As OnEnterToHome does: the Alrelin actor and the room background through the ActorManager binding,
 		// each with the collider the room's raycast looks for, where the actor stands.
 		[Fact]
 		public void LuaAddsTheRoomActorsThroughActorManagerWithTheirColliders()
 		{
-			SLua.LuaState lua = Boot();
+			// druyoro: RoomUIRoot with its room layers.
+			using TestGame game = TestGame.Boot(false, 30);
+			SLua.LuaState lua = MelteRen.GetInstance().luaContext;
 
 			object x = lua.doString(
 				"local am = ActorManager.GetInstance()\n" +
@@ -38,7 +23,7 @@ namespace Game.Tests
 				"am:SetPosition('bg', '12', '-34')\n" +
 				"return am:GetPositionX('bg')");
 			// Actor's collider set-up runs 0.1 s later.
-			GameHost.Program.RunFrames(6);
+			game.Frames(6);
 
 			Assert.Equal("12", x);
 			Actor alrelin = ActorManager.GetInstance().GetActor("alrelin");
@@ -60,7 +45,8 @@ namespace Game.Tests
 		[Fact]
 		public async Task EventRunFromLuaEndsOnItsTrue()
 		{
-			SLua.LuaState lua = Boot();
+			using TestGame game = TestGame.Boot(false, 30);
+			SLua.LuaState lua = MelteRen.GetInstance().luaContext;
 			lua.doString("TestEvent = { OnEnter = function() coroutine.yield() coroutine.yield('true') end }");
 			EventSequenceFunctions.GetInstance().isGamePlayable = false;
 

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -11,13 +8,8 @@ namespace Game.Tests
 		[Fact]
 		public void BootLoadsTheMasterRowsAndTheirReferencesResolve()
 		{
-			StringWriter log = new StringWriter();
-			TextWriter stdout = Console.Out;
-			Console.SetOut(log);
-			PlayerLoop.SetDataPaths(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), null, null, null);
-			try {
-				GameHost.Program.Boot(1536, 2048);
-				GameHost.Program.RunFrames(30);
+			using (TestGame game = TestGame.Boot(false, 30)) {
+				Assert.Contains("[Profiler] App_LoadExchangeItemMasterManager", game.log);
 
 				// As TitleLoadMasterState.InitAfterLoadMaster does.
 				DungeonsMasterManager dungeons = DungeonsMasterManager.GetInstance();
@@ -55,10 +47,6 @@ namespace Game.Tests
 				Assert.NotNull(BonusItemMasterManager.GetInstance().GetMasterData("Bonus_Invite"));
 				Assert.NotNull(dungeons.GetMasterData("Dungeon_Lock_" + BonusDungeonMasterManager.GetInstance().GetMasterData("BonusDungeon_Tweet").no));
 			}
-			finally {
-				Console.SetOut(stdout);
-			}
-			Assert.Contains("[Profiler] App_LoadExchangeItemMasterManager", log.ToString());
 		}
 	}
 }

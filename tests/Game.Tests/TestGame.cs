@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	// Boots the game as the host does, as a new install: its own data folder, the boot test's screen (the game
+	// keeps the first screen it sees for the process), the log captured, and the game server stand-in in-process
+	// on a free port when asked. Dispose puts the process back for the next boot.
+	public sealed class TestGame : IDisposable
+	{
+		readonly StringWriter m_log = new StringWriter();
+		readonly TextWriter m_stdout = Console.Out;
+		readonly string m_serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+		GameServer.Server m_server;
+
+		public readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+		public string log
+		{
+			get { return m_log.ToString(); }
+		}
+
+		public static TestGame Boot(bool withServer, int frames)
+		{
+			TestGame game = new TestGame();
+			if (withServer) {
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+				probe.Stop();
+				game.m_server = GameServer.Server.Start(url, Path.Combine(game.folder, "server"));
+				Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
+			}
+			Console.SetOut(game.m_log);
+			PlayerLoop.SetDataPaths(Path.Combine(game.folder, "persistent"), Path.Combine(game.folder, "caches"), null, null);
+			ClearSingletons();
+			GameHost.Program.Boot(1536, 2048);
+			game.Frames(frames);
+			return game;
+		}
+
+		// As in a new process: the game's singletons (a static field of its own class, named after the instance)
+		// are made anew on their next use.
+		static void ClearSingletons()
+		{
+			if (MelteRen.IsInitialized()) {
+				MelteRen.GetInstance().ResetAll();
+			}
+			foreach (Type type in typeof(App).Assembly.GetTypes()) {
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+					if (field.FieldType == type && !field.IsInitOnly && !field.IsLiteral && field.Name.ToLowerInvariant().Contains("instance") && !type.ContainsGenericParameters) {
+						field.SetValue(null, null);
+					}
+				}
+			}
+		}
+
+		public void Frames(int count)
+		{
+			GameHost.Program.RunFrames(count);
+		}
+
+		// A line of the host's input.
+		public void Command(string line)
+		{
+			GameHost.Program.Command(line);
+		}
+
+		// Runs frames until the condition holds, at most the given count; tells whether it held.
+		public bool FramesUntil(Func<bool> condition, int most)
+		{
+			for (int i = 0; i < most; i++) {
+				if (condition()) {
+					return true;
+				}
+				Frames(1);
+			}
+			return condition();
+		}
+
+		public void Dispose()
+		{
+			Console.SetOut(m_stdout);
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", m_serverUrl);
+			if (m_server != null) {
+				m_server.Stop();
+			}
+		}
+	}
+}
