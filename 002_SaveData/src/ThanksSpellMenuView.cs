@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 入力した感謝コードの一覧.
+/// 招待された人が、招待してくれた人に送る感謝コード.
 /// </summary>
 public class ThanksSpellMenuView : MonoBehaviour
 {
-	[SerializeField] UILabel m_ThanksSpellListText;    // 入力した感謝コード (1行に1つ)
+	[SerializeField] UILabel m_ThanksSpellListText;    // 感謝コード
 
 	private Action _onPressCloseButtonCallback;
 	public Action onPressCloseButtonCallback
@@ -16,11 +16,12 @@ public class ThanksSpellMenuView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 入力した順に表示する.
+	/// 招待コードを入力した時刻から有効な感謝コードを表示する.
 	/// </summary>
 	public void Initialize()
 	{
-		m_ThanksSpellListText.text = string.Join("\n", SaveDataManager.GetInstance().PersistentData.thanksSpells.ToArray());
+		SaveData.PersistentData persistentData = SaveDataManager.GetInstance().PersistentData;
+		m_ThanksSpellListText.text = InviteSpellUtils.CreateThanksSpell(persistentData.invitedUserID, persistentData.invitedUnixTime, string.Empty);
 	}
 
 	/// <summary>
