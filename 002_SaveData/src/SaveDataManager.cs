@@ -366,6 +366,8 @@ public class SaveDataManager
 			Debug.LogWarning ("@@@ NO SAVE DATA FOUND");
 			Debug.LogWarning ("@@@ RESET SAVE DATA");
 			Reset ();
+			// 新しいプレイヤーはこの端末のUUIDを記録する (引っ越しで受け取ったデータと同じ)
+			UUID = InAppPurchasePlugin.GetUUId();
 		} else {
 			try
 			{
