@@ -3,8 +3,8 @@ using SLua;
 using System.Collections.Generic;
 
 /// <summary>
-/// ダンジョン内のプレイヤーのレベルテーブル（Luaの"InGamePlayerStatus"テーブル）
-/// 各行は { level, exp(累計), hp, atk, def, speed, accuracy, luck }
+/// ダンジョン内のプレイヤーのレベルテーブル（Levels.luaの"LevelTables"テーブル）
+/// 各行は { level, nextExp(次のレベルまで), hp, atk, def, speed, accuracy, luck }。累計経験値はnextExpを積み上げて求める
 /// </summary>
 public class InGamePlayerStatusMaster
 {
@@ -39,22 +39,31 @@ public class InGamePlayerStatusMaster
 	{
 		if( tableList != null ) return tableList;
 
-		tableList = new List<InGameExpTableInfo>();
-		LuaTable table = MelteRen.GetInstance().luaContext.getTable( "InGamePlayerStatus" );
+		LuaTable table = MelteRen.GetInstance().luaContext.getTable( "LevelTables" );
 		if( table == null )
 		{
+			// 起動時のLuaがまだ読まれていない。空のまま覚えず、次の参照で読み直す
 			Debug.LogError( "InGamePlayerStatusMaster table is null." );
-			return tableList;
+			return new List<InGameExpTableInfo>();
 		}
+		tableList = new List<InGameExpTableInfo>();
+		List<LuaTable> rows = new List<LuaTable>();
 		foreach( LuaTable.TablePair pair in table )
 		{
 			LuaTable row = pair.value as LuaTable;
 			if( row == null ) continue;
-			tableList.Add( new InGameExpTableInfo(
-				ReadInt( row, "level" ), ReadInt( row, "exp" ), ReadInt( row, "hp" ), ReadInt( row, "atk" ),
-				ReadInt( row, "def" ), ReadInt( row, "speed" ), ReadInt( row, "accuracy" ), ReadInt( row, "luck" ) ) );
+			rows.Add( row );
 		}
-		tableList.Sort( ( a, b ) => a.level.CompareTo( b.level ) );
+		rows.Sort( ( a, b ) => ReadInt( a, "level" ).CompareTo( ReadInt( b, "level" ) ) );
+		// レベル1は累計0から。以降は前のレベルのnextExpを足していく
+		int exp = 0;
+		foreach( LuaTable row in rows )
+		{
+			tableList.Add( new InGameExpTableInfo(
+				ReadInt( row, "level" ), exp, ReadInt( row, "hp" ), ReadInt( row, "atk" ),
+				ReadInt( row, "def" ), ReadInt( row, "speed" ), ReadInt( row, "accuracy" ), ReadInt( row, "luck" ) ) );
+			exp += ReadInt( row, "nextExp" );
+		}
 		return tableList;
 	}
 
