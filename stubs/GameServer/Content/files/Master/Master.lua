@@ -66,4 +66,7 @@ Master = {
 	thanksPresentBonusItemIDPrefix = "ThanksPresent",
 
 	protectStealItemIDArray = { "ScrollSacred", "ScrollG2", "RingH2", "ScrollF2", "ScrollK2", "ScrollU" },
+
+	-- Events every dungeon whose ID contains the first field plays: "dungeonId|Init or Enter|event|from|to".
+	dungeonCommonEvents = { "Dungeon_Event|Enter|DungeonEvent.DungeonEventSub_EventEnter|2024/04/01 00:00:00|2099/12/31 00:00:00" },
 }
