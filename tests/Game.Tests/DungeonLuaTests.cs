@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -9,64 +5,20 @@ namespace Game.Tests
 {
 	public class DungeonLuaTests
 	{
-		// A fresh Lua state whose scripts are copied anew into this boot's data folder.
-		static void ResetLua()
-		{
-			if (MelteRen.IsInitialized()) {
-				MelteRen.GetInstance().ResetAll();
-			}
-		}
-
-		// Boots the host, then loads the boot Lua (files and the LuaCode master's BOOT blocks) as the title does.
-		static void Boot()
-		{
-			TextWriter stdout = Console.Out;
-			Console.SetOut(new StringWriter());
-			PlayerLoop.SetDataPaths(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), null, null, null);
-			ResetLua();
-			try {
-				GameHost.Program.Boot(1536, 2048);
-				GameHost.Program.RunFrames(30);
-				App.GetInstance().ChangeSubState("TitleState");
-				GameHost.Program.RunFrames(60);
-			}
-			finally {
-				Console.SetOut(stdout);
-			}
-		}
-
 		// As the room starts a run: ChangeLevel loads the dungeon's LuaCode block, then its floor handlers
 		// set the move and boss-lose events the run looks up, and the server master's common event plays on
 		// entering an event dungeon's floor.
 		[Fact]
 		public void ChangeLevelAndFloorRunTheDungeonsEventBlock()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop();
-			GameServer.Server server = GameServer.Server.Start(url, Path.Combine(folder, "server"));
-			string oldUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-			StringWriter log = new StringWriter();
-			TextWriter stdout = Console.Out;
-			Console.SetOut(log);
-			PlayerLoop.SetDataPaths(Path.Combine(folder, "persistent"), Path.Combine(folder, "caches"), null, null);
-			ResetLua();
-			try {
-				GameHost.Program.Boot(1536, 2048);
-				GameHost.Program.RunFrames(90);
-				if (!log.ToString().Contains("GET /files/Master.zip")) {
+			using (TestGame game = TestGame.Boot(true, 90)) {
+				if (!game.log.Contains("GET /files/Master.zip")) {
 					DRMasterManager.GetInstance().UpdateMasterData(null, null);
 				}
-				GameHost.Program.RunFrames(30);
+				game.Frames(30);
 				bool loaded = false;
 				App.GetInstance().LoadNecessaryLuaFileRequest(() => { loaded = true; }, null);
-				for (int i = 0; i < 120 && !loaded; i++) {
-					GameHost.Program.RunFrames(1);
-				}
-				Assert.True(loaded);
+				Assert.True(game.FramesUntil(() => loaded, 120));
 
 				MelteRen lua = MelteRen.GetInstance();
 				EventSequenceFunctions events = EventSequenceFunctions.GetInstance();
@@ -88,28 +40,20 @@ namespace Game.Tests
 				Assert.Equal(string.Empty, events.GetDungeonBossLoseEventID());
 				Assert.True(lua.ChangeFloor("Dungeon_103", 3));
 				Assert.Equal("DungeonEvent.Dungeon_103_BossLose", events.GetDungeonBossLoseEventID());
-				Assert.DoesNotContain("DungeonEventSub_EventEnter", log.ToString());
+				Assert.DoesNotContain("DungeonEventSub_EventEnter", game.log);
 
 				// The common event's time window is checked against the server's time, as the room has it.
 				bool timed = false;
 				player.ForceUpdateUnixTime(() => timed = true);
-				for (int i = 0; i < 60 && !timed; i++) {
-					GameHost.Program.RunFrames(1);
-				}
+				game.FramesUntil(() => timed, 60);
 				Assert.True(lua.ChangeLevel("Dungeon_EventSlime"));
 				player.updateDungeonSelected("Dungeon_EventSlime", "Dungeon_EventSlime");
 				lua.ChangeFloor("Dungeon_EventSlime", 1);
-				GameHost.Program.RunFrames(5);
-				Assert.Contains("ExecuteEventLua cfuncname:DungeonEvent.DungeonEventSub_EventEnter.OnEnter", log.ToString());
+				game.Frames(5);
+				Assert.Contains("ExecuteEventLua cfuncname:DungeonEvent.DungeonEventSub_EventEnter.OnEnter", game.log);
 				Assert.False(events.isPlaying);
+				Assert.DoesNotContain("[Error] [string", game.log);
 			}
-			finally {
-				Console.SetOut(stdout);
-				Environment.SetEnvironmentVariable("GAME_SERVER_URL", oldUrl);
-				server.Stop();
-				SaveDataManager.RemoveInstance();
-			}
-			Assert.DoesNotContain("[Error] [string", log.ToString());
 		}
 
 		// The dungeon hero's stats come from the boot's level table, each level reached at the sum of the
@@ -117,8 +61,10 @@ namespace Game.Tests
 		[Fact]
 		public void PlayerLevelsFromTheLevelTableAndMonsterAIsNameTheirSkills()
 		{
-			Boot();
-			try {
+			// The boot Lua (files and the LuaCode master's BOOT blocks), loaded as the title does.
+			using (TestGame game = TestGame.Boot(false, 30)) {
+				App.GetInstance().ChangeSubState("TitleState");
+				game.Frames(60);
 				GamePlayerStatus player = new GamePlayerStatus();
 				Assert.Equal(1, player.level);
 				Assert.Equal(20, player.GetCurrentMaxHP());
@@ -136,10 +82,6 @@ namespace Game.Tests
 				SkillMasterData skill = SkillMasterManager.GetInstance().GetMasterData(skillID);
 				Assert.Equal(SkillMasterData.eType.PhysicalAttack, skill.type);
 				Assert.Equal(SkillMasterData.eAttribute.Physical, skill.attribute);
-			}
-			finally {
-				// The next boot in this process reads its own save.
-				SaveDataManager.RemoveInstance();
 			}
 		}
 	}
