@@ -62,8 +62,8 @@ Master = {
 	isEnabledInviteSpell = true,
 	inviteMaxCount = 3,
 	inviteSpellTermStartDate = "2024/04/01 00:00:00",
-	invitePresentBonusItemID = "InvitePresent",
-	thanksPresentBonusItemIDPrefix = "ThanksPresent",
+	invitePresentBonusItemID = "Bonus_Invite",
+	thanksPresentBonusItemIDPrefix = "Bonus_Thanks_",
 
 	protectStealItemIDArray = { "ScrollSacred", "ScrollG2", "RingH2", "ScrollF2", "ScrollK2", "ScrollU" },
 }
