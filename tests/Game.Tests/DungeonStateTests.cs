@@ -5,26 +5,19 @@ namespace Game.Tests
 {
 	public class DungeonStateTests
 	{
-		const string DUNGEON_ID = "Dungeon_StateTest";
+		const string DUNGEON_ID = "Dungeon_103";
 
 		/// Enters a run of a three-floor dungeon, as RoomState.ChangeGameState does once a dungeon
-		/// is chosen. The level-1 row and the dungeon reach the game as it loads them: a Lua table
-		/// (when the boot's Lua has none) and a downloaded dungeon master.
+		/// is chosen.
 		[Fact]
 		public void EnteringTheRunGoesIntoGameInitStateWhichBuildsTheDungeonUIAndHooksThePauseSave()
 		{
 			string log;
 			using (TestGame game = TestGame.Boot(false, 30)) {
-				if (MelteRen.GetInstance().luaContext.getTable("InGamePlayerStatus") == null)
-				{
-					MelteRen.GetInstance().luaContext.doString("InGamePlayerStatus = { { level = 1, exp = 0, hp = 100, atk = 10, def = 10, speed = 10, accuracy = 100, luck = 10 } }");
-				}
-				DungeonsMasterData dungeon = new DungeonsMasterData();
-				dungeon.floorMax = 3;
-				DungeonsMasterDataObject dungeons = ScriptableObject.CreateInstance<DungeonsMasterDataObject>();
-				dungeons.masterDataKey = new[] { DUNGEON_ID };
-				dungeons.masterDataArray = new[] { dungeon };
-				DungeonsMasterManager.GetInstance().SetMasterDataObjectAdd(dungeons);
+				// The boot Lua, with the level table, loaded as the title does.
+				bool loaded = false;
+				App.GetInstance().LoadNecessaryLuaFileRequest(() => { loaded = true; }, null);
+				Assert.True(game.FramesUntil(() => loaded, 120));
 				PlayerParamsManager.GetInstance().updateDungeonSelected(DUNGEON_ID, DUNGEON_ID);
 
 				App.GetInstance().ChangeSubState("GameState");

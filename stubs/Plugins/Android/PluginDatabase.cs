@@ -57,6 +57,7 @@ namespace jp.dratara.plugin
 		internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true };
 
 		static PluginDatabase s_current;
+		static string s_currentPath;
 
 		internal static string FilePath
 		{
@@ -66,7 +67,9 @@ namespace jp.dratara.plugin
 		internal static PluginDatabase Current
 		{
 			get {
-				if (s_current == null) {
+				// The database of the device whose data folder is in use.
+				if (s_current == null || s_currentPath != FilePath) {
+					s_currentPath = FilePath;
 					s_current = Load(FilePath) ?? new PluginDatabase();
 				}
 				return s_current;
@@ -94,6 +97,7 @@ namespace jp.dratara.plugin
 
 		internal static void Replace(PluginDatabase db)
 		{
+			s_currentPath = FilePath;
 			s_current = db;
 			s_current.Save();
 		}
