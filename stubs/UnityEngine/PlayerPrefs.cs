@@ -8,6 +8,7 @@ namespace UnityEngine
 	public sealed class PlayerPrefs
 	{
 		static Dictionary<string, string> s_prefs;
+		static string s_prefsPath;
 
 		static string FilePath
 		{
@@ -17,8 +18,10 @@ namespace UnityEngine
 		static Dictionary<string, string> Prefs
 		{
 			get {
-				if (s_prefs == null) {
+				// Read again when the data folder has moved (a new player on this machine).
+				if (s_prefs == null || s_prefsPath != FilePath) {
 					s_prefs = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
+					s_prefsPath = FilePath;
 				}
 				return s_prefs;
 			}
