@@ -123,7 +123,12 @@ namespace GameHost
 		{
 			RoomViewController room = PlayerLoop.CreateSceneObject("RoomViewController").AddComponent<RoomViewController>();
 			// The room's UI camera carries NGUI's UICamera, which InitRoom collects from the children.
-			room.GetComponentInChildren<Camera>().gameObject.AddComponent<UICamera>();
+			// It is orthographic as NGUI's UI cameras are, spanning the game's 1136-unit UI height (the UIRoot's
+			// scaling folded into the camera), so a screen point maps to the UI point the room's colliders sit at.
+			Camera uiCamera = room.GetComponentInChildren<Camera>();
+			uiCamera.gameObject.AddComponent<UICamera>();
+			uiCamera.orthographic = true;
+			uiCamera.orthographicSize = 568f;
 			// The status window comes with InitStatusWindow; until then the scene leaves statusView unset.
 			UnityEngine.Object.DestroyImmediate(room.statusView.gameObject);
 			room.statusView = null;
