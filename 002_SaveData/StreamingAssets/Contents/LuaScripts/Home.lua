@@ -1,0 +1,104 @@
+-- The room (C#: RoomPlayStartEventState -> MelteRen.ChangeHome -> callEvent("OnEnterToHome")), and what
+-- the room's C# reads or calls by name.
+
+-- Values the C# reads (StatusView, PlayerParamsManager) and the hook RoomRewardInitState calls once the
+-- dungeon's result is loaded. 1 holds the big reward's exp back while an event shows it.
+EventSequenceParams = EventSequenceParams or {}
+EventSequenceParams.isSkipBigRewardExp = 0
+
+function EventSequenceParams.OnLoadResult()
+	EventSequenceParams.isSkipBigRewardExp = 0
+end
+
+-- Actors an event added that stay on the player panel when it is hidden (RoomViewController.ActivePlayerPannelObj).
+EventSequence_AddActors = {}
+
+-- Sweep (souji) cycle in seconds (C#: MelteRen.GetSoujiCountTimeSec, RoomPlaySweepEventState).
+souji_count_time_sec = 6 * 60 * 60
+
+-- The room's actors: name, prefab, depth, x, y (UI units, the screen's centre at 0, 0; outside a
+-- dungeon ActorManager.UpdateActorActive shows only actors within x -99..99, y -199..199).
+-- The room background's BlockCollision and the furniture take the taps that open the main menu
+-- (RoomIdleState's raycast); Alrelin's tap is Lua's (her menu).
+HomeActors = {
+	{ "bg", "ng_YR_Bg", "0", 0, 0 },
+	{ "airconditioner", "ng_YR_AirConditioner", "0", 0, 170 },
+	{ "pictureframe", "ng_YR_PictureFrame", "0", 75, 110 },
+	{ "drawer", "ng_YR_Drawer2", "0", -75, 20 },
+	{ "monitor", "ng_YR_MonitorAnim", "0", 70, 10 },
+	{ "desk", "ng_YR_Desk", "0", 70, -40 },
+	{ "chair", "ng_YR_Chair", "0", 35, -100 },
+	{ "bed", "ng_YR_Bed", "0", -60, -150 },
+	{ "alrelin", "yamadaroom", "50", 0, -85 },
+}
+
+-- Alrelin's touch area (her collider, from her feet up) in the units UpdateTouch/HasTouchEvent get (UI units / 8).
+HomeAlrelinTouchArea = { -20 / 8, -85 / 8, 20 / 8, 5 / 8 }
+
+-- Entering the room (from: "", or the reward type after a dungeon; exp, level and the functions
+-- unlocked at this level as C# passes them). Adding an actor that is there already keeps it.
+function OnEnterToHome(from, exp, level, functions)
+	local am = ActorManager.GetInstance()
+	for _, actor in ipairs(HomeActors) do
+		am:AddActor(actor[1], actor[2], actor[3])
+		am:SetPosition(actor[1], tostring(actor[4]), tostring(actor[5]))
+	end
+	local area = HomeAlrelinTouchArea
+	AddTouchEvent("Home.alrelin", function()
+		EventSequenceFunctions.GetInstance():ExcuteShowAlrelinMenuRequest()
+	end, area[1], area[2], area[3], area[4])
+	return true
+end
+
+-- Reward after a dungeon (C#: MelteRen.ReserveEventForReward): the reward's event is reserved for
+-- RoomEvent.RoomEvent_INIT, which C# runs next; C# loads its LuaCode block by this id.
+function ReserveEventForReward(rewardType, addExp, level)
+	RoomEvent = RoomEvent or {}
+	RoomEvent.ReservedEventID = "RoomEvent.RoomEvent_" .. rewardType
+	RoomEvent.ReservedEventID_sub = nil
+	RoomEvent.ReservedExp = addExp
+	RoomEvent.ReservedLevel = level
+end
+
+-- Ducks: no duck event is waiting, so room events may start (EventControl), and no duck signal is
+-- shown to reset (RoomViewController.ResetDuckSignal).
+function is_duck_event_ready()
+	return "true"
+end
+
+function ResetDuckSignal()
+	return "false"
+end
+
+-- Suspend / resume (C#: EventSequenceFunctions.UpdateApplicationPause, RoomPlayResumeEventState).
+-- No demo here plays on through a pause; an event that must be played again after the app was paused
+-- reserves itself in SuspendResumeEventID.
+SuspendResumeEventID = nil
+MenuOpenFlag = false
+
+function IsEventDemoPlaying()
+	return "false"
+end
+
+function HasSuspendResumeEvent()
+	return tostring(SuspendResumeEventID ~= nil)
+end
+
+function DispatchSuspendResumeEvent()
+	local id = SuspendResumeEventID
+	SuspendResumeEventID = nil
+	if id ~= nil then
+		DispatchEvent(id)
+	end
+end
+
+function UpdateMenuOpenFlag(flag)
+	MenuOpenFlag = flag
+end
+
+-- A talking actor (C#: CSharpEvent.AddVoiceEffect / message): its talk animation plays.
+function SetKutipackVoiceForCSharp(actorName, animTalk, animEnd, message, emotion, position)
+	if actorName ~= nil and animTalk ~= nil then
+		ActorManager.GetInstance():PlayAnimation(actorName, animTalk, "false")
+	end
+end
