@@ -82,6 +82,54 @@ namespace Game.Tests
 			return condition();
 		}
 
+		// A window takes its button once it has opened: the press is repeated a few frames apart until it took.
+		public bool PressUntil(string command, Func<bool> done)
+		{
+			for (int i = 0; i < 30 && !done(); i++) {
+				Command(command);
+				Frames(10);
+			}
+			return done();
+		}
+
+		// The active sub-state of a state machine, by name.
+		public static string SubState(StateMachine state)
+		{
+			return state == null || state.GetCurrentSubState() == null ? null : state.GetCurrentSubState().name;
+		}
+
+		// The screen point at which the room's UI camera shows a UI point.
+		public static string ScreenPoint(float x, float y)
+		{
+			return (x * Screen.height / 1136f + Screen.width / 2f) + " " + (y * Screen.height / 1136f + Screen.height / 2f);
+		}
+
+		// A new install against the server, as the player goes: the Lua download and restart, the agreement, the
+		// present for every player, up to the title's idle state.
+		public static TestGame BootToTitle()
+		{
+			TestGame game = Boot(true, 30);
+			game.FramesUntil(() => game.log.Contains("requests[6]:UpdateContentsCheck") && App.GetInstance().httpRequestState == App.eHttpRequestState.Done, 600);
+			game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => game.log.Contains("Loaded scene druyoro_reload"));
+			game.FramesUntil(() => SystemUIController.GetInstance() != null && SystemUIController.GetInstance().IsShowWebView(), 600);
+			game.Command("send SystemUIController OnPressLeftButtonCallback");
+			game.FramesUntil(() => game.log.Contains("WarningWindow_Present_000"), 600);
+			game.PressUntil("send SystemUIController OnPressWarningWindowButton", () => game.log.Contains("requests[13]"));
+			game.FramesUntil(() => SubState(TitleState.GetInstance()) == "TitleIdleState", 600);
+			return game;
+		}
+
+		// From the title, tap to start into the room's idle state.
+		public static TestGame BootToRoom()
+		{
+			TestGame game = BootToTitle();
+			// The title takes taps once its start button is active.
+			game.Frames(60);
+			game.Command("touch " + ScreenPoint(0, 300));
+			game.FramesUntil(() => SubState(RoomState.GetInstance()) == "RoomIdleState", 600);
+			return game;
+		}
+
 		public void Dispose()
 		{
 			Console.SetOut(m_stdout);
