@@ -19,7 +19,7 @@ public class MapLoader
 		Warp,
 		WarpSpecial,
 		EventWarp,
-		Dungeon,
+		Dungeon = Normal,	// ダンジョンの通常フロア（MelteRen.InitFloorがOnFloorInit<n>を呼ぶ種類）
 	}
 
 	private static MapLoader instance = null;
@@ -49,9 +49,9 @@ public class MapLoader
 	/// <param name="shuffleRequest">モンスターの配置をシャッフルするか</param>
 	/// <param name="isCreateGuerrillaFloor">ゲリラフロアの扉を出すか</param>
 	/// <param name="isForceExistElevatorFloor">エレベーターフロアの扉を必ず出すか</param>
-	/// <param name="replaceThemeCallback">背景テーマの書き換え（書き換えを登録したマップデータは無いので呼ばない）</param>
+	/// <param name="replaceThemeCallback">背景テーマの書き換え（選んだマップIDを登録しているフロアのテーマ）</param>
 	/// <param name="replaceSubThemeCallback">サブ背景テーマの書き換え（同上）</param>
-	/// <param name="rewardTreasureBoxTableInfo">宝箱のテーブル情報（宝箱の中身はTileTreasureInfoが決める）</param>
+	/// <param name="rewardTreasureBoxTableInfo">宝箱のテーブル情報（"Random"の宝箱のレアリティをここから引く）</param>
 	/// <param name="dungeonLevel">ダンジョンレベル</param>
 	public TileInfo[,] LoadMapData( string dungeonID, int floor, eFloorType floorType, string specialFloorID, Action<string> updateReadFloorID, List<string> readFloorIDs,
 		string floorID = null, string monsterGroupID = null, int monsterMax = -1, int goldMax = -1, bool shuffleRequest = false,
@@ -67,16 +67,23 @@ public class MapLoader
 		int maxGold = -1;
 		int index = floor - 1;
 
-		if( floorType == eFloorType.Warp || floorType == eFloorType.WarpSpecial )
+		FloorInfo fi = null;
+		if( floorType == eFloorType.Warp )
 		{
 			mapIDs = common.floorWarpMapID;
 			groupID = common.floorWarpMonsterGroupID;
 			maxMonster = common.floorWarpMonsterMax;
 			maxGold = common.floorWarpGoldMax;
 		}
+		else if( floorType == eFloorType.WarpSpecial )
+		{
+			mapIDs = common.floorWarpSpecialMapID;
+			groupID = common.floorWarpSpecialMonsterGroupID;
+			maxMonster = common.floorWarpSpecialMonsterMax;
+			maxGold = common.floorWarpSpecialGoldMax;
+		}
 		else
 		{
-			FloorInfo fi = null;
 			if( floorType == eFloorType.EventWarp )
 			{
 				// イベントワープは特殊フロアIDのダンジョンの1階
@@ -110,6 +117,14 @@ public class MapLoader
 		}
 		if( updateReadFloorID != null ) updateReadFloorID( mapID );
 
+		// 選んだマップIDを登録しているフロアの背景テーマ・サブ背景テーマにする（ワープのフロアは共通マスターのテーマのまま）
+		int themeIndex = FindFloorIndexOfMapID( fi, mapID, index );
+		if( themeIndex >= 0 )
+		{
+			if( replaceThemeCallback != null && fi.floorThemes != null && themeIndex < fi.floorThemes.Length ) replaceThemeCallback( (int)fi.floorThemes[themeIndex] );
+			if( replaceSubThemeCallback != null && fi.floorSubThemes != null && themeIndex < fi.floorSubThemes.Length ) replaceSubThemeCallback( fi.floorSubThemes[themeIndex] );
+		}
+
 		FloorMapSaveData[] floorMapData = ParseMapData( DungeonMapManager.GetInstance().GetMapDataString( mapID ) );
 		if( floorMapData == null )
 		{
@@ -120,8 +135,10 @@ public class MapLoader
 		ArrangeDoors( floorMapData, master, isCreateGuerrillaFloor, isForceExistElevatorFloor );
 		ArrangeMonsters( floorMapData, groupID, maxMonster, shuffleRequest );
 		ArrangeGold( floorMapData, maxGold );
+		ArrangeTreasures( floorMapData, rewardTreasureBoxTableInfo, dungeonID, dungeonLevel );
 
-		TileInfo[,] tileInfoArray = LoadMapData( floorMapData );
+		// 罠の隠れ状態はマスターに従う（保存したタイルだけが自分の状態を持つ）
+		TileInfo[,] tileInfoArray = LoadMapData( floorMapData, false );
 
 		// ダンジョンレベルをモンスターのレベルに反映する
 		if( dungeonLevel > 1 )
@@ -138,7 +155,8 @@ public class MapLoader
 	/// <summary>
 	/// 保存したタイル情報からマップを復元する
 	/// </summary>
-	public TileInfo[,] LoadMapData( FloorMapSaveData[] floorMapData )
+	/// <param name="isUseHideTrap">罠の隠れ状態をタイル記録から取る（falseならマスターのisHidden）</param>
+	public TileInfo[,] LoadMapData( FloorMapSaveData[] floorMapData, bool isUseHideTrap = true )
 	{
 		if( floorMapData == null || floorMapData.Length == 0 ) return new TileInfo[0, 0];
 
@@ -161,8 +179,8 @@ public class MapLoader
 
 			if( !string.IsNullOrEmpty( data.objectID ) )
 			{
-				string fID = string.IsNullOrEmpty( data.fID ) ? string.Format( "{0}_{1}_{2}", data.objectID, data.row, data.col ) : data.fID;
-				tileInfo.SetupTileObjectInfo( data.objectID, fID, dungeonID, data.type == TileInfo.eType.Trap ? data.isHideTrap.ToString() : null );
+				string fID = string.IsNullOrEmpty( data.fID ) ? string.Format( "{0}_{1}", data.row, data.col ) : data.fID;
+				tileInfo.SetupTileObjectInfo( data.objectID, fID, dungeonID, ( data.type == TileInfo.eType.Trap && isUseHideTrap ) ? data.isHideTrap.ToString() : null );
 
 				TileItemInfo itemInfo = tileInfo.objectInfo as TileItemInfo;
 				if( itemInfo != null ) itemInfo.useCount = data.useCount;
@@ -197,6 +215,19 @@ public class MapLoader
 		return unread[UnityEngine.Random.Range( 0, unread.Count )];
 	}
 
+	/// <summary>マップIDを候補に含むフロアの添字。現在のフロアを優先し、無ければ-1</summary>
+	private int FindFloorIndexOfMapID( FloorInfo fi, string mapID, int currentIndex )
+	{
+		if( fi == null || fi.floorMapIDs == null ) return -1;
+		for( int n = -1; n < fi.floorMapIDs.Length; n++ )
+		{
+			int i = ( n < 0 ) ? currentIndex : n;
+			if( i < 0 || i >= fi.floorMapIDs.Length || string.IsNullOrEmpty( fi.floorMapIDs[i] ) ) continue;
+			if( Array.IndexOf( fi.floorMapIDs[i].Split( '|' ), mapID ) >= 0 ) return i;
+		}
+		return -1;
+	}
+
 	/// <summary>マップ文字列をタイル記録に分ける</summary>
 	private FloorMapSaveData[] ParseMapData( string mapData )
 	{
@@ -227,7 +258,7 @@ public class MapLoader
 			data.subDesignID = sp.Length > 15 ? int.Parse( sp[15] ) : 0;
 			data.subTypeGroupID = sp.Length > 16 ? int.Parse( sp[16] ) : 0;
 			data.bigMonsterID = sp.Length > 17 ? int.Parse( sp[17] ) : -1;
-			data.drawIndex = sp.Length > 19 ? new Vector2( float.Parse( sp[18] ), float.Parse( sp[19] ) ) : new Vector2( data.col, data.row );
+			data.drawIndex = sp.Length > 19 ? new Vector2( float.Parse( sp[18] ), float.Parse( sp[19] ) ) : Vector2.zero;
 			data.topDesign = sp.Length > 20 ? (TileInfo.eWallDesign)Enum.Parse( typeof( TileInfo.eWallDesign ), sp[20] ) : TileInfo.eWallDesign.None;
 			data.bottomDesign = sp.Length > 21 ? (TileInfo.eWallDesign)Enum.Parse( typeof( TileInfo.eWallDesign ), sp[21] ) : TileInfo.eWallDesign.None;
 			data.leftDesign = sp.Length > 22 ? (TileInfo.eWallDesign)Enum.Parse( typeof( TileInfo.eWallDesign ), sp[22] ) : TileInfo.eWallDesign.None;
@@ -310,6 +341,25 @@ public class MapLoader
 				string objectID = placed[k].objectID;
 				placed[k].objectID = placed[n].objectID;
 				placed[n].objectID = objectID;
+			}
+		}
+	}
+
+	/// <summary>"Random"の宝箱のレアリティを報酬宝箱のテーブルから引く（GameState.CreateTreasureと同じ）</summary>
+	private void ArrangeTreasures( FloorMapSaveData[] floorMapData, SaveData.RewardTreasureBoxTableInfo rewardTreasureBoxTableInfo, string dungeonID, int dungeonLevel )
+	{
+		if( rewardTreasureBoxTableInfo == null ) return;
+		foreach( FloorMapSaveData data in floorMapData )
+		{
+			if( data.type != TileInfo.eType.Treasure || data.objectID != "Random" ) continue;
+			int replaceTreasureNo = rewardTreasureBoxTableInfo.Pop( dungeonID.StartsWith( "Dungeon_Lock_" ), dungeonLevel );
+			if( replaceTreasureNo >= 0 && replaceTreasureNo <= 3 )
+			{
+				data.objectID = ( (TileTreasureInfo.eRare)replaceTreasureNo ).ToString();
+			}
+			else
+			{
+				Debug.LogError( "MapLoader ArrangeTreasures out of range. replaceTreasureNo:" + replaceTreasureNo );
 			}
 		}
 	}
