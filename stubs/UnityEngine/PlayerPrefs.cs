@@ -8,6 +8,7 @@ namespace UnityEngine
 	public sealed class PlayerPrefs
 	{
 		static Dictionary<string, string> s_prefs;
+		static string s_prefsPath;
 
 		static string FilePath
 		{
@@ -17,8 +18,10 @@ namespace UnityEngine
 		static Dictionary<string, string> Prefs
 		{
 			get {
-				if (s_prefs == null) {
+				// The file under the data folder in use (a test's run may set another).
+				if (s_prefs == null || s_prefsPath != FilePath) {
 					s_prefs = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
+					s_prefsPath = FilePath;
 				}
 				return s_prefs;
 			}

@@ -57,6 +57,7 @@ namespace jp.dratara.plugin
 		internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true };
 
 		static PluginDatabase s_current;
+		static string s_currentPath;
 
 		internal static string FilePath
 		{
@@ -66,8 +67,10 @@ namespace jp.dratara.plugin
 		internal static PluginDatabase Current
 		{
 			get {
-				if (s_current == null) {
+				// The file under the data folder in use (a test's run may set another).
+				if (s_current == null || s_currentPath != FilePath) {
 					s_current = Load(FilePath) ?? new PluginDatabase();
+					s_currentPath = FilePath;
 				}
 				return s_current;
 			}
