@@ -1,87 +1,57 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class MapTests
 	{
-		static int FreePort()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			return port;
-		}
-
 		// Runs frames until the log shows the text the given number of times (or the limit passes).
-		static void RunUntil(StringWriter log, string text, int count, int limit)
+		static void RunUntil(TestGame game, string text, int count, int limit)
 		{
-			for (int run = 0; run < limit && log.ToString().Split(text).Length <= count; run += 10) {
-				GameHost.Program.RunFrames(10);
-			}
-			GameHost.Program.RunFrames(10);
+			game.FramesUntil(() => game.log.Split(text).Length > count, limit);
+			game.Frames(10);
 		}
 
 		// The player's taps on the message window (the first may only finish its text) until the title reloads.
-		static void TapMessageWindowUntilReload(StringWriter log)
+		static void TapMessageWindowUntilReload(TestGame game)
 		{
-			int reloads = log.ToString().Split("*** App.ReloadScene ***").Length;
-			for (int run = 0; run < 600 && log.ToString().Split("*** App.ReloadScene ***").Length == reloads; run += 5) {
+			int reloads = game.log.Split("*** App.ReloadScene ***").Length;
+			for (int run = 0; run < 600 && game.log.Split("*** App.ReloadScene ***").Length == reloads; run += 5) {
 				if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
-					GameHost.Program.Command("send SystemWindow01(Clone) OnTapArea");
+					game.Command("send SystemWindow01(Clone) OnTapArea");
 				}
-				GameHost.Program.RunFrames(5);
+				game.Frames(5);
 			}
 		}
 
 		[Fact]
 		public void ANewSaveFetchesTheMapBundleOnceDownloadsAreOnAndTheFloorLoadsFromIt()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-			string url = "http://127.0.0.1:" + FreePort() + "/";
-			GameServer.Server server = GameServer.Server.Start(url, Path.Combine(folder, "server"));
-			string oldUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-			StringWriter log = new StringWriter();
-			TextWriter stdout = Console.Out;
-			Console.SetOut(log);
-			PlayerLoop.SetDataPaths(Path.Combine(folder, "persistent"), Path.Combine(folder, "caches"), null, null);
 			string firstBoot;
+			string log;
 			TileInfo[,] map;
-			try {
-				// A new save: the title fetches the Lua list and its files, but not the asset-bundle list.
-				GameHost.Program.Boot(1536, 2048);
-				RunUntil(log, "requests[6]:UpdateContentsCheck", 2, 600);
-				firstBoot = log.ToString();
+			// A new save: the title fetches the Lua list and its files, but not the asset-bundle list.
+			using (TestGame game = TestGame.Boot(true, 0)) {
+				RunUntil(game, "requests[6]:UpdateContentsCheck", 2, 600);
+				firstBoot = game.log;
 
 				// What the room's first event does on such a save (EventSequenceFunctions.ExecuteEventLua, no event listed
 				// in Texts/NecessaryEventNamesListUntilTutorial): downloads on and saved; the title reloads on the tap.
 				SaveDataManager.GetInstance().PersistentData.isEnabledDownloadAssetBundle = true;
 				PlayerParamsManager.GetInstance().Save();
-				TapMessageWindowUntilReload(log);
-				RunUntil(log, "[DOWNLOAD:DONE] fileName:ScriptableObjectBundlesForAndroid.zip", 1, 600);
+				TapMessageWindowUntilReload(game);
+				RunUntil(game, "[DOWNLOAD:DONE] fileName:ScriptableObjectBundlesForAndroid.zip", 1, 600);
 				// After the download the title reloads; the next title loads the bundle it keeps.
-				TapMessageWindowUntilReload(log);
-				RunUntil(log, "requests[7]", 1, 600);
+				TapMessageWindowUntilReload(game);
+				RunUntil(game, "requests[7]", 1, 600);
 
 				PlayerParamsManager.GetInstance().updateDungeonSelected("Dungeon_101", "Dungeon_101");
 				map = MapLoader.GetInstance().LoadMapData("Dungeon_101", 1, MapLoader.eFloorType.Normal, null, null, null);
-			}
-			finally {
-				Console.SetOut(stdout);
-				Environment.SetEnvironmentVariable("GAME_SERVER_URL", oldUrl);
-				server.Stop();
-				SaveDataManager.RemoveInstance();
+				log = game.log;
 			}
 			Assert.Contains("[GameServer] GET /files/lua/Update.zip 200", firstBoot);
 			Assert.DoesNotContain("DownloadAssetBundleInfoForAndroid", firstBoot);
-			Assert.Contains("[GameServer] GET /files/DownloadAssetBundleInfoForAndroid.zip 200", log.ToString());
+			Assert.Contains("[GameServer] GET /files/DownloadAssetBundleInfoForAndroid.zip 200", log);
 
 			// Map_101_1: a 5x5 floor with the start, the goal and the objects the loader set up from the masters.
 			Assert.Equal(5, map.GetLength(0));
@@ -99,19 +69,10 @@ namespace Game.Tests
 		public void AWarpSpecialFloorReadsItsOwnMapItsChestFromTheRewardTableAndItsTrapHiddenAsTheMasterSays()
 		{
 			// The game up to its title state (the dungeon ID is read through App's state).
-			string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-			string url = "http://127.0.0.1:" + FreePort() + "/";
-			GameServer.Server server = GameServer.Server.Start(url, Path.Combine(folder, "server"));
-			string oldUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-			PlayerLoop.SetDataPaths(Path.Combine(folder, "persistent"), Path.Combine(folder, "caches"), null, null);
 			string readMapID = null;
 			TileInfo[,] map;
-			try {
-				GameHost.Program.Boot(1536, 2048);
-				for (int run = 0; run < 300 && (App.GetInstance() == null || App.GetInstance().GetCurrentSubState() == null); run += 10) {
-					GameHost.Program.RunFrames(10);
-				}
+			using (TestGame game = TestGame.Boot(true, 0)) {
+				game.FramesUntil(() => App.GetInstance() != null && App.GetInstance().GetCurrentSubState() != null, 300);
 				PlayerParamsManager.GetInstance().updateDungeonSelected("Dungeon_101", "Dungeon_101");
 				// The common master names Map_101_2 for warp floors and Map_103_2 for special warp floors.
 				DungeonMapObject maps = new DungeonMapObject();
@@ -128,11 +89,6 @@ namespace Game.Tests
 
 				map = MapLoader.GetInstance().LoadMapData("Dungeon_101", 2, MapLoader.eFloorType.WarpSpecial, null, id => readMapID = id, null,
 					rewardTreasureBoxTableInfo: table, dungeonLevel: 1);
-			}
-			finally {
-				Environment.SetEnvironmentVariable("GAME_SERVER_URL", oldUrl);
-				server.Stop();
-				SaveDataManager.RemoveInstance();
 			}
 
 			Assert.Equal("Map_103_2", readMapID);
