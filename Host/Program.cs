@@ -127,6 +127,8 @@ namespace GameHost
 			// The status window comes with InitStatusWindow; until then the scene leaves statusView unset.
 			UnityEngine.Object.DestroyImmediate(room.statusView.gameObject);
 			room.statusView = null;
+			// The news button's New!! mark is a label in the bitmap font whose sprites are its frames.
+			PlayerLoop.CreateSceneObject("NewLabel", room.newsNewIcon.transform).AddComponent<UILabel>();
 			PlayerLoop.CreateSceneObject("SystemUIController").AddComponent<SystemUIController>();
 			// The dialog sits on the object the code finds as RoomUIRoot; the top dialog shares its dialog UI,
 			// whose player panel holds the layers the actors are sorted into.
