@@ -135,7 +135,6 @@ namespace GameHost
 			GameObject uiRoot = PlayerLoop.CreateSceneObject("RoomUIRoot");
 			DialogController dialog = uiRoot.AddComponent<DialogController>();
 			DialogControllerTop top = uiRoot.AddComponent<DialogControllerTop>();
-			UnityEngine.Object.DestroyImmediate(top.dialogUI.gameObject);
 			top.dialogUI = dialog.dialogUI;
 			for (int i = 0; i < 5; i++) {
 				PlayerLoop.CreateSceneObject("room_layer_0" + i, dialog.dialogUI.playerPannelPref.transform);

@@ -79,6 +79,8 @@ namespace UnityEngine
 					go.DestroyNow();
 				}
 			}
+			// A player started anew runs until it quits again.
+			quitRequested = false;
 			Application.loadedLevelName = name;
 			Debug.Log("[Host] Loaded scene " + name);
 			builder();

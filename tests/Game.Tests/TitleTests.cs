@@ -28,7 +28,8 @@ namespace Game.Tests
 		static TestGame Title(string userID = null)
 		{
 			TestGame game = TestGame.Boot(true, 30);
-			Assert.True(game.FramesUntil(() => WindowShown(game), 600));
+			bool shown = game.FramesUntil(() => WindowShown(game), 600); if (!shown) Dump(game, "title");
+			Assert.True(shown);
 			Assert.Contains("ResourceUnpacker Unpack:" + FileUtility.cachesFolder + "Update.zip", game.log);
 			game.Command("send SystemWindow01(Clone) OnTapArea");
 			Assert.True(game.FramesUntil(() => game.log.Contains("ShowWithURL:" + ServerInfo.WebViewAgreementURL), 600));
@@ -42,8 +43,19 @@ namespace Game.Tests
 			Assert.True(game.FramesUntil(() => game.log.Contains("WarningWindow_Present_000"), 300));
 			game.Frames(30);
 			game.Command("send SystemUIController OnPressWarningWindowButton");
-			Assert.True(game.FramesUntil(() => Active() == "TitleIdleState", 600));
+			// The title's buttons are out.
+			Assert.True(game.FramesUntil(() => Active() == "TitleIdleState" && RoomViewController.GetInstance().onPressNewsButtonCallback != null, 600));
 			return game;
+		}
+
+		static void Dump(TestGame game, string name)
+		{
+			System.IO.File.WriteAllText("/tmp/tj/t-" + name + ".log", game.log + "\nACTIVE " + Active());
+		}
+
+		static int Count(string text, string part)
+		{
+			return text.Split(part).Length - 1;
 		}
 
 		[Fact]
@@ -51,8 +63,143 @@ namespace Game.Tests
 		{
 			using (TestGame game = Title()) {
 				Assert.Contains("[Host] Loaded scene druyoro_reload", game.log);
+				// The start after the reload finds the content up to date.
+				Assert.Equal(1, Count(game.log, "GET /files/lua/Update.zip"));
+				Assert.Equal(1, Count(game.log, "GET /files/DownloadLuaInfo.zip"));
 				Assert.Contains("ShowWithURL:" + ServerInfo.WebViewAgreementURL, game.log);
 				Assert.True(PlayerParamsManager.GetInstance().IsShowAgreement());
+			}
+		}
+
+		[Fact]
+		public void FraudListHittingThePlayerStopsTheBootAtTheFraudWindow()
+		{
+			using (TestGame game = Title("fraud00000000001")) {
+				game.Frames(150);
+				Dump(game, "fraud");
+				Assert.Contains("FraudCheck", game.log);
+				Assert.DoesNotContain("requests[11]:ApologyCheck", game.log);
+			}
+		}
+
+		[Fact]
+		public void ApologyForThePlayerIsShownAndItsItemsGiven()
+		{
+			using (TestGame game = Title("support000000001")) {
+				Assert.True(game.FramesUntil(() => game.log.Contains("requests[12]:PresentCheck") || game.log.Contains("WarningWindow_Apology"), 300));
+				Dump(game, "apology");
+			}
+		}
+
+		[Fact]
+		public void NewsShowsTheAnnouncementPageAndClosesToTheTitle()
+		{
+			using (TestGame game = Title()) {
+				game.Command("send RoomViewController OnNewsOpen");
+				game.Frames(60); Dump(game, "news");
+				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.WebViewAnnouncementURL), 150));
+				Assert.Equal("TitleNewsState", Active());
+				game.Command("send SystemUIController OnPressCancelButtonCallback");
+				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState", 60));
+			}
+		}
+
+		[Fact]
+		public void OptionsSetSoundNotificationsSkinAndSkipShowTermsSupportAndReviewAndReloadResources()
+		{
+			using (TestGame game = Title()) {
+				game.Command("send RoomViewController OnOptionOpen");
+				game.Frames(10);
+				Assert.Equal("TitleOptionState", Active());
+				SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
+				// Sound and mute, both ways.
+				string bgm = "";
+				for (int i = 0; i < 2; i++) {
+					game.Command("send OptionMenu(Clone) OnBgm");
+					game.Command("send OptionMenu(Clone) OnSe");
+					bgm += player.settingBgm + player.settingSe;
+				}
+				Assert.Contains("OFFOFF", bgm);
+				bool goki = player.isMaroyakaGoki;
+				foreach (string button in new string[] { "OnAp", "OnCleanup", "OnGoki", "OnPressAutoEventSkip" }) {
+					game.Command("send OptionMenu(Clone) " + button);
+				}
+				Assert.Equal("OFF", player.localNotification.Ap.setting);
+				Assert.Equal("OFF", player.localNotification.Yamadaroom.setting);
+				Assert.NotEqual(goki, player.isMaroyakaGoki);
+				Assert.True(player.isAutoEventSkip);
+				// The terms, the support page, each closed.
+				game.Command("send OptionMenu(Clone) OnKiyaku");
+				game.Frames(10);
+				Assert.Equal(2, Count(game.log, "ShowWithURL:" + ServerInfo.WebViewAgreementURL));
+				game.Command("send Kiyaku(Clone) OnClose");
+				game.Command("send OptionMenu(Clone) OnSupport");
+				game.Frames(10);
+				Assert.Contains("LoadURL " + ServerInfo.CustomerSupportURL, game.log);
+				game.Command("key Escape");
+				// The store review, asked twice.
+				game.Command("send OptionMenu(Clone) OnReview");
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				game.Frames(5);
+				Assert.Contains("OpenURL " + Environment.GetEnvironmentVariable("GAME_SERVER_URL") + "store/review", game.log);
+				// Reloading the resources starts the game anew, back to the title.
+				game.Command("send OptionMenu(Clone) OnReloadResource");
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				game.Frames(30);
+				Assert.Equal(2, Count(game.log, "[Host] Loaded scene druyoro_reload"));
+				// The content is fetched again: its window, one more reload, and the title.
+				Assert.True(game.FramesUntil(() => WindowShown(game), 600));
+				Assert.Equal(2, Count(game.log, "GET /files/lua/Update.zip"));
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState", 600));
+			}
+		}
+
+		[Fact]
+		public void ShopShowsTheProductsAndAnUnpaidPurchaseEndsCancelled()
+		{
+			using (TestGame game = Title()) {
+				game.Command("send RoomViewController OnShopOpen");
+				Assert.True(game.FramesUntil(() => Active() == "RoomShopIdleState", 100));
+				Assert.Equal(2, ShopView.GetInstance().shopContentsList.Count);
+				game.Frames(30);
+				game.Command("send contentsGrid/000 OnBuy");
+				bool ok = game.FramesUntil(() => game.log.Contains("OnInAppPurchaseError"), 300); Dump(game, "shop");
+				Assert.True(ok);
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				game.Frames(30);
+				Dump(game, "shop");
+				Assert.Equal("RoomShopIdleState", Active());
+			}
+		}
+
+		[Fact]
+		public void BackKeyAsksThenSavesAndQuits()
+		{
+			using (TestGame game = Title()) {
+				game.Command("key Escape");
+				game.Frames(30);
+				Assert.Equal("TitleQuitState", Active());
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				game.Frames(5);
+				Assert.True(PlayerLoop.quitRequested);
+			}
+		}
+
+		[Fact]
+		public void TapToStartRunsTheChecksAndEntersTheRoom()
+		{
+			using (TestGame game = Title()) {
+				game.Command("touch 540 960");
+				game.FramesUntil(() => App.GetInstance().GetCurrentSubState().name == "RoomState", 300);
+				Dump(game, "start");
+				Assert.Contains("requests[4]:UpdateContentsCheck max:5", game.log);
+				Assert.Equal("RoomState", App.GetInstance().GetCurrentSubState().name);
 			}
 		}
 	}

@@ -57,6 +57,8 @@ namespace jp.dratara.plugin
 		internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true };
 
 		static PluginDatabase s_current;
+		// The data folder it was read from: another folder is another device.
+		static string s_currentPath;
 
 		internal static string FilePath
 		{
@@ -66,8 +68,9 @@ namespace jp.dratara.plugin
 		internal static PluginDatabase Current
 		{
 			get {
-				if (s_current == null) {
-					s_current = Load(FilePath) ?? new PluginDatabase();
+				if (s_current == null || s_currentPath != FilePath) {
+					s_currentPath = FilePath;
+					s_current = Load(s_currentPath) ?? new PluginDatabase();
 				}
 				return s_current;
 			}
@@ -95,6 +98,7 @@ namespace jp.dratara.plugin
 		internal static void Replace(PluginDatabase db)
 		{
 			s_current = db;
+			s_currentPath = FilePath;
 			s_current.Save();
 		}
 

@@ -35,6 +35,7 @@ Master = {
 	isSpellCastAllEnable = true,
 	resourceReloadDisable = false,
 	isUnlockAutoEventSkip = true,
+	isUnlockMaroyakaGoki = true,
 	isEnableRecordingMode = true,
 	isDisableAnnouncementButton = false,
 	isEventAnnouncementForce = false,
