@@ -24,7 +24,8 @@ namespace Game.Tests
 			get { return m_log.ToString(); }
 		}
 
-		public static TestGame Boot(bool withServer, int frames)
+		// serverData: the server's data folder of an earlier boot (its data transfers), else its own.
+		public static TestGame Boot(bool withServer, int frames, string serverData = null)
 		{
 			TestGame game = new TestGame();
 			if (withServer) {
@@ -32,7 +33,7 @@ namespace Game.Tests
 				probe.Start();
 				string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
 				probe.Stop();
-				game.m_server = GameServer.Server.Start(url, Path.Combine(game.folder, "server"));
+				game.m_server = GameServer.Server.Start(url, serverData ?? Path.Combine(game.folder, "server"));
 				Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
 			}
 			Console.SetOut(game.m_log);

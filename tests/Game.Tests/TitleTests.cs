@@ -25,9 +25,9 @@ namespace Game.Tests
 		// The first run as the player makes it: the update content downloads, its window is tapped, the scene
 		// reloads; the terms are accepted (the player's ID may be given first, as the lists checked next hold
 		// one); the present every player gets is taken; then the title idles.
-		static TestGame Title(string userID = null)
+		static TestGame Title(string userID = null, string serverData = null)
 		{
-			TestGame game = TestGame.Boot(true, 30);
+			TestGame game = TestGame.Boot(true, 30, serverData);
 			bool shown = game.FramesUntil(() => WindowShown(game), 600); if (!shown) Dump(game, "title");
 			Assert.True(shown);
 			Assert.Contains("ResourceUnpacker Unpack:" + FileUtility.cachesFolder + "Update.zip", game.log);
@@ -200,6 +200,52 @@ namespace Game.Tests
 				Dump(game, "start");
 				Assert.Contains("requests[4]:UpdateContentsCheck max:5", game.log);
 				Assert.Equal("RoomState", App.GetInstance().GetCurrentSubState().name);
+			}
+		}
+
+		// A message from the data-transfer page.
+		static void Page(TestGame game, string message)
+		{
+			game.Command("send SupportMoving(Clone)/webViewController CallFromJS " + message);
+		}
+
+		[Fact]
+		public void DataTransferExportsCancelsAndImportsOnANewInstallWhichReloads()
+		{
+			string server;
+			string userID;
+			System.Text.RegularExpressions.Match code;
+			using (TestGame game = Title()) {
+				server = System.IO.Path.Combine(game.folder, "server");
+				userID = PlayerParamsManager.GetInstance().GetUserID();
+				game.Command("send RoomViewController OnMovingOpen");
+				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.MovingTopURL), 30));
+				Page(game, "registerMovingData");
+				Assert.True(game.FramesUntil(() => SaveDataManager.GetInstance().IS_HIKKOSHI_NOW, 60));
+				Page(game, "cancelMoving");
+				Assert.True(game.FramesUntil(() => !SaveDataManager.GetInstance().IS_HIKKOSHI_NOW, 60));
+				Page(game, "registerMovingData");
+				Assert.True(game.FramesUntil(() => SaveDataManager.GetInstance().IS_HIKKOSHI_NOW, 60));
+				code = System.Text.RegularExpressions.Regex.Match(game.log, "LoadURL \\S+movingCode=(\\w+)&password=(\\w+)", System.Text.RegularExpressions.RegexOptions.RightToLeft);
+				// Closed while the transfer is pending, the page tells so.
+				Page(game, "window_close");
+				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.MovingInURL), 60));
+			}
+			using (TestGame game = Title(null, server)) {
+				Assert.NotEqual(userID, PlayerParamsManager.GetInstance().GetUserID());
+				game.Command("send RoomViewController OnMovingOpen");
+				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.MovingTopURL), 30));
+				// A code without its password is refused.
+				Page(game, "loadMovingData," + code.Groups[1].Value + ",");
+				Assert.True(game.FramesUntil(() => game.log.Contains("moving_error.html"), 60));
+				Page(game, "error_back");
+				game.Frames(5);
+				Page(game, "loadMovingData," + code.Groups[1].Value + "," + code.Groups[2].Value);
+				// The game reloads with the moved save, which fetches its content once more.
+				Assert.True(game.FramesUntil(() => Count(game.log, "[Host] Loaded scene druyoro_reload") == 2 && WindowShown(game), 900));
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState", 900));
+				Assert.Equal(userID, PlayerParamsManager.GetInstance().GetUserID());
 			}
 		}
 	}

@@ -385,16 +385,10 @@ namespace jp.dratara.plugin
 			return removeAllTables();
 		}
 
-		// The database sent by the moving server: the base64 of another device's database file.
-		public bool execMoving(string base64)
+		// The database sent by the moving server: another device's getMovingJson.
+		public bool execMoving(string json)
 		{
-			PluginDatabase moved;
-			try {
-				moved = PluginDatabase.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(base64)));
-			}
-			catch (FormatException) {
-				return false;
-			}
+			PluginDatabase moved = PluginDatabase.Parse(json);
 			if (moved == null) {
 				return false;
 			}
