@@ -248,5 +248,43 @@ namespace Game.Tests
 				Assert.Equal(userID, PlayerParamsManager.GetInstance().GetUserID());
 			}
 		}
+
+		[Fact]
+		public void SpellFormRefusesAWrongSpellAndAPresentSpellGivesItsItems()
+		{
+			using (TestGame game = Title()) {
+				game.Command("send App ShowSpellFormRequest");
+				Assert.True(game.FramesUntil(() => Active() == "TitleInputSpellState", 30));
+				game.Frames(10);
+				int riceBalls = PlayerParamsManager.GetInstance().getRiceBall();
+				game.Command("send EnterSpellMenu(Clone) SetSpell あいうえお");
+				game.Command("send EnterSpellMenu(Clone) OnOk");
+				Assert.True(game.FramesUntil(() => GameObject.Find("SystemWindow01(Clone)") != null, 120));
+				Assert.Equal(riceBalls, PlayerParamsManager.GetInstance().getRiceBall());
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				game.Frames(10);
+				// The server's present item spell: three rice balls.
+				game.Command("send EnterSpellMenu(Clone) SetSpell おにぎりをどうぞおにぎりをどうぞおにぎりをどうぞ");
+				game.Command("send EnterSpellMenu(Clone) OnOk");
+				Assert.True(game.FramesUntil(() => PlayerParamsManager.GetInstance().getRiceBall() == riceBalls + 3, 120));
+			}
+		}
+
+		[Fact]
+		public void TwoFingersHeldInTheTopQuarterChangeTheRegionAndRestart()
+		{
+			using (TestGame game = Title()) {
+				Assert.Equal("JP", RegionInfo.Region);
+				// 20 seconds, both fingers above three quarters of the screen's height.
+				game.Command("hold 200 " + (Screen.height - 40) + " 620 500 " + (Screen.height - 40));
+				Assert.True(game.FramesUntil(() => Active() == "TitleSelectRegionIdleState", 30));
+				game.Frames(30);
+				game.Command("send multiSelectBtnContainer/multiSelectBtn(Clone) OnPress true");
+				string region = Enum.GetValues(typeof(RegionInfo.eRegion)).GetValue(1).ToString();
+				Assert.True(game.FramesUntil(() => Count(game.log, "[Host] Loaded scene druyoro_reload") == 2, 60));
+				Assert.Equal(region, SaveDataManager.GetInstance().REGION);
+			}
+		}
 	}
 }
