@@ -28,8 +28,7 @@ namespace Game.Tests
 		static TestGame Title(string userID = null, string serverData = null)
 		{
 			TestGame game = TestGame.Boot(true, 30, serverData);
-			bool shown = game.FramesUntil(() => WindowShown(game), 600); if (!shown) Dump(game, "title");
-			Assert.True(shown);
+			Assert.True(game.FramesUntil(() => WindowShown(game), 600));
 			Assert.Contains("ResourceUnpacker Unpack:" + FileUtility.cachesFolder + "Update.zip", game.log);
 			game.Command("send SystemWindow01(Clone) OnTapArea");
 			Assert.True(game.FramesUntil(() => game.log.Contains("ShowWithURL:" + ServerInfo.WebViewAgreementURL), 600));
@@ -46,11 +45,6 @@ namespace Game.Tests
 			// The title's buttons are out.
 			Assert.True(game.FramesUntil(() => Active() == "TitleIdleState" && RoomViewController.GetInstance().onPressNewsButtonCallback != null, 600));
 			return game;
-		}
-
-		static void Dump(TestGame game, string name)
-		{
-			System.IO.File.WriteAllText("/tmp/tj/t-" + name + ".log", game.log + "\nACTIVE " + Active());
 		}
 
 		static int Count(string text, string part)
@@ -75,9 +69,8 @@ namespace Game.Tests
 		public void FraudListHittingThePlayerStopsTheBootAtTheFraudWindow()
 		{
 			using (TestGame game = Title("fraud00000000001")) {
-				game.Frames(150);
-				Dump(game, "fraud");
-				Assert.Contains("FraudCheck", game.log);
+				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_Fraud_000"), 150));
+				game.Frames(30);
 				Assert.DoesNotContain("requests[11]:ApologyCheck", game.log);
 			}
 		}
@@ -86,8 +79,10 @@ namespace Game.Tests
 		public void ApologyForThePlayerIsShownAndItsItemsGiven()
 		{
 			using (TestGame game = Title("support000000001")) {
-				Assert.True(game.FramesUntil(() => game.log.Contains("requests[12]:PresentCheck") || game.log.Contains("WarningWindow_Apology"), 300));
-				Dump(game, "apology");
+				int riceBalls = PlayerParamsManager.GetInstance().getRiceBall();
+				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_Apology"), 300));
+				// The player's own support list: five rice balls.
+				Assert.Equal(riceBalls + 5, PlayerParamsManager.GetInstance().getRiceBall());
 			}
 		}
 
@@ -96,7 +91,6 @@ namespace Game.Tests
 		{
 			using (TestGame game = Title()) {
 				game.Command("send RoomViewController OnNewsOpen");
-				game.Frames(60); Dump(game, "news");
 				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.WebViewAnnouncementURL), 150));
 				Assert.Equal("TitleNewsState", Active());
 				game.Command("send SystemUIController OnPressCancelButtonCallback");
@@ -168,12 +162,10 @@ namespace Game.Tests
 				Assert.Equal(2, ShopView.GetInstance().shopContentsList.Count);
 				game.Frames(30);
 				game.Command("send contentsGrid/000 OnBuy");
-				bool ok = game.FramesUntil(() => game.log.Contains("OnInAppPurchaseError"), 300); Dump(game, "shop");
-				Assert.True(ok);
+				Assert.True(game.FramesUntil(() => game.log.Contains("OnInAppPurchaseError"), 300));
 				game.Frames(30);
 				game.Command("send SystemWindow01(Clone) OnTapArea");
 				game.Frames(30);
-				Dump(game, "shop");
 				Assert.Equal("RoomShopIdleState", Active());
 			}
 		}
@@ -197,7 +189,6 @@ namespace Game.Tests
 			using (TestGame game = Title()) {
 				game.Command("touch 540 960");
 				game.FramesUntil(() => App.GetInstance().GetCurrentSubState().name == "RoomState", 300);
-				Dump(game, "start");
 				Assert.Contains("requests[4]:UpdateContentsCheck max:5", game.log);
 				Assert.Equal("RoomState", App.GetInstance().GetCurrentSubState().name);
 			}
@@ -284,6 +275,42 @@ namespace Game.Tests
 				string region = Enum.GetValues(typeof(RegionInfo.eRegion)).GetValue(1).ToString();
 				Assert.True(game.FramesUntil(() => Count(game.log, "[Host] Loaded scene druyoro_reload") == 2, 60));
 				Assert.Equal(region, SaveDataManager.GetInstance().REGION);
+			}
+		}
+
+		[Fact]
+		public void InviteSpellOfAFriendIsTypedAndAcceptedThenTheThanksSpellShows()
+		{
+			using (TestGame game = Title()) {
+				game.Command("send RoomViewController OnInputInviteSpellOpen");
+				Assert.True(game.FramesUntil(() => Active() == "TitleInputInviteSpellState", 30));
+				game.Frames(10);
+				game.Command("send m_InviteSpellText OnSelect true");
+				game.Command("type " + InviteSpellUtils.CreateInviteSpell("inviter000000001"));
+				game.Frames(2);
+				game.Command("send InvitationSpellEnterMenuWindow(Clone) OnDecide");
+				Assert.True(game.FramesUntil(() => Active() == "TitleShowThanksSpellState", 120));
+				Assert.Equal("inviter000000001", SaveDataManager.GetInstance().PersistentData.invitedUserID);
+				game.Frames(10);
+				game.Command("send ThankYouSpellMenuWindow(Clone) OnClose");
+				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState" && RoomViewController.GetInstance().onPressInviteButtonCallback != null, 60));
+
+				// Now invited, the player has an invite spell of their own to copy, and takes a friend's thanks spell.
+				string userID = PlayerParamsManager.GetInstance().GetUserID();
+				game.Command("send RoomViewController OnInviteOpen");
+				Assert.True(game.FramesUntil(() => Active() == "TitleInviteState", 30));
+				game.Frames(10);
+				game.Command("send InvitationMenuWindow(Clone) OnCopyInviteSpell");
+				Assert.Equal(InviteSpellUtils.CreateInviteSpell(userID), ClipboardPlugin.GetTextFromClipboard());
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				game.Frames(10);
+				game.Command("send m_ThanksSpellText OnSelect true");
+				game.Command("type " + InviteSpellUtils.CreateThanksSpell(userID, 0, "friend-device-0001"));
+				game.Frames(2);
+				game.Command("send InvitationMenuWindow(Clone) OnThanksSpellDecide");
+				game.Frames(120);
+				Assert.Single(SaveDataManager.GetInstance().PersistentData.thanksSpells);
 			}
 		}
 	}
