@@ -24,8 +24,9 @@ namespace Game.Tests
 			get { return m_log.ToString(); }
 		}
 
-		// serverData: the server's data folder of an earlier boot (its data transfers), else its own.
-		public static TestGame Boot(bool withServer, int frames, string serverData = null)
+		// serverData: the server's data folder of an earlier boot (its data transfers), else its own;
+		// serverContent: content other than the shipped one.
+		public static TestGame Boot(bool withServer, int frames, string serverData = null, string serverContent = null)
 		{
 			TestGame game = new TestGame();
 			if (withServer) {
@@ -33,7 +34,7 @@ namespace Game.Tests
 				probe.Start();
 				string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
 				probe.Stop();
-				game.m_server = GameServer.Server.Start(url, serverData ?? Path.Combine(game.folder, "server"));
+				game.m_server = GameServer.Server.Start(url, serverData ?? Path.Combine(game.folder, "server"), contentFolder: serverContent);
 				Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
 			}
 			Console.SetOut(game.m_log);

@@ -313,5 +313,48 @@ namespace Game.Tests
 				Assert.Single(SaveDataManager.GetInstance().PersistentData.thanksSpells);
 			}
 		}
+
+		// The server's content with master settings changed (name, value, ...).
+		static string ContentWith(params string[] settings)
+		{
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-content-" + Guid.NewGuid().ToString("N"));
+			foreach (string file in System.IO.Directory.GetFiles(GameServer.Server.DefaultContentFolder, "*", System.IO.SearchOption.AllDirectories)) {
+				string copy = System.IO.Path.Combine(folder, System.IO.Path.GetRelativePath(GameServer.Server.DefaultContentFolder, file));
+				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(copy));
+				System.IO.File.Copy(file, copy);
+			}
+			string master = System.IO.Path.Combine(folder, "files", "Master", "Master.lua");
+			string text = System.IO.File.ReadAllText(master);
+			for (int i = 0; i < settings.Length; i += 2) {
+				text = System.Text.RegularExpressions.Regex.Replace(text, "\\t" + settings[i] + " = [^,]*,", "\t" + settings[i] + " = " + settings[i + 1] + ",");
+			}
+			System.IO.File.WriteAllText(master, text);
+			return folder;
+		}
+
+		[Fact]
+		public void NewerVersionOnTheServerAsksForTheUpdate()
+		{
+			using (TestGame game = TestGame.Boot(true, 30, null, ContentWith("latestAppVersion_Android", "\"9.9.9\"", "buildCheckVersion_Android", "\"9.9.9\""))) {
+				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_UpdateRequest_000_Android"), 300));
+				Assert.DoesNotContain("requests[4]:PrivilegedCheck", game.log);
+				game.Frames(30);
+				game.Command("send SystemUIController OnPresUpdateRequestWindowButton");
+				Assert.Contains("[Application] OpenURL", game.log);
+			}
+		}
+
+		[Fact]
+		public void MaintenanceStopsTheBootAndItsButtonTriesAgain()
+		{
+			using (TestGame game = TestGame.Boot(true, 30, null, ContentWith("isMaintenanceMode", "true"))) {
+				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_Maintenance_000"), 300));
+				Assert.DoesNotContain("requests[6]:UpdateContentsCheck", game.log);
+				game.Frames(30);
+				game.Command("send SystemUIController OnPressWarningWindowButton");
+				Assert.True(game.FramesUntil(() => Count(game.log, "ShowWarningWindow description:WarningWindow_Maintenance_000") == 2, 300));
+				Assert.Equal(2, Count(game.log, "requests[0]:UpdateMaster"));
+			}
+		}
 	}
 }
