@@ -1,156 +1,360 @@
 using System;
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	// The title's states, driven from their real parent TitleState under App on scene druyoro.
-	public class TitleTests : IDisposable
+	// The title's jobs, each from a new install against the game server stand-in, with the player's input.
+	public class TitleTests
 	{
-		readonly TextWriter stdout = Console.Out;
-		StringWriter log;
-
-		public void Dispose()
-		{
-			Console.SetOut(stdout);
-			// The device's plug-in database is left empty for the next boot.
-			InAppPurchasePlugin.RemoveAllTablesAndInitDB();
-		}
-
-		// Boots to App on a new install and enters TitleState, with the master data the title's first
-		// step loads; then puts the title in the given state.
-		TitleState BootToTitle(string firstState)
-		{
-			log = new StringWriter();
-			Console.SetOut(log);
-			PlayerLoop.SetDataPaths(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), null, null, null);
-			// A new install: the plug-in's database holds no save.
-			InAppPurchasePlugin.RemoveAllTablesAndInitDB();
-			// The device of BootTests: the screen size is taken once per run.
-			GameHost.Program.Boot(1536, 2048);
-			for (int i = 0; i < 300 && App.GetInstance() == null; i++) {
-				PlayerLoop.Frame();
-			}
-			Frames(1);
-			// The sound manager the scene holds.
-			if (DRAudioManager.GetInstance() == null) {
-				PlayerLoop.CreateSceneObject("DRAudioManager").AddComponent<DRAudioManager>();
-			}
-			// The UI camera RoomViewController.InitRoom collects before the title.
-			RoomViewController rvc = RoomViewController.GetInstance();
-			if (rvc.uiCamera == null || rvc.uiCamera.Length == 0) {
-				GameObject camera = new GameObject("UICamera");
-				camera.transform.parent = rvc.transform;
-				rvc.uiCamera = new UICamera[] { camera.AddComponent<UICamera>() };
-			}
-			DRMasterData master = new DRMasterData();
-			typeof(DRMasterManager).GetField("masterData", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DRMasterManager.GetInstance(), master);
-
-			// TitleState's own start-up (Lua, room view, then the master data from the server, which
-			// does not answer here) runs first; the test then puts the title in the given state.
-			App.GetInstance().ChangeSubState("TitleState");
-			TitleState title = (TitleState)App.GetInstance().GetCurrentSubState();
-			Frames(60);
-			title.ChangeSubState(firstState);
-			Frames(1);
-			return title;
-		}
-
-		static void Frames(int n)
-		{
-			for (int i = 0; i < n; i++) {
-				PlayerLoop.Frame();
-			}
-		}
-
 		static string Active()
 		{
-			return App.GetInstance().GetActiveState().name;
+			return (App.GetInstance() == null || App.GetInstance().GetActiveState() == null) ? null : App.GetInstance().GetActiveState().name;
+		}
+
+		// A message window, once its text is out and it takes a tap.
+		static bool WindowShown(TestGame game)
+		{
+			if (GameObject.Find("SystemWindow01(Clone)") == null) {
+				return false;
+			}
+			game.Frames(30);
+			return true;
+		}
+
+		// The first run as the player makes it: the update content downloads, its window is tapped, the scene
+		// reloads; the terms are accepted (the player's ID may be given first, as the lists checked next hold
+		// one); the present every player gets is taken; then the title idles.
+		static TestGame Title(string userID = null, string serverData = null)
+		{
+			TestGame game = TestGame.Boot(true, 30, serverData);
+			Assert.True(game.FramesUntil(() => WindowShown(game), 600));
+			Assert.Contains("ResourceUnpacker Unpack:" + FileUtility.cachesFolder + "Update.zip", game.log);
+			game.Command("send SystemWindow01(Clone) OnTapArea");
+			Assert.True(game.FramesUntil(() => game.log.Contains("ShowWithURL:" + ServerInfo.WebViewAgreementURL), 600));
+			if (userID != null) {
+				SaveDataManager.GetInstance().PersistentData.userID = userID;
+			}
+			game.Command("send SystemUIController OnPressLeftButtonCallback");
+			if (userID != null) {
+				return game;
+			}
+			Assert.True(game.FramesUntil(() => game.log.Contains("WarningWindow_Present_000"), 300));
+			game.Frames(30);
+			game.Command("send SystemUIController OnPressWarningWindowButton");
+			// The title's buttons are out.
+			Assert.True(game.FramesUntil(() => Active() == "TitleIdleState" && RoomViewController.GetInstance().onPressNewsButtonCallback != null, 600));
+			return game;
+		}
+
+		static int Count(string text, string part)
+		{
+			return text.Split(part).Length - 1;
 		}
 
 		[Fact]
-		public void FreshSaveRecordsTheDeviceUuidSoTheFraudCheckPasses()
+		public void FirstRunUpdatesTheContentReloadsAcceptsTheTermsAndReachesTheTitle()
 		{
-			BootToTitle("TitleIdleState");
-			Assert.False(string.IsNullOrEmpty(SaveDataManager.GetInstance().UUID));
-			Assert.Equal(InAppPurchasePlugin.GetUUId(), SaveDataManager.GetInstance().UUID);
-
-			App.eResult? result = null;
-			App.GetInstance().UpdateAppContentsRequest((App.eResult r) => { result = r; }, true, App.eRequest.UdidResetCheck, App.eRequest.FraudCheck);
-			Assert.Equal(App.eResult.Complete, result);
+			using (TestGame game = Title()) {
+				Assert.Contains("[Host] Loaded scene druyoro_reload", game.log);
+				// The start after the reload finds the content up to date.
+				Assert.Equal(1, Count(game.log, "GET /files/lua/Update.zip"));
+				Assert.Equal(1, Count(game.log, "GET /files/DownloadLuaInfo.zip"));
+				Assert.Contains("ShowWithURL:" + ServerInfo.WebViewAgreementURL, game.log);
+				Assert.True(PlayerParamsManager.GetInstance().IsShowAgreement());
+			}
 		}
 
 		[Fact]
-		public void ShopButtonOpensTheShopAndClosingReturnsToTheTitle()
+		public void FraudListHittingThePlayerStopsTheBootAtTheFraudWindow()
 		{
-			TitleState title = BootToTitle("TitleIdleState");
-			App.GetInstance().ShowShopAndNewsButtonRequest();
-			RoomViewController.GetInstance().OnShopOpen();
-			Frames(2);
-			Assert.Equal("TitleShopState", title.GetCurrentSubState().name);
-			Assert.Equal("RoomShopConnectState", Active());
-			Assert.NotNull(RoomViewController.GetInstance().GetShopView());
-
-			((BaseShopState)title.GetCurrentSubState()).ReturnPreviousState();
-			Frames(1);
-			Assert.Equal("TitleIdleState", Active());
-			Assert.Null(RoomViewController.GetInstance().GetShopView());
+			using (TestGame game = Title("fraud00000000001")) {
+				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_Fraud_000"), 150));
+				game.Frames(30);
+				Assert.DoesNotContain("requests[11]:ApologyCheck", game.log);
+			}
 		}
 
 		[Fact]
-		public void DataTransferButtonOpensTheTransferPageAndItsCloseReturnsToTheTitle()
+		public void ApologyForThePlayerIsShownAndItsItemsGiven()
 		{
-			BootToTitle("TitleIdleState");
-			App.GetInstance().ShowShopAndNewsButtonRequest();
-			RoomViewController.GetInstance().OnMovingOpen();
-			Frames(5);
-			Assert.Equal("TitleSupportMovingState", Active());
-			Assert.Contains("ShowWithURL:" + ServerInfo.MovingTopURL, log.ToString());
-
-			RoomViewController.GetInstance().GetSupportMovingView().OnClose();
-			Frames(2);
-			Assert.Equal("TitleIdleState", Active());
-			Assert.False(RoomViewController.GetInstance().IsSupportMovingOpen());
+			using (TestGame game = Title("support000000001")) {
+				int riceBalls = PlayerParamsManager.GetInstance().getRiceBall();
+				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_Apology"), 300));
+				// The player's own support list: five rice balls.
+				Assert.Equal(riceBalls + 5, PlayerParamsManager.GetInstance().getRiceBall());
+			}
 		}
 
 		[Fact]
-		public void AcceptedInviteSpellShowsTheThanksSpellTheInviterCanEnter()
+		public void NewsShowsTheAnnouncementPageAndClosesToTheTitle()
 		{
-			TitleState title = BootToTitle("TitleInputInviteSpellState");
-			// What InvitationSpellInputView.OnDecide stores for an accepted invite spell.
-			SaveDataManager.GetInstance().PersistentData.invitedUserID = "inviter0001";
-			SaveDataManager.GetInstance().PersistentData.invitedUnixTime = PlayerParamsManager.GetInstance().GetServerTime();
-			((TitleInputInviteSpellState)title.GetCurrentSubState()).OnInputSuccess();
-			Frames(1);
-			Assert.Equal("TitleShowThanksSpellState", Active());
-
-			ThanksSpellMenuView view = RoomViewController.GetInstance().GetThanksSpellMenuView();
-			UILabel label = (UILabel)typeof(ThanksSpellMenuView).GetField("m_ThanksSpellListText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-			Assert.Equal(SaveDataManager.GetInstance().UUID, InviteSpellUtils.DecryptionThanksSpell(label.text, "inviter0001", InviteSpellUtils.SPELL_ENABLE_DAY));
-
-			view.OnClose();
-			Frames(2);
-			Assert.Equal("TitleIdleState", Active());
-			Assert.Null(RoomViewController.GetInstance().GetThanksSpellMenuView());
+			using (TestGame game = Title()) {
+				game.Command("send RoomViewController OnNewsOpen");
+				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.WebViewAnnouncementURL), 150));
+				Assert.Equal("TitleNewsState", Active());
+				game.Command("send SystemUIController OnPressCancelButtonCallback");
+				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState", 60));
+			}
 		}
 
 		[Fact]
-		public void RegionChosenOnTheFirstRunIsSavedThenTheMasterDataLoads()
+		public void OptionsSetSoundNotificationsSkinAndSkipShowTermsSupportAndReviewAndReloadResources()
 		{
-			TitleState title = BootToTitle("TitleSelectRegionState");
-			// As TitleState.InitRoom finds a save without a region and country code XX.
-			typeof(TitleState).GetField("_isCheckRegion", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(title, true);
-			Frames(1);
-			Assert.Equal("TitleSelectRegionIdleState", Active());
+			using (TestGame game = Title()) {
+				game.Command("send RoomViewController OnOptionOpen");
+				game.Frames(10);
+				Assert.Equal("TitleOptionState", Active());
+				SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
+				// Sound and mute, both ways.
+				string bgm = "";
+				for (int i = 0; i < 2; i++) {
+					game.Command("send OptionMenu(Clone) OnBgm");
+					game.Command("send OptionMenu(Clone) OnSe");
+					bgm += player.settingBgm + player.settingSe;
+				}
+				Assert.Contains("OFFOFF", bgm);
+				bool goki = player.isMaroyakaGoki;
+				foreach (string button in new string[] { "OnAp", "OnCleanup", "OnGoki", "OnPressAutoEventSkip" }) {
+					game.Command("send OptionMenu(Clone) " + button);
+				}
+				Assert.Equal("OFF", player.localNotification.Ap.setting);
+				Assert.Equal("OFF", player.localNotification.Yamadaroom.setting);
+				Assert.NotEqual(goki, player.isMaroyakaGoki);
+				Assert.True(player.isAutoEventSkip);
+				// The terms, the support page, each closed.
+				game.Command("send OptionMenu(Clone) OnKiyaku");
+				game.Frames(10);
+				Assert.Equal(2, Count(game.log, "ShowWithURL:" + ServerInfo.WebViewAgreementURL));
+				game.Command("send Kiyaku(Clone) OnClose");
+				game.Command("send OptionMenu(Clone) OnSupport");
+				game.Frames(10);
+				Assert.Contains("LoadURL " + ServerInfo.CustomerSupportURL, game.log);
+				game.Command("key Escape");
+				// The store review, asked twice.
+				game.Command("send OptionMenu(Clone) OnReview");
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				game.Frames(5);
+				Assert.Contains("OpenURL " + Environment.GetEnvironmentVariable("GAME_SERVER_URL") + "store/review", game.log);
+				// Reloading the resources starts the game anew, back to the title.
+				game.Command("send OptionMenu(Clone) OnReloadResource");
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				game.Frames(30);
+				Assert.Equal(2, Count(game.log, "[Host] Loaded scene druyoro_reload"));
+				// The content is fetched again: its window, one more reload, and the title.
+				Assert.True(game.FramesUntil(() => WindowShown(game), 600));
+				Assert.Equal(2, Count(game.log, "GET /files/lua/Update.zip"));
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState", 600));
+			}
+		}
 
-			// The second choice of the region dialog.
-			DialogController.GetInstance().dialogUI.GetMessageWindowView().GetMultiSelectBtnObjs()[1].GetComponent<MultiSelectBtns>().OnPress(true);
-			Frames(6);
-			Assert.Equal("OTHER", SaveDataManager.GetInstance().REGION);
-			Assert.Equal("OTHER", RegionInfo.Region);
-			Assert.Equal("TitleLoadMasterState", title.GetCurrentSubState().name);
+		[Fact]
+		public void ShopShowsTheProductsAndAnUnpaidPurchaseEndsCancelled()
+		{
+			using (TestGame game = Title()) {
+				game.Command("send RoomViewController OnShopOpen");
+				Assert.True(game.FramesUntil(() => Active() == "RoomShopIdleState", 100));
+				Assert.Equal(2, ShopView.GetInstance().shopContentsList.Count);
+				game.Frames(30);
+				game.Command("send contentsGrid/000 OnBuy");
+				Assert.True(game.FramesUntil(() => game.log.Contains("OnInAppPurchaseError"), 300));
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				game.Frames(30);
+				Assert.Equal("RoomShopIdleState", Active());
+			}
+		}
+
+		[Fact]
+		public void BackKeyAsksThenSavesAndQuits()
+		{
+			using (TestGame game = Title()) {
+				game.Command("key Escape");
+				game.Frames(30);
+				Assert.Equal("TitleQuitState", Active());
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				game.Frames(5);
+				Assert.True(PlayerLoop.quitRequested);
+			}
+		}
+
+		[Fact]
+		public void TapToStartRunsTheChecksAndEntersTheRoom()
+		{
+			using (TestGame game = Title()) {
+				game.Command("touch 540 960");
+				game.FramesUntil(() => App.GetInstance().GetCurrentSubState().name == "RoomState", 300);
+				Assert.Contains("requests[4]:UpdateContentsCheck max:5", game.log);
+				Assert.Equal("RoomState", App.GetInstance().GetCurrentSubState().name);
+			}
+		}
+
+		// A message from the data-transfer page.
+		static void Page(TestGame game, string message)
+		{
+			game.Command("send SupportMoving(Clone)/webViewController CallFromJS " + message);
+		}
+
+		[Fact]
+		public void DataTransferExportsCancelsAndImportsOnANewInstallWhichReloads()
+		{
+			string server;
+			string userID;
+			System.Text.RegularExpressions.Match code;
+			using (TestGame game = Title()) {
+				server = System.IO.Path.Combine(game.folder, "server");
+				userID = PlayerParamsManager.GetInstance().GetUserID();
+				game.Command("send RoomViewController OnMovingOpen");
+				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.MovingTopURL), 30));
+				Page(game, "registerMovingData");
+				Assert.True(game.FramesUntil(() => SaveDataManager.GetInstance().IS_HIKKOSHI_NOW, 60));
+				Page(game, "cancelMoving");
+				Assert.True(game.FramesUntil(() => !SaveDataManager.GetInstance().IS_HIKKOSHI_NOW, 60));
+				Page(game, "registerMovingData");
+				Assert.True(game.FramesUntil(() => SaveDataManager.GetInstance().IS_HIKKOSHI_NOW, 60));
+				code = System.Text.RegularExpressions.Regex.Match(game.log, "LoadURL \\S+movingCode=(\\w+)&password=(\\w+)", System.Text.RegularExpressions.RegexOptions.RightToLeft);
+				// Closed while the transfer is pending, the page tells so.
+				Page(game, "window_close");
+				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.MovingInURL), 60));
+			}
+			using (TestGame game = Title(null, server)) {
+				Assert.NotEqual(userID, PlayerParamsManager.GetInstance().GetUserID());
+				game.Command("send RoomViewController OnMovingOpen");
+				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.MovingTopURL), 30));
+				// A code without its password is refused.
+				Page(game, "loadMovingData," + code.Groups[1].Value + ",");
+				Assert.True(game.FramesUntil(() => game.log.Contains("moving_error.html"), 60));
+				Page(game, "error_back");
+				game.Frames(5);
+				Page(game, "loadMovingData," + code.Groups[1].Value + "," + code.Groups[2].Value);
+				// The game reloads with the moved save, which fetches its content once more.
+				Assert.True(game.FramesUntil(() => Count(game.log, "[Host] Loaded scene druyoro_reload") == 2 && WindowShown(game), 900));
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState", 900));
+				Assert.Equal(userID, PlayerParamsManager.GetInstance().GetUserID());
+			}
+		}
+
+		[Fact]
+		public void SpellFormRefusesAWrongSpellAndAPresentSpellGivesItsItems()
+		{
+			using (TestGame game = Title()) {
+				game.Command("send App ShowSpellFormRequest");
+				Assert.True(game.FramesUntil(() => Active() == "TitleInputSpellState", 30));
+				game.Frames(10);
+				int riceBalls = PlayerParamsManager.GetInstance().getRiceBall();
+				game.Command("send EnterSpellMenu(Clone) SetSpell あいうえお");
+				game.Command("send EnterSpellMenu(Clone) OnOk");
+				Assert.True(game.FramesUntil(() => GameObject.Find("SystemWindow01(Clone)") != null, 120));
+				Assert.Equal(riceBalls, PlayerParamsManager.GetInstance().getRiceBall());
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				game.Frames(10);
+				// The server's present item spell: three rice balls.
+				game.Command("send EnterSpellMenu(Clone) SetSpell おにぎりをどうぞおにぎりをどうぞおにぎりをどうぞ");
+				game.Command("send EnterSpellMenu(Clone) OnOk");
+				Assert.True(game.FramesUntil(() => PlayerParamsManager.GetInstance().getRiceBall() == riceBalls + 3, 120));
+			}
+		}
+
+		[Fact]
+		public void TwoFingersHeldInTheTopQuarterChangeTheRegionAndRestart()
+		{
+			using (TestGame game = Title()) {
+				Assert.Equal("JP", RegionInfo.Region);
+				// 20 seconds, both fingers above three quarters of the screen's height.
+				game.Command("hold 200 " + (Screen.height - 40) + " 620 500 " + (Screen.height - 40));
+				Assert.True(game.FramesUntil(() => Active() == "TitleSelectRegionIdleState", 30));
+				game.Frames(30);
+				game.Command("send multiSelectBtnContainer/multiSelectBtn(Clone) OnPress true");
+				string region = Enum.GetValues(typeof(RegionInfo.eRegion)).GetValue(1).ToString();
+				Assert.True(game.FramesUntil(() => Count(game.log, "[Host] Loaded scene druyoro_reload") == 2, 60));
+				Assert.Equal(region, SaveDataManager.GetInstance().REGION);
+			}
+		}
+
+		[Fact]
+		public void InviteSpellOfAFriendIsTypedAndAcceptedThenTheThanksSpellShows()
+		{
+			using (TestGame game = Title()) {
+				game.Command("send RoomViewController OnInputInviteSpellOpen");
+				Assert.True(game.FramesUntil(() => Active() == "TitleInputInviteSpellState", 30));
+				game.Frames(10);
+				game.Command("send m_InviteSpellText OnSelect true");
+				game.Command("type " + InviteSpellUtils.CreateInviteSpell("inviter000000001"));
+				game.Frames(2);
+				game.Command("send InvitationSpellEnterMenuWindow(Clone) OnDecide");
+				Assert.True(game.FramesUntil(() => Active() == "TitleShowThanksSpellState", 120));
+				Assert.Equal("inviter000000001", SaveDataManager.GetInstance().PersistentData.invitedUserID);
+				game.Frames(10);
+				game.Command("send ThankYouSpellMenuWindow(Clone) OnClose");
+				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState" && RoomViewController.GetInstance().onPressInviteButtonCallback != null, 60));
+
+				// Now invited, the player has an invite spell of their own to copy, and takes a friend's thanks spell.
+				string userID = PlayerParamsManager.GetInstance().GetUserID();
+				game.Command("send RoomViewController OnInviteOpen");
+				Assert.True(game.FramesUntil(() => Active() == "TitleInviteState", 30));
+				game.Frames(10);
+				game.Command("send InvitationMenuWindow(Clone) OnCopyInviteSpell");
+				Assert.Equal(InviteSpellUtils.CreateInviteSpell(userID), ClipboardPlugin.GetTextFromClipboard());
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				game.Frames(10);
+				game.Command("send m_ThanksSpellText OnSelect true");
+				game.Command("type " + InviteSpellUtils.CreateThanksSpell(userID, 0, "friend-device-0001"));
+				game.Frames(2);
+				game.Command("send InvitationMenuWindow(Clone) OnThanksSpellDecide");
+				game.Frames(120);
+				Assert.Single(SaveDataManager.GetInstance().PersistentData.thanksSpells);
+			}
+		}
+
+		// The server's content with master settings changed (name, value, ...).
+		static string ContentWith(params string[] settings)
+		{
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-content-" + Guid.NewGuid().ToString("N"));
+			foreach (string file in System.IO.Directory.GetFiles(GameServer.Server.DefaultContentFolder, "*", System.IO.SearchOption.AllDirectories)) {
+				string copy = System.IO.Path.Combine(folder, System.IO.Path.GetRelativePath(GameServer.Server.DefaultContentFolder, file));
+				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(copy));
+				System.IO.File.Copy(file, copy);
+			}
+			string master = System.IO.Path.Combine(folder, "files", "Master", "Master.lua");
+			string text = System.IO.File.ReadAllText(master);
+			for (int i = 0; i < settings.Length; i += 2) {
+				text = System.Text.RegularExpressions.Regex.Replace(text, "\\t" + settings[i] + " = [^,]*,", "\t" + settings[i] + " = " + settings[i + 1] + ",");
+			}
+			System.IO.File.WriteAllText(master, text);
+			return folder;
+		}
+
+		[Fact]
+		public void NewerVersionOnTheServerAsksForTheUpdate()
+		{
+			using (TestGame game = TestGame.Boot(true, 30, null, ContentWith("latestAppVersion_Android", "\"9.9.9\"", "buildCheckVersion_Android", "\"9.9.9\""))) {
+				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_UpdateRequest_000_Android"), 300));
+				Assert.DoesNotContain("requests[4]:PrivilegedCheck", game.log);
+				game.Frames(30);
+				game.Command("send SystemUIController OnPresUpdateRequestWindowButton");
+				Assert.Contains("[Application] OpenURL", game.log);
+			}
+		}
+
+		[Fact]
+		public void MaintenanceStopsTheBootAndItsButtonTriesAgain()
+		{
+			using (TestGame game = TestGame.Boot(true, 30, null, ContentWith("isMaintenanceMode", "true"))) {
+				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_Maintenance_000"), 300));
+				Assert.DoesNotContain("requests[6]:UpdateContentsCheck", game.log);
+				game.Frames(30);
+				game.Command("send SystemUIController OnPressWarningWindowButton");
+				Assert.True(game.FramesUntil(() => Count(game.log, "ShowWarningWindow description:WarningWindow_Maintenance_000") == 2, 300));
+				Assert.Equal(2, Count(game.log, "requests[0]:UpdateMaster"));
+			}
 		}
 	}
 }
