@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -106,18 +107,38 @@ namespace Game.Tests
 			return (x * Screen.height / 1136f + Screen.width / 2f) + " " + (y * Screen.height / 1136f + Screen.height / 2f);
 		}
 
-		// A new install against the server, as the player goes: the Lua download and restart, the agreement, the
-		// present for every player, up to the title's idle state.
-		public static TestGame BootToTitle()
+		// A message window, once its text is out and it takes a tap.
+		public static bool WindowShown(TestGame game)
 		{
-			TestGame game = Boot(true, 30);
-			game.FramesUntil(() => game.log.Contains("requests[6]:UpdateContentsCheck") && App.GetInstance().httpRequestState == App.eHttpRequestState.Done, 600);
-			game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => game.log.Contains("Loaded scene druyoro_reload"));
-			game.FramesUntil(() => SystemUIController.GetInstance() != null && SystemUIController.GetInstance().IsShowWebView(), 600);
+			if (GameObject.Find("SystemWindow01(Clone)") == null) {
+				return false;
+			}
+			game.Frames(30);
+			return true;
+		}
+
+		// The first run as the player makes it: the update content downloads, its window is tapped, the scene
+		// reloads; the terms are accepted (the player's ID may be given first, as the lists checked next hold
+		// one); the present every player gets is taken; then the title idles.
+		public static TestGame BootToTitle(string userID = null, string serverData = null)
+		{
+			TestGame game = Boot(true, 30, serverData);
+			Assert.True(game.FramesUntil(() => WindowShown(game), 600));
+			Assert.Contains("ResourceUnpacker Unpack:" + FileUtility.cachesFolder + "Update.zip", game.log);
+			game.Command("send SystemWindow01(Clone) OnTapArea");
+			Assert.True(game.FramesUntil(() => game.log.Contains("ShowWithURL:" + ServerInfo.WebViewAgreementURL), 600));
+			if (userID != null) {
+				SaveDataManager.GetInstance().PersistentData.userID = userID;
+			}
 			game.Command("send SystemUIController OnPressLeftButtonCallback");
-			game.FramesUntil(() => game.log.Contains("WarningWindow_Present_000"), 600);
-			game.PressUntil("send SystemUIController OnPressWarningWindowButton", () => game.log.Contains("requests[13]"));
-			game.FramesUntil(() => SubState(TitleState.GetInstance()) == "TitleIdleState", 600);
+			if (userID != null) {
+				return game;
+			}
+			Assert.True(game.FramesUntil(() => game.log.Contains("WarningWindow_Present_000"), 300));
+			game.Frames(30);
+			game.Command("send SystemUIController OnPressWarningWindowButton");
+			// The title's buttons are out.
+			Assert.True(game.FramesUntil(() => App.GetInstance().GetActiveState().name == "TitleIdleState" && RoomViewController.GetInstance().onPressNewsButtonCallback != null, 600));
 			return game;
 		}
 

@@ -12,41 +12,6 @@ namespace Game.Tests
 			return (App.GetInstance() == null || App.GetInstance().GetActiveState() == null) ? null : App.GetInstance().GetActiveState().name;
 		}
 
-		// A message window, once its text is out and it takes a tap.
-		static bool WindowShown(TestGame game)
-		{
-			if (GameObject.Find("SystemWindow01(Clone)") == null) {
-				return false;
-			}
-			game.Frames(30);
-			return true;
-		}
-
-		// The first run as the player makes it: the update content downloads, its window is tapped, the scene
-		// reloads; the terms are accepted (the player's ID may be given first, as the lists checked next hold
-		// one); the present every player gets is taken; then the title idles.
-		static TestGame Title(string userID = null, string serverData = null)
-		{
-			TestGame game = TestGame.Boot(true, 30, serverData);
-			Assert.True(game.FramesUntil(() => WindowShown(game), 600));
-			Assert.Contains("ResourceUnpacker Unpack:" + FileUtility.cachesFolder + "Update.zip", game.log);
-			game.Command("send SystemWindow01(Clone) OnTapArea");
-			Assert.True(game.FramesUntil(() => game.log.Contains("ShowWithURL:" + ServerInfo.WebViewAgreementURL), 600));
-			if (userID != null) {
-				SaveDataManager.GetInstance().PersistentData.userID = userID;
-			}
-			game.Command("send SystemUIController OnPressLeftButtonCallback");
-			if (userID != null) {
-				return game;
-			}
-			Assert.True(game.FramesUntil(() => game.log.Contains("WarningWindow_Present_000"), 300));
-			game.Frames(30);
-			game.Command("send SystemUIController OnPressWarningWindowButton");
-			// The title's buttons are out.
-			Assert.True(game.FramesUntil(() => Active() == "TitleIdleState" && RoomViewController.GetInstance().onPressNewsButtonCallback != null, 600));
-			return game;
-		}
-
 		static int Count(string text, string part)
 		{
 			return text.Split(part).Length - 1;
@@ -55,7 +20,7 @@ namespace Game.Tests
 		[Fact]
 		public void FirstRunUpdatesTheContentReloadsAcceptsTheTermsAndReachesTheTitle()
 		{
-			using (TestGame game = Title()) {
+			using (TestGame game = TestGame.BootToTitle()) {
 				Assert.Contains("[Host] Loaded scene druyoro_reload", game.log);
 				// The start after the reload finds the content up to date.
 				Assert.Equal(1, Count(game.log, "GET /files/lua/Update.zip"));
@@ -68,7 +33,7 @@ namespace Game.Tests
 		[Fact]
 		public void FraudListHittingThePlayerStopsTheBootAtTheFraudWindow()
 		{
-			using (TestGame game = Title("fraud00000000001")) {
+			using (TestGame game = TestGame.BootToTitle("fraud00000000001")) {
 				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_Fraud_000"), 150));
 				game.Frames(30);
 				Assert.DoesNotContain("requests[11]:ApologyCheck", game.log);
@@ -78,7 +43,7 @@ namespace Game.Tests
 		[Fact]
 		public void ApologyForThePlayerIsShownAndItsItemsGiven()
 		{
-			using (TestGame game = Title("support000000001")) {
+			using (TestGame game = TestGame.BootToTitle("support000000001")) {
 				int riceBalls = PlayerParamsManager.GetInstance().getRiceBall();
 				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_Apology"), 300));
 				// The player's own support list: five rice balls.
@@ -89,7 +54,7 @@ namespace Game.Tests
 		[Fact]
 		public void NewsShowsTheAnnouncementPageAndClosesToTheTitle()
 		{
-			using (TestGame game = Title()) {
+			using (TestGame game = TestGame.BootToTitle()) {
 				game.Command("send RoomViewController OnNewsOpen");
 				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.WebViewAnnouncementURL), 150));
 				Assert.Equal("TitleNewsState", Active());
@@ -101,7 +66,7 @@ namespace Game.Tests
 		[Fact]
 		public void OptionsSetSoundNotificationsSkinAndSkipShowTermsSupportAndReviewAndReloadResources()
 		{
-			using (TestGame game = Title()) {
+			using (TestGame game = TestGame.BootToTitle()) {
 				game.Command("send RoomViewController OnOptionOpen");
 				game.Frames(10);
 				Assert.Equal("TitleOptionState", Active());
@@ -146,7 +111,7 @@ namespace Game.Tests
 				game.Frames(30);
 				Assert.Equal(2, Count(game.log, "[Host] Loaded scene druyoro_reload"));
 				// The content is fetched again: its window, one more reload, and the title.
-				Assert.True(game.FramesUntil(() => WindowShown(game), 600));
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 600));
 				Assert.Equal(2, Count(game.log, "GET /files/lua/Update.zip"));
 				game.Command("send SystemWindow01(Clone) OnTapArea");
 				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState", 600));
@@ -156,7 +121,7 @@ namespace Game.Tests
 		[Fact]
 		public void ShopShowsTheProductsAndAnUnpaidPurchaseEndsCancelled()
 		{
-			using (TestGame game = Title()) {
+			using (TestGame game = TestGame.BootToTitle()) {
 				game.Command("send RoomViewController OnShopOpen");
 				Assert.True(game.FramesUntil(() => Active() == "RoomShopIdleState", 100));
 				Assert.Equal(2, ShopView.GetInstance().shopContentsList.Count);
@@ -173,7 +138,7 @@ namespace Game.Tests
 		[Fact]
 		public void BackKeyAsksThenSavesAndQuits()
 		{
-			using (TestGame game = Title()) {
+			using (TestGame game = TestGame.BootToTitle()) {
 				game.Command("key Escape");
 				game.Frames(30);
 				Assert.Equal("TitleQuitState", Active());
@@ -186,7 +151,7 @@ namespace Game.Tests
 		[Fact]
 		public void TapToStartRunsTheChecksAndEntersTheRoom()
 		{
-			using (TestGame game = Title()) {
+			using (TestGame game = TestGame.BootToTitle()) {
 				game.Command("touch 540 960");
 				game.FramesUntil(() => App.GetInstance().GetCurrentSubState().name == "RoomState", 300);
 				Assert.Contains("requests[4]:UpdateContentsCheck max:5", game.log);
@@ -206,7 +171,7 @@ namespace Game.Tests
 			string server;
 			string userID;
 			System.Text.RegularExpressions.Match code;
-			using (TestGame game = Title()) {
+			using (TestGame game = TestGame.BootToTitle()) {
 				server = System.IO.Path.Combine(game.folder, "server");
 				userID = PlayerParamsManager.GetInstance().GetUserID();
 				game.Command("send RoomViewController OnMovingOpen");
@@ -222,7 +187,7 @@ namespace Game.Tests
 				Page(game, "window_close");
 				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.MovingInURL), 60));
 			}
-			using (TestGame game = Title(null, server)) {
+			using (TestGame game = TestGame.BootToTitle(null, server)) {
 				Assert.NotEqual(userID, PlayerParamsManager.GetInstance().GetUserID());
 				game.Command("send RoomViewController OnMovingOpen");
 				Assert.True(game.FramesUntil(() => game.log.Contains("LoadURL " + ServerInfo.MovingTopURL), 30));
@@ -233,7 +198,7 @@ namespace Game.Tests
 				game.Frames(5);
 				Page(game, "loadMovingData," + code.Groups[1].Value + "," + code.Groups[2].Value);
 				// The game reloads with the moved save, which fetches its content once more.
-				Assert.True(game.FramesUntil(() => Count(game.log, "[Host] Loaded scene druyoro_reload") == 2 && WindowShown(game), 900));
+				Assert.True(game.FramesUntil(() => Count(game.log, "[Host] Loaded scene druyoro_reload") == 2 && TestGame.WindowShown(game), 900));
 				game.Command("send SystemWindow01(Clone) OnTapArea");
 				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState", 900));
 				Assert.Equal(userID, PlayerParamsManager.GetInstance().GetUserID());
@@ -243,7 +208,7 @@ namespace Game.Tests
 		[Fact]
 		public void SpellFormRefusesAWrongSpellAndAPresentSpellGivesItsItems()
 		{
-			using (TestGame game = Title()) {
+			using (TestGame game = TestGame.BootToTitle()) {
 				game.Command("send App ShowSpellFormRequest");
 				Assert.True(game.FramesUntil(() => Active() == "TitleInputSpellState", 30));
 				game.Frames(10);
@@ -265,7 +230,7 @@ namespace Game.Tests
 		[Fact]
 		public void TwoFingersHeldInTheTopQuarterChangeTheRegionAndRestart()
 		{
-			using (TestGame game = Title()) {
+			using (TestGame game = TestGame.BootToTitle()) {
 				Assert.Equal("JP", RegionInfo.Region);
 				// 20 seconds, both fingers above three quarters of the screen's height.
 				game.Command("hold 200 " + (Screen.height - 40) + " 620 500 " + (Screen.height - 40));
@@ -281,7 +246,7 @@ namespace Game.Tests
 		[Fact]
 		public void InviteSpellOfAFriendIsTypedAndAcceptedThenTheThanksSpellShows()
 		{
-			using (TestGame game = Title()) {
+			using (TestGame game = TestGame.BootToTitle()) {
 				game.Command("send RoomViewController OnInputInviteSpellOpen");
 				Assert.True(game.FramesUntil(() => Active() == "TitleInputInviteSpellState", 30));
 				game.Frames(10);

@@ -16,20 +16,21 @@ EventSequence_AddActors = {}
 -- Sweep (souji) cycle in seconds (C#: MelteRen.GetSoujiCountTimeSec, RoomPlaySweepEventState).
 souji_count_time_sec = 6 * 60 * 60
 
--- The room's actors: name, prefab, depth, x, y (UI units, the screen's centre at 0, 0; outside a
--- dungeon ActorManager.UpdateActorActive shows only actors within x -99..99, y -199..199).
+-- The room's actors: name, prefab, depth, x, y (UI units / 8, as Lua has them: the player panel scales them by 8;
+-- the screen's centre at 0, 0; outside a dungeon ActorManager.UpdateActorActive shows only actors within
+-- x -99..99, y -199..199).
 -- The room background's BlockCollision and the furniture take the taps that open the main menu
 -- (RoomIdleState's raycast); Alrelin's tap is Lua's (her menu).
 HomeActors = {
-	{ "bg", "ng_YR_Bg", "0", 0, 0 },
-	{ "airconditioner", "ng_YR_AirConditioner", "0", 0, 170 },
-	{ "pictureframe", "ng_YR_PictureFrame", "0", 75, 110 },
-	{ "drawer", "ng_YR_Drawer2", "0", -75, 20 },
-	{ "monitor", "ng_YR_MonitorAnim", "0", 70, 10 },
-	{ "desk", "ng_YR_Desk", "0", 70, -40 },
-	{ "chair", "ng_YR_Chair", "0", 35, -100 },
-	{ "bed", "ng_YR_Bed", "0", -60, -150 },
-	{ "alrelin", "yamadaroom", "50", 0, -85 },
+	{ "bg", "ng_YR_Bg", "0", 0 / 8, 0 / 8 },
+	{ "airconditioner", "ng_YR_AirConditioner", "0", 0 / 8, 170 / 8 },
+	{ "pictureframe", "ng_YR_PictureFrame", "0", 75 / 8, 110 / 8 },
+	{ "drawer", "ng_YR_Drawer2", "0", -75 / 8, 20 / 8 },
+	{ "monitor", "ng_YR_MonitorAnim", "0", 70 / 8, 10 / 8 },
+	{ "desk", "ng_YR_Desk", "0", 70 / 8, -40 / 8 },
+	{ "chair", "ng_YR_Chair", "0", 35 / 8, -100 / 8 },
+	{ "bed", "ng_YR_Bed", "0", -60 / 8, -150 / 8 },
+	{ "alrelin", "yamadaroom", "50", 0 / 8, -85 / 8 },
 }
 
 -- Alrelin's touch area (her collider, from her feet up) in the units UpdateTouch/HasTouchEvent get (UI units / 8).
