@@ -1,0 +1,81 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Room jobs from the room's idle state, each as the player goes: the host's typed input, the view's own
+	// buttons where NGUI would deliver a tap to one of several rows of the same name.
+	public class RoomMenuTests
+	{
+		static TestGame Room()
+		{
+			TestGame game = TestGame.BootToRoom();
+			// The idle state enters on its first frame and wires the room's buttons.
+			game.Frames(5);
+			return game;
+		}
+
+		static string RoomSub(int depth)
+		{
+			StateMachine state = RoomState.GetInstance();
+			for (int i = 0; i < depth && state != null; i++) {
+				state = state.GetCurrentSubState();
+			}
+			return TestGame.SubState(state);
+		}
+
+		// Back opens the quit dialog; No returns to the room.
+		[Fact]
+		public void BackInTheRoomAsksToQuitAndNoStays()
+		{
+			using (TestGame game = Room()) {
+				game.Command("key Escape");
+				Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomQuitState", 30));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnSelectNo", () => RoomSub(0) == "RoomIdleState"));
+			}
+		}
+
+		// News shows the server's announcement page in the web view; Back closes it.
+		[Fact]
+		public void NewsShowsTheAnnouncementPageAndBackClosesIt()
+		{
+			using (TestGame game = Room()) {
+				game.Command("send RoomViewController OnNewsOpen");
+				Assert.True(game.FramesUntil(() => game.log.Contains("GET /web/announcement.html 200"), 200));
+				Assert.Equal("RoomNewsState", RoomSub(0));
+				game.Command("key Escape");
+				Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomIdleState", 60));
+				Assert.Contains("[WebViewObject] SetVisibility False", game.log);
+			}
+		}
+
+		static void PressAlrelinMenu(string actionType)
+		{
+			foreach (AlrelinMenuBtns btn in RoomViewController.GetInstance().GetAlrelinMenuWindowView().GetComponentsInChildren<AlrelinMenuBtns>()) {
+				if (btn.id == actionType) {
+					btn.OnPress(true);
+				}
+			}
+		}
+
+		// A tap on Alrelin opens her menu; the monster collection opens from it and Back closes it, Back
+		// from the menu returns to the room.
+		[Fact]
+		public void AlrelinMenuOpensTheMonsterCollectionAndBackCloses()
+		{
+			using (TestGame game = Room()) {
+				game.Command("touch " + TestGame.ScreenPoint(0, -40));
+				Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomAlrelinMenuState", 60));
+				game.Frames(5);
+				PressAlrelinMenu("MONSTER");
+				Assert.True(RoomViewController.GetInstance().GetMonsterCollectionView().gameObject.activeSelf);
+				game.Command("key Escape");
+				game.Frames(10);
+				Assert.Equal("RoomAlrelinMenuState", RoomSub(0));
+				game.Command("key Escape");
+				Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomIdleState", 30));
+				Assert.DoesNotContain("NullReferenceException", game.log);
+			}
+		}
+	}
+}
