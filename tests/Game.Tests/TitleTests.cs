@@ -221,7 +221,7 @@ namespace Game.Tests
 				game.Command("send SystemWindow01(Clone) OnTapArea");
 				game.Frames(10);
 				// The server's present item spell: three rice balls.
-				game.Command("send EnterSpellMenu(Clone) SetSpell おにぎりをどうぞおにぎりをどうぞおにぎりをどうぞ");
+				game.Command("send EnterSpellMenu(Clone) SetSpell おにぎりをどうぞ");
 				game.Command("send EnterSpellMenu(Clone) OnOk");
 				Assert.True(game.FramesUntil(() => PlayerParamsManager.GetInstance().getRiceBall() == riceBalls + 3, 120));
 			}
