@@ -23,6 +23,7 @@ public class GameInitState : StateMachine
 		gameUIView.AddUITop();
 		gameUIView.AddUIBottom();
 		gameUIView.AddDungeonGuideView();
+		gameUIView.GetItemInventoryView().AddInventoryGuideView();
 		gameUIView.AddPerfectBonusStarView();
 
 		viewController.AddGameBGRoot();

@@ -17,8 +17,8 @@ public class RoomState : StateMachine
 	public bool isUpdateApByLevelUp = false;
 
 	/// <summary>
-	/// Set on every state enter and cleared in OnDestroy, so GetInstance returns null while no
-	/// RoomState object is alive.
+	/// Set on every state enter. It outlives the state object (as GameState's does): the AP timer reads
+	/// isUpdateApByLevelUp every frame, in the dungeon too; a destroyed RoomState compares equal to null.
 	/// </summary>
 	private static RoomState instance = null;
 
@@ -358,11 +358,6 @@ public class RoomState : StateMachine
 			return selectHaraheriAdventurerId;
 		}
 		return _onSelectedDungeonInfo.id;
-	}
-
-	private void OnDestroy()
-	{
-		instance = null;
 	}
 
     public string selectHaraheriAdventurerId;

@@ -63,12 +63,13 @@ public class StateMachine : MonoBehaviour
 	{
 		if (_currentSubState != null)
 		{
+			// 終了処理の間は、まだ現在のサブステート(App.GetCurrentSubState().nameで呼び出し元を見分ける処理がある).
 			StateMachine prevState = _currentSubState;
-			_currentSubState = null;
 			if (prevState._isEntered)
 			{
 				prevState.EvStateExit();
 			}
+			_currentSubState = null;
 			Destroy(prevState.gameObject);
 		}
 

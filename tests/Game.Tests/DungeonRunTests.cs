@@ -1,0 +1,67 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DungeonRunTests
+	{
+		// Taps the message window until the title reloads.
+		static void TapUntilReload(TestGame game)
+		{
+			int reloads = game.log.Split("*** App.ReloadScene ***").Length;
+			for (int run = 0; run < 600 && game.log.Split("*** App.ReloadScene ***").Length == reloads; run += 5) {
+				if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
+					game.Command("send SystemWindow01(Clone) OnTapArea");
+				}
+				game.Frames(5);
+			}
+		}
+
+		// A new install into the room; the room's first event turns downloads on and the title reloads and fetches
+		// the map bundle; back in the room the desk opens the main menu and PLAY, before the tutorial is cleared,
+		// starts the tutorial dungeon (Dungeon_101) up to its first floor's drag state.
+		static TestGame BootToRun()
+		{
+			TestGame game = TestGame.BootToRoom();
+			EventSequenceFunctions.GetInstance().ExecuteEventLua("RoomEvent.RoomEvent_INIT.OnEnter", "", "", "", "", "");
+			TapUntilReload(game);
+			game.FramesUntil(() => game.log.Contains("[DOWNLOAD:DONE] fileName:ScriptableObjectBundlesForAndroid.zip"), 600);
+			game.Frames(10);
+			TapUntilReload(game);
+			game.FramesUntil(() => TestGame.SubState(TitleState.GetInstance()) == "TitleIdleState", 600);
+			game.Frames(60);
+			game.Command("touch " + TestGame.ScreenPoint(0, 300));
+			game.FramesUntil(() => TestGame.SubState(RoomState.GetInstance()) == "RoomIdleState", 600);
+			game.Command("touch " + TestGame.ScreenPoint(70, -40));
+			game.FramesUntil(() => TestGame.SubState(RoomState.GetInstance().GetCurrentSubState()) == "RoomMainMenuIdleState", 30);
+			game.Frames(2);
+			game.Command("send ScalableMenuWindow(Clone)/menuBtn OnPress true");
+			game.FramesUntil(() => GameState.GetInstance() != null && TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900);
+			return game;
+		}
+
+		// Play a floor: the player's finger on the start door, over a line of tiles to the goal and off the screen;
+		// the charge walks the line and the floor's tiles left unwalked bring the penalty.
+		[Fact]
+		public void ADragFromTheStartDoorOverTheTilesToTheGoalRunsTheChargeAndThePenalty()
+		{
+			using (TestGame game = BootToRun()) {
+				Assert.Equal("GameDragLineState", TestGame.SubState(GameState.GetInstance()));
+				game.Frames(30);
+				game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
+				game.Frames(2);
+				foreach (string tile in new string[] { "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" }) {
+					game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
+					game.Frames(2);
+				}
+				game.Command("send 0/4/FloorObject_Goal(Clone) OnDragOver");
+				game.Frames(2);
+				game.Command("touch 500 500");
+				Assert.True(game.FramesUntil(() => GameState.GetInstance().GetActiveState().name == "GameChargePlayerMoveState", 100));
+				Assert.True(game.FramesUntil(() => TestGame.SubState(GameState.GetInstance()) == "GamePenaltyState", 300));
+				Assert.Contains("Dungeon_101_1_ChargeStart", game.log);
+				Assert.True(game.FramesUntil(() => game.log.Contains("GameViewController PlayPenaltyAttackAnimation index:0"), 600));
+			}
+		}
+	}
+}
