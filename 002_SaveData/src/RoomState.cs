@@ -103,8 +103,7 @@ public class RoomState : StateMachine
     }
 
 	/// <summary>
-	/// May return null before the first EvStateEnter or after OnDestroy; callers must allow for
-	/// that.
+	/// May return null before the first EvStateEnter; callers must allow for that.
 	/// </summary>
 	public static RoomState GetInstance()
 	{
