@@ -254,7 +254,9 @@ namespace Game.Tests
 				game.Command("type " + InviteSpellUtils.CreateInviteSpell("inviter000000001"));
 				game.Frames(2);
 				game.Command("send InvitationSpellEnterMenuWindow(Clone) OnDecide");
-				Assert.True(game.FramesUntil(() => Active() == "TitleShowThanksSpellState", 120));
+				// The invite bonus comes in a window.
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 120));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => Active() == "TitleShowThanksSpellState"));
 				Assert.Equal("inviter000000001", SaveDataManager.GetInstance().PersistentData.invitedUserID);
 				game.Frames(10);
 				game.Command("send ThankYouSpellMenuWindow(Clone) OnClose");
@@ -274,8 +276,9 @@ namespace Game.Tests
 				game.Command("type " + InviteSpellUtils.CreateThanksSpell(userID, 0, "friend-device-0001"));
 				game.Frames(2);
 				game.Command("send InvitationMenuWindow(Clone) OnThanksSpellDecide");
-				game.Frames(120);
-				Assert.Single(SaveDataManager.GetInstance().PersistentData.thanksSpells);
+				// Its bonus comes in a window too; the spell is kept once it is granted.
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 120));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => SaveDataManager.GetInstance().PersistentData.thanksSpells.Count == 1));
 			}
 		}
 
