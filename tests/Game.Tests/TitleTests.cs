@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -125,6 +126,10 @@ namespace Game.Tests
 				game.Command("send RoomViewController OnShopOpen");
 				Assert.True(game.FramesUntil(() => Active() == "RoomShopIdleState", 100));
 				Assert.Equal(2, ShopView.GetInstance().shopContentsList.Count);
+				// The store's catalog, merged by product id into the server's shop list.
+				Dictionary<string, ShopItemData> shop = ShopItemManager.GetInstance().GetShopItemDictionary();
+				Assert.Equal("15 Rice Balls (event)", shop["ShopItem_Onigirix15ex"].name);
+				Assert.Equal(600.0, shop["ShopItem_Ducks"].priceForCurrency);
 				game.Frames(30);
 				game.Command("send contentsGrid/000 OnBuy");
 				Assert.True(game.FramesUntil(() => game.log.Contains("OnInAppPurchaseError"), 300));
