@@ -64,11 +64,11 @@ public class StateMachine : MonoBehaviour
 		if (_currentSubState != null)
 		{
 			StateMachine prevState = _currentSubState;
-			_currentSubState = null;
 			if (prevState._isEntered)
 			{
 				prevState.EvStateExit();
 			}
+			_currentSubState = null;
 			Destroy(prevState.gameObject);
 		}
 
