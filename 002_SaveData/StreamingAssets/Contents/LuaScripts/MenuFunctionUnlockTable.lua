@@ -13,5 +13,4 @@ AlrelinFunctions = {
 	AlrelinFunction_007 = { name = "はらへり", index = 8, actionType = "HARAHERI", functionType = 1, menuType = 1, unlockLevel = 5 },
 	AlrelinFunction_008 = { name = "ランキング", index = 9, actionType = "RANKING", functionType = 1, menuType = 1, unlockLevel = 5 },
 	AlrelinFunction_009 = { name = "イベント", index = 7, actionType = "EVENTDUNGEON", functionType = 1, menuType = 1, unlockLevel = 4 },
-	AlrelinFunction_010 = { name = "やまのて", index = 10, actionType = "KINGDEVIL", functionType = 1, menuType = 1, unlockLevel = 5 },
 }
