@@ -20,7 +20,7 @@ namespace Game.Tests
 		// A new install into the room; the room's first event turns downloads on and the title reloads and fetches
 		// the map bundle; back in the room the desk opens the main menu and PLAY, before the tutorial is cleared,
 		// starts the tutorial dungeon (Dungeon_101) up to its first floor's drag state.
-		static TestGame BootToRun()
+		internal static TestGame BootToRun()
 		{
 			TestGame game = TestGame.BootToRoom();
 			EventSequenceFunctions.GetInstance().ExecuteEventLua("RoomEvent.RoomEvent_INIT.OnEnter", "", "", "", "", "");
