@@ -298,7 +298,7 @@ public partial class GameState : StateMachine
 		GameViewController.GetInstance().DestroyAll();
 	}
 
-	/// <summary>ダンジョン用の宝箱テーブル情報を保存データから複製する（キーは"id-from-to[-specialFloorID]"）.
+	/// <summary>ダンジョン用の宝箱テーブル情報を保存データから複製する、無ければ部屋と同じくマスターから作る（キーは"id-from-to[-specialFloorID]"）.
 	/// 差し替えダンジョン(dungeonID_actual)があればそのテーブルを使う（RoomRewardInitStateの保存と同じキー）.</summary>
 	private void UpdateRewardTreasureBoxTableInfoDictionaryForDungeon( DungeonsMasterData dMasterData )
 	{
@@ -321,7 +321,7 @@ public partial class GameState : StateMachine
 			}
 			else
 			{
-				_rewardTreasureBoxTableInfoDictionaryForDungeon.Add( key, new SaveData.RewardTreasureBoxTableInfo() );
+				_rewardTreasureBoxTableInfoDictionaryForDungeon.Add( key, new SaveData.RewardTreasureBoxTableInfo( dMasterData ) );
 			}
 		}
 	}

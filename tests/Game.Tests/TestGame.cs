@@ -18,7 +18,12 @@ namespace Game.Tests
 		readonly string m_serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
 		GameServer.Server m_server;
 
-		public readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		public readonly string folder;
+
+		TestGame(string folder)
+		{
+			this.folder = folder ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		}
 
 		public string log
 		{
@@ -26,10 +31,10 @@ namespace Game.Tests
 		}
 
 		// serverData: the server's data folder of an earlier boot (its data transfers), else its own;
-		// serverContent: content other than the shipped one.
-		public static TestGame Boot(bool withServer, int frames, string serverData = null, string serverContent = null)
+		// serverContent: content other than the shipped one; folder: an earlier boot's folder, to start again on its data.
+		public static TestGame Boot(bool withServer, int frames, string serverData = null, string serverContent = null, string folder = null)
 		{
-			TestGame game = new TestGame();
+			TestGame game = new TestGame(folder);
 			if (withServer) {
 				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 				probe.Start();
