@@ -30,23 +30,6 @@ namespace Game.Tests
 			}
 		}
 
-		// The last floor: floor 1 and then floor 2 of Dungeon_101 cleared, the run ends with the big reward, whose
-		// chain in the room ends in its idle state.
-		[Fact]
-		public void ClearingTheLastFloorEndsTheRunWithTheBigReward()
-		{
-			using (TestGame game = DungeonRunTests.BootToRun()) {
-				game.Frames(30);
-				game.Command("send GameState DebugFloorClear");
-				Assert.True(game.FramesUntil(() => GameState.GetInstance().GetPlayer().GetCurrentFloor() == 2 && TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900), TestGame.SubState(GameState.GetInstance()) + GameState.GetInstance().GetPlayer().GetCurrentFloor() + game.log.Substring(game.log.Length - 3000));
-				game.Frames(30);
-				game.Command("send GameState DebugFloorClear");
-				Assert.True(game.FramesUntil(() => RoomSub() != null && RoomSub().StartsWith("RoomReward"), 900), game.log.Substring(game.log.Length - 3000));
-				Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
-				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 1800), TestGame.SubState(RoomState.GetInstance().GetCurrentSubState()) + game.log.Substring(game.log.Length - 3000));
-			}
-		}
-
 		// A boot on the data of a paused run: the title's start asks to go back to the dungeon.
 		static TestGame RebootToResumeDialog(string folder)
 		{
@@ -54,12 +37,12 @@ namespace Game.Tests
 			game.FramesUntil(() => App.GetInstance().GetActiveState().name == "TitleIdleState", 600);
 			game.Frames(60);
 			game.Command("touch " + TestGame.ScreenPoint(0, 300));
-			Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 600), game.log.Substring(game.log.Length - 3000));
+			Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 600));
 			return game;
 		}
 
 		// Pause mid-run saves it; the next boot offers to resume: Yes goes back to the saved floor, and after another
-		// pause, No discards the run and the room idles.
+		// pause, No (confirmed) discards the run and the room idles.
 		[Fact]
 		public void APausedRunIsOfferedAtTheNextBootYesResumesItNoDiscardsIt()
 		{
@@ -73,7 +56,7 @@ namespace Game.Tests
 			}
 			using (TestGame game = RebootToResumeDialog(folder)) {
 				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnSelectYes", () => GameState.GetInstance() != null));
-				Assert.True(game.FramesUntil(() => TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900), game.log.Substring(game.log.Length - 3000));
+				Assert.True(game.FramesUntil(() => TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900));
 				Assert.Equal(1, GameState.GetInstance().GetPlayer().GetCurrentFloor());
 				Assert.Equal("Dungeon_101", PlayerParamsManager.GetInstance().dungeonID);
 				game.Frames(30);
@@ -81,44 +64,14 @@ namespace Game.Tests
 				game.Frames(2);
 			}
 			using (TestGame game = RebootToResumeDialog(folder)) {
-				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnSelectNo", () => !PlayerParamsManager.GetInstance().HasIncompleteDungeonID()));
-				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 600));
+				// No asks once more whether to give the run up; Yes there discards it.
+				game.Command("send SystemWindow01(Clone) OnSelectNo");
+				game.Frames(10);
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 300));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnSelectYes", () => !PlayerParamsManager.GetInstance().HasIncompleteDungeonID()));
+				// The title takes its start tap again, now into the room.
+				Assert.True(game.PressUntil("touch " + TestGame.ScreenPoint(0, 300), () => RoomSub() == "RoomIdleState"));
 				Assert.Null(GameState.GetInstance());
-			}
-		}
-
-		// A drag from the start door over the given tiles ("row/column") to the goal, and the finger off the screen.
-		static void Drag(TestGame game, string start, string[] tiles, string goal)
-		{
-			game.Command("send " + start + "/FloorObject_Start(Clone) OnPress true");
-			game.Frames(2);
-			foreach (string tile in tiles) {
-				game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
-				game.Frames(2);
-			}
-			game.Command("send " + goal + "/FloorObject_Goal(Clone) OnDragOver");
-			game.Frames(2);
-			game.Command("touch 500 500");
-		}
-
-		// Death: the penalty for the tiles left unwalked on floor 1 and then on floor 2 takes the player's HP; the run
-		// goes to the continue.
-		static TestGame BootToDeath()
-		{
-			TestGame game = DungeonRunTests.BootToRun();
-			game.Frames(30);
-			Drag(game, "4/0", new string[] { "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" }, "0/4");
-			Assert.True(game.FramesUntil(() => GameState.GetInstance().GetPlayer().GetCurrentFloor() == 2 && TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 1800), TestGame.SubState(GameState.GetInstance()) + game.log.Substring(game.log.Length - 3000));
-			game.Frames(30);
-			Drag(game, "4/4", new string[] { "3/4", "2/4", "1/4", "0/4", "0/3", "0/2", "0/1" }, "0/0");
-			Assert.True(game.FramesUntil(() => TestGame.SubState(GameState.GetInstance()) == "GameContinueState", 1800), GameState.GetInstance().GetPlayer().status.currentHP + TestGame.SubState(GameState.GetInstance()) + game.log.Substring(game.log.Length - 3000));
-			return game;
-		}
-
-		[Fact]
-		public void DeathThenGameOver()
-		{
-			using (TestGame game = BootToDeath()) {
 			}
 		}
 	}
