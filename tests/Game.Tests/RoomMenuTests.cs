@@ -77,5 +77,23 @@ namespace Game.Tests
 				Assert.DoesNotContain("NullReferenceException", game.log);
 			}
 		}
+
+		// The shop for real money lists the catalog's products with their names and prices; a purchase ends
+		// unpaid (the billing stand-in cancels), its alert is tapped, and the shop takes the next purchase.
+		[Fact]
+		public void RoomShopListsTheCatalogAndAPurchaseEndsCancelled()
+		{
+			using (TestGame game = Room()) {
+				game.Command("send RoomViewController OnShopOpen");
+				Assert.True(game.FramesUntil(() => RoomSub(1) == "RoomShopIdleState", 600));
+				ShopContentView row = GameObject.Find("Shop(Clone)").GetComponentInChildren<ShopContentView>();
+				Assert.Equal("15 Rice Balls (event)", row.itemNameLb.text);
+				Assert.Equal("¥1200", row.priceLb.text);
+				Assert.True(game.PressUntil("send 000 OnBuy", () => RoomSub(1) == "RoomShopPurchaseState"));
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 300));
+				Assert.Contains("purchase app.onigiri15ex: cancelled", game.log);
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => RoomSub(1) == "RoomShopIdleState"));
+			}
+		}
 	}
 }
