@@ -95,5 +95,39 @@ namespace Game.Tests
 				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => RoomSub(1) == "RoomShopIdleState"));
 			}
 		}
+
+		// The main menu as at level 5: its functions unlock through the game's own unlock call, a tap on the
+		// desk opens it, and a function is pressed by its id.
+		static void PressMainMenu(TestGame game, string actionType)
+		{
+			SaveDataManager.GetInstance().PlayerParams.level = 5;
+			PlayerParamsManager.GetInstance().unlockAlrelinFunction();
+			game.Command("touch " + TestGame.ScreenPoint(70, -40));
+			Assert.True(game.FramesUntil(() => RoomSub(1) == "RoomMainMenuIdleState", 30));
+			game.Frames(5);
+			foreach (MainMenuBtns btn in RoomViewController.GetInstance().GetMainMenuWindowView().GetComponentsInChildren<MainMenuBtns>()) {
+				if (btn.id == actionType) {
+					btn.OnPress(true);
+				}
+			}
+		}
+
+		// Ranking, unlocked at level 5, shows the leaderboard's rows (without Game Center, the view's own);
+		// Friend switches the board and Close returns to the main menu.
+		[Fact]
+		public void RankingShowsTheBoardAndCloseReturnsToTheMenu()
+		{
+			using (TestGame game = Room()) {
+				PressMainMenu(game, "RANKING");
+				Assert.True(game.FramesUntil(() => RoomSub(1) == "RoomMainMenuRankingState", 30));
+				game.Frames(5);
+				Assert.NotEmpty(GameObject.Find("Ranking(Clone)").GetComponentsInChildren<RankingContentView>());
+				game.Command("send Ranking(Clone) OnFriend");
+				game.Frames(10);
+				game.Command("send Ranking(Clone) OnClose");
+				Assert.True(game.FramesUntil(() => RoomSub(1) == "RoomMainMenuIdleState", 30));
+				Assert.DoesNotContain("Exception", game.log);
+			}
+		}
 	}
 }
