@@ -129,5 +129,43 @@ namespace Game.Tests
 				Assert.DoesNotContain("Exception", game.log);
 			}
 		}
+
+		// Lock-dungeon scrolls, unlocked at level 4: the list shows a scroll of the save (as a cleared lock dungeon
+		// leaves it, the scroll guide seen); a wrong spell typed into the input form is refused with its alert;
+		// in delete mode the scroll is chosen and deleted after the confirmation.
+		[Fact]
+		public void LockDungeonScrollsListRefuseAWrongSpellAndDeleteAScroll()
+		{
+			using (TestGame game = Room()) {
+				SaveDataManager.GetInstance().PlayerParams.lockDungeonList.Add("0111|3|none|none|none|none");
+				SaveDataManager.GetInstance().PlayerParams.guide[DungeonSpellGuide.UseDungeonSpellKey] = 1;
+				PressMainMenu(game, "LOCKDUNGEON");
+				Assert.True(game.FramesUntil(() => RoomSub(2) == "RoomMainMenuLockDungeonListState", 30));
+				game.Frames(5);
+				Assert.Equal("Lock dungeon", GameObject.Find("LimitedDungeonSelect(Clone)").GetComponentInChildren<LockDungeonListBtn>().nameLb.text);
+
+				game.Command("send LimitedDungeonSelect(Clone) OnSpell");
+				Assert.True(game.FramesUntil(() => RoomSub(2) == "RoomMainMenuLockDungeonInputSpellState", 30));
+				game.Frames(5);
+				game.Command("send EnterSpellMenu(Clone) SetSpell あいうえお");
+				game.Command("send EnterSpellMenu(Clone) OnOk");
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 60));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => GameObject.Find("SystemWindow01(Clone)") == null));
+				game.Command("send EnterSpellMenu(Clone) OnClose");
+				Assert.True(game.FramesUntil(() => RoomSub(2) == "RoomMainMenuLockDungeonListState", 30));
+
+				game.Frames(5);
+				game.Command("send LimitedDungeonSelect(Clone) OnPressEnterDeleteModeButton");
+				Assert.True(game.FramesUntil(() => RoomSub(2) == "RoomMainMenuLockDungeonDeleteState", 30));
+				game.Frames(5);
+				game.Command("send LimitedDungeon_Content(Clone) OnPress true");
+				game.Frames(1);
+				game.Command("send LimitedDungeon_Content(Clone) OnPress false");
+				game.Command("send LimitedDungeonSelect(Clone) OnPressDeleteButton");
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 60));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnSelectYes", () => RoomSub(2) == "RoomMainMenuLockDungeonListState"));
+				Assert.Empty(SaveDataManager.GetInstance().PlayerParams.lockDungeonList);
+			}
+		}
 	}
 }
