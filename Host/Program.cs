@@ -145,6 +145,7 @@ namespace GameHost
 				PlayerLoop.CreateSceneObject("room_layer_0" + i, dialog.dialogUI.playerPannelPref.transform);
 			}
 			PlayerLoop.CreateSceneObject("GameViewController").AddComponent<GameViewController>();
+			PlayerLoop.CreateSceneObject("MapViewController").AddComponent<MapViewController>();
 			PlayerLoop.CreateSceneObject("DebugViewController").AddComponent<DebugViewController>();
 			PlayerLoop.CreateSceneObject("NativeEventReciever").AddComponent<NativeEventReciever>();
 			PlayerLoop.CreateSceneObject("App").AddComponent<App>();
