@@ -167,5 +167,26 @@ namespace Game.Tests
 				Assert.Empty(SaveDataManager.GetInstance().PlayerParams.lockDungeonList);
 			}
 		}
+
+		// A free tweet: the room's tweet button captures the screen and opens the post view; Post goes to the
+		// Twitter stand-in, which keeps the post and reports it done; the done alert is tapped and the room
+		// takes the next tweet.
+		[Fact]
+		public void FreeTweetPostsAndTheRoomTakesTheNext()
+		{
+			using (TestGame game = Room()) {
+				game.Command("send RoomViewController OnFreeTweetOpen");
+				Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitter(Clone)") != null, 60));
+				game.Frames(5);
+				game.Command("send postToTwitter(Clone) OnPostButtonClicked");
+				Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitter(Clone)") == null, 120));
+				Assert.Contains("[MSPTwitter] Post ", game.log);
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 60));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => GameObject.Find("SystemWindow01(Clone)") == null));
+				game.Frames(10);
+				game.Command("send RoomViewController OnFreeTweetOpen");
+				Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitter(Clone)") != null, 60));
+			}
+		}
 	}
 }

@@ -32,6 +32,7 @@ Master = {
 	itemHistoryEnable = true,
 	legendEnhanceEnable = true,
 	spellTweetEnable = true,
+	isSearchInfoEnable = true,
 	isSpellCastAllEnable = true,
 	resourceReloadDisable = false,
 	isUnlockAutoEventSkip = true,
