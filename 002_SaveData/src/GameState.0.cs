@@ -456,12 +456,12 @@ public partial class GameState : StateMachine
 	}
 
 	/// <summary>タイルの設置物情報を取り除く</summary>
-	/// <param name="isChangeNormalTile">タイルを通常床に戻すか</param>
+	/// <param name="isChangeNormalTile">タイルを通常床に戻すか（倒したモンスターのマスは常に通常床：歩く時に種別を読む）</param>
 	public void RemoveObjectInfo( int row, int col, bool isChangeNormalTile = true )
 	{
 		TileInfo tileInfo = currentMapData[row, col];
 		tileInfo.objectInfo = null;
-		if( isChangeNormalTile ) tileInfo.type = TileInfo.eType.Normal;
+		if( isChangeNormalTile || tileInfo.type == TileInfo.eType.Monster ) tileInfo.type = TileInfo.eType.Normal;
 	}
 
 	/// <summary>サブ種別（屋根・配管）の下にある設置物は隠す</summary>
