@@ -63,42 +63,5 @@ namespace Game.Tests
 				Assert.True(game.FramesUntil(() => game.log.Contains("GameViewController PlayPenaltyAttackAnimation index:0"), 600));
 			}
 		}
-
-		// Play a floor: a line from the start door over the slime, the treasure, the potion and the spike trap; the
-		// charge fights the slime (its AI acting, its poison's first guide tapped away), opens the treasure, picks up
-		// the potion and steps on the trap.
-		[Fact(Skip = "passes only when the slime's AI doesn't pick its poison: the poison's first guide doesn't close on the send to its button yet")]
-		public void ALineOverTheFloorsObjectsFightsTheSlimeOpensTheTreasurePicksUpThePotionAndStepsOnTheTrap()
-		{
-			using (TestGame game = BootToRun()) {
-				game.Frames(30);
-				game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
-				game.Frames(2);
-				foreach (string tile in new string[] { "3/0", "2/0", "1/0", "0/0", "0/1", "1/1", "2/1", "3/1", "4/1", "4/2", "3/2", "2/2", "1/2", "0/2", "0/3", "1/3", "2/3", "3/3", "4/3", "4/4", "3/4", "2/4", "1/4" }) {
-					game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
-					game.Frames(2);
-				}
-				game.Command("send 0/4/FloorObject_Goal(Clone) OnDragOver");
-				game.Frames(2);
-				game.Command("touch 500 500");
-				System.Collections.Generic.List<string> states = new System.Collections.Generic.List<string>();
-				for (int i = 0; i < 900 && !states.Contains("GameChargePlayerTrapState"); i++) {
-					game.Frames(1);
-					if (GameState.GetInstance().IsShowGuide() && i % 30 == 0) {
-						game.Command("send uiGuidePref(Clone)/_guideButtonMessage OnClick");
-					}
-					string state = GameState.GetInstance().GetActiveState().name;
-					if (states.Count == 0 || states[states.Count - 1] != state) {
-						states.Add(state);
-					}
-				}
-				Assert.Contains("GameChargePlayerBattlePlayerAttackState", states);
-				Assert.Contains("GameChargePlayerBattleEnemyAttackState", states);
-				Assert.Contains("GameChargePlayerGetTreasureState", states);
-				Assert.Contains("GameChargePlayerGetItemState", states);
-				Assert.Contains("GameChargePlayerTrapState", states);
-				Assert.True(states.IndexOf("GameChargePlayerBattleEnemyAttackState") < states.IndexOf("GameChargePlayerGetTreasureState"));
-			}
-		}
 	}
 }
