@@ -6,7 +6,7 @@ AlrelinMenus = {
 	AlrelinMenu_SetEquip = { name = "セットそうび", index = 3, actionType = "SET_EQUIP" },
 	AlrelinMenu_StampSheet = { name = "スタンプ", index = 4, actionType = "STAMPSHEET" },
 	AlrelinMenu_SearchInfo = { name = "たんさく", index = 5, actionType = "SEARCHINFO" },
-	AlrelinMenu_Jalnotor = { name = "おんがく", index = 6, actionType = "JALNOTOR" },
+	AlrelinMenu_JalnotorMusic = { name = "おんがく", index = 6, actionType = "JALNOTOR" },
 	AlrelinMenu_Option = { name = "せってい", index = 7, actionType = "OPTION" },
 	AlrelinMenu_GoTitle = { name = "タイトルへ", index = 8, actionType = "GOTITLE" },
 }

@@ -39,6 +39,8 @@ Master = {
 	isEnableRecordingMode = true,
 	isDisableAnnouncementButton = false,
 	isEventAnnouncementForce = false,
+	isStampSheetEnable = true,
+	isSearchInfoEnable = true,
 	updateEventAnnouncementDate = "20240401",
 
 	-- Lists fetched and checked against the player's user ID.
