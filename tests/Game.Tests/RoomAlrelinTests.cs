@@ -22,6 +22,11 @@ namespace Game.Tests
 			return TestGame.SubState(RoomState.GetInstance());
 		}
 
+		static string MusicSub()
+		{
+			return TestGame.SubState(RoomState.GetInstance().GetCurrentSubState());
+		}
+
 		static bool PressAlrelinMenu(string actionType)
 		{
 			bool pressed = false;
@@ -44,6 +49,71 @@ namespace Game.Tests
 				game.Frames(10);
 				game.Command("key Escape");
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
+				Assert.DoesNotContain("NullReferenceException", game.log);
+			}
+		}
+			// The stamp sheet and the set-equipment collection open from the menu; Back closes each to the menu.
+		[Fact]
+		public void StampsAndSetEquipmentOpenAndBackCloses()
+		{
+			using (TestGame game = AlrelinMenu()) {
+				Assert.True(PressAlrelinMenu("STAMPSHEET"));
+				Assert.True(RoomViewController.GetInstance().IsExistStampSheetView());
+				game.Command("key Escape");
+				game.Frames(10);
+				Assert.False(RoomViewController.GetInstance().IsExistStampSheetView());
+				Assert.True(RoomViewController.GetInstance().IsAlrelinMenuActive());
+				game.Frames(5);
+				Assert.True(PressAlrelinMenu("SET_EQUIP"));
+				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetSetEquipCollectionView().gameObject.activeSelf, 5));
+				game.Command("key Escape");
+				game.Frames(10);
+				Assert.True(RoomViewController.GetInstance().IsAlrelinMenuActive());
+				Assert.Equal("RoomAlrelinMenuState", RoomSub());
+				Assert.DoesNotContain("NullReferenceException", game.log);
+			}
+		}
+
+		// To title, once an event has unlocked it, leaves the room for the title.
+		[Fact]
+		public void ToTitleLeavesTheRoom()
+		{
+			using (TestGame game = TestGame.BootToRoom()) {
+				SaveDataManager.GetInstance().PlayerParams.updateUnlockAlrelinMenus("AlrelinMenu_GoTitle");
+				game.Frames(5);
+				game.Command("touch " + TestGame.ScreenPoint(0, -40));
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
+				game.Frames(5);
+				Assert.True(PressAlrelinMenu("GOTITLE"));
+				Assert.True(game.FramesUntil(() => App.GetInstance().GetActiveState().name == "TitleState", 300));
+				Assert.DoesNotContain("NullReferenceException", game.log);
+			}
+		}
+
+		// Music, once its events have unlocked it and a tune: the list plays a tune and
+		// adds it to the play list, whose edit is decided; Back returns to the menu.
+		[Fact]
+		public void MusicPlaysAndThePlayListTakesATune()
+		{
+			using (TestGame game = TestGame.BootToRoom()) {
+				// As the events that give them do.
+				EventSequenceFunctions.GetInstance().UnlockJalnotorMusic();
+				EventSequenceFunctions.GetInstance().UnlockBouzeMusicBGM("Music_001");
+				game.Frames(5);
+				game.Command("touch " + TestGame.ScreenPoint(0, -40));
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
+				game.Frames(5);
+				Assert.True(PressAlrelinMenu("JALNOTOR"));
+				Assert.True(game.FramesUntil(() => MusicSub() == "RoomAlrelinMenuJalnotorMusicBGMListState", 30));
+				Assert.True(game.PressUntil("send JalnotorMusic(Clone) OnPlay", () => game.log.Contains("OnPressPlayButton bgmID:Music_001")));
+				Assert.Contains("PlayJalnotorBGM master.bgm:bgm_title", game.log);
+				Assert.DoesNotContain("PlayBGM entry is null", game.log);
+				Assert.True(game.PressUntil("send JalnotorMusic(Clone) OnAddBGM", () => SaveDataManager.GetInstance().PlayerParams.jalnotorMusicPlayList.Contains("Music_001")));
+				Assert.True(game.PressUntil("send JalnotorMusic(Clone) OnPlayList", () => MusicSub() == "RoomAlrelinMenuJalnotorMusicPlayListState"));
+				Assert.True(game.PressUntil("send JalnotorMusic(Clone) OnEdit", () => MusicSub() == "RoomAlrelinMenuJalnotorMusicEditPlayListState"));
+				Assert.True(game.PressUntil("send JalnotorMusic(Clone) OnDecide", () => MusicSub() == "RoomAlrelinMenuJalnotorMusicPlayListState"));
+				Assert.Equal(new[] { "Music_001" }, SaveDataManager.GetInstance().PlayerParams.jalnotorMusicPlayList);
+				Assert.True(game.PressUntil("key Escape", () => RoomSub() == "RoomAlrelinMenuState"));
 				Assert.DoesNotContain("NullReferenceException", game.log);
 			}
 		}
