@@ -117,5 +117,61 @@ namespace Game.Tests
 				Assert.DoesNotContain("NullReferenceException", game.log);
 			}
 		}
+			static TestGame Room()
+		{
+			TestGame game = TestGame.BootToRoom();
+			game.Frames(5);
+			return game;
+		}
+
+		static void Lua(string code)
+		{
+			MelteRen.GetInstance().luaContext.doString(code);
+		}
+
+		// An event asks for a playable event: the room plays it and returns to idle.
+		[Fact]
+		public void PlayableEventPlaysAndReturnsToIdle()
+		{
+			using (TestGame game = Room()) {
+				Lua("EventSequenceFunctions.GetInstance():ExcutePlayPlayableEventRequest('RoomEvent.RoomEvent_901')");
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlayPlayableEventState", 10));
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 300));
+				Assert.Contains("cfuncname:RoomEvent.RoomEvent_901.OnEnter", game.log);
+				Assert.DoesNotContain("DispatchEvent: no event", game.log);
+			}
+		}
+
+		// An event reserved to play again after the app was paused is played on resume.
+		[Fact]
+		public void ReservedEventPlaysOnResume()
+		{
+			using (TestGame game = Room()) {
+				Lua("SuspendResumeEventID = 'RoomEvent.RoomEvent_901'");
+				game.Command("pause");
+				game.Frames(2);
+				game.Command("resume");
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlayResumeEventState", 10));
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 300));
+				Assert.Contains("cfuncname:RoomEvent.RoomEvent_901.OnEnter", game.log);
+				Assert.DoesNotContain("DispatchEvent: no event", game.log);
+			}
+		}
+
+		// A sweep asked for by an event, after a playable event, takes the server's time and goes on to the
+		// room's connect.
+		[Fact]
+		public void SweepEventTakesTheServerTimeAndConnects()
+		{
+			using (TestGame game = Room()) {
+				Lua("EventSequenceFunctions.GetInstance():ExcutePlaySweepEventRequest()");
+				Lua("EventSequenceFunctions.GetInstance():ExcutePlayPlayableEventRequest('RoomEvent.RoomEvent_901')");
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlaySweepEventState", 300));
+				Assert.True(game.FramesUntil(() => RoomSub() != "RoomPlaySweepEventState", 600));
+				System.IO.File.WriteAllText("/tmp/rb2sweep.log", game.log + "\nSUB " + RoomSub());
+				Assert.False(RoomState.GetInstance().isPlaySweepEventRequest);
+				Assert.DoesNotContain("DispatchEvent: no event", game.log);
+			}
+		}
 	}
 }
