@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -117,9 +118,27 @@ namespace Game.Tests
 				Assert.DoesNotContain("NullReferenceException", game.log);
 			}
 		}
-			static TestGame Room()
+			// The room once a new save's first room event has turned the asset-bundle downloads on: its window is
+		// tapped, the game reloads and downloads them, and the title is tapped into the room again.
+		static TestGame Room()
 		{
 			TestGame game = TestGame.BootToRoom();
+			game.Frames(5);
+			Lua("DispatchEvent('RoomEvent.RoomEvent_901')");
+			Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 120));
+			game.Command("send SystemWindow01(Clone) OnTapArea");
+			// The downloads' windows are tapped as they come.
+			Func<bool> title = () => App.GetInstance() != null && App.GetInstance().GetActiveState() != null && App.GetInstance().GetActiveState().name == "TitleIdleState";
+			for (int i = 0; i < 5 && !title(); i++) {
+				if (game.FramesUntil(() => title() || GameObject.Find("SystemWindow01(Clone)") != null, 1500) && !title()) {
+					game.Frames(30);
+					game.Command("send SystemWindow01(Clone) OnTapArea");
+				}
+			}
+			Assert.True(title());
+			game.Frames(60);
+			game.Command("touch " + TestGame.ScreenPoint(0, 300));
+			Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 600));
 			game.Frames(5);
 			return game;
 		}
@@ -134,11 +153,13 @@ namespace Game.Tests
 		public void PlayableEventPlaysAndReturnsToIdle()
 		{
 			using (TestGame game = Room()) {
+				int from = game.log.Length;
 				Lua("EventSequenceFunctions.GetInstance():ExcutePlayPlayableEventRequest('RoomEvent.RoomEvent_901')");
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlayPlayableEventState", 10));
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 300));
 				Assert.Contains("cfuncname:RoomEvent.RoomEvent_901.OnEnter", game.log);
 				Assert.DoesNotContain("DispatchEvent: no event", game.log);
+				Assert.DoesNotContain("!_necessaryEventNameListUntilTutorial", game.log.Substring(from));
 			}
 		}
 
@@ -147,6 +168,7 @@ namespace Game.Tests
 		public void ReservedEventPlaysOnResume()
 		{
 			using (TestGame game = Room()) {
+				int from = game.log.Length;
 				Lua("SuspendResumeEventID = 'RoomEvent.RoomEvent_901'");
 				game.Command("pause");
 				game.Frames(2);
@@ -155,6 +177,7 @@ namespace Game.Tests
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 300));
 				Assert.Contains("cfuncname:RoomEvent.RoomEvent_901.OnEnter", game.log);
 				Assert.DoesNotContain("DispatchEvent: no event", game.log);
+				Assert.DoesNotContain("!_necessaryEventNameListUntilTutorial", game.log.Substring(from));
 			}
 		}
 
@@ -164,13 +187,14 @@ namespace Game.Tests
 		public void SweepEventTakesTheServerTimeAndConnects()
 		{
 			using (TestGame game = Room()) {
+				int from = game.log.Length;
 				Lua("EventSequenceFunctions.GetInstance():ExcutePlaySweepEventRequest()");
 				Lua("EventSequenceFunctions.GetInstance():ExcutePlayPlayableEventRequest('RoomEvent.RoomEvent_901')");
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlaySweepEventState", 300));
 				Assert.True(game.FramesUntil(() => RoomSub() != "RoomPlaySweepEventState", 600));
-				System.IO.File.WriteAllText("/tmp/rb2sweep.log", game.log + "\nSUB " + RoomSub());
 				Assert.False(RoomState.GetInstance().isPlaySweepEventRequest);
 				Assert.DoesNotContain("DispatchEvent: no event", game.log);
+				Assert.DoesNotContain("!_necessaryEventNameListUntilTutorial", game.log.Substring(from));
 			}
 		}
 	}
