@@ -181,8 +181,8 @@ namespace Game.Tests
 			}
 		}
 
-		// A sweep asked for by an event, after a playable event, takes the server's time and goes on to the
-		// room's connect.
+		// A sweep asked for by an event, after a playable event, takes the server's time and goes through
+		// the room's connect back to idle.
 		[Fact]
 		public void SweepEventTakesTheServerTimeAndConnects()
 		{
@@ -192,6 +192,8 @@ namespace Game.Tests
 				Lua("EventSequenceFunctions.GetInstance():ExcutePlayPlayableEventRequest('RoomEvent.RoomEvent_901')");
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlaySweepEventState", 300));
 				Assert.True(game.FramesUntil(() => RoomSub() != "RoomPlaySweepEventState", 600));
+				Assert.Contains("GET /api/time 200", game.log.Substring(from));
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 600));
 				Assert.False(RoomState.GetInstance().isPlaySweepEventRequest);
 				Assert.DoesNotContain("DispatchEvent: no event", game.log);
 				Assert.DoesNotContain("!_necessaryEventNameListUntilTutorial", game.log.Substring(from));
