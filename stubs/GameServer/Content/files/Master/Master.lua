@@ -41,7 +41,6 @@ Master = {
 	isDisableAnnouncementButton = false,
 	isEventAnnouncementForce = false,
 	isStampSheetEnable = true,
-	isSearchInfoEnable = true,
 	updateEventAnnouncementDate = "20240401",
 
 	-- Lists fetched and checked against the player's user ID.
