@@ -6,7 +6,7 @@ namespace Game.Tests
 	public class DungeonRunTests
 	{
 		// Taps the message window until the title reloads.
-		static void TapUntilReload(TestGame game)
+		internal static void TapUntilReload(TestGame game)
 		{
 			int reloads = game.log.Split("*** App.ReloadScene ***").Length;
 			for (int run = 0; run < 600 && game.log.Split("*** App.ReloadScene ***").Length == reloads; run += 5) {

@@ -12,18 +12,6 @@ namespace Game.Tests
 			game.Frames(10);
 		}
 
-		// The player's taps on the message window (the first may only finish its text) until the title reloads.
-		static void TapMessageWindowUntilReload(TestGame game)
-		{
-			int reloads = game.log.Split("*** App.ReloadScene ***").Length;
-			for (int run = 0; run < 600 && game.log.Split("*** App.ReloadScene ***").Length == reloads; run += 5) {
-				if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
-					game.Command("send SystemWindow01(Clone) OnTapArea");
-				}
-				game.Frames(5);
-			}
-		}
-
 		[Fact]
 		public void ANewSaveFetchesTheMapBundleOnceDownloadsAreOnAndTheFloorLoadsFromIt()
 		{
@@ -39,10 +27,10 @@ namespace Game.Tests
 				// in Texts/NecessaryEventNamesListUntilTutorial): downloads on and saved; the title reloads on the tap.
 				SaveDataManager.GetInstance().PersistentData.isEnabledDownloadAssetBundle = true;
 				PlayerParamsManager.GetInstance().Save();
-				TapMessageWindowUntilReload(game);
+				DungeonRunTests.TapUntilReload(game);
 				RunUntil(game, "[DOWNLOAD:DONE] fileName:ScriptableObjectBundlesForAndroid.zip", 1, 600);
 				// After the download the title reloads; the next title loads the bundle it keeps.
-				TapMessageWindowUntilReload(game);
+				DungeonRunTests.TapUntilReload(game);
 				RunUntil(game, "requests[7]", 1, 600);
 
 				PlayerParamsManager.GetInstance().updateDungeonSelected("Dungeon_101", "Dungeon_101");
