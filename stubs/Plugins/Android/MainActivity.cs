@@ -253,21 +253,13 @@ namespace jp.dratara.plugin
 			return db.logs != null;
 		}
 
-		//=== Gift spells: opaque records, looked up by region and spell ===
+		//=== Gift spells: the record sealed into the spell with the region's key; used spells kept here ===
 		public string createGiftSpell(string region, int dungeonID, int level, int unixTime)
 		{
-			PluginDatabase.GiftSpell s = new PluginDatabase.GiftSpell();
-			s.region = region;
-			s.spell = randomString(24).ToUpperInvariant();
-			s.dungeonID = dungeonID;
-			s.level = level;
-			s.createDate = unixTime;
 			string id = getAppId();
-			s.folkCraftKey = base36(id.Substring(id.Length - 7));
-			db.giftSpells.Add(s);
-			db.Save();
+			string spell = GiftSpellCipher.Seal(region, unixTime, base36(id.Substring(id.Length - 7)), dungeonID, level);
 			Debug.Log("[MainActivity] createGiftSpell " + dungeonID + " level " + level);
-			return s.spell;
+			return spell;
 		}
 
 		// 0 while not used on this device, 1 once consumed.
@@ -277,21 +269,26 @@ namespace jp.dratara.plugin
 			return (s != null && s.consumed) ? 1 : 0;
 		}
 
+		// Records the spell as used on this device; a spell that does not open is refused.
 		public bool consumeGiftSpell(string region, string spell)
 		{
 			PluginDatabase.GiftSpell s = db.FindSpell(region, spell);
 			if (s == null) {
-				return false;
+				s = GiftSpellCipher.Open(region, spell);
+				if (s == null) {
+					return false;
+				}
+				db.giftSpells.Add(s);
 			}
 			s.consumed = true;
 			db.Save();
 			return true;
 		}
 
-		// The record of a spell made here; empty for any other spell.
+		// The record sealed in the spell; empty when the spell does not open with the region's key.
 		public string decryptoGiftSpell(string region, string spell)
 		{
-			PluginDatabase.GiftSpell s = db.FindSpell(region, spell);
+			PluginDatabase.GiftSpell s = GiftSpellCipher.Open(region, spell);
 			if (s == null) {
 				return string.Empty;
 			}
