@@ -253,19 +253,18 @@ namespace jp.dratara.plugin
 			return db.logs != null;
 		}
 
-		//=== Gift spells: opaque records, looked up by region and spell ===
+		//=== Gift spells: a spell carries its record (creation time, the maker's folk-craft key, dungeon, level)
+		// and a check of it, in 24 letters of the region's spell alphabet; this device keeps the spells it consumed ===
 		public string createGiftSpell(string region, int dungeonID, int level, int unixTime)
 		{
+			string id = getAppId();
 			PluginDatabase.GiftSpell s = new PluginDatabase.GiftSpell();
 			s.region = region;
-			s.spell = randomString(24).ToUpperInvariant();
 			s.dungeonID = dungeonID;
 			s.level = level;
 			s.createDate = unixTime;
-			string id = getAppId();
 			s.folkCraftKey = base36(id.Substring(id.Length - 7));
-			db.giftSpells.Add(s);
-			db.Save();
+			s.spell = GiftSpellCode.Encode(s);
 			Debug.Log("[MainActivity] createGiftSpell " + dungeonID + " level " + level);
 			return s.spell;
 		}
@@ -279,19 +278,22 @@ namespace jp.dratara.plugin
 
 		public bool consumeGiftSpell(string region, string spell)
 		{
-			PluginDatabase.GiftSpell s = db.FindSpell(region, spell);
+			PluginDatabase.GiftSpell s = db.FindSpell(region, spell) ?? GiftSpellCode.Decode(region, spell);
 			if (s == null) {
 				return false;
 			}
-			s.consumed = true;
-			db.Save();
+			if (!s.consumed) {
+				s.consumed = true;
+				db.giftSpells.Add(s);
+				db.Save();
+			}
 			return true;
 		}
 
-		// The record of a spell made here; empty for any other spell.
+		// The record a spell carries; empty for a spell that is not one.
 		public string decryptoGiftSpell(string region, string spell)
 		{
-			PluginDatabase.GiftSpell s = db.FindSpell(region, spell);
+			PluginDatabase.GiftSpell s = GiftSpellCode.Decode(region, spell);
 			if (s == null) {
 				return string.Empty;
 			}

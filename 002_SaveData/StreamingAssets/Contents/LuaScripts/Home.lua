@@ -48,6 +48,9 @@ function OnEnterToHome(from, exp, level, functions)
 	AddTouchEvent("Home.alrelin", function()
 		EventSequenceFunctions.GetInstance():ExcuteShowAlrelinMenuRequest()
 	end, area[1], area[2], area[3], area[4])
+	-- Alrelin's free tweet button beside her speech bubble (UI units, over her head); a tweet from it
+	-- counts for the event's tweet bonus.
+	EventSequenceFunctions.GetInstance():ExecuteOpenFreeTweetButton(0, 5)
 	return true
 end
 

@@ -68,6 +68,13 @@ Master = {
 	invitePresentBonusItemID = "Bonus_Invite",
 	thanksPresentBonusItemIDPrefix = "Bonus_Thanks_",
 
+	-- Tweet bonus: BonusItem master IDs as "Type|ID|weight"; the first bonus and every n-th one is the onigiri.
+	isEnabledTweetBonusPresent = true,
+	tweetBonusPresentInterval = 43200,
+	tweetBonusPresentOnigiriCount = 30,
+	tweetBonusPresentOnigiriTimeInfo = "Item|Bonus_Tweet",
+	tweetBonusPresentInfos = { "Item|Bonus_Thanks_1|1" },
+
 	protectStealItemIDArray = { "ScrollSacred", "ScrollG2", "RingH2", "ScrollF2", "ScrollK2", "ScrollU" },
 
 	-- Events every dungeon whose ID contains the first field plays: "dungeonId|Init or Enter|event|from|to".

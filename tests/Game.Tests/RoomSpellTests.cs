@@ -1,0 +1,98 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Lock-dungeon scrolls and spells in the room, and the tweet bonus, each from the room's idle state as the
+	// player goes: the host's typed input, the views' own buttons.
+	public class RoomSpellTests
+	{
+		static string RoomSub(int depth)
+		{
+			return RoomMenuTests.RoomSub(depth);
+		}
+
+		// The save's scrolls in the lock-dungeon list (as a cleared lock dungeon leaves one, the scroll guide
+		// seen); its row is tapped into the detail.
+		static void OpenScroll(TestGame game)
+		{
+			SaveDataManager.GetInstance().PlayerParams.guide[DungeonSpellGuide.UseDungeonSpellKey] = 1;
+			RoomMenuTests.PressMainMenu(game, "LOCKDUNGEON");
+			Assert.True(game.FramesUntil(() => RoomSub(2) == "RoomMainMenuLockDungeonListState", 30));
+			game.Frames(5);
+			game.Command("send LimitedDungeon_Content(Clone) OnPress true");
+			game.Frames(1);
+			game.Command("send LimitedDungeon_Content(Clone) OnPress false");
+			Assert.True(game.FramesUntil(() => RoomSub(2) == "RoomMainMenuLockDungeonDetailState", 30));
+			game.Frames(30);
+		}
+
+		// Once the map bundle is in, a scroll's detail previews its floor; Yes creates its spell at the server's
+		// time and plays the spell event; the scroll's detail then shares the spell on Twitter, the stand-in
+		// keeps the post, and the first share of the day brings the tweet bonus (the onigiri); the shared
+		// scroll leaves the list.
+		[Fact]
+		public void AScrollsDetailCreatesItsSpellAndSharingItBringsTheTweetBonus()
+		{
+			using (TestGame game = RoomAlrelinTests.Room()) {
+				// The lock dungeon a cleared level-1 dungeon leaves, with the player's equipment.
+				EventSequenceFunctions.GetInstance().ExcuteGetLockDungeonID(1);
+				SaveDataManager.GetInstance().Flag.setVal("RoomEvent_201", "true");
+				OpenScroll(game);
+				Assert.NotNull(GameObject.Find("LimitedDungeonSpell(Clone)"));
+				Assert.DoesNotContain("Exception", game.log);
+
+				game.Command("send LimitedDungeonSpell(Clone) OnYes");
+				Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomIdleState", 300));
+				Assert.Contains("CreateSpellRequest createDate:", game.log);
+				Assert.Contains("RoomEvent.RoomEventSub_LockDungeon_Input: ", game.log);
+				string scroll = SaveDataManager.GetInstance().PlayerParams.lockDungeonList[0];
+				string[] fields = scroll.Split('|');
+				Assert.Equal(8, fields.Length);
+				Assert.True(Utility.IsSpellCodeValid(fields[6]) && Utility.IsLockDungeonSpellLengthValid(fields[6]));
+
+				OpenScroll(game);
+				game.Command("send LimitedDungeonSpell(Clone) OnTwitter");
+				Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitter(Clone)") != null, 60));
+				game.Frames(5);
+				game.Command("send postToTwitter(Clone) OnPostButtonClicked");
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 60));
+				Assert.Contains("[MSPTwitter] Post ", game.log);
+				Assert.Contains("/spell?t=tw&s=", game.log);
+				Assert.DoesNotContain("INVALID [JP] SPELL", game.log);
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => GameObject.Find("SystemWindow01(Clone)") == null));
+				Assert.True(game.FramesUntil(() => GameObject.Find("TwitterBonus(Clone)") != null && GameObject.Find("TwitterBonus(Clone)").activeSelf, 120));
+				Assert.Contains("AddReservedItemsThenSave: item=SpecialDrop_Onigiri(1)", game.log);
+				Assert.Equal(1, SaveDataManager.GetInstance().PlayerParams.tweetPresentReceiveCount);
+				Assert.True(game.PressUntil("send TwitterBonus(Clone) OnTouched", () => !RoomViewController.GetInstance().IsExistsTweetBonusPresentView()));
+
+				game.Frames(40);
+				game.Command("key Escape");
+				Assert.True(game.FramesUntil(() => RoomSub(2) == "RoomMainMenuLockDungeonListState", 30));
+				Assert.Empty(SaveDataManager.GetInstance().PlayerParams.lockDungeonList);
+			}
+		}
+
+		// The room's Lua opens Alrelin's free tweet button as the room is entered; a tweet from it brings the
+		// event's tweet bonus once the tweet bonus is open to the player (after room event 201).
+		[Fact]
+		public void AFreeTweetFromTheRoomBringsTheTweetBonus()
+		{
+			using (TestGame game = TestGame.BootToRoom()) {
+				game.Frames(5);
+				Assert.True(RoomViewController.GetInstance().freeTweetBtn.activeSelf);
+				SaveDataManager.GetInstance().Flag.setVal("RoomEvent_201", "true");
+				game.Command("send RoomViewController OnFreeTweetOpen");
+				Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitter(Clone)") != null, 60));
+				game.Frames(5);
+				game.Command("send postToTwitter(Clone) OnPostButtonClicked");
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 60));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => GameObject.Find("SystemWindow01(Clone)") == null));
+				Assert.True(game.FramesUntil(() => GameObject.Find("TwitterBonus(Clone)") != null && GameObject.Find("TwitterBonus(Clone)").activeSelf, 120));
+				Assert.True(SaveDataManager.GetInstance().PlayerParams.lastTweetPresentUnixTimeInfo.ContainsKey("Event"));
+				Assert.True(game.PressUntil("send TwitterBonus(Clone) OnTouched", () => !RoomViewController.GetInstance().IsExistsTweetBonusPresentView()));
+				Assert.Equal(1, SaveDataManager.GetInstance().PlayerParams.tweetPresentReceiveCount);
+			}
+		}
+	}
+}
