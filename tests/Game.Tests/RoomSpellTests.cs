@@ -94,5 +94,30 @@ namespace Game.Tests
 				Assert.Equal(1, SaveDataManager.GetInstance().PlayerParams.tweetPresentReceiveCount);
 			}
 		}
+
+		// A spell a friend made and shared (made by the plug-in on another device, not used here) typed into the
+		// spell form, once the room's events run (downloads on): it passes the form's checks and the server's
+		// master update, unlocks its dungeon (the lock dungeon history gains it, the spell is used up on this
+		// device) and the spell event plays into idle.
+		[Fact]
+		public void AValidSpellTypedInUnlocksItsDungeon()
+		{
+			using (TestGame game = RoomAlrelinTests.Room()) {
+				string spell = InAppPurchasePlugin.CreateGiftSpell(RegionInfo.Region, 112, 1, (int)PlayerParamsManager.GetInstance().GetServerTime());
+				RoomMenuTests.PressMainMenu(game, "LOCKDUNGEON");
+				Assert.True(game.FramesUntil(() => RoomSub(2) == "RoomMainMenuLockDungeonListState", 30));
+				game.Frames(5);
+				game.Command("send LimitedDungeonSelect(Clone) OnSpell");
+				Assert.True(game.FramesUntil(() => RoomSub(2) == "RoomMainMenuLockDungeonInputSpellState", 30));
+				game.Frames(5);
+				game.Command("send EnterSpellMenu(Clone) SetSpell " + spell);
+				game.Command("send EnterSpellMenu(Clone) OnOk");
+				Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomPlayPlayableEventState", 300));
+				Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomIdleState", 300));
+				Assert.Contains("RoomEvent.RoomEventSub_LockDungeon_Input: " + spell, game.log);
+				Assert.Equal(1, LockDungeonHistoryMasterManager.GetInstance().GetUnlockDungeonCount(112, -1));
+				Assert.NotEqual(0, InAppPurchasePlugin.VerifyGiftSpell(RegionInfo.Region, spell));
+			}
+		}
 	}
 }
