@@ -25,6 +25,13 @@ public class GameFloorStartState : StateMachine
 			MelteRen.GetInstance().ChangeFloor(PlayerParamsManager.GetInstance().dungeonID, player.floor);
 		}
 
+		// 読み込みで隠したプレイヤーを出す（フロア開始時は退場の逆に登場アニメ）
+		GameViewController.GetInstance().GetPlayerView().SetActiveSprite(true);
+		if (isPlayFloorStart)
+		{
+			GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.Enter, null, true);
+		}
+
 		gameState.PlayCurrentFloorBGM();
 
 		// ワープの演出が残っていれば明ける
