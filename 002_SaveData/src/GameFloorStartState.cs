@@ -25,6 +25,14 @@ public class GameFloorStartState : StateMachine
 			MelteRen.GetInstance().ChangeFloor(PlayerParamsManager.GetInstance().dungeonID, player.floor);
 		}
 
+		// LoadFloorで隠したプレイヤーを出す（開始演出では入場アニメーション）
+		PlayerView playerView = GameViewController.GetInstance().GetPlayerView();
+		playerView.SetActiveSprite(true);
+		if (isPlayFloorStart)
+		{
+			playerView.PlayAnimation(PlayerView.eAnim.Enter, null, true);
+		}
+
 		gameState.PlayCurrentFloorBGM();
 
 		// ワープの演出が残っていれば明ける

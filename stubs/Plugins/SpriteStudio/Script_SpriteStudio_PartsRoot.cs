@@ -39,6 +39,9 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
 	// The data comes with the object's prefab, which is blank: a blank one-frame animation stands in for each name asked.
 	public int AnimationGetIndexNo(string name)
 	{
+		if (string.IsNullOrEmpty(name)) {
+			return -1;
+		}
 		AnimationInformationPlay[] list = SpriteStudioDataReferenced.ListInformationAnimation;
 		for (int i = 0; i < list.Length; i++) {
 			if (list[i].Name == name) {
