@@ -25,11 +25,12 @@ public class GameFloorStartState : StateMachine
 			MelteRen.GetInstance().ChangeFloor(PlayerParamsManager.GetInstance().dungeonID, player.floor);
 		}
 
-		// 読み込みで隠したプレイヤーを出す（フロア開始時は退場の逆に登場アニメ）
-		GameViewController.GetInstance().GetPlayerView().SetActiveSprite(true);
+		// LoadFloorで隠したプレイヤーを出す（開始演出では入場アニメーション）
+		PlayerView playerView = GameViewController.GetInstance().GetPlayerView();
+		playerView.SetActiveSprite(true);
 		if (isPlayFloorStart)
 		{
-			GameViewController.GetInstance().GetPlayerView().PlayAnimation(PlayerView.eAnim.Enter, null, true);
+			playerView.PlayAnimation(PlayerView.eAnim.Enter, null, true);
 		}
 
 		gameState.PlayCurrentFloorBGM();
