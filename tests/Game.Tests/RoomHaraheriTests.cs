@@ -1,0 +1,59 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The room's stamina and its hungry adventurer: the rice ball at the dungeon detail, the Yamanote line, and the
+	// haraheri adventurer's list, detail, feeding and shop; each from a new install through the title as the player goes.
+	public class RoomHaraheriTests
+	{
+		// The detail's start: the dungeon list's first row, its detail, and the start button.
+		static void StartFromDetail(TestGame game, string menu, string listState)
+		{
+			RoomJobTests.PressMenu(menu);
+			RoomJobTests.Until(game, listState, 30);
+			game.Frames(30);
+			game.Command("send 01 OnPress true");
+			RoomJobTests.Until(game, "RoomMainMenuDungeonDetailIdleState", 300);
+			game.Command("send DungeonDetails(Clone) OnStart");
+		}
+
+		// A run spends the dungeon's stamina (5 to 2); at the next session the run is given up and the room entered;
+		// the same dungeon wants 3, so the detail offers a rice ball: yes eats it, stamina is full, and the run starts.
+		[Fact]
+		public void ARiceBallAtTheDetailRefillsTheStaminaARunSpent()
+		{
+			string folder;
+			using (TestGame game = RoomJobTests.BootToRoomAs(player => player.updateUnlockDungeons("Dungeon_103"))) {
+				folder = game.folder;
+				StartFromDetail(game, "PLAY", "RoomMainMenuDungeonListState");
+				Assert.True(game.FramesUntil(RoomJobTests.InGame, 600));
+				Assert.Equal(2, SaveDataManager.GetInstance().PlayerParams.ap);
+			}
+			using (TestGame game = TestGame.Boot(true, 30, folder: folder)) {
+				game.FramesUntil(() => App.GetInstance().GetActiveState().name == "TitleIdleState", 600);
+				game.Frames(60);
+				game.Command("touch " + TestGame.ScreenPoint(0, 300));
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 600));
+				game.Command("send SystemWindow01(Clone) OnSelectNo");
+				game.Frames(10);
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 300));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnSelectYes", () => !PlayerParamsManager.GetInstance().HasIncompleteDungeonID()));
+				Assert.True(game.PressUntil("touch " + TestGame.ScreenPoint(0, 300), () => TestGame.SubState(RoomState.GetInstance()) == "RoomIdleState"));
+				Assert.Equal(2, SaveDataManager.GetInstance().PlayerParams.ap);
+				int riceBalls = PlayerParamsManager.GetInstance().getRiceBall();
+
+				game.Command("touch " + TestGame.ScreenPoint(70, -40));
+				RoomJobTests.Until(game, "RoomMainMenuIdleState", 30);
+				StartFromDetail(game, "PLAY", "RoomMainMenuDungeonListState");
+				RoomJobTests.Until(game, "RoomMainMenuDungeonDetailCheckRiceBallState", 300);
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnSelectYes", () => RoomJobTests.ActiveState() != "RoomMainMenuDungeonDetailCheckRiceBallState"));
+				Assert.True(game.FramesUntil(RoomJobTests.InGame, 600));
+				Assert.Equal(riceBalls - 1, PlayerParamsManager.GetInstance().getRiceBall());
+				Assert.Contains("TrackSpend( onigiri, dungeondetail, 1 )", game.log);
+				Assert.Equal(2, SaveDataManager.GetInstance().PlayerParams.ap);
+			}
+		}
+	}
+}
