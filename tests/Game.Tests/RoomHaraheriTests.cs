@@ -55,5 +55,38 @@ namespace Game.Tests
 				Assert.Equal(2, SaveDataManager.GetInstance().PlayerParams.ap);
 			}
 		}
+
+		// The Yamanote line, once its event has opened it (the line's dungeon and its menu function): its list shows the
+		// released station, the detail opens, and the start hands over to the game state.
+		[Fact]
+		public void YamanoteLineOpensItsDetailAndStarts()
+		{
+			using (TestGame game = RoomJobTests.BootToRoomAs(player => {
+				EventSequenceFunctions.GetInstance().ExecuteUpdateUnlockKingDevilDungeons("Dungeon_Yamanote_Shibuya");
+				EventSequenceFunctions.GetInstance().ExecuteUpdateUnlockAlrelinFunctions("AlrelinFunction_010");
+			})) {
+				StartFromDetail(game, "KINGDEVIL", "RoomMainMenuYamanoteDungeonListState");
+				Assert.True(game.FramesUntil(RoomJobTests.InGame, 600));
+				Assert.Equal("Dungeon_Yamanote_Shibuya", SaveDataManager.GetInstance().PlayerParams.currentDungeonID);
+				Assert.Contains("TrackEvent( dungeon_yamanote_1, Shibuya )", game.log);
+			}
+		}
+
+		// Every unlocked dungeon has a row in the list, each shown (the list hides rows outside its clip) and each
+		// opening its own detail.
+		[Fact]
+		public void EveryListedDungeonRowIsShown()
+		{
+			using (TestGame game = RoomJobTests.BootToRoomAs(player => { player.updateUnlockDungeons("Dungeon_101"); player.updateUnlockDungeons("Dungeon_103"); })) {
+				RoomJobTests.PressMenu("PLAY");
+				RoomJobTests.Until(game, "RoomMainMenuDungeonListState", 30);
+				game.Frames(30);
+				// The rows are named from the last built down: the first dungeon's row is 02, the second's 01.
+				Assert.NotNull(GameObject.Find("01"));
+				game.Command("send 01 OnPress true");
+				RoomJobTests.Until(game, "RoomMainMenuDungeonDetailIdleState", 300);
+				Assert.Equal("Dungeon_103", RoomState.GetInstance().onSelectedDungeonInfo.id);
+			}
+		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIGrid: lays its active children out in a column of cells.
+// Stand-in for NGUI's UIGrid: lays its active children out in a column of cells, in name order when sorted.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,6 +32,9 @@ public class UIGrid : MonoBehaviour
 			if (child.gameObject.activeSelf) {
 				children.Add(child);
 			}
+		}
+		if (sorted) {
+			children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		}
 		for (int i = 0; i < children.Count; i++) {
 			Vector3 pos = children[i].localPosition;

@@ -68,6 +68,9 @@ Master = {
 	invitePresentBonusItemID = "Bonus_Invite",
 	thanksPresentBonusItemIDPrefix = "Bonus_Thanks_",
 
+	-- Yamanote line stations whose dungeons are open (the part of the ID after Dungeon_Yamanote_).
+	releaseYamanoteDungeonKeys = { "Shibuya" },
+
 	protectStealItemIDArray = { "ScrollSacred", "ScrollG2", "RingH2", "ScrollF2", "ScrollK2", "ScrollU" },
 
 	-- Events every dungeon whose ID contains the first field plays: "dungeonId|Init or Enter|event|from|to".
