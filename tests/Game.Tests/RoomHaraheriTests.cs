@@ -88,5 +88,67 @@ namespace Game.Tests
 				Assert.Equal("Dungeon_103", RoomState.GetInstance().onSelectedDungeonInfo.id);
 			}
 		}
+
+		// Taps whatever message is up until the condition holds.
+		static bool TapMessagesUntil(TestGame game, Func<bool> done)
+		{
+			for (int i = 0; i < 300 && !done(); i++) {
+				game.Frames(5);
+				if (GameObject.Find("SystemWindow01(Clone)") != null) {
+					game.Command("send SystemWindow01(Clone) OnTapArea");
+				}
+			}
+			return done();
+		}
+
+		// The hungry adventurer, once an event has brought him (his unlock) and at level 5 (the menu's unlock): the list
+		// opens his detail after his walk-in; feeding him a rice ball sends him on his expedition, whose boxes and gold
+		// are the player's and which levels him up; with no rice ball left, the start offers the rice-ball shop, whose
+		// close returns to the detail; cancel walks him out to the list.
+		[Fact]
+		public void HaraheriAdventurerIsFedGoesOnHisExpeditionAndOffersTheShop()
+		{
+			const string sato = "HaraheriAdventurer_Sato";
+			using (TestGame game = RoomJobTests.BootToRoomAs(player => EventSequenceFunctions.GetInstance().ExecuteUpdateUnlockHaraheriAdventurers(sato))) {
+				SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
+				int gold = player.gp;
+				int items = player.getUserItemNum();
+				Assert.Equal(1, PlayerParamsManager.GetInstance().getRiceBall());
+				RoomJobTests.PressMenu("HARAHERI");
+				RoomJobTests.Until(game, "RoomMainMenuHaraheriAdventurerListState", 30);
+				game.Frames(30);
+				// The list's only row is its button template (the rows share its name).
+				foreach (TowerSelectBtns row in RoomViewController.GetInstance().GetDungeonListView().GetComponentsInChildren<TowerSelectBtns>(true)) {
+					if (row.id == sato) {
+						row.OnPress(true);
+					}
+				}
+				Assert.True(TapMessagesUntil(game, () => RoomJobTests.ActiveState() == "RoomMainMenuHaraheriAdventurerDetailIdleState"));
+				game.Frames(30);
+
+				game.Command("send HungryAdventurer(Clone) OnStart");
+				RoomJobTests.Until(game, "RoomMainMenuHaraheriAdventurerDetailCheckRiceBallState", 30);
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				Assert.True(TapMessagesUntil(game, () => {
+					game.Command("send HungryAdventurer(Clone) OnTapArea");
+					return RoomJobTests.ActiveState() == "RoomMainMenuHaraheriAdventurerDetailIdleState";
+				}));
+				Assert.Equal(0, PlayerParamsManager.GetInstance().getRiceBall());
+				Assert.Equal(2, player.getHaraheriAdventurerLevel(sato));
+				Assert.True(player.gp >= gold + 5);
+				Assert.True(player.getUserItemNum() > items);
+
+				game.Frames(30);
+				game.Command("send HungryAdventurer(Clone) OnStart");
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnSelectYes", () => RoomJobTests.ActiveState() != "RoomMainMenuHaraheriAdventurerDetailIdleState"));
+				Assert.True(game.FramesUntil(() => RoomJobTests.ActiveState() == "RoomShopIdleState" || RoomJobTests.ActiveState() == "RoomMainMenuHaraheriAdventurerDetailShopIdleState", 600), RoomJobTests.ActiveState());
+				game.Frames(30);
+				game.Command("send Shop(Clone) OnClose");
+				RoomJobTests.Until(game, "RoomMainMenuHaraheriAdventurerDetailIdleState", 300);
+
+				game.Command("send HungryAdventurer(Clone) OnCancel");
+				Assert.True(TapMessagesUntil(game, () => RoomJobTests.ActiveState() == "RoomMainMenuHaraheriAdventurerListState"));
+			}
+		}
 	}
 }

@@ -97,9 +97,21 @@ function UpdateMenuOpenFlag(flag)
 	MenuOpenFlag = flag
 end
 
--- A talking actor (C#: CSharpEvent.AddVoiceEffect / message): its talk animation plays.
+-- A talking actor (C#: CSharpEvent.AddVoiceEffect / StartSerifWindow): its talk animation plays; with a message,
+-- the message window shows it, and when its text is out the actor takes its end animation. A tap closes the
+-- window, which ends the C# event's wait (ExcuteShowMessageWithActor).
+EventSequence_MsgComplete = EventSequence_MsgComplete or {}
+
 function SetKutipackVoiceForCSharp(actorName, animTalk, animEnd, message, emotion, position)
 	if actorName ~= nil and animTalk ~= nil then
 		ActorManager.GetInstance():PlayAnimation(actorName, animTalk, "false")
+	end
+	if message ~= nil then
+		EventSequence_MsgComplete.OnMsgComplete = function()
+			if actorName ~= nil and animEnd ~= nil then
+				ActorManager.GetInstance():PlayAnimation(actorName, animEnd, "true")
+			end
+		end
+		EventSequenceFunctions.GetInstance():ExcuteShowMessageWithActor("CSharpEvent", { "message", message, "position", position or "bottom" })
 	end
 end
