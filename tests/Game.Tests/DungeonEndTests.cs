@@ -31,7 +31,7 @@ namespace Game.Tests
 		}
 
 		// A boot on the data of a paused run: the title's start asks to go back to the dungeon.
-		static TestGame RebootToResumeDialog(string folder)
+		internal static TestGame RebootToResumeDialog(string folder)
 		{
 			TestGame game = TestGame.Boot(true, 30, folder: folder);
 			game.FramesUntil(() => App.GetInstance().GetActiveState().name == "TitleIdleState", 600);

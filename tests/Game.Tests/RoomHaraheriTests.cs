@@ -31,11 +31,7 @@ namespace Game.Tests
 				Assert.True(game.FramesUntil(RoomJobTests.InGame, 600));
 				Assert.Equal(2, SaveDataManager.GetInstance().PlayerParams.ap);
 			}
-			using (TestGame game = TestGame.Boot(true, 30, folder: folder)) {
-				game.FramesUntil(() => App.GetInstance().GetActiveState().name == "TitleIdleState", 600);
-				game.Frames(60);
-				game.Command("touch " + TestGame.ScreenPoint(0, 300));
-				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 600));
+			using (TestGame game = DungeonEndTests.RebootToResumeDialog(folder)) {
 				game.Command("send SystemWindow01(Clone) OnSelectNo");
 				game.Frames(10);
 				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 300));
@@ -82,6 +78,7 @@ namespace Game.Tests
 				RoomJobTests.Until(game, "RoomMainMenuDungeonListState", 30);
 				game.Frames(30);
 				// The rows are named from the last built down: the first dungeon's row is 02, the second's 01.
+				Assert.NotNull(GameObject.Find("02"));
 				Assert.NotNull(GameObject.Find("01"));
 				game.Command("send 01 OnPress true");
 				RoomJobTests.Until(game, "RoomMainMenuDungeonDetailIdleState", 300);
