@@ -68,11 +68,9 @@ public class UserItemsManager
 	public List<MatchEquipmentData> GetMatchParams()
 	{
 		List<MatchEquipmentData> matchList = new List<MatchEquipmentData>();
-		List<string> equipedIDs = new List<string>();
-		foreach( InventryItemData item in InventryItemManager.GetInstance().GetEquipedItems() )
-		{
-			if( !string.IsNullOrEmpty( item.id ) ) equipedIDs.Add( item.id );
-		}
+		// 組み合わせは武器・盾・鎧・兜の装備欄で見る(GetEquipedItemsはダンジョンに持ち込むアイテム)
+		SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
+		List<string> equipedIDs = new List<string>{ player.weapon, player.shield, player.armor, player.helmet };
 
 		foreach( string id in equipedIDs )
 		{

@@ -23,6 +23,10 @@ namespace UnityEngine
 			clone.name = go.name + "(Clone)";
 			foreach (KeyValuePair<Component, Component> p in pairs) {
 				CopyFields(p.Key, p.Value, map);
+				Object parts;
+				if (p.Key is Transform && p.Key.gameObject.m_parts != null && map.TryGetValue(p.Key.gameObject.m_parts, out parts)) {
+					p.Value.gameObject.m_parts = (Transform)parts;
+				}
 			}
 			Transform t = clone.transform;
 			t.m_localPosition = position.HasValue ? position.Value : go.transform.position;

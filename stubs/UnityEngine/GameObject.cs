@@ -17,6 +17,8 @@ namespace UnityEngine
 		internal bool m_dontDestroyOnLoad;
 		// Made from a blank prefab or a blank scene object (see Blank); m_isAsset: a loaded prefab, not in the scene.
 		internal bool m_blank;
+		// Where the blank parts of this object's components are made, when a prefab description names a place (see Blank).
+		internal Transform m_parts;
 		internal bool m_isAsset;
 		int m_layer;
 		Transform m_transform;

@@ -120,7 +120,7 @@ namespace Game.Tests
 		}
 			// The room once a new save's first room event has turned the asset-bundle downloads on: its window is
 		// tapped, the game reloads and downloads them, and the title is tapped into the room again.
-		static TestGame Room()
+		internal static TestGame Room()
 		{
 			TestGame game = TestGame.BootToRoom();
 			game.Frames(5);

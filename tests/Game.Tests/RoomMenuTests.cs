@@ -98,7 +98,7 @@ namespace Game.Tests
 
 		// The main menu as at level 5: its functions unlock through the game's own unlock call, a tap on the
 		// desk opens it, and a function is pressed by its id.
-		static void PressMainMenu(TestGame game, string actionType)
+		internal static void PressMainMenu(TestGame game, string actionType)
 		{
 			SaveDataManager.GetInstance().PlayerParams.level = 5;
 			PlayerParamsManager.GetInstance().unlockAlrelinFunction();

@@ -1,0 +1,59 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The room's inventory jobs from the main menu (inventory, sell, enhance), as the player goes at level 5 past
+	// the first download turn-on. The player's things are the new save's starting equipment and what the game itself
+	// hands over; the list rows (one name for all) are reached by their page's path, first row first.
+	public class RoomInventoryTests
+	{
+		// The room once the downloads are on (RoomAlrelinTests), then the main menu's function at level 5 (RoomMenuTests).
+		static TestGame Menu(string actionType)
+		{
+			TestGame game = RoomAlrelinTests.Room();
+			RoomMenuTests.PressMainMenu(game, actionType);
+			return game;
+		}
+
+		// A tap on a row: NGUI presses and releases it.
+		static void TapRow(TestGame game, string page)
+		{
+			game.Command("send " + page + "/Grid/InventoryContent_Item(Clone) OnItemClick");
+			game.Command("send " + page + "/Grid/InventoryContent_Item(Clone) OnItemRelease");
+			game.Frames(10);
+		}
+
+		// The starting set is worn. Taking the sword off and putting it back on completes the set again: its event shows
+		// the set's view, whose close returns to the inventory; the first close of the inventory plays its room event
+		// and the room idles after it.
+		[Fact]
+		public void EquipTheSwordAgainCompletesTheSetAndItsEventPlays()
+		{
+			using (TestGame game = Menu("EQUIP")) {
+				RoomJobTests.Until(game, "RoomMainMenuInventoryIdleState", 30);
+				// The pages fill their rows a moment after they open.
+				game.Frames(30);
+				// A touch on the inventory takes its swipe guide away.
+				game.Command("touch " + TestGame.ScreenPoint(0, 0));
+				Assert.False(RoomViewController.GetInstance().IsGuideActive());
+				TapRow(game, "WeaponPanel");
+				Assert.Equal("Weapon_999", SaveDataManager.GetInstance().PlayerParams.weapon);
+				TapRow(game, "WeaponPanel");
+				Assert.Equal("Weapon_First", SaveDataManager.GetInstance().PlayerParams.weapon);
+				Assert.Contains("TrackEvent equip_set Match_First", game.log);
+				Assert.True(game.FramesUntil(() => EventSequenceFunctions.GetInstance().IsExistEquipmentSetView(), 60));
+				Assert.Equal("RoomMainMenuInventorySetEventState", RoomJobTests.ActiveState());
+				game.Command("send SetEquip_Front(Clone) OnClose");
+				RoomJobTests.Until(game, "RoomMainMenuInventoryIdleState", 30);
+
+				game.Command("send Inventory_New(Clone) OnClose");
+				Assert.True(game.FramesUntil(() => RoomJobTests.ActiveState() == "RoomPlayPlayableEventState", 30), RoomJobTests.ActiveState());
+				Assert.True(game.FramesUntil(() => RoomJobTests.ActiveState() == "RoomIdleState", 300), RoomJobTests.ActiveState());
+				Assert.Contains("cfuncname:RoomEvent.RoomEvent_106_INIT.OnEnter", game.log);
+				Assert.DoesNotContain("Exception", game.log);
+			}
+		}
+	}
+}
