@@ -55,5 +55,37 @@ namespace Game.Tests
 				Assert.DoesNotContain("Exception", game.log);
 			}
 		}
+
+		// The new save's potion is sold: nothing chosen, Sell asks nothing (the harmless mistake); chosen, Sell asks, yes
+		// pays its price and takes it; Close goes back to the main menu.
+		[Fact]
+		public void SellThePotionForItsPrice()
+		{
+			using (TestGame game = Menu("SELL")) {
+				RoomJobTests.Until(game, "RoomMainMenuSellState", 30);
+				game.Frames(30);
+				SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
+				int gp = player.gp;
+				game.Command("send Inventory_New(Clone) OnSell");
+				game.Frames(10);
+				Assert.Null(GameObject.Find("SystemWindow01(Clone)"));
+
+				TapRow(game, "ItemPanel");
+				game.Command("send Inventory_New(Clone) OnSell");
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				game.Frames(10);
+				Assert.Equal(gp + 10, player.gp);
+				Assert.Equal(0, EventSequenceFunctions.GetInstance().GetOwnedItemCount("PotionP"));
+
+				// The thanks are tapped away.
+				game.Command("send SkillDetailWindow(Clone) OnClick");
+				game.Frames(10);
+				game.Command("send Inventory_New(Clone) OnClose");
+				game.Frames(10);
+				RoomJobTests.Until(game, "RoomMainMenuIdleState", 30);
+				Assert.DoesNotContain("Exception", game.log);
+			}
+		}
 	}
 }
