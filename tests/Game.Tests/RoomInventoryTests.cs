@@ -87,5 +87,36 @@ namespace Game.Tests
 				Assert.DoesNotContain("Exception", game.log);
 			}
 		}
+
+		// A dungeon's gold ore enhances the sword: the sword is the base, the ore its material; yes pays the gold and
+		// takes the ore, the sword gains levels; the result is tapped through, and Close goes back to the main menu.
+		[Fact]
+		public void EnhanceTheSwordWithGoldOre()
+		{
+			using (TestGame game = RoomAlrelinTests.Room()) {
+				PlayerParamsManager.GetInstance().AddUserItem("Weapon_MaterialKin", PlayerParamsManager.GetInstance().GetActualItemID("Weapon_MaterialKin"), "0", SaveData.UserItem.eLogFrom.Dng.ToString());
+				RoomMenuTests.PressMainMenu(game, "ENHANCE");
+				RoomJobTests.Until(game, "RoomMainMenuEnhanceState", 30);
+				game.Frames(30);
+				SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
+				int gp = player.gp;
+				TapRow(game, "WeaponPanel");
+				Assert.Contains("EnhanceView AddBaseItem _bonusType:Sword itemID:Weapon_First", game.log);
+				// The ore is the item page's first row.
+				TapRow(game, "ItemPanel");
+				game.Command("send Inventory_New(Clone) OnEnhance");
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
+				Assert.True(player.gp < gp);
+				Assert.Equal(0, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_MaterialKin"));
+				Assert.True(InventryItemManager.GetInstance().GetUserItemsTableByCategory("Weapon", "Weapon_First", player.weaponActualID).EnhanceLevel > 0);
+
+				Assert.True(game.PressUntil("send EnhanceResultWindow(Clone) OnNextMessage", () => RoomViewController.GetInstance().GetEnhanceResultView() == null));
+				game.Command("send Inventory_New(Clone) OnClose");
+				RoomJobTests.Until(game, "RoomMainMenuIdleState", 30);
+				Assert.DoesNotContain("Exception", game.log);
+			}
+		}
 	}
 }
