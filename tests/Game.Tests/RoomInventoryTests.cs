@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The room's inventory jobs from the main menu (inventory, sell, enhance), as the player goes at level 5 past
+	// The room's inventory jobs from the main menu (inventory, sell, enhance and evolve), as the player goes at level 5 past
 	// the first download turn-on. The player's things are the new save's starting equipment and what the game itself
 	// hands over; the list rows (one name for all) are reached by their page's path, first row first.
 	public class RoomInventoryTests
@@ -88,13 +88,17 @@ namespace Game.Tests
 			}
 		}
 
-		// A dungeon's gold ore enhances the sword: the sword is the base, the ore its material; yes pays the gold and
-		// takes the ore, the sword gains levels; the result is tapped through, and Close goes back to the main menu.
+		// Three gold ores and some gold from a dungeon: two ores enhance the sword to its highest level (the sword the
+		// base, the ores its materials; yes pays the gold and takes them; the result is tapped through); the third evolves
+		// it into the second sword, worn in its place, through the evolution demo; Close goes back to the main menu.
 		[Fact]
-		public void EnhanceTheSwordWithGoldOre()
+		public void EnhanceTheSwordToItsHighestLevelThenEvolveIt()
 		{
 			using (TestGame game = RoomAlrelinTests.Room()) {
-				PlayerParamsManager.GetInstance().AddUserItem("Weapon_MaterialKin", PlayerParamsManager.GetInstance().GetActualItemID("Weapon_MaterialKin"), "0", SaveData.UserItem.eLogFrom.Dng.ToString());
+				for (int i = 0; i < 3; i++) {
+					PlayerParamsManager.GetInstance().AddUserItem("Weapon_MaterialKin", PlayerParamsManager.GetInstance().GetActualItemID("Weapon_MaterialKin"), "0", SaveData.UserItem.eLogFrom.Dng.ToString());
+				}
+				PlayerParamsManager.GetInstance().updateGp(200, SaveData.UserItem.eLogFrom.Dng.ToString());
 				RoomMenuTests.PressMainMenu(game, "ENHANCE");
 				RoomJobTests.Until(game, "RoomMainMenuEnhanceState", 30);
 				game.Frames(30);
@@ -102,21 +106,48 @@ namespace Game.Tests
 				int gp = player.gp;
 				TapRow(game, "WeaponPanel");
 				Assert.Contains("EnhanceView AddBaseItem _bonusType:Sword itemID:Weapon_First", game.log);
-				// The ore is the item page's first row.
-				TapRow(game, "ItemPanel");
+				// The ores are the item page's first rows (one name for all: each is tapped as NGUI taps it).
+				InventoryItemViewBtns[] ores = Rows("ItemPanel");
+				Tap(game, ores[0]);
+				Tap(game, ores[1]);
 				game.Command("send Inventory_New(Clone) OnEnhance");
 				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
 				game.Command("send SystemWindow01(Clone) OnSelectYes");
 				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
 				Assert.True(player.gp < gp);
-				Assert.Equal(0, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_MaterialKin"));
-				Assert.True(InventryItemManager.GetInstance().GetUserItemsTableByCategory("Weapon", "Weapon_First", player.weaponActualID).EnhanceLevel > 0);
-
+				Assert.Equal(1, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_MaterialKin"));
+				Assert.Equal(5, InventryItemManager.GetInstance().GetUserItemsTableByCategory("Weapon", "Weapon_First", player.weaponActualID).EnhanceLevel);
 				Assert.True(game.PressUntil("send EnhanceResultWindow(Clone) OnNextMessage", () => RoomViewController.GetInstance().GetEnhanceResultView() == null));
+
+				// At its highest level the sword is the evolution's base; the ore left is its material.
+				gp = player.gp;
+				TapRow(game, "WeaponPanel");
+				TapRow(game, "WeaponPanel");
+				game.Command("send Inventory_New(Clone) OnEnhance");
+				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
+				Assert.Contains("cfuncname:EquipmentEvent.Demo_Evolution.OnEnter", game.log);
+				Assert.Equal("Weapon_Second", player.weapon);
+				Assert.True(player.gp < gp);
+				Assert.Equal(0, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_MaterialKin"));
+				Assert.True(game.PressUntil("send EnhanceResultWindow(Clone) OnNextMessage", () => RoomViewController.GetInstance().GetEnhanceResultView() == null));
+
 				game.Command("send Inventory_New(Clone) OnClose");
 				RoomJobTests.Until(game, "RoomMainMenuIdleState", 30);
 				Assert.DoesNotContain("Exception", game.log);
 			}
+		}
+
+		// A tap on a row that shares its name with the others: NGUI presses and releases it.
+		static void Tap(TestGame game, InventoryItemViewBtns row)
+		{
+			row.OnItemClick();
+			row.OnItemRelease();
+			game.Frames(10);
+		}
+
+		static InventoryItemViewBtns[] Rows(string page)
+		{
+			return Array.FindAll(GameObject.Find("Inventory_New(Clone)").transform.Find("Pages/" + page + "/Grid").GetComponentsInChildren<InventoryItemViewBtns>(), row => row.id != "");
 		}
 	}
 }

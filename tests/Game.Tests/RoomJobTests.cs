@@ -9,7 +9,7 @@ namespace Game.Tests
 	// tap to start; the rest is the player's input: touches, and taps sent to the buttons as NGUI sends them.
 	public class RoomJobTests
 	{
-		internal static TestGame BootToRoomAs(Action<SaveData.PlayerParams> save)
+		static TestGame BootToRoomAs(Action<SaveData.PlayerParams> save)
 		{
 			TestGame game = TestGame.BootToTitle();
 			SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
@@ -32,7 +32,7 @@ namespace Game.Tests
 		}
 
 		// The main menu's button for a job (its buttons share one name, so it is found by its job).
-		internal static void PressMenu(string id)
+		static void PressMenu(string id)
 		{
 			foreach (MainMenuBtns button in RoomViewController.GetInstance().GetMainMenuWindowView().GetComponentsInChildren<MainMenuBtns>()) {
 				if (button.id == id) {
@@ -45,7 +45,7 @@ namespace Game.Tests
 
 		// A tap on a list cell that measures its own touch: NGUI presses it while the finger is down and releases
 		// it when the finger is lifted.
-		internal static void Tap(TestGame game, string path)
+		static void Tap(TestGame game, string path)
 		{
 			Vector2 point = new Vector2(Screen.width / 2f, Screen.height / 2f);
 			PlayerLoop.QueueTouches(new[] {
