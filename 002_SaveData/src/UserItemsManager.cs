@@ -27,7 +27,17 @@ public class UserItemsManager
 		bool isTwoHanded = false;
 		List<string> skillIDList = new List<string>();
 
-		foreach( InventryItemData item in InventryItemManager.GetInstance().GetEquipedItems() )
+		// 能力値は武器・盾・鎧・兜の装備欄で見る(GetEquipedItemsはダンジョンに持ち込むアイテム)
+		SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
+		List<InventryItemData> worn = new List<InventryItemData>();
+		foreach( string[] slot in new string[][] { new string[]{ player.weapon, player.weaponActualID }, new string[]{ player.shield, player.shieldActualID }, new string[]{ player.armor, player.armorActualID }, new string[]{ player.helmet, player.helmetActualID } } )
+		{
+			InventryItemData data = new InventryItemData();
+			data.id = slot[0];
+			data.actualID = slot[1];
+			worn.Add( data );
+		}
+		foreach( InventryItemData item in worn )
 		{
 			if( string.IsNullOrEmpty( item.id ) ) continue;
 			// アイテムIDの先頭がカテゴリ（例: "Weapon_xxx"）
