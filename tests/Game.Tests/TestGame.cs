@@ -30,7 +30,8 @@ namespace Game.Tests
 			get { return m_log.ToString(); }
 		}
 
-		// serverData: the server's data folder of an earlier boot (its data transfers), else its own;
+		// serverData: the server's data folder of an earlier boot (its data transfers), else its own (its country
+		// from GAME_SERVER_COUNTRY as the server's own start reads it);
 		// serverContent: content other than the shipped one; folder: an earlier boot's folder, to start again on its data.
 		public static TestGame Boot(bool withServer, int frames, string serverData = null, string serverContent = null, string folder = null)
 		{
@@ -40,7 +41,7 @@ namespace Game.Tests
 				probe.Start();
 				string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
 				probe.Stop();
-				game.m_server = GameServer.Server.Start(url, serverData ?? Path.Combine(game.folder, "server"), contentFolder: serverContent);
+				game.m_server = GameServer.Server.Start(url, serverData ?? Path.Combine(game.folder, "server"), Environment.GetEnvironmentVariable("GAME_SERVER_COUNTRY") ?? "JP", contentFolder: serverContent);
 				Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
 			}
 			Console.SetOut(game.m_log);
