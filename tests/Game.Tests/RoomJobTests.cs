@@ -83,7 +83,7 @@ namespace Game.Tests
 		{
 			using (TestGame game = TestGame.BootToRoom()) {
 				OpenMainMenu(game);
-				game.Command("send ScalableMenuWindow(Clone)/menuBtn OnPress true");
+				game.Command("send ScalableMenuWindow(Clone)/gridObj/menuBtn OnPress true");
 				Assert.True(game.FramesUntil(InGame, 30));
 				Assert.Contains("@@@ ChangeLevel = Dungeon_101", game.log);
 				Assert.Equal("Dungeon_101", SaveDataManager.GetInstance().PlayerParams.currentDungeonID);
