@@ -35,7 +35,7 @@ namespace Game.Tests
 			game.Command("touch " + TestGame.ScreenPoint(70, -40));
 			game.FramesUntil(() => TestGame.SubState(RoomState.GetInstance().GetCurrentSubState()) == "RoomMainMenuIdleState", 30);
 			game.Frames(2);
-			game.Command("send ScalableMenuWindow(Clone)/menuBtn OnPress true");
+			game.Command("send ScalableMenuWindow(Clone)/gridObj/menuBtn OnPress true");
 			game.FramesUntil(() => GameState.GetInstance() != null && TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900);
 			return game;
 		}
