@@ -35,6 +35,5 @@ namespace Game.Tests
 				Assert.True(fourth.hasNewIcon);
 			}
 		}
-
 	}
 }
