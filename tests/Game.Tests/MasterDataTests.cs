@@ -14,7 +14,7 @@ namespace Game.Tests
 				// As TitleLoadMasterState.InitAfterLoadMaster does.
 				DungeonsMasterManager dungeons = DungeonsMasterManager.GetInstance();
 				dungeons.LoadDungeonsListData();
-				Assert.Equal(new[] { "Dungeon_101", "Dungeon_103", "Dungeon_EventSlime", "Type_01" }, dungeons.GetDungeonsListKeyArray());
+				Assert.Equal(new[] { "Dungeon_101", "Dungeon_103", "Dungeon_EventSlime", "Dungeon_Yamanote_Shibuya", "Type_01" }, dungeons.GetDungeonsListKeyArray());
 				Assert.True(dungeons.GetDungeonsListData("Dungeon_EventSlime").isEvent);
 				Assert.Equal(3, MonsterMasterManager.GetInstance().GetCollectionMonsterNum());
 				Assert.NotNull(ItemMasterManager.GetInstance().GetMasterData(PlayerParamsManager.ONIGIRI_ID));
