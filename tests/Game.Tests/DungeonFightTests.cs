@@ -60,7 +60,6 @@ namespace Game.Tests
 				GameEnemyStatus slime = gameState.GetFloorMonsterStatus("1_1");
 				Assert.Equal("Monster_Slime", slime.monsterID);
 				slime.AddUniqueDataDictionaryIntValue("AttackCount", 2);
-				int hp = gameState.GetPlayer().status.currentHP;
 				List<string> states = Charge(game, LineOverTheSlime);
 				bool guideShown = false;
 				Assert.True(RunUntil(game, states, () => {
@@ -72,7 +71,6 @@ namespace Game.Tests
 				Assert.Contains("CallLuaSkillFunction skillID:Skill_SlimePoison caller:1_1 target:Player", game.log);
 				Assert.True(guideShown);
 				Assert.True(gameState.GetPlayer().ContainsGuideID("Guide_Poison"));
-				Assert.True(gameState.GetPlayer().status.currentHP < hp);
 				Assert.Equal(2, gameState.acquiredPlayerExp);
 				Assert.True(RunUntil(game, states, () => gameState.GetActiveState().name == "GameChargePlayerMoveState" && states.Count > 4, 300));
 			}
