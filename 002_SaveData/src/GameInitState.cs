@@ -25,6 +25,7 @@ public class GameInitState : StateMachine
 		gameUIView.AddDungeonGuideView();
 		gameUIView.GetItemInventoryView().AddInventoryGuideView();
 		gameUIView.AddPerfectBonusStarView();
+		gameUIView.AddFloorPerfectClear();
 
 		viewController.AddGameBGRoot();
 		viewController.AddMapView();

@@ -14,7 +14,7 @@ namespace Game.Tests
 		static readonly string[] LineOverTheTrap = { "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4", "1/3", "0/3" };
 
 		// The finger from the start door over the tiles to the goal and off the screen.
-		static List<string> Charge(TestGame game, string[] tiles)
+		internal static List<string> Charge(TestGame game, string[] tiles)
 		{
 			game.Frames(30);
 			game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
@@ -31,7 +31,7 @@ namespace Game.Tests
 
 		// Runs the charge until the condition holds, taps a first-time guide away once it takes taps, and notes the
 		// run's active states in turn.
-		static bool RunUntil(TestGame game, List<string> states, Func<bool> done, int most)
+		internal static bool RunUntil(TestGame game, List<string> states, Func<bool> done, int most)
 		{
 			for (int i = 0; i < most && !done(); i++) {
 				game.Frames(1);

@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DungeonFloorTests
+	{
+		// The tutorial's second floor is the given map of the server's bundle; the first floor is passed by the
+		// game's own debug clear, then the second floor loads and takes the drag.
+		static TestGame BootToSecondFloor(string mapID)
+		{
+			TestGame game = DungeonRunTests.BootToRun();
+			DungeonsMasterManager.GetInstance().GetMasterData("Dungeon_101").floorInfoList[0].floorMapIDs[1] = mapID;
+			game.Frames(30);
+			game.Command("send GameState DebugFloorClear");
+			Assert.True(game.FramesUntil(() => GameState.GetInstance().GetPlayer().GetCurrentFloor() == 2 && TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900));
+			return game;
+		}
+
+		// The room's active sub-state.
+		static string RoomSub()
+		{
+			return RoomState.GetInstance() == null || RoomState.GetInstance().GetCurrentSubState() == null ? null : TestGame.SubState(RoomState.GetInstance());
+		}
+
+		// Perfect clear: a line over every tile of the floor fights the slime on it; with no tile left and no monster
+		// the goal brings the perfect clear: its bonus, the dungeon's perfect reward (an equipment) and, the floor
+		// being the last, the room with the big reward.
+		[Fact]
+		public void ALineOverEveryTileBeatingTheMonsterClearsTheFloorPerfectly()
+		{
+			using (TestGame game = BootToSecondFloor("Map_Floor_Perfect")) {
+				GameState gameState = GameState.GetInstance();
+				List<string> states = DungeonFightTests.Charge(game, new string[] { "3/0", "2/0", "1/0", "0/0", "0/1", "1/1", "2/1", "3/1", "4/1", "4/2", "3/2", "2/2", "1/2", "0/2", "0/3", "1/3", "2/3", "3/3", "4/3", "4/4", "3/4", "2/4", "1/4" });
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameFloorPerfectClearState"), 3000));
+				Assert.Contains("GameChargePlayerBattlePlayerAttackState", states);
+				Assert.True(game.FramesUntil(() => gameState.GetPlayer().perfectBonusCount == 1, 30));
+				for (int i = 0; i < 120 && RoomSub() == null; i++) {
+					if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
+						game.Command("send SystemWIndow01_Dungeon(Clone) OnTapArea");
+					}
+					game.Frames(10);
+				}
+				Assert.Contains("Weapon_MaterialKin-Bronze", gameState.GetPlayer().GetAcquisitionTreasureEquipmentList());
+				Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
+			}
+		}
+
+		// Escape: the line ends on the escape door; the run leaves with the middle reward as an escape.
+		[Fact]
+		public void TheEscapeDoorLeavesTheRunWithTheMiddleRewardAsAnEscape()
+		{
+			using (TestGame game = BootToSecondFloor("Map_Floor_Escape")) {
+				game.Frames(30);
+				game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
+				game.Frames(2);
+				foreach (string tile in new string[] { "4/1", "4/2", "4/3" }) {
+					game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
+					game.Frames(2);
+				}
+				game.Command("send 4/4/FloorObject_Goal(Clone) OnDragOver");
+				game.Frames(2);
+				game.Command("touch 500 500");
+				Assert.True(game.FramesUntil(() => GameState.GetInstance() == null || TestGame.SubState(GameState.GetInstance()) == "GameFloorEscapeState", 900));
+				Assert.True(game.FramesUntil(() => RoomSub() != null && RoomSub().StartsWith("RoomReward"), 600));
+				Assert.Equal("middlereward", RoomState.GetInstance().rewardType);
+				Assert.True(RoomState.GetInstance().isEscapeDungeon);
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 1200));
+			}
+		}
+
+		// An item in the run: a potion in the inventory, tapped while the drag waits, its window's Yes; the drag
+		// state uses it through its skill in Lua, the player's HP rises by the potion's hp and the use is counted.
+		[Fact]
+		public void APotionTappedInTheInventoryAndConfirmedHealsThePlayer()
+		{
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				GameState gameState = GameState.GetInstance();
+				gameState.GetPlayer().status.currentHP = 1;
+				gameState.AddInventoryItem("PotionP", ItemMasterManager.GetInstance().GetMasterData("PotionP").icon);
+				game.Frames(30);
+				Assert.Single(gameState.GetPlayer().GetInventoryItemInfoList());
+				// The floor's first-time guide takes its tap first.
+				Assert.True(game.PressUntil("send Guide(Clone)/_guideButtonMessage OnClick", () => !gameState.IsShowGuide()));
+				game.Command("send ItemWindow_Content(Clone)/buttonMessage OnClick");
+				Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnSelectYes", () => gameState.requestInventoryItemList.Count > 0));
+				Assert.True(game.FramesUntil(() => gameState.GetPlayer().status.currentHP == 11, 900));
+				Assert.True(game.FramesUntil(() => !GameSkillFunctions.GetInstance().IsActiveSkill() && gameState.requestInventoryItemList.Count == 0, 300));
+				// The potion breaks only by its master's break rate; one use is in its history.
+				Assert.Equal(1, gameState.GetPlayer().GetUseItemHistory(gameState.GetPlayer().GetInventoryItemInfoList()[0].actualItemID));
+				Assert.Contains("CallLuaSkillFunction skillID:Skill_ItemPotionP", game.log);
+				Assert.Equal("GameDragLineState", TestGame.SubState(gameState));
+			}
+		}
+	}
+}
