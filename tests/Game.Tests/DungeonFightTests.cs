@@ -10,7 +10,7 @@ namespace Game.Tests
 		// The tutorial's first floor (row/column): the start door at 4/0, slimes at 1/1 and 3/3, the spike trap at 1/3,
 		// the goal at 0/4.
 		static readonly string[] LineOverTheSlime = { "3/0", "2/0", "1/0", "1/1", "0/1", "0/2", "0/3" };
-		static readonly string[] LineOverBothSlimes = { "3/0", "2/0", "1/0", "1/1", "1/2", "2/2", "3/2", "3/3", "3/4", "2/4", "1/4" };
+		internal static readonly string[] LineOverBothSlimes = { "3/0", "2/0", "1/0", "1/1", "1/2", "2/2", "3/2", "3/3", "3/4", "2/4", "1/4" };
 		static readonly string[] LineOverTheTrap = { "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4", "1/3", "0/3" };
 
 		// The finger from the start door over the tiles to the goal and off the screen.

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -91,6 +92,78 @@ namespace Game.Tests
 				Assert.Equal(1, gameState.GetPlayer().GetUseItemHistory(gameState.GetPlayer().GetInventoryItemInfoList()[0].actualItemID));
 				Assert.Contains("CallLuaSkillFunction skillID:Skill_ItemPotionP", game.log);
 				Assert.Equal("GameDragLineState", TestGame.SubState(gameState));
+			}
+		}
+		// Death at 1 HP on the line over both slimes, up to the continue's first question.
+		static List<string> DieToTheContinue(TestGame game)
+		{
+			GameState.GetInstance().GetPlayer().status.currentHP = 1;
+			List<string> states = DungeonFightTests.Charge(game, DungeonFightTests.LineOverBothSlimes);
+			Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameContinueCheckResurrectionState"), 1500));
+			return states;
+		}
+
+		// Taps the continue's messages and answers its questions by the active state until the condition holds.
+		static bool AnswerUntil(TestGame game, List<string> states, Func<string, string> answer, Func<bool> done)
+		{
+			for (int i = 0; i < 90 && !done(); i++) {
+				string state = GameState.GetInstance().GetActiveState().name;
+				if (states[states.Count - 1] != state) {
+					states.Add(state);
+				}
+				// The shop's alerts come in the room's window, the run's messages in the dungeon's.
+				string window = GameObject.Find("SystemWIndow01_Dungeon(Clone)") != null ? "SystemWIndow01_Dungeon(Clone)" : "SystemWindow01(Clone)";
+				string command = DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null ? "send " + window + " OnTapArea" : answer(state);
+				if (command != null) {
+					game.Command(command);
+				}
+				game.Frames(20);
+			}
+			return done();
+		}
+
+		// Continue with a rice ball: the new player's rice ball is offered at death, Yes eats it (one fewer, its
+		// spend tracked), the player comes back with full HP and the charge goes on.
+		[Fact]
+		public void DeathWithARiceBallContinuesByEatingIt()
+		{
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				GameState gameState = GameState.GetInstance();
+				int riceBalls = PlayerParamsManager.GetInstance().getRiceBall();
+				Assert.True(riceBalls > 0);
+				List<string> states = DieToTheContinue(game);
+				Assert.True(AnswerUntil(game, states, state => state == "GameContinueCheckResurrectionState" ? "send SystemWIndow01_Dungeon(Clone) OnSelectYes" : null,
+					() => !GameState.GetInstance().GetActiveState().name.StartsWith("GameContinue")));
+				Assert.Contains("GameContinueEatRiceBallState", states);
+				Assert.Contains("GameContinueResurrectionState", states);
+				Assert.Equal(riceBalls - 1, PlayerParamsManager.GetInstance().getRiceBall());
+				Assert.Contains("TrackSpend( onigiri, continue, 1 )", game.log);
+				Assert.False(gameState.GetPlayer().status.IsDead());
+			}
+		}
+
+		// With no rice ball the continue offers the shop: the purchase ends unpaid (the billing stand-in cancels),
+		// the shop closes back to the offer, No and giving up end the run with the small reward.
+		[Fact]
+		public void DeathWithoutARiceBallOffersTheShopWhosePurchaseEndsUnpaid()
+		{
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				PlayerParamsManager.GetInstance().updateRiceBall(-PlayerParamsManager.GetInstance().getRiceBall(), false, SaveData.UserItem.eLogType.L.ToString(), SaveData.UserItem.eLogFrom.Con.ToString());
+				Assert.Equal(0, PlayerParamsManager.GetInstance().getRiceBall());
+				List<string> states = DieToTheContinue(game);
+				Assert.True(AnswerUntil(game, states, state => state == "GameContinueCheckRiceBallState" ? "send SystemWIndow01_Dungeon(Clone) OnSelectYes" : null,
+					() => GameState.GetInstance().GetActiveState().name == "GameContinueShopIdleState"));
+				game.Frames(30);
+				Assert.True(game.PressUntil("send 000 OnBuy", () => GameState.GetInstance().GetActiveState().name == "GameContinueShopPurchaseState"));
+				Assert.True(game.FramesUntil(() => game.log.Contains("purchase app.onigiri15ex: cancelled"), 300));
+				Assert.True(AnswerUntil(game, states, state => null, () => GameState.GetInstance().GetActiveState().name == "GameContinueShopIdleState"));
+				game.Command("send Shop(Clone) OnClose");
+				Assert.True(AnswerUntil(game, states, state => state == "GameContinueReCheckResurrectionState" ? "send SystemWIndow01_Dungeon(Clone) OnSelectYes" : "send SystemWIndow01_Dungeon(Clone) OnSelectNo",
+					() => GameState.GetInstance() == null || GameState.GetInstance().GetActiveState().name == "GameGameOverState"));
+				Assert.Contains("GameContinueCheckRiceBallState", states);
+				Assert.Equal(0, PlayerParamsManager.GetInstance().getRiceBall());
+				Assert.True(game.FramesUntil(() => RoomSub() != null && RoomSub().StartsWith("RoomReward"), 900));
+				Assert.Equal("smallreward", RoomState.GetInstance().rewardType);
 			}
 		}
 	}
