@@ -395,9 +395,10 @@ public partial class GameState : StateMachine
 		floorDesignSaveData = saveData;
 	}
 
+	/// <summary>フロアごとの見た目を既定に戻す（スキルは読み込み後いつでも書き込む）</summary>
 	public void ClearFloorDesignSaveData()
 	{
-		floorDesignSaveData = null;
+		floorDesignSaveData = new FloorDesignSaveData();
 	}
 
 	/// <summary>プレイヤーが立っているタイル</summary>

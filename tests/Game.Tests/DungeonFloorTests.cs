@@ -166,5 +166,55 @@ namespace Game.Tests
 				Assert.Equal("smallreward", RoomState.GetInstance().rewardType);
 			}
 		}
+		// Warp: a skill's warp request (as Lua makes it through the skill functions) takes the drag to the warp
+		// floor: the common master's warp map loads as a warp floor, the floor number kept.
+		[Fact]
+		public void AWarpRequestLoadsTheWarpFloor()
+		{
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				GameState gameState = GameState.GetInstance();
+				game.Frames(30);
+				MelteRen.GetInstance().luaContext.doString("GameSkillFunctions.GetInstance():WarpFloorRequest()");
+				List<string> states = new List<string>();
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameLoadMapState"), 600));
+				Assert.Contains("GameFloorWarpState", states);
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.GetActiveState().name == "GameDragLineState", 600));
+				Assert.Equal(MapLoader.eFloorType.Warp, gameState.GetPlayer().floorType);
+				Assert.Equal(1, gameState.GetPlayer().GetCurrentFloor());
+				Assert.Contains("Map_101_2", gameState.GetPlayer().GetReadFloorIDs());
+			}
+		}
+
+		// A special door: the line ends on it; the floor clears into the door's special floor, whose first floor
+		// (a floor set of the dungeon under the door's id, added to the tutorial's master here) loads.
+		[Fact]
+		public void TheSpecialDoorLeadsToItsSpecialFloor()
+		{
+			using (TestGame game = BootToSecondFloor("Map_Floor_Special")) {
+				DungeonsMasterData master = DungeonsMasterManager.GetInstance().GetMasterData("Dungeon_101");
+				FloorInfo special = (FloorInfo)typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(master.floorInfoList[0], null);
+				special.specialFloorID = "Special_101";
+				special.floorMapIDs = new string[] { "Map_101_1" };
+				master.floorInfoList.Add(special);
+				game.Frames(30);
+				game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
+				game.Frames(2);
+				foreach (string tile in new string[] { "4/1", "4/2", "4/3" }) {
+					game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
+					game.Frames(2);
+				}
+				game.Command("send 4/4/FloorObject_Goal(Clone) OnDragOver");
+				game.Frames(2);
+				game.Command("touch 500 500");
+				List<string> states = new List<string>();
+				GameState gameState = GameState.GetInstance();
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameLoadMapState"), 900));
+				Assert.Contains("GameFloorClearSpecialState", states);
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.GetActiveState().name == "GameDragLineState", 600));
+				Assert.Equal(MapLoader.eFloorType.Special, gameState.GetPlayer().floorType);
+				Assert.Equal("Special_101", gameState.GetPlayer().specialFloorID);
+				Assert.Equal(1, gameState.GetPlayer().GetCurrentFloor());
+			}
+		}
 	}
 }
