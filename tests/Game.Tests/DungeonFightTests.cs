@@ -119,15 +119,23 @@ namespace Game.Tests
 		public void DeathInADungeonWithFullRecoveryResurrectsForFree()
 		{
 			using (TestGame game = DungeonRunTests.BootToRun()) {
-				DungeonsMasterManager.GetInstance().GetMasterData("Dungeon_101").fullRecoveryByDead = "on";
-				GameState gameState = GameState.GetInstance();
-				gameState.GetPlayer().status.currentHP = 1;
-				List<string> states = Charge(game, LineOverBothSlimes);
-				Assert.True(RunUntil(game, states, () => states.Contains("GameContinueResurrectionState"), 1500));
-				Assert.Contains("GameContinueDeadAnimationState", states);
-				Assert.Contains("DungeonEvent.DungeonEventSub_HpFull", game.log);
-				Assert.Equal(gameState.GetPlayer().status.GetCurrentMaxHP(), gameState.GetPlayer().status.currentHP);
-				Assert.True(RunUntil(game, states, () => !gameState.GetActiveState().name.StartsWith("GameContinue"), 600));
+				// The master is an asset the process keeps for the next boots: the change is put back after the test.
+				DungeonsMasterData master = DungeonsMasterManager.GetInstance().GetMasterData("Dungeon_101");
+				string before = master.fullRecoveryByDead;
+				master.fullRecoveryByDead = "on";
+				try {
+					GameState gameState = GameState.GetInstance();
+					gameState.GetPlayer().status.currentHP = 1;
+					List<string> states = Charge(game, LineOverBothSlimes);
+					Assert.True(RunUntil(game, states, () => states.Contains("GameContinueResurrectionState"), 1500));
+					Assert.Contains("GameContinueDeadAnimationState", states);
+					Assert.Contains("DungeonEvent.DungeonEventSub_HpFull", game.log);
+					Assert.Equal(gameState.GetPlayer().status.GetCurrentMaxHP(), gameState.GetPlayer().status.currentHP);
+					Assert.True(RunUntil(game, states, () => !gameState.GetActiveState().name.StartsWith("GameContinue"), 600));
+				}
+				finally {
+					master.fullRecoveryByDead = before;
+				}
 			}
 		}
 

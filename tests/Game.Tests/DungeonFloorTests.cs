@@ -5,18 +5,46 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class DungeonFloorTests
+	public class DungeonFloorTests : IDisposable
 	{
+		// The master data are assets the process keeps from boot to boot: what a test changes is put back after it.
+		readonly List<Action> m_restore = new List<Action>();
+
+		public void Dispose()
+		{
+			foreach (Action restore in m_restore) {
+				restore();
+			}
+		}
+
 		// The tutorial's second floor is the given map of the server's bundle; the first floor is passed by the
 		// game's own debug clear, then the second floor loads and takes the drag.
-		static TestGame BootToSecondFloor(string mapID)
+		TestGame BootToSecondFloor(string mapID)
 		{
 			TestGame game = DungeonRunTests.BootToRun();
-			DungeonsMasterManager.GetInstance().GetMasterData("Dungeon_101").floorInfoList[0].floorMapIDs[1] = mapID;
+			string[] maps = DungeonsMasterManager.GetInstance().GetMasterData("Dungeon_101").floorInfoList[0].floorMapIDs;
+			string before = maps[1];
+			m_restore.Add(() => maps[1] = before);
+			maps[1] = mapID;
 			game.Frames(30);
 			game.Command("send GameState DebugFloorClear");
 			Assert.True(game.FramesUntil(() => GameState.GetInstance().GetPlayer().GetCurrentFloor() == 2 && TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900));
 			return game;
+		}
+
+		// The finger from the start door (4/0) along the bottom row to the door at its end (4/4) and off the screen.
+		static void DragAlongTheBottomToTheDoor(TestGame game)
+		{
+			game.Frames(30);
+			game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
+			game.Frames(2);
+			foreach (string tile in new string[] { "4/1", "4/2", "4/3" }) {
+				game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
+				game.Frames(2);
+			}
+			game.Command("send 4/4/FloorObject_Goal(Clone) OnDragOver");
+			game.Frames(2);
+			game.Command("touch 500 500");
 		}
 
 		// The room's active sub-state.
@@ -53,16 +81,7 @@ namespace Game.Tests
 		public void TheEscapeDoorLeavesTheRunWithTheMiddleRewardAsAnEscape()
 		{
 			using (TestGame game = BootToSecondFloor("Map_Floor_Escape")) {
-				game.Frames(30);
-				game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
-				game.Frames(2);
-				foreach (string tile in new string[] { "4/1", "4/2", "4/3" }) {
-					game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
-					game.Frames(2);
-				}
-				game.Command("send 4/4/FloorObject_Goal(Clone) OnDragOver");
-				game.Frames(2);
-				game.Command("touch 500 500");
+				DragAlongTheBottomToTheDoor(game);
 				Assert.True(game.FramesUntil(() => GameState.GetInstance() == null || TestGame.SubState(GameState.GetInstance()) == "GameFloorEscapeState", 900));
 				Assert.True(game.FramesUntil(() => RoomSub() != null && RoomSub().StartsWith("RoomReward"), 600));
 				Assert.Equal("middlereward", RoomState.GetInstance().rewardType);
@@ -196,16 +215,8 @@ namespace Game.Tests
 				special.specialFloorID = "Special_101";
 				special.floorMapIDs = new string[] { "Map_101_1" };
 				master.floorInfoList.Add(special);
-				game.Frames(30);
-				game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
-				game.Frames(2);
-				foreach (string tile in new string[] { "4/1", "4/2", "4/3" }) {
-					game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
-					game.Frames(2);
-				}
-				game.Command("send 4/4/FloorObject_Goal(Clone) OnDragOver");
-				game.Frames(2);
-				game.Command("touch 500 500");
+				m_restore.Add(() => master.floorInfoList.Remove(special));
+				DragAlongTheBottomToTheDoor(game);
 				List<string> states = new List<string>();
 				GameState gameState = GameState.GetInstance();
 				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameLoadMapState"), 900));
@@ -214,6 +225,22 @@ namespace Game.Tests
 				Assert.Equal(MapLoader.eFloorType.Special, gameState.GetPlayer().floorType);
 				Assert.Equal("Special_101", gameState.GetPlayer().specialFloorID);
 				Assert.Equal(1, gameState.GetPlayer().GetCurrentFloor());
+			}
+		}
+		// A skip door: the line ends on it; its number is the floor it leads to (here the floor it stands on, the
+		// tutorial having two), which loads anew as a normal floor.
+		[Fact]
+		public void TheSkipDoorLoadsTheFloorItNames()
+		{
+			using (TestGame game = BootToSecondFloor("Map_Floor_Skip")) {
+				GameState gameState = GameState.GetInstance();
+				DragAlongTheBottomToTheDoor(game);
+				List<string> states = new List<string>();
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameLoadMapState"), 900));
+				Assert.Contains("GameFloorSkipState", states);
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.GetActiveState().name == "GameDragLineState", 600));
+				Assert.Equal(2, gameState.GetPlayer().GetCurrentFloor());
+				Assert.Equal(MapLoader.eFloorType.Normal, gameState.GetPlayer().floorType);
 			}
 		}
 	}
