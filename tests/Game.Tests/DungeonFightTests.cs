@@ -10,11 +10,11 @@ namespace Game.Tests
 		// The tutorial's first floor (row/column): the start door at 4/0, slimes at 1/1 and 3/3, the spike trap at 1/3,
 		// the goal at 0/4.
 		static readonly string[] LineOverTheSlime = { "3/0", "2/0", "1/0", "1/1", "0/1", "0/2", "0/3" };
-		static readonly string[] LineOverBothSlimes = { "3/0", "2/0", "1/0", "1/1", "1/2", "2/2", "3/2", "3/3", "3/4", "2/4", "1/4" };
+		internal static readonly string[] LineOverBothSlimes = { "3/0", "2/0", "1/0", "1/1", "1/2", "2/2", "3/2", "3/3", "3/4", "2/4", "1/4" };
 		static readonly string[] LineOverTheTrap = { "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4", "1/3", "0/3" };
 
 		// The finger from the start door over the tiles to the goal and off the screen.
-		static List<string> Charge(TestGame game, string[] tiles)
+		internal static List<string> Charge(TestGame game, string[] tiles)
 		{
 			game.Frames(30);
 			game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
@@ -31,7 +31,7 @@ namespace Game.Tests
 
 		// Runs the charge until the condition holds, taps a first-time guide away once it takes taps, and notes the
 		// run's active states in turn.
-		static bool RunUntil(TestGame game, List<string> states, Func<bool> done, int most)
+		internal static bool RunUntil(TestGame game, List<string> states, Func<bool> done, int most)
 		{
 			for (int i = 0; i < most && !done(); i++) {
 				game.Frames(1);
@@ -117,15 +117,23 @@ namespace Game.Tests
 		public void DeathInADungeonWithFullRecoveryResurrectsForFree()
 		{
 			using (TestGame game = DungeonRunTests.BootToRun()) {
-				DungeonsMasterManager.GetInstance().GetMasterData("Dungeon_101").fullRecoveryByDead = "on";
-				GameState gameState = GameState.GetInstance();
-				gameState.GetPlayer().status.currentHP = 1;
-				List<string> states = Charge(game, LineOverBothSlimes);
-				Assert.True(RunUntil(game, states, () => states.Contains("GameContinueResurrectionState"), 1500));
-				Assert.Contains("GameContinueDeadAnimationState", states);
-				Assert.Contains("DungeonEvent.DungeonEventSub_HpFull", game.log);
-				Assert.Equal(gameState.GetPlayer().status.GetCurrentMaxHP(), gameState.GetPlayer().status.currentHP);
-				Assert.True(RunUntil(game, states, () => !gameState.GetActiveState().name.StartsWith("GameContinue"), 600));
+				// The master is an asset the process keeps for the next boots: the change is put back after the test.
+				DungeonsMasterData master = DungeonsMasterManager.GetInstance().GetMasterData("Dungeon_101");
+				string before = master.fullRecoveryByDead;
+				master.fullRecoveryByDead = "on";
+				try {
+					GameState gameState = GameState.GetInstance();
+					gameState.GetPlayer().status.currentHP = 1;
+					List<string> states = Charge(game, LineOverBothSlimes);
+					Assert.True(RunUntil(game, states, () => states.Contains("GameContinueResurrectionState"), 1500));
+					Assert.Contains("GameContinueDeadAnimationState", states);
+					Assert.Contains("DungeonEvent.DungeonEventSub_HpFull", game.log);
+					Assert.Equal(gameState.GetPlayer().status.GetCurrentMaxHP(), gameState.GetPlayer().status.currentHP);
+					Assert.True(RunUntil(game, states, () => !gameState.GetActiveState().name.StartsWith("GameContinue"), 600));
+				}
+				finally {
+					master.fullRecoveryByDead = before;
+				}
 			}
 		}
 
