@@ -137,6 +137,57 @@ namespace Game.Tests
 			}
 		}
 
+		// Two axes and two gold ores from a dungeon, the second axe found at its highest level: the ores enhance the first
+		// axe to its highest level; then it is the evolution's base and the second axe, the axe's legend material (which
+		// must be at its highest level too), evolves it into its legend form (the master's Weapon_Den row) through the
+		// evolution demo.
+		[Fact]
+		public void LegendWeaponEvolvesIntoItsLegendForm()
+		{
+			using (TestGame game = RoomAlrelinTests.Room()) {
+				foreach (string itemID in new string[] { "Weapon_Axe", "Weapon_Axe", "Weapon_MaterialKin", "Weapon_MaterialKin" }) {
+					PlayerParamsManager.GetInstance().AddUserItem(itemID, PlayerParamsManager.GetInstance().GetActualItemID(itemID), "0", SaveData.UserItem.eLogFrom.Dng.ToString());
+				}
+				PlayerParamsManager.GetInstance().updateGp(200, SaveData.UserItem.eLogFrom.Dng.ToString());
+				RoomMenuTests.PressMainMenu(game, "ENHANCE");
+				RoomJobTests.Until(game, "RoomMainMenuEnhanceState", 30);
+				game.Frames(30);
+				// The pages' rows are reused as they re-sort: each axe is found again by its own id.
+				InventoryItemViewBtns[] axes = Array.FindAll(Rows("WeaponPanel"), row => row.itemID == "Weapon_Axe");
+				string first = axes[0].id, second = axes[1].id;
+				InventryItemManager.GetInstance().GetUserItemsTable(null, second).EnhanceLevel = EquipmentsMasterManager.GetInstance().GetMasterData("Weapon_Axe").enhanceMaxLevel;
+				Func<string, InventoryItemViewBtns> axe = id => Array.Find(Rows("WeaponPanel"), row => row.id == id);
+				Tap(game, axe(first));
+				InventoryItemViewBtns[] ores = Rows("ItemPanel");
+				Tap(game, ores[0]);
+				Tap(game, ores[1]);
+				game.Command("send Inventory_New(Clone) OnEnhance");
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
+				Assert.True(game.PressUntil("send EnhanceResultWindow(Clone) OnNextMessage", () => RoomViewController.GetInstance().GetEnhanceResultView() == null));
+				Assert.Equal(5, InventryItemManager.GetInstance().GetUserItemsTable(null, first).EnhanceLevel);
+				// The page is opened afresh.
+				game.Command("send Inventory_New(Clone) OnClose");
+				RoomJobTests.Until(game, "RoomMainMenuIdleState", 30);
+				RoomMenuTests.PressMainMenu(game, "ENHANCE");
+				RoomJobTests.Until(game, "RoomMainMenuEnhanceState", 30);
+				game.Frames(30);
+
+				// At its highest level the first axe is the evolution's base; the page then lists the second as its legend material.
+				Tap(game, axe(first));
+				// The pool row now showing it was tapped before, and a tapped row takes back the scale it woke with (1 under the
+				// stand-ins, where its prefab isn't described), which the scroll list hides: it is found among the hidden rows too.
+				Tap(game, Array.Find(GameObject.Find("Inventory_New(Clone)").transform.Find("Pages/WeaponPanel/Grid").GetComponentsInChildren<InventoryItemViewBtns>(true), row => row.id == second));
+				game.Command("send Inventory_New(Clone) OnEnhance");
+				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
+				Assert.Contains("cfuncname:EquipmentEvent.Demo_Evolution.OnEnter", game.log);
+				Assert.Equal(1, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_DenAxe"));
+				Assert.Equal(0, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_Axe"));
+				Assert.DoesNotContain("Exception", game.log);
+			}
+		}
+
 		// A tap on a row that shares its name with the others: NGUI presses and releases it.
 		static void Tap(TestGame game, InventoryItemViewBtns row)
 		{
