@@ -106,14 +106,7 @@ namespace Game.Tests
 				int gp = player.gp;
 				TapRow(game, "WeaponPanel");
 				Assert.Contains("EnhanceView AddBaseItem _bonusType:Sword itemID:Weapon_First", game.log);
-				// The ores are the item page's first rows (one name for all: each is tapped as NGUI taps it).
-				InventoryItemViewBtns[] ores = Rows("ItemPanel");
-				Tap(game, ores[0]);
-				Tap(game, ores[1]);
-				game.Command("send Inventory_New(Clone) OnEnhance");
-				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
-				game.Command("send SystemWindow01(Clone) OnSelectYes");
-				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
+				EnhanceWithTwoOres(game);
 				Assert.True(player.gp < gp);
 				Assert.Equal(1, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_MaterialKin"));
 				Assert.Equal(5, InventryItemManager.GetInstance().GetUserItemsTableByCategory("Weapon", "Weapon_First", player.weaponActualID).EnhanceLevel);
@@ -158,13 +151,7 @@ namespace Game.Tests
 				InventryItemManager.GetInstance().GetUserItemsTable(null, second).EnhanceLevel = EquipmentsMasterManager.GetInstance().GetMasterData("Weapon_Axe").enhanceMaxLevel;
 				Func<string, InventoryItemViewBtns> axe = id => Array.Find(Rows("WeaponPanel"), row => row.id == id);
 				Tap(game, axe(first));
-				InventoryItemViewBtns[] ores = Rows("ItemPanel");
-				Tap(game, ores[0]);
-				Tap(game, ores[1]);
-				game.Command("send Inventory_New(Clone) OnEnhance");
-				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
-				game.Command("send SystemWindow01(Clone) OnSelectYes");
-				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
+				EnhanceWithTwoOres(game);
 				Assert.True(game.PressUntil("send EnhanceResultWindow(Clone) OnNextMessage", () => RoomViewController.GetInstance().GetEnhanceResultView() == null));
 				Assert.Equal(5, InventryItemManager.GetInstance().GetUserItemsTable(null, first).EnhanceLevel);
 				// The page is opened afresh.
@@ -189,6 +176,19 @@ namespace Game.Tests
 		}
 
 		// A tap on a row that shares its name with the others: NGUI presses and releases it.
+		// The first two ores (the item page's first rows, one name for all: each tapped as NGUI taps it) onto the
+		// chosen base, enhanced and confirmed: the result view opens.
+		static void EnhanceWithTwoOres(TestGame game)
+		{
+			InventoryItemViewBtns[] ores = Rows("ItemPanel");
+			Tap(game, ores[0]);
+			Tap(game, ores[1]);
+			game.Command("send Inventory_New(Clone) OnEnhance");
+			Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
+			game.Command("send SystemWindow01(Clone) OnSelectYes");
+			Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
+		}
+
 		static void Tap(TestGame game, InventoryItemViewBtns row)
 		{
 			row.OnItemClick();
