@@ -13,17 +13,17 @@ namespace Game.Tests
 		internal static readonly string[] LineOverBothSlimes = { "3/0", "2/0", "1/0", "1/1", "1/2", "2/2", "3/2", "3/3", "3/4", "2/4", "1/4" };
 		static readonly string[] LineOverTheTrap = { "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4", "1/3", "0/3" };
 
-		// The finger from the start door over the tiles to the goal and off the screen.
-		internal static List<string> Charge(TestGame game, string[] tiles)
+		// The finger from the start door over the tiles to the goal (or another door) and off the screen.
+		internal static List<string> Charge(TestGame game, string[] tiles, string start = "4/0", string door = "0/4")
 		{
 			game.Frames(30);
-			game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
+			game.Command("send " + start + "/FloorObject_Start(Clone) OnPress true");
 			game.Frames(2);
 			foreach (string tile in tiles) {
 				game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
 				game.Frames(2);
 			}
-			game.Command("send 0/4/FloorObject_Goal(Clone) OnDragOver");
+			game.Command("send " + door + "/FloorObject_Goal(Clone) OnDragOver");
 			game.Frames(2);
 			game.Command("touch 500 500");
 			return new List<string>();

@@ -5,46 +5,21 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class DungeonFloorTests : IDisposable
+	public class DungeonFloorTests
 	{
-		// The master data are assets the process keeps from boot to boot: what a test changes is put back after it.
-		readonly List<Action> m_restore = new List<Action>();
-
-		public void Dispose()
+		// The tutorial's second dungeon (Dungeon_103), the first being cleared: PLAY starts it on its first floor, with
+		// the start door at 4/2, the special door at 4/0, the skip door (to floor 3) at 4/4, a warp trap at 3/2 and the
+		// goal at 0/2.
+		static TestGame BootToTheSecondTutorialDungeon()
 		{
-			foreach (Action restore in m_restore) {
-				restore();
-			}
+			return DungeonRunTests.BootToRun(player => player.removeTutorialDungeon());
 		}
 
-		// The tutorial's second floor is the given map of the server's bundle; the first floor is passed by the
-		// game's own debug clear, then the second floor loads and takes the drag.
-		TestGame BootToSecondFloor(string mapID)
+		// Until the run takes the drag on the floor of the given kind and number.
+		static bool UntilFloor(TestGame game, List<string> states, MapLoader.eFloorType type, int floor)
 		{
-			TestGame game = DungeonRunTests.BootToRun();
-			string[] maps = DungeonsMasterManager.GetInstance().GetMasterData("Dungeon_101").floorInfoList[0].floorMapIDs;
-			string before = maps[1];
-			m_restore.Add(() => maps[1] = before);
-			maps[1] = mapID;
-			game.Frames(30);
-			game.Command("send GameState DebugFloorClear");
-			Assert.True(game.FramesUntil(() => GameState.GetInstance().GetPlayer().GetCurrentFloor() == 2 && TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900));
-			return game;
-		}
-
-		// The finger from the start door (4/0) along the bottom row to the door at its end (4/4) and off the screen.
-		static void DragAlongTheBottomToTheDoor(TestGame game)
-		{
-			game.Frames(30);
-			game.Command("send 4/0/FloorObject_Start(Clone) OnPress true");
-			game.Frames(2);
-			foreach (string tile in new string[] { "4/1", "4/2", "4/3" }) {
-				game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
-				game.Frames(2);
-			}
-			game.Command("send 4/4/FloorObject_Goal(Clone) OnDragOver");
-			game.Frames(2);
-			game.Command("touch 500 500");
+			GameState gameState = GameState.GetInstance();
+			return DungeonFightTests.RunUntil(game, states, () => gameState.GetPlayer().floorType == type && gameState.GetPlayer().GetCurrentFloor() == floor && gameState.GetActiveState().name == "GameDragLineState", 1500);
 		}
 
 		// The room's active sub-state.
@@ -53,35 +28,56 @@ namespace Game.Tests
 			return RoomState.GetInstance() == null || RoomState.GetInstance().GetCurrentSubState() == null ? null : TestGame.SubState(RoomState.GetInstance());
 		}
 
-		// Perfect clear: a line over every tile of the floor fights the slime on it; with no tile left and no monster
-		// the goal brings the perfect clear: its bonus, the dungeon's perfect reward (an equipment) and, the floor
-		// being the last, the room with the big reward.
+		// Perfect clear: on Dungeon_103's second floor (reached by the game's own debug clear of the first) a line over
+		// every tile fights the slime on it; with no tile left and no monster the goal brings the perfect clear: its
+		// bonus, the dungeon's perfect reward (an equipment), and the next floor.
 		[Fact]
 		public void ALineOverEveryTileBeatingTheMonsterClearsTheFloorPerfectly()
 		{
-			using (TestGame game = BootToSecondFloor("Map_Floor_Perfect")) {
+			using (TestGame game = BootToTheSecondTutorialDungeon()) {
 				GameState gameState = GameState.GetInstance();
+				game.Frames(30);
+				game.Command("send GameState DebugFloorClear");
+				Assert.True(UntilFloor(game, new List<string>(), MapLoader.eFloorType.Normal, 2));
 				List<string> states = DungeonFightTests.Charge(game, new string[] { "3/0", "2/0", "1/0", "0/0", "0/1", "1/1", "2/1", "3/1", "4/1", "4/2", "3/2", "2/2", "1/2", "0/2", "0/3", "1/3", "2/3", "3/3", "4/3", "4/4", "3/4", "2/4", "1/4" });
 				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameFloorPerfectClearState"), 3000));
 				Assert.Contains("GameChargePlayerBattlePlayerAttackState", states);
 				Assert.True(game.FramesUntil(() => gameState.GetPlayer().perfectBonusCount == 1, 30));
-				for (int i = 0; i < 120 && RoomSub() == null; i++) {
+				for (int i = 0; i < 120 && gameState.GetPlayer().GetCurrentFloor() == 2; i++) {
 					if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
 						game.Command("send SystemWIndow01_Dungeon(Clone) OnTapArea");
 					}
 					game.Frames(10);
 				}
 				Assert.Contains("Weapon_MaterialKin-Bronze", gameState.GetPlayer().GetAcquisitionTreasureEquipmentList());
-				Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
+				Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Normal, 3));
 			}
 		}
 
-		// Escape: the line ends on the escape door; the run leaves with the middle reward as an escape.
+		// The special door: the line ends on it; the floor clears into the first floor of the door's special floor set
+		// (Special_103).
 		[Fact]
-		public void TheEscapeDoorLeavesTheRunWithTheMiddleRewardAsAnEscape()
+		public void TheSpecialDoorLeadsToItsSpecialFloor()
 		{
-			using (TestGame game = BootToSecondFloor("Map_Floor_Escape")) {
-				DragAlongTheBottomToTheDoor(game);
+			using (TestGame game = BootToTheSecondTutorialDungeon()) {
+				List<string> states = DungeonFightTests.Charge(game, new string[] { "4/1" }, "4/2", "4/0");
+				Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Special, 1));
+				Assert.Contains("GameFloorClearSpecialState", states);
+				Assert.Equal("Special_103", GameState.GetInstance().GetPlayer().specialFloorID);
+				Assert.Contains("Map_103_2", GameState.GetInstance().GetPlayer().GetReadFloorIDs());
+			}
+		}
+
+		// A skip door: the line ends on it; its number is the floor it leads to (the third, the boss's), which loads
+		// as a normal floor. There the line ends on the escape door: the run leaves with the middle reward as an escape.
+		[Fact]
+		public void TheSkipDoorLeadsToTheBossFloorWhoseEscapeDoorLeavesTheRun()
+		{
+			using (TestGame game = BootToTheSecondTutorialDungeon()) {
+				List<string> states = DungeonFightTests.Charge(game, new string[] { "4/3" }, "4/2", "4/4");
+				Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Normal, 3));
+				Assert.Contains("GameFloorSkipState", states);
+				DungeonFightTests.Charge(game, new string[] { "4/3" }, "4/2", "4/4");
 				Assert.True(game.FramesUntil(() => GameState.GetInstance() == null || TestGame.SubState(GameState.GetInstance()) == "GameFloorEscapeState", 900));
 				Assert.True(game.FramesUntil(() => RoomSub() != null && RoomSub().StartsWith("RoomReward"), 600));
 				Assert.Equal("middlereward", RoomState.GetInstance().rewardType);
@@ -185,62 +181,17 @@ namespace Game.Tests
 				Assert.Equal("smallreward", RoomState.GetInstance().rewardType);
 			}
 		}
-		// Warp: a skill's warp request (as Lua makes it through the skill functions) takes the drag to the warp
-		// floor: the common master's warp map loads as a warp floor, the floor number kept.
+		// Warp: the line steps on the warp trap; its skill (Lua) asks the warp, the charge stops at it and the goal's
+		// check takes the run to the warp floor: the common master's warp map loads as a warp floor, the floor number kept.
 		[Fact]
-		public void AWarpRequestLoadsTheWarpFloor()
+		public void TheWarpTrapOnTheLineLoadsTheWarpFloor()
 		{
-			using (TestGame game = DungeonRunTests.BootToRun()) {
-				GameState gameState = GameState.GetInstance();
-				game.Frames(30);
-				MelteRen.GetInstance().luaContext.doString("GameSkillFunctions.GetInstance():WarpFloorRequest()");
-				List<string> states = new List<string>();
-				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameLoadMapState"), 600));
+			using (TestGame game = BootToTheSecondTutorialDungeon()) {
+				List<string> states = DungeonFightTests.Charge(game, new string[] { "3/2", "2/2", "1/2" }, "4/2", "0/2");
+				Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Warp, 1));
+				Assert.Contains("CallLuaSkillFunction skillID:Skill_TrapWarp", game.log);
 				Assert.Contains("GameFloorWarpState", states);
-				Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.GetActiveState().name == "GameDragLineState", 600));
-				Assert.Equal(MapLoader.eFloorType.Warp, gameState.GetPlayer().floorType);
-				Assert.Equal(1, gameState.GetPlayer().GetCurrentFloor());
-				Assert.Contains("Map_101_2", gameState.GetPlayer().GetReadFloorIDs());
-			}
-		}
-
-		// A special door: the line ends on it; the floor clears into the door's special floor, whose first floor
-		// (a floor set of the dungeon under the door's id, added to the tutorial's master here) loads.
-		[Fact]
-		public void TheSpecialDoorLeadsToItsSpecialFloor()
-		{
-			using (TestGame game = BootToSecondFloor("Map_Floor_Special")) {
-				DungeonsMasterData master = DungeonsMasterManager.GetInstance().GetMasterData("Dungeon_101");
-				FloorInfo special = (FloorInfo)typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(master.floorInfoList[0], null);
-				special.specialFloorID = "Special_101";
-				special.floorMapIDs = new string[] { "Map_101_1" };
-				master.floorInfoList.Add(special);
-				m_restore.Add(() => master.floorInfoList.Remove(special));
-				DragAlongTheBottomToTheDoor(game);
-				List<string> states = new List<string>();
-				GameState gameState = GameState.GetInstance();
-				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameLoadMapState"), 900));
-				Assert.Contains("GameFloorClearSpecialState", states);
-				Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.GetActiveState().name == "GameDragLineState", 600));
-				Assert.Equal(MapLoader.eFloorType.Special, gameState.GetPlayer().floorType);
-				Assert.Equal("Special_101", gameState.GetPlayer().specialFloorID);
-				Assert.Equal(1, gameState.GetPlayer().GetCurrentFloor());
-			}
-		}
-		// A skip door: the line ends on it; its number is the floor it leads to (here the floor it stands on, the
-		// tutorial having two), which loads anew as a normal floor.
-		[Fact]
-		public void TheSkipDoorLoadsTheFloorItNames()
-		{
-			using (TestGame game = BootToSecondFloor("Map_Floor_Skip")) {
-				GameState gameState = GameState.GetInstance();
-				DragAlongTheBottomToTheDoor(game);
-				List<string> states = new List<string>();
-				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameLoadMapState"), 900));
-				Assert.Contains("GameFloorSkipState", states);
-				Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.GetActiveState().name == "GameDragLineState", 600));
-				Assert.Equal(2, gameState.GetPlayer().GetCurrentFloor());
-				Assert.Equal(MapLoader.eFloorType.Normal, gameState.GetPlayer().floorType);
+				Assert.Contains("Map_101_2", GameState.GetInstance().GetPlayer().GetReadFloorIDs());
 			}
 		}
 	}

@@ -17,24 +17,16 @@ namespace Game.Tests
 			}
 		}
 
-		// A new install into the room; the room's first event turns downloads on and the title reloads and fetches
-		// the map bundle; back in the room the desk opens the main menu and PLAY, before the tutorial is cleared,
-		// starts the tutorial dungeon (Dungeon_101) up to its first floor's drag state.
-		internal static TestGame BootToRun()
+		// A new install into the room (which fetches the map bundle on its first entry); the desk opens the main menu
+		// and PLAY, before the tutorial is cleared, starts the tutorial dungeon (Dungeon_101, or the tutorial's next one
+		// once the save is changed so) up to its first floor's drag state.
+		internal static TestGame BootToRun(System.Action<SaveData.PlayerParams> save = null)
 		{
 			TestGame game = TestGame.BootToRoom();
-			EventSequenceFunctions.GetInstance().ExecuteEventLua("RoomEvent.RoomEvent_INIT.OnEnter", "", "", "", "", "");
-			TapUntilReload(game);
-			game.FramesUntil(() => game.log.Contains("[DOWNLOAD:DONE] fileName:ScriptableObjectBundlesForAndroid.zip"), 600);
-			game.Frames(10);
-			TapUntilReload(game);
-			game.FramesUntil(() => TestGame.SubState(TitleState.GetInstance()) == "TitleIdleState", 600);
-			game.Frames(60);
-			game.Command("touch " + TestGame.ScreenPoint(0, 300));
-			game.FramesUntil(() => TestGame.SubState(RoomState.GetInstance()) == "RoomIdleState", 600);
 			game.Command("touch " + TestGame.ScreenPoint(70, -40));
 			game.FramesUntil(() => TestGame.SubState(RoomState.GetInstance().GetCurrentSubState()) == "RoomMainMenuIdleState", 30);
 			game.Frames(2);
+			save?.Invoke(SaveDataManager.GetInstance().PlayerParams);
 			game.Command("send ScalableMenuWindow(Clone)/gridObj/menuBtn OnPress true");
 			game.FramesUntil(() => GameState.GetInstance() != null && TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900);
 			return game;

@@ -118,31 +118,6 @@ namespace Game.Tests
 				Assert.DoesNotContain("NullReferenceException", game.log);
 			}
 		}
-			// The room once a new save's first room event has turned the asset-bundle downloads on: its window is
-		// tapped, the game reloads and downloads them, and the title is tapped into the room again.
-		internal static TestGame Room()
-		{
-			TestGame game = TestGame.BootToRoom();
-			game.Frames(5);
-			Lua("DispatchEvent('RoomEvent.RoomEvent_901')");
-			Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 120));
-			game.Command("send SystemWindow01(Clone) OnTapArea");
-			// The downloads' windows are tapped as they come.
-			Func<bool> title = () => App.GetInstance() != null && App.GetInstance().GetActiveState() != null && App.GetInstance().GetActiveState().name == "TitleIdleState";
-			for (int i = 0; i < 5 && !title(); i++) {
-				if (game.FramesUntil(() => title() || GameObject.Find("SystemWindow01(Clone)") != null, 1500) && !title()) {
-					game.Frames(30);
-					game.Command("send SystemWindow01(Clone) OnTapArea");
-				}
-			}
-			Assert.True(title());
-			game.Frames(60);
-			game.Command("touch " + TestGame.ScreenPoint(0, 300));
-			Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 600));
-			game.Frames(5);
-			return game;
-		}
-
 		static void Lua(string code)
 		{
 			MelteRen.GetInstance().luaContext.doString(code);
@@ -152,7 +127,7 @@ namespace Game.Tests
 		[Fact]
 		public void PlayableEventPlaysAndReturnsToIdle()
 		{
-			using (TestGame game = Room()) {
+			using (TestGame game = RoomMenuTests.Room()) {
 				int from = game.log.Length;
 				Lua("EventSequenceFunctions.GetInstance():ExcutePlayPlayableEventRequest('RoomEvent.RoomEvent_901')");
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlayPlayableEventState", 10));
@@ -167,7 +142,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReservedEventPlaysOnResume()
 		{
-			using (TestGame game = Room()) {
+			using (TestGame game = RoomMenuTests.Room()) {
 				int from = game.log.Length;
 				Lua("SuspendResumeEventID = 'RoomEvent.RoomEvent_901'");
 				game.Command("pause");
@@ -186,7 +161,7 @@ namespace Game.Tests
 		[Fact]
 		public void SweepEventTakesTheServerTimeAndConnects()
 		{
-			using (TestGame game = Room()) {
+			using (TestGame game = RoomMenuTests.Room()) {
 				int from = game.log.Length;
 				Lua("EventSequenceFunctions.GetInstance():ExcutePlaySweepEventRequest()");
 				Lua("EventSequenceFunctions.GetInstance():ExcutePlayPlayableEventRequest('RoomEvent.RoomEvent_901')");

@@ -12,7 +12,7 @@ namespace Game.Tests
 		// The room once the downloads are on (RoomAlrelinTests), then the main menu's function at level 5 (RoomMenuTests).
 		static TestGame Menu(string actionType)
 		{
-			TestGame game = RoomAlrelinTests.Room();
+			TestGame game = RoomMenuTests.Room();
 			RoomMenuTests.PressMainMenu(game, actionType);
 			return game;
 		}
@@ -94,7 +94,7 @@ namespace Game.Tests
 		[Fact]
 		public void EnhanceTheSwordToItsHighestLevelThenEvolveIt()
 		{
-			using (TestGame game = RoomAlrelinTests.Room()) {
+			using (TestGame game = RoomMenuTests.Room()) {
 				for (int i = 0; i < 3; i++) {
 					PlayerParamsManager.GetInstance().AddUserItem("Weapon_MaterialKin", PlayerParamsManager.GetInstance().GetActualItemID("Weapon_MaterialKin"), "0", SaveData.UserItem.eLogFrom.Dng.ToString());
 				}
@@ -137,7 +137,7 @@ namespace Game.Tests
 		[Fact]
 		public void LegendWeaponEvolvesIntoItsLegendForm()
 		{
-			using (TestGame game = RoomAlrelinTests.Room()) {
+			using (TestGame game = RoomMenuTests.Room()) {
 				foreach (string itemID in new string[] { "Weapon_Axe", "Weapon_Axe", "Weapon_MaterialKin", "Weapon_MaterialKin" }) {
 					PlayerParamsManager.GetInstance().AddUserItem(itemID, PlayerParamsManager.GetInstance().GetActualItemID(itemID), "0", SaveData.UserItem.eLogFrom.Dng.ToString());
 				}

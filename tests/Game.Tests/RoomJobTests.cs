@@ -18,8 +18,7 @@ namespace Game.Tests
 			PlayerParamsManager.GetInstance().unlockAlrelinFunction();
 			save(player);
 			game.Frames(60);
-			game.Command("touch " + TestGame.ScreenPoint(0, 300));
-			game.FramesUntil(() => TestGame.SubState(RoomState.GetInstance()) == "RoomIdleState", 600);
+			TestGame.EnterRoom(game);
 			OpenMainMenu(game);
 			return game;
 		}

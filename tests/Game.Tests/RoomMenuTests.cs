@@ -7,7 +7,7 @@ namespace Game.Tests
 	// buttons where NGUI would deliver a tap to one of several rows of the same name.
 	public class RoomMenuTests
 	{
-		static TestGame Room()
+		internal static TestGame Room()
 		{
 			TestGame game = TestGame.BootToRoom();
 			// The idle state enters on its first frame and wires the room's buttons.

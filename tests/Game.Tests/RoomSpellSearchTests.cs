@@ -17,7 +17,7 @@ namespace Game.Tests
 			string country = Environment.GetEnvironmentVariable("GAME_SERVER_COUNTRY");
 			Environment.SetEnvironmentVariable("GAME_SERVER_COUNTRY", "US");
 			try {
-				using (TestGame game = RoomAlrelinTests.Room()) {
+				using (TestGame game = RoomMenuTests.Room()) {
 					Assert.True(RegionInfo.IsRegionOTHER);
 					// Lock dungeons have appeared in the room (their first event seen).
 					SaveDataManager.GetInstance().Flag.setVal("RoomEvent_LockDungeon_FirstAppear", "true");

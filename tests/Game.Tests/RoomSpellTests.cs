@@ -34,7 +34,7 @@ namespace Game.Tests
 		[Fact]
 		public void AScrollsDetailCreatesItsSpellAndSharingItBringsTheTweetBonus()
 		{
-			using (TestGame game = RoomAlrelinTests.Room()) {
+			using (TestGame game = RoomMenuTests.Room()) {
 				// The lock dungeon a cleared level-1 dungeon leaves, with the player's equipment.
 				EventSequenceFunctions.GetInstance().ExcuteGetLockDungeonID(1);
 				SaveDataManager.GetInstance().Flag.setVal("RoomEvent_201", "true");
@@ -102,7 +102,7 @@ namespace Game.Tests
 		[Fact]
 		public void AValidSpellTypedInUnlocksItsDungeon()
 		{
-			using (TestGame game = RoomAlrelinTests.Room()) {
+			using (TestGame game = RoomMenuTests.Room()) {
 				string spell = InAppPurchasePlugin.CreateGiftSpell(RegionInfo.Region, 112, 1, (int)PlayerParamsManager.GetInstance().GetServerTime());
 				RoomMenuTests.PressMainMenu(game, "LOCKDUNGEON");
 				Assert.True(game.FramesUntil(() => RoomSub(2) == "RoomMainMenuLockDungeonListState", 30));

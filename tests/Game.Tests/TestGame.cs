@@ -154,9 +154,23 @@ namespace Game.Tests
 			TestGame game = BootToTitle();
 			// The title takes taps once its start button is active.
 			game.Frames(60);
+			EnterRoom(game);
+			return game;
+		}
+
+		// The title's start tap into the room. The first entry turns the asset-bundle downloads on (Home.lua): the room's
+		// window is tapped, the game reloads and downloads them, and the title is tapped into the room again.
+		internal static void EnterRoom(TestGame game)
+		{
+			game.Command("touch " + ScreenPoint(0, 300));
+			DungeonRunTests.TapUntilReload(game);
+			game.FramesUntil(() => game.log.Contains("[DOWNLOAD:DONE] fileName:ScriptableObjectBundlesForAndroid.zip"), 600);
+			game.Frames(10);
+			DungeonRunTests.TapUntilReload(game);
+			game.FramesUntil(() => SubState(TitleState.GetInstance()) == "TitleIdleState", 600);
+			game.Frames(60);
 			game.Command("touch " + ScreenPoint(0, 300));
 			game.FramesUntil(() => SubState(RoomState.GetInstance()) == "RoomIdleState", 600);
-			return game;
 		}
 
 		public void Dispose()

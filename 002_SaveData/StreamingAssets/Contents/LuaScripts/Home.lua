@@ -51,6 +51,11 @@ function OnEnterToHome(from, exp, level, functions)
 	-- Alrelin's free tweet button beside her speech bubble (UI units, over her head); a tweet from it
 	-- counts for the event's tweet bonus.
 	EventSequenceFunctions.GetInstance():ExecuteOpenFreeTweetButton(0, 5)
+	-- The floors' maps come in the asset bundles: entering the room turns their download on, and the room reloads
+	-- the title to fetch them while they are not yet fetched (RoomState.ReloadSceneRequestWhenActivateDownloadAssetBundle).
+	if EventSequenceFunctions.GetInstance():IsImplementedDownloadAssetBundleWhenTutorialComplete() then
+		EventSequenceFunctions.GetInstance():ActivateDownloadAssetBundle()
+	end
 	return true
 end
 
