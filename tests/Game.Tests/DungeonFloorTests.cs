@@ -73,6 +73,8 @@ namespace Game.Tests
 				}
 				Assert.Contains("Weapon_MaterialKin-Bronze", gameState.GetPlayer().GetAcquisitionTreasureEquipmentList());
 				Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
+				// The reward chest shows without an exception.
+				Assert.DoesNotContain("at MapItemView.", game.log);
 			}
 		}
 
