@@ -114,12 +114,15 @@ namespace Game.Tests
 				RoomJobTests.PressMenu("HARAHERI");
 				RoomJobTests.Until(game, "RoomMainMenuHaraheriAdventurerListState", 30);
 				game.Frames(30);
-				// The list's only row is its button template (the rows share its name).
-				foreach (TowerSelectBtns row in RoomViewController.GetInstance().GetDungeonListView().GetComponentsInChildren<TowerSelectBtns>(true)) {
-					if (row.id == sato) {
-						row.OnPress(true);
+				// The list's only row is its button template (the rows share its name); a touch on its collider presses it.
+				TowerSelectBtns row = null;
+				foreach (TowerSelectBtns b in RoomViewController.GetInstance().GetDungeonListView().GetComponentsInChildren<TowerSelectBtns>()) {
+					if (b.id == sato) {
+						row = b;
 					}
 				}
+				Vector3 point = row.transform.TransformPoint(row.GetComponent<BoxCollider>().center);
+				game.Command("touch " + TestGame.ScreenPoint(point.x, point.y));
 				Assert.True(TapMessagesUntil(game, () => RoomJobTests.ActiveState() == "RoomMainMenuHaraheriAdventurerDetailIdleState"));
 				game.Frames(30);
 

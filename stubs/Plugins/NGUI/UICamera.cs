@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UICamera: the touch being handled and the object under it. The first touch presses the
 // collider its camera's ray hits (OnPress true), and its end releases it (OnPress false, then OnClick when the
-// touch ends on the same object), as NGUI sends them.
+// touch ends on the same object), as NGUI sends them; after the scripts' Updates, so a room raycast of the same
+// touch still sees the widget the press then hides.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -19,7 +20,7 @@ public class UICamera : MonoBehaviour
 	GameObject m_pressed;
 	Vector2 m_start;
 
-	void Update()
+	void LateUpdate()
 	{
 		if (Input.touchCount == 0) {
 			return;
