@@ -50,6 +50,8 @@ namespace Game.Tests
 					game.Frames(10);
 				}
 				Assert.Contains("Weapon_MaterialKin-Bronze", gameState.GetPlayer().GetAcquisitionTreasureEquipmentList());
+				// The reward chest shows without an exception.
+				Assert.DoesNotContain("at MapItemView.", game.log);
 				Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Normal, 3));
 			}
 		}
