@@ -65,6 +65,8 @@ namespace Game.Tests
 				}
 				Assert.Equal("RoomIdleState", TestGame.SubState(RoomState.GetInstance()));
 				Assert.Contains("RoomRewardInitState UpdateRewardItems", game.log);
+				// The cleared dungeon opens in the dungeon list.
+				Assert.Contains("Dungeon_101", SaveDataManager.GetInstance().PlayerParams.unlockDungeons);
 			}
 		}
 	}

@@ -27,6 +27,9 @@ namespace Game.Tests
 			string folder;
 			using (TestGame game = RoomJobTests.BootToRoomAs(player => player.updateUnlockDungeons("Dungeon_103"))) {
 				folder = game.folder;
+				// The time request of the title reloaded after the downloads came within 10 s of the last and was skipped,
+				// so no server time is kept yet; the player lingers until the detail's request fetches it again.
+				game.Frames(330);
 				StartFromDetail(game, "PLAY", "RoomMainMenuDungeonListState");
 				Assert.True(game.FramesUntil(RoomJobTests.InGame, 600));
 				Assert.Equal(2, SaveDataManager.GetInstance().PlayerParams.ap);

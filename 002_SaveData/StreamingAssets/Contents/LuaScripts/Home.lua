@@ -56,6 +56,10 @@ function OnEnterToHome(from, exp, level, functions)
 	if EventSequenceFunctions.GetInstance():IsImplementedDownloadAssetBundleWhenTutorialComplete() then
 		EventSequenceFunctions.GetInstance():ActivateDownloadAssetBundle()
 	end
+	-- A cleared dungeon opens in the dungeon list (TowerSelectWindowView lists PlayerParams.unlockDungeons).
+	if from == "bigreward" then
+		EventSequenceFunctions.GetInstance():ExecuteUpdateUnlockDungeons(EventSequenceFunctions.GetInstance():ExcuteGetNowClearedDungeonID())
+	end
 	return true
 end
 
