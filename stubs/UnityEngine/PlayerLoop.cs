@@ -86,6 +86,16 @@ namespace UnityEngine
 			builder();
 		}
 
+		// As at the process's end: every object goes, the kept ones too, and their coroutines with them.
+		public static void Unload()
+		{
+			foreach (GameObject go in s_objects.ToArray()) {
+				if (go.IsAlive && go.transform.parent == null) {
+					go.DestroyNow();
+				}
+			}
+		}
+
 		public static void Frame()
 		{
 			float step = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);

@@ -173,8 +173,10 @@ namespace Game.Tests
 			game.FramesUntil(() => SubState(RoomState.GetInstance()) == "RoomIdleState", 600);
 		}
 
+		// The process ends: nothing of this game, such as a kept request's coroutine, runs on into the next boot.
 		public void Dispose()
 		{
+			PlayerLoop.Unload();
 			Console.SetOut(m_stdout);
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", m_serverUrl);
 			if (m_server != null) {
