@@ -33,6 +33,8 @@ public class GameInitState : StateMachine
 		viewController.AddDragLineView();
 		viewController.AddEffectParentView();
 		viewController.AddRangeDisplayView();
+		// Every floor is the map view's 5x5 grid (MapView.InitBaseMapObject).
+		viewController.GetRangeDisplayView().InitRangeDisplay(5, 5);
 		viewController.AddDarknessFloorView();
 
 		// プレイヤーのHPバーと一時アイテム表示

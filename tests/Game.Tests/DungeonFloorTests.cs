@@ -88,17 +88,19 @@ namespace Game.Tests
 			}
 		}
 
-		// An item in the run: a potion in the inventory, tapped while the drag waits, its window's Yes; the drag
-		// state uses it through its skill in Lua, the player's HP rises by the potion's hp and the use is counted.
+		// An item in the run: the potion picked up on the first floor goes into the inventory; on the next floor it is
+		// tapped while the drag waits and its window's Yes uses it through its skill in Lua: the player's HP rises by
+		// the potion's hp and the use is counted.
 		[Fact]
-		public void APotionTappedInTheInventoryAndConfirmedHealsThePlayer()
+		public void APotionPickedUpAndUsedFromTheInventoryHealsThePlayer()
 		{
 			using (TestGame game = DungeonRunTests.BootToRun()) {
 				GameState gameState = GameState.GetInstance();
+				List<string> states = DungeonFightTests.Charge(game, new string[] { "4/1", "3/1", "3/2", "2/2", "2/3", "2/4", "1/4" });
+				Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Normal, 2));
+				Assert.Equal("PotionP", Assert.Single(gameState.GetPlayer().GetInventoryItemInfoList()).itemID);
 				gameState.GetPlayer().status.currentHP = 1;
-				gameState.AddInventoryItem("PotionP", ItemMasterManager.GetInstance().GetMasterData("PotionP").icon);
 				game.Frames(30);
-				Assert.Single(gameState.GetPlayer().GetInventoryItemInfoList());
 				// The floor's first-time guide takes its tap first.
 				Assert.True(game.PressUntil("send Guide(Clone)/_guideButtonMessage OnClick", () => !gameState.IsShowGuide()));
 				game.Command("send ItemWindow_Content(Clone)/buttonMessage OnClick");

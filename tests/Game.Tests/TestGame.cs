@@ -44,6 +44,8 @@ namespace Game.Tests
 				game.m_server = GameServer.Server.Start(url, serverData ?? Path.Combine(game.folder, "server"), Environment.GetEnvironmentVariable("GAME_SERVER_COUNTRY") ?? "JP", contentFolder: serverContent);
 				Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
 			}
+			// The earlier game's process ends: nothing of it, such as a kept request's coroutine, runs on into this one.
+			PlayerLoop.Unload();
 			Console.SetOut(game.m_log);
 			PlayerLoop.SetDataPaths(Path.Combine(game.folder, "persistent"), Path.Combine(game.folder, "caches"), null, null);
 			ClearSingletons();
@@ -173,10 +175,8 @@ namespace Game.Tests
 			game.FramesUntil(() => SubState(RoomState.GetInstance()) == "RoomIdleState", 600);
 		}
 
-		// The process ends: nothing of this game, such as a kept request's coroutine, runs on into the next boot.
 		public void Dispose()
 		{
-			PlayerLoop.Unload();
 			Console.SetOut(m_stdout);
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", m_serverUrl);
 			if (m_server != null) {
