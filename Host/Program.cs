@@ -46,6 +46,12 @@ namespace GameHost
 						Console.Out.WriteLine("[Host] usage: send PATH METHOD [ARG]");
 						break;
 					}
+					// The native plug-in's messages come from the plug-in (its stand-in sends them), not from the player.
+					string target = args[0].Substring(args[0].LastIndexOf('/') + 1);
+					if (target == "NativeEventReciever" || (target == "App" && args[1] == "OnPurchased")) {
+						Console.Out.WriteLine("[Host] refused: " + target + "." + args[1] + " is the plug-in's message, not the player's input");
+						break;
+					}
 					PlayerLoop.Send(args[0], args[1], args.Length > 2 ? args[2] : null);
 					break;
 				case "touch":

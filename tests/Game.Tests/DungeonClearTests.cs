@@ -5,20 +5,6 @@ namespace Game.Tests
 {
 	public class DungeonClearTests
 	{
-		// The finger on the start door, over the tiles (row/column paths) to the goal door and off the screen.
-		static void DragToGoal(TestGame game, string start, string[] tiles, string goal)
-		{
-			game.Command("send " + start + "/FloorObject_Start(Clone) OnPress true");
-			game.Frames(2);
-			foreach (string tile in tiles) {
-				game.Command("send " + tile + "/FloorPanel(Clone) OnDragOver");
-				game.Frames(2);
-			}
-			game.Command("send " + goal + "/FloorObject_Goal(Clone) OnDragOver");
-			game.Frames(2);
-			game.Command("touch 500 500");
-		}
-
 		static bool OnFloor(int floor, string state)
 		{
 			return GameState.GetInstance() != null && TestGame.SubState(GameState.GetInstance()) == state && GameState.GetInstance().GetPlayer().GetCurrentFloor() == floor;
@@ -30,8 +16,7 @@ namespace Game.Tests
 		public void ReachingTheGoalClearsTheFloorAndTheNextFloorStarts()
 		{
 			using (TestGame game = DungeonRunTests.BootToRun()) {
-				game.Frames(30);
-				DragToGoal(game, "4/0", new string[] { "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" }, "0/4");
+				DungeonFightTests.Charge(game, new string[] { "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" });
 				Assert.True(game.FramesUntil(() => OnFloor(1, "GameFloorClearState"), 600));
 				Assert.True(game.FramesUntil(() => OnFloor(2, "GameLoadMapState"), 300));
 				Assert.True(game.FramesUntil(() => OnFloor(2, "GameDragLineState"), 300));
@@ -45,11 +30,9 @@ namespace Game.Tests
 		public void ClearingTheLastFloorReturnsToTheRoomWithTheBigReward()
 		{
 			using (TestGame game = DungeonRunTests.BootToRun()) {
-				game.Frames(30);
-				DragToGoal(game, "4/0", new string[] { "3/0", "2/0", "1/0", "0/0", "0/1", "0/2", "1/2", "2/2", "3/2", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" }, "0/4");
+				DungeonFightTests.Charge(game, new string[] { "3/0", "2/0", "1/0", "0/0", "0/1", "0/2", "1/2", "2/2", "3/2", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" });
 				Assert.True(game.FramesUntil(() => OnFloor(2, "GameDragLineState"), 900));
-				game.Frames(30);
-				DragToGoal(game, "4/4", new string[] { "3/4", "2/4", "1/4", "0/4", "0/3", "0/2", "0/1" }, "0/0");
+				DungeonFightTests.Charge(game, new string[] { "3/4", "2/4", "1/4", "0/4", "0/3", "0/2", "0/1" }, "4/4", "0/0");
 				Assert.True(game.FramesUntil(() => OnFloor(2, "GameFloorClearState"), 900));
 				Assert.True(game.FramesUntil(() => RoomState.GetInstance() != null && RoomState.GetInstance().GetCurrentSubState() != null, 300));
 				Assert.Equal("RoomRewardState", TestGame.SubState(RoomState.GetInstance()));

@@ -7,15 +7,10 @@ namespace Game.Tests
 		[Fact]
 		public void BootGetsTheCountryCodeThenDownloadsAndReadsTheMasterFromTheServer()
 		{
-			bool masterRead = false;
 			string text;
-			using (TestGame game = TestGame.Boot(true, 90)) {
-				// The title's master step (TitleLoadMasterState) comes after the title scene is set up; where the boot
-				// stops before it, the step is started here as that state starts it.
-				if (!game.log.Contains("GET /files/Master.zip")) {
-					DRMasterManager.GetInstance().UpdateMasterData((DRMasterData master) => masterRead = true, null);
-				}
-				game.Frames(30);
+			using (TestGame game = TestGame.Boot(true, 30)) {
+				// The title's master step (TitleLoadMasterState) reads the downloaded master, then goes on to the sound list.
+				game.FramesUntil(() => game.log.Contains("App UpdateMasterDataRequest UpdateSoundListRequest"), 600);
 				text = game.log;
 			}
 
@@ -24,7 +19,7 @@ namespace Game.Tests
 			Assert.Contains("@@@ SET COUNTRY CODE = JP", text);
 			Assert.Contains("[GameServer] GET /files/Master.zip 200", text);
 			Assert.Contains("ResourceUnpacker Unpack:", text);
-			Assert.True(masterRead || text.Contains("App UpdateMasterDataRequest UpdateSoundListRequest"));
+			Assert.Contains("App UpdateMasterDataRequest UpdateSoundListRequest", text);
 			Assert.Equal("2.9.3", DRMasterManager.GetInstance().GetMasterData().latestAppVersion);
 		}
 	}

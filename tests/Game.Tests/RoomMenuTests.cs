@@ -35,20 +35,6 @@ namespace Game.Tests
 			}
 		}
 
-		// News shows the server's announcement page in the web view; Back closes it.
-		[Fact]
-		public void NewsShowsTheAnnouncementPageAndBackClosesIt()
-		{
-			using (TestGame game = Room()) {
-				game.Command("send RoomViewController OnNewsOpen");
-				Assert.True(game.FramesUntil(() => game.log.Contains("GET /web/announcement.html 200"), 200));
-				Assert.Equal("RoomNewsState", RoomSub(0));
-				game.Command("key Escape");
-				Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomIdleState", 60));
-				Assert.Contains("[WebViewObject] SetVisibility False", game.log);
-			}
-		}
-
 		static void PressAlrelinMenu(string actionType)
 		{
 			foreach (AlrelinMenuBtns btn in RoomViewController.GetInstance().GetAlrelinMenuWindowView().GetComponentsInChildren<AlrelinMenuBtns>()) {

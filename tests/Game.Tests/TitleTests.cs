@@ -41,6 +41,26 @@ namespace Game.Tests
 			}
 		}
 
+		// A record of the plug-in's use log changed by hand in its database file no longer matches its digest:
+		// the next title's check on the use log shows the fraud window.
+		[Fact]
+		public void ALogRecordChangedOutsideThePluginShowsTheFraudWindowAtTheNextTitle()
+		{
+			string folder;
+			using (TestGame game = TestGame.BootToTitle()) {
+				folder = game.folder;
+			}
+			// The present's rice ball, as the use log holds it: its count raised.
+			string db = System.IO.Path.Combine(folder, "persistent", "databases", "plugin.db");
+			string text = System.IO.File.ReadAllText(db);
+			Assert.Contains("\"value\":\"1\"", text);
+			System.IO.File.WriteAllText(db, text.Replace("\"value\":\"1\"", "\"value\":\"15\""));
+			using (TestGame game = TestGame.Boot(true, 30, folder: folder)) {
+				Assert.True(game.FramesUntil(() => game.log.Contains("ShowWarningWindow description:WarningWindow_Fraud_000"), 900));
+				Assert.Contains("veryfyUseItem:False", game.log);
+			}
+		}
+
 		[Fact]
 		public void ApologyForThePlayerIsShownAndItsItemsGiven()
 		{

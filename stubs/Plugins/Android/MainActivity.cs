@@ -128,29 +128,6 @@ namespace jp.dratara.plugin
 			UnityPlayer.UnitySendMessage(HistoryReceiver, "OnLoadPurchaseHistory", JsonSerializer.Serialize(history));
 		}
 
-		// A test's own purchase: recorded, its amount added to the inventory and reported as the
-		// billing library reports a completed purchase ("productId|receipt").
-		public static void RecordPurchaseForTest(string productId)
-		{
-			PluginDatabase.Purchase p = new PluginDatabase.Purchase();
-			p.orderId = Guid.NewGuid().ToString();
-			p.productId = productId;
-			p.purchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-			db.purchases.Add(p);
-			foreach (PluginDatabase.InventoryMasterEntry e in db.master.inventoryMaster) {
-				if (e.productId == productId) {
-					string key = string.IsNullOrEmpty(e.inventoryId) ? e.productId : e.inventoryId;
-					int count;
-					db.inventory.TryGetValue(key, out count);
-					int amount;
-					int.TryParse(e.amount, out amount);
-					db.inventory[key] = count + amount;
-				}
-			}
-			db.Save();
-			UnityPlayer.UnitySendMessage(Receiver, "OnPurchased", productId + "|" + JsonSerializer.Serialize(p, PluginDatabase.Options));
-		}
-
 		public bool checkProductExist(string productDomain)
 		{
 			foreach (string key in db.inventory.Keys) {
@@ -161,9 +138,10 @@ namespace jp.dratara.plugin
 			return false;
 		}
 
+		// Each purchase still matches the digest it was written with.
 		public bool verifyPurchaseHistory()
 		{
-			return db.purchases != null;
+			return db.purchases.TrueForAll(p => p.digest == p.Digest());
 		}
 
 		//=== Inventory ===
@@ -234,6 +212,7 @@ namespace jp.dratara.plugin
 			e.key = key;
 			e.value = value;
 			e.time = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			e.digest = e.Digest();
 			db.logs.Add(e);
 			db.Save();
 			return true;
@@ -248,9 +227,10 @@ namespace jp.dratara.plugin
 			return JsonSerializer.Serialize(page, PluginDatabase.Options);
 		}
 
+		// Each log record still matches the digest it was written with.
 		public bool verifyLog()
 		{
-			return db.logs != null;
+			return db.logs.TrueForAll(e => e.digest == e.Digest());
 		}
 
 		//=== Gift spells: the record sealed into the spell with the region's key; used spells kept here ===

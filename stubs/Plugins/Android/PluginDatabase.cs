@@ -1,7 +1,8 @@
-// Stand-in for the native plug-in's local database: one JSON file under persistentDataPath (inventory, player record, app id, logs, gift spells, purchases).
+// Stand-in for the native plug-in's local database: one JSON file under persistentDataPath (inventory, player record, app id, logs, gift spells, purchases; each purchase and log record with its digest).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 
@@ -14,6 +15,12 @@ namespace jp.dratara.plugin
 			public string key;
 			public string value;
 			public long time;
+			public string digest;
+
+			internal string Digest()
+			{
+				return DigestOf(key, value, time);
+			}
 		}
 
 		internal class GiftSpell
@@ -32,6 +39,12 @@ namespace jp.dratara.plugin
 			public string orderId;
 			public string productId;
 			public long purchaseTime;
+			public string digest;
+
+			internal string Digest()
+			{
+				return DigestOf(orderId, productId, purchaseTime);
+			}
 		}
 
 		internal class InventoryMasterEntry
@@ -58,6 +71,7 @@ namespace jp.dratara.plugin
 
 		static PluginDatabase s_current;
 		static string s_currentPath;
+		static DateTime s_currentWritten;
 
 		internal static string FilePath
 		{
@@ -67,9 +81,10 @@ namespace jp.dratara.plugin
 		internal static PluginDatabase Current
 		{
 			get {
-				// The database of the device whose data folder is in use.
-				if (s_current == null || s_currentPath != FilePath) {
+				// The database of the device whose data folder is in use, read again when its file was written by another.
+				if (s_current == null || s_currentPath != FilePath || s_currentWritten != File.GetLastWriteTimeUtc(FilePath)) {
 					s_currentPath = FilePath;
+					s_currentWritten = File.GetLastWriteTimeUtc(FilePath);
 					s_current = Load(FilePath) ?? new PluginDatabase();
 				}
 				return s_current;
@@ -111,6 +126,15 @@ namespace jp.dratara.plugin
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 			File.WriteAllText(FilePath, ToJson());
+			if (this == s_current) {
+				s_currentWritten = File.GetLastWriteTimeUtc(FilePath);
+			}
+		}
+
+		// The digest a purchase or log record is written with: SHA-256 over its fields.
+		static string DigestOf(params object[] fields)
+		{
+			return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(string.Join("\n", fields))));
 		}
 
 		internal GiftSpell FindSpell(string region, string spell)
