@@ -112,10 +112,17 @@ namespace GameHost
 		public static void Boot(int width, int height)
 		{
 			PlayerLoop.SetScreenSize(width, height);
-			PlayerLoop.RegisterScene("boot", () => new GameObject("AppBooter").AddComponent<AppBooter>());
+			PlayerLoop.RegisterScene("boot", BuildBoot);
 			PlayerLoop.RegisterScene("druyoro", BuildDruyoro);
 			PlayerLoop.RegisterScene("druyoro_reload", BuildDruyoroReload);
 			PlayerLoop.LoadScene("boot");
+		}
+
+		// Scene boot: the crash reporter's object (its Awake starts the SDK), then AppBooter, which loads druyoro.
+		static void BuildBoot()
+		{
+			PlayerLoop.CreateSceneObject("SmartBeat").AddComponent<SmartBeat.SmartBeatBehaviour>();
+			new GameObject("AppBooter").AddComponent<AppBooter>();
 		}
 
 		// Scene druyoro: the scene singletons (their Awake sets the instance), then App, whose Start enters it.

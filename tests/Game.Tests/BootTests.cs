@@ -18,6 +18,9 @@ namespace Game.Tests
 			}
 			Assert.Equal(720, Screen.width);
 			Assert.Equal(960, Screen.height);
+			// The boot scene's crash reporter starts the SDK.
+			Assert.InRange(text.IndexOf("[SmartBeat] init enabled=True"), 0, text.IndexOf("[Host] Loaded scene druyoro"));
+			Assert.Contains("[SmartBeat] enableScreenshot", text);
 			Assert.Single(Regex.Matches(text, "START API SERVICES"));
 			Assert.True(text.IndexOf("START API SERVICES") < text.IndexOf("[Host] Loaded scene druyoro"));
 			Assert.Equal("druyoro", Application.loadedLevelName);

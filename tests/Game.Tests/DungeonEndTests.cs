@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -41,8 +42,8 @@ namespace Game.Tests
 			return game;
 		}
 
-		// Pause mid-run saves it; the next boot offers to resume: Yes goes back to the saved floor, and after another
-		// pause, No (confirmed) discards the run and the room idles.
+		// Pause mid-run saves it; the next boot offers to resume: Yes goes back to the saved floor with its move event
+		// (the coin), and after another pause, No (confirmed) discards the run and the room idles.
 		[Fact]
 		public void APausedRunIsOfferedAtTheNextBootYesResumesItNoDiscardsIt()
 		{
@@ -59,7 +60,9 @@ namespace Game.Tests
 				Assert.True(game.FramesUntil(() => TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900));
 				Assert.Equal(1, GameState.GetInstance().GetPlayer().GetCurrentFloor());
 				Assert.Equal("Dungeon_101", PlayerParamsManager.GetInstance().dungeonID);
-				game.Frames(30);
+				// The resumed floor keeps its move event: the line over the coin's tile plays it.
+				List<string> states = DungeonFightTests.Charge(game, new string[] { "4/1", "3/1", "3/2", "2/2", "2/3", "2/4", "1/4" });
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => game.log.Contains("ExecuteEventLua cfuncname:DungeonEvent.Dungeon_101_Coin.OnEnter"), 900));
 				game.Command("pause");
 				game.Frames(2);
 			}

@@ -50,8 +50,8 @@ namespace Game.Tests
 		}
 
 		// A fight: the line crosses a slime; the player's and the slime's turns run through the game's damage code,
-		// the slime's AI picks its poison (its count set so the first attack is the third), the poison's first-time
-		// guide blocks the charge until its button is clicked, and the beaten slime gives its exp.
+		// the slime's AI picks its poison on its first attack, the poison's first-time guide blocks the charge until
+		// its button is clicked, and the beaten slime gives its exp.
 		[Fact]
 		public void ASlimeOnTheLineFightsPoisonsWithItsGuideAndIsBeaten()
 		{
@@ -59,7 +59,6 @@ namespace Game.Tests
 				GameState gameState = GameState.GetInstance();
 				GameEnemyStatus slime = gameState.GetFloorMonsterStatus("1_1");
 				Assert.Equal("Monster_Slime", slime.monsterID);
-				slime.AddUniqueDataDictionaryIntValue("AttackCount", 2);
 				List<string> states = Charge(game, LineOverTheSlime);
 				bool guideShown = false;
 				Assert.True(RunUntil(game, states, () => {

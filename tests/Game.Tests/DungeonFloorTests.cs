@@ -88,8 +88,8 @@ namespace Game.Tests
 			}
 		}
 
-		// An item in the run: the potion picked up on the first floor goes into the inventory; on the next floor it is
-		// tapped while the drag waits and its window's Yes uses it through its skill in Lua: the player's HP rises by
+		// An item in the run: the potion picked up on the first floor shows its name (a coin shows none) and goes into
+		// the inventory; on the next floor it is tapped while the drag waits and its window's Yes uses it through its skill in Lua: the player's HP rises by
 		// the potion's hp and the use is counted.
 		[Fact]
 		public void APotionPickedUpAndUsedFromTheInventoryHealsThePlayer()
@@ -97,6 +97,8 @@ namespace Game.Tests
 			using (TestGame game = DungeonRunTests.BootToRun()) {
 				GameState gameState = GameState.GetInstance();
 				List<string> states = DungeonFightTests.Charge(game, new string[] { "4/1", "3/1", "3/2", "2/2", "2/3", "2/4", "1/4" });
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.GetPlayer().status.GetCurrentIndex() == new Vector2(2, 2) && GameObject.Find("SmallMessageWindow(Clone)") != null
+					&& GameObject.Find("SmallMessageWindow(Clone)").GetComponentInChildren<UILabel>().text == "Potion", 900));
 				Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Normal, 2));
 				Assert.Equal("PotionP", Assert.Single(gameState.GetPlayer().GetInventoryItemInfoList()).itemID);
 				gameState.GetPlayer().status.currentHP = 1;

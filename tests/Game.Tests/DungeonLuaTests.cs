@@ -25,10 +25,9 @@ namespace Game.Tests
 				PlayerParamsManager player = PlayerParamsManager.GetInstance();
 
 				Assert.True(lua.ChangeLevel("Dungeon_101"));
-				lua.ChangeFloor("Dungeon_101", 0);
-				player.updateDungeonSelected("Dungeon_101", "Dungeon_101");
 				Assert.Equal(string.Empty, events.GetDungeonPlayerMovedEventID(new Vector2(2, 2)));
-				Assert.True(lua.InitFloor(MapLoader.eFloorType.Dungeon, 1));
+				Assert.True(lua.ChangeFloor("Dungeon_101", 0));
+				player.updateDungeonSelected("Dungeon_101", "Dungeon_101");
 				Assert.Equal("DungeonEvent.Dungeon_101_Coin", events.GetDungeonPlayerMovedEventID(new Vector2(2, 2)));
 				Assert.Equal(string.Empty, events.GetDungeonPlayerMovedEventID(new Vector2(1, 2)));
 

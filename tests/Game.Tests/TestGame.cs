@@ -58,6 +58,8 @@ namespace Game.Tests
 		// are made anew on their next use.
 		static void ClearSingletons()
 		{
+			// The crash reporter starts once a process.
+			typeof(SmartBeat.SmartBeatBehaviour).GetField("m_bInitialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 			if (MelteRen.IsInitialized()) {
 				MelteRen.GetInstance().ResetAll();
 			}
