@@ -86,19 +86,31 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
+			foreach (RaycastHit hit in RaycastAll(ray, maxDistance)) {
+				if (!found || hit.distance < hitInfo.distance) {
+					hitInfo = hit;
+					found = true;
+				}
+			}
+			return found;
+		}
+
+		// Every enabled box collider of an active object that the ray crosses within maxDistance.
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (GameObject go in PlayerLoop.AllObjects()) {
 				if (!go.activeInHierarchy) {
 					continue;
 				}
 				foreach (BoxCollider c in go.GetComponents<BoxCollider>()) {
 					RaycastHit hit;
-					if (c.enabled && c.Raycast(ray, out hit, maxDistance) && (!found || hit.distance < hitInfo.distance)) {
-						hitInfo = hit;
-						found = true;
+					if (c.enabled && c.Raycast(ray, out hit, maxDistance)) {
+						hits.Add(hit);
 					}
 				}
 			}
-			return found;
+			return hits.ToArray();
 		}
 	}
 }

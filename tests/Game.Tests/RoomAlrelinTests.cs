@@ -28,28 +28,34 @@ namespace Game.Tests
 			return TestGame.SubState(RoomState.GetInstance().GetCurrentSubState());
 		}
 
-		static bool PressAlrelinMenu(string actionType)
+		// A touch on the middle of the menu's row for the action (the rows share one name).
+		internal static bool PressAlrelinMenu(TestGame game, string actionType)
 		{
-			bool pressed = false;
 			foreach (AlrelinMenuBtns btn in RoomViewController.GetInstance().GetAlrelinMenuWindowView().GetComponentsInChildren<AlrelinMenuBtns>()) {
 				if (btn.id == actionType) {
-					btn.OnPress(true);
-					pressed = true;
+					Vector3 middle = btn.transform.TransformPoint(btn.GetComponent<BoxCollider>().center);
+					game.Command("touch " + TestGame.ScreenPoint(middle.x, middle.y));
+					return true;
 				}
 			}
-			return pressed;
+			return false;
 		}
 
-		// Search info, shown on a new install, opens its page; Back returns to the menu.
+		// Search info, shown on a new install, opens its page; Back returns to the menu, whose schedule and options
+		// rows take their touches too (their new marks go).
 		[Fact]
 		public void SearchInfoOpensAndBackReturnsToTheMenu()
 		{
 			using (TestGame game = AlrelinMenu()) {
-				Assert.True(PressAlrelinMenu("SEARCHINFO"));
+				Assert.True(PressAlrelinMenu(game, "SEARCHINFO"));
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuSearchInfoState", 30));
 				game.Frames(10);
 				game.Command("key Escape");
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
+				game.Frames(5);
+				Assert.True(PressAlrelinMenu(game, "SCHEDULE") && PressAlrelinMenu(game, "OPTION"));
+				Assert.Contains("SCHEDULE", SaveDataManager.GetInstance().PlayerParams.yamadamenuSelected);
+				Assert.Contains("OPTION", SaveDataManager.GetInstance().PlayerParams.yamadamenuSelected);
 				Assert.DoesNotContain("NullReferenceException", game.log);
 			}
 		}
@@ -58,14 +64,14 @@ namespace Game.Tests
 		public void StampsAndSetEquipmentOpenAndBackCloses()
 		{
 			using (TestGame game = AlrelinMenu()) {
-				Assert.True(PressAlrelinMenu("STAMPSHEET"));
+				Assert.True(PressAlrelinMenu(game, "STAMPSHEET"));
 				Assert.True(RoomViewController.GetInstance().IsExistStampSheetView());
 				game.Command("key Escape");
 				game.Frames(10);
 				Assert.False(RoomViewController.GetInstance().IsExistStampSheetView());
 				Assert.True(RoomViewController.GetInstance().IsAlrelinMenuActive());
 				game.Frames(5);
-				Assert.True(PressAlrelinMenu("SET_EQUIP"));
+				Assert.True(PressAlrelinMenu(game, "SET_EQUIP"));
 				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetSetEquipCollectionView().gameObject.activeSelf, 5));
 				game.Command("key Escape");
 				game.Frames(10);
@@ -85,7 +91,7 @@ namespace Game.Tests
 				game.Command("touch " + TestGame.ScreenPoint(0, -40));
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
 				game.Frames(5);
-				Assert.True(PressAlrelinMenu("GOTITLE"));
+				Assert.True(PressAlrelinMenu(game, "GOTITLE"));
 				Assert.True(game.FramesUntil(() => App.GetInstance().GetActiveState().name == "TitleState", 300));
 				Assert.DoesNotContain("NullReferenceException", game.log);
 			}
@@ -104,7 +110,7 @@ namespace Game.Tests
 				game.Command("touch " + TestGame.ScreenPoint(0, -40));
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
 				game.Frames(5);
-				Assert.True(PressAlrelinMenu("JALNOTOR"));
+				Assert.True(PressAlrelinMenu(game, "JALNOTOR"));
 				Assert.True(game.FramesUntil(() => MusicSub() == "RoomAlrelinMenuJalnotorMusicBGMListState", 30));
 				Assert.True(game.PressUntil("send JalnotorMusic(Clone) OnPlay", () => game.log.Contains("OnPressPlayButton bgmID:Music_001")));
 				Assert.Contains("PlayJalnotorBGM master.bgm:bgm_title", game.log);

@@ -130,7 +130,7 @@ namespace Game.Tests
 			}
 		}
 
-		// The item shop sells for gold: a tap on a cell, yes in the select window, the gold is paid and the item
+		// The item shop sells for gold: a touch on a row, yes in the select window, the gold is paid and the item
 		// is the player's; a tap on the notice returns to the list.
 		[Fact]
 		public void ItemShopBuysAnItemForGold()
@@ -140,7 +140,8 @@ namespace Game.Tests
 				PressMenu("ITEMSHOP");
 				Until(game, "RoomMainMenuBuyListState", 60);
 				game.Frames(30);
-				Tap(game, "00");
+				game.Command("touch " + TestGame.ScreenPoint(0, RoomViewController.GetInstance().GetItemShopListView().GetComponentsInChildren<ItemShopListCell>()[0].transform.position.y));
+				game.Frames(1);
 				Assert.Equal("RoomMainMenuBuySelectedState", ActiveState());
 				game.Command("send SystemWindow01(Clone) OnSelectYes");
 				Until(game, "RoomMainMenuBuyResultState", 30);

@@ -49,15 +49,6 @@ namespace Game.Tests
 			}
 		}
 
-		static void PressAlrelinMenu(string actionType)
-		{
-			foreach (AlrelinMenuBtns btn in RoomViewController.GetInstance().GetAlrelinMenuWindowView().GetComponentsInChildren<AlrelinMenuBtns>()) {
-				if (btn.id == actionType) {
-					btn.OnPress(true);
-				}
-			}
-		}
-
 		// A tap on Alrelin opens her menu; the monster collection opens from it and Back closes it, Back
 		// from the menu returns to the room.
 		[Fact]
@@ -67,7 +58,7 @@ namespace Game.Tests
 				game.Command("touch " + TestGame.ScreenPoint(0, -40));
 				Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomAlrelinMenuState", 60));
 				game.Frames(5);
-				PressAlrelinMenu("MONSTER");
+				Assert.True(RoomAlrelinTests.PressAlrelinMenu(game, "MONSTER"));
 				Assert.True(RoomViewController.GetInstance().GetMonsterCollectionView().gameObject.activeSelf);
 				game.Command("key Escape");
 				game.Frames(10);
@@ -97,12 +88,14 @@ namespace Game.Tests
 		}
 
 		// The main menu as at level 5: its functions unlock through the game's own unlock call, a tap on the
-		// desk opens it, and a function is pressed by its id.
+		// desk opens it (unless it is open: its rows lie over the desk), and a function is pressed by its id.
 		internal static void PressMainMenu(TestGame game, string actionType)
 		{
 			SaveDataManager.GetInstance().PlayerParams.level = 5;
 			PlayerParamsManager.GetInstance().unlockAlrelinFunction();
-			game.Command("touch " + TestGame.ScreenPoint(70, -40));
+			if (RoomSub(1) != "RoomMainMenuIdleState") {
+				game.Command("touch " + TestGame.ScreenPoint(70, -40));
+			}
 			Assert.True(game.FramesUntil(() => RoomSub(1) == "RoomMainMenuIdleState", 30));
 			game.Frames(5);
 			foreach (MainMenuBtns btn in RoomViewController.GetInstance().GetMainMenuWindowView().GetComponentsInChildren<MainMenuBtns>()) {
@@ -168,8 +161,8 @@ namespace Game.Tests
 			}
 		}
 
-		// A free tweet: the room's tweet button captures the screen and opens the post view; Post goes to the
-		// Twitter stand-in, which keeps the post and reports it done; the done alert is tapped and the room
+		// A free tweet: the room's tweet button captures the screen and opens the post view with the share text; Post
+		// goes to the Twitter stand-in, which keeps the post and reports it done; the done alert is tapped and the room
 		// takes the next tweet.
 		[Fact]
 		public void FreeTweetPostsAndTheRoomTakesTheNext()
@@ -180,7 +173,7 @@ namespace Game.Tests
 				game.Frames(5);
 				game.Command("send postToTwitter(Clone) OnPostButtonClicked");
 				Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitter(Clone)") == null, 120));
-				Assert.Contains("[MSPTwitter] Post ", game.log);
+				Assert.Contains("[MSPTwitter] Post 今日もダンジョンを冒険中！", game.log);
 				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 60));
 				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => GameObject.Find("SystemWindow01(Clone)") == null));
 				game.Frames(10);

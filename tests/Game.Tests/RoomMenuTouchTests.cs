@@ -8,7 +8,8 @@ namespace Game.Tests
 	public class RoomMenuTouchTests
 	{
 		// The main menu at level 5, opened by a tap on the desk; its buttons follow each other down the screen, all
-		// but the first named menuBtn(Clone). A touch on the third presses it (its new mark goes) and opens its menu.
+		// but the first named menuBtn(Clone). A touch on the third where it lies over the room's chair presses it, as
+		// NGUI gives a touch to the highest widget: its new mark goes and its menu opens.
 		[Fact]
 		public void TouchOnTheThirdMainMenuButtonOpensItsMenu()
 		{
@@ -29,7 +30,7 @@ namespace Game.Tests
 					}
 				}
 				Assert.True(third.hasNewIcon && fourth.hasNewIcon);
-				game.Command("touch " + TestGame.ScreenPoint(200, -120));
+				game.Command("touch " + TestGame.ScreenPoint(35, -100));
 				Assert.True(game.FramesUntil(() => RoomMenuTests.RoomSub(1) != "RoomMainMenuIdleState", 30));
 				Assert.False(third.hasNewIcon);
 				Assert.True(fourth.hasNewIcon);

@@ -313,7 +313,7 @@ namespace Game.Tests
 				Assert.DoesNotContain("requests[4]:PrivilegedCheck", game.log);
 				game.Frames(30);
 				game.Command("send SystemUIController OnPresUpdateRequestWindowButton");
-				Assert.Contains("[Application] OpenURL", game.log);
+				Assert.Contains("[Application] OpenURL https://play.google.com/store/apps/details?id=", game.log);
 			}
 		}
 

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UICamera: the touch being handled and the object under it. The first touch presses the
-// collider its camera's ray hits (OnPress true), and its end releases it (OnPress false, then OnClick when the
-// touch ends on the same object), as NGUI sends them; after the scripts' Updates, so a room raycast of the same
-// touch still sees the widget the press then hides.
+// collider its camera's ray hits with the highest widget depth (OnPress true), and its end releases it (OnPress
+// false, then OnClick when the touch ends on the same object), as NGUI sends them; after the scripts' Updates, so a
+// room raycast of the same touch still sees the widget the press then hides.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -49,14 +49,39 @@ public class UICamera : MonoBehaviour
 		currentTouch = null;
 	}
 
-	// The object whose collider the camera's ray through the screen point hits first.
+	// The object whose collider the camera's ray through the screen point hits, as NGUI orders the hits: the highest
+	// widget depth, then the nearest.
 	GameObject Raycast(Vector2 screen)
 	{
 		Camera cam = GetComponent<Camera>();
-		RaycastHit hit;
-		if (cam != null && Physics.Raycast(cam.ScreenPointToRay(screen), out hit, cam.farClipPlane - cam.nearClipPlane)) {
-			return hit.collider.gameObject;
+		GameObject found = null;
+		int foundDepth = 0;
+		float foundDistance = 0f;
+		if (cam == null) {
+			return null;
 		}
-		return null;
+		foreach (RaycastHit hit in Physics.RaycastAll(cam.ScreenPointToRay(screen), cam.farClipPlane - cam.nearClipPlane)) {
+			int depth = Depth(hit.collider.gameObject);
+			if (found == null || depth > foundDepth || depth == foundDepth && hit.distance < foundDistance) {
+				found = hit.collider.gameObject;
+				foundDepth = depth;
+				foundDistance = hit.distance;
+			}
+		}
+		return found;
+	}
+
+	// NGUI's raycast depth: the object's own widget's depth, else the lowest of its children's widgets, else 0.
+	static int Depth(GameObject go)
+	{
+		UIWidget[] widgets = go.GetComponentsInChildren<UIWidget>();
+		int depth = widgets.Length == 0 ? 0 : int.MaxValue;
+		foreach (UIWidget w in widgets) {
+			if (w.gameObject == go) {
+				return w.depth;
+			}
+			depth = Mathf.Min(depth, w.depth);
+		}
+		return depth;
 	}
 }
