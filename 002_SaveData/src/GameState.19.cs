@@ -273,4 +273,11 @@ public partial class GameState : StateMachine
 	}
 	#endregion
 
+
+	private void OnDestroy()
+	{
+		// Clears the static instance so that nothing reaches this destroyed object after the scene
+		// unloads.
+		instance = null;
+	}
 }

@@ -17,8 +17,8 @@ public class RoomState : StateMachine
 	public bool isUpdateApByLevelUp = false;
 
 	/// <summary>
-	/// Set on every state enter. It outlives the state object (as GameState's does): the AP timer reads
-	/// isUpdateApByLevelUp every frame, in the dungeon too; a destroyed RoomState compares equal to null.
+	/// Set on every state enter and cleared in OnDestroy, so GetInstance returns null while no
+	/// RoomState object is alive.
 	/// </summary>
 	private static RoomState instance = null;
 
@@ -103,7 +103,8 @@ public class RoomState : StateMachine
     }
 
 	/// <summary>
-	/// May return null before the first EvStateEnter; callers must allow for that.
+	/// May return null before the first EvStateEnter or after OnDestroy; callers must allow for
+	/// that.
 	/// </summary>
 	public static RoomState GetInstance()
 	{
@@ -357,6 +358,11 @@ public class RoomState : StateMachine
 			return selectHaraheriAdventurerId;
 		}
 		return _onSelectedDungeonInfo.id;
+	}
+
+	private void OnDestroy()
+	{
+		instance = null;
 	}
 
     public string selectHaraheriAdventurerId;

@@ -31,7 +31,7 @@ public class StateMachine : MonoBehaviour
 	}
 
 	/// <summary>
-	/// ステートオブジェクトが破棄される前に呼ばれる.
+	/// ステートを抜けるとき(オブジェクトが非アクティブになる前)に呼ばれる.
 	/// </summary>
 	protected virtual void EvStateExit()
 	{
@@ -57,7 +57,8 @@ public class StateMachine : MonoBehaviour
 
 	/// <summary>
 	/// ネストしたステートマシンに状態遷移.
-	/// 現在のサブステートを終了・破棄し、指定のクラスのステートを子として生成する(開始は次のStart).
+	/// 現在のサブステートを終了して非アクティブにし、指定のクラスのステートを子として生成する(開始は次のStart).
+	/// 抜けたステートのオブジェクトはシーンのアンロードまで残る(報酬の処理がダンジョンのGameStateを読む).
 	/// </summary>
 	public void ChangeSubState(string stateName)
 	{
@@ -70,7 +71,7 @@ public class StateMachine : MonoBehaviour
 				prevState.EvStateExit();
 			}
 			_currentSubState = null;
-			Destroy(prevState.gameObject);
+			prevState.gameObject.SetActive(false);
 		}
 
 		// ステートクラスは、このステートマシンと同じアセンブリ、またはゲーム本体から探す.

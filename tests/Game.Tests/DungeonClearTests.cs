@@ -51,7 +51,8 @@ namespace Game.Tests
 				game.Frames(30);
 				DragToGoal(game, "4/4", new string[] { "3/4", "2/4", "1/4", "0/4", "0/3", "0/2", "0/1" }, "0/0");
 				Assert.True(game.FramesUntil(() => OnFloor(2, "GameFloorClearState"), 900));
-				Assert.True(game.FramesUntil(() => RoomState.GetInstance() != null && RoomState.GetInstance().GetCurrentSubState() != null, 300));
+				// The room state the run left stays, inactive, until the scene unloads: wait for the new one.
+				Assert.True(game.FramesUntil(() => RoomState.GetInstance() != null && RoomState.GetInstance() == App.GetInstance().GetCurrentSubState() && RoomState.GetInstance().GetCurrentSubState() != null, 300));
 				Assert.Equal("RoomRewardState", TestGame.SubState(RoomState.GetInstance()));
 				Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
 				for (int i = 0; i < 120 && TestGame.SubState(RoomState.GetInstance()) != "RoomIdleState"; i++) {

@@ -73,14 +73,17 @@ namespace Game.Tests
 			Assert.Same(root.transform, first.transform.parent);
 			Assert.Same(root, first.GetParentStateMachine());
 
-			// A state replaces itself inside its parent: the old one exits and its object goes.
+			// A state replaces itself inside its parent: the old one exits, its object stays inactive until the scene unloads.
 			first.ChangeState("SmSecondState");
 			PlayerLoop.Frame();
 			Assert.Equal("exit first", SmRootState.log[2]);
 			Assert.Equal("enter second", SmRootState.log[3]);
-			Assert.True(first == null);
+			Assert.False(first == null || first.gameObject.activeSelf);
 			Assert.Equal("SmSecondState", root.GetActiveState().name);
 			Assert.Null(root.GetSubState("SmFirstState"));
+			PlayerLoop.RegisterScene("SmScene", () => { });
+			PlayerLoop.LoadScene("SmScene");
+			Assert.True(first == null);
 		}
 
 		[Fact]
