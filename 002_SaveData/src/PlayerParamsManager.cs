@@ -1538,29 +1538,6 @@ public class PlayerParamsManager
     public void DoRestoreItem()
     {
         _dictRestoreItem.Clear();
-        // Android はストアの購入履歴で復元する: 答えは RoomViewController.OnLoadPurchaseHistory に届く
-        InAppPurchasePlugin.LoadPurchaseHistory();
-    }
-
-    /// <summary>
-    /// 購入履歴にある買い切り商品は 1 (端末に無ければ付与し直す)、無い商品は 0 (ストアの個数を見る).
-    /// </summary>
-    public void SetRestoreItemByPurchaseHistory(string jsonHistory)
-    {
-        foreach (string id in new string[] { "ducks", "hako", "memory", "sato", "kamenoyu", "jalnotor", "pharaoh", "premium" })
-        {
-            _dictRestoreItem[id] = 0;
-        }
-        LitJson.JsonData list = LitJson.JsonMapper.ToObject(jsonHistory);
-        for (int cn = 0; cn < list.Count; cn++)
-        {
-            string[] pSplit = list[cn]["productId"].ToString().Split('.');
-            string id = pSplit[pSplit.Length - 1];
-            if (_dictRestoreItem.ContainsKey(id))
-            {
-                _dictRestoreItem[id] = 1;
-            }
-        }
     }
     /// <summary>
     /// Every product ID below must already be present in _dictRestoreItem, because the indexer

@@ -545,12 +545,6 @@ public partial class RoomViewController : MonoBehaviour
             _shopView.UpdateHistoryView(result);
         }
         App.GetInstance().OnLoadPurchaseHistory(result);
-        // 復元中 (PlayerParamsManager.DoRestoreItem) ならこの履歴で復元する
-        if (onRestoreItemComplete != null)
-        {
-            PlayerParamsManager.GetInstance().SetRestoreItemByPurchaseHistory(result);
-            OnRestoreItemFinished(true);
-        }
     }
     public void OnInAppPurchaseError(string result)
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The title's remaining jobs: restore, gift and dungeon spells, re-download, the UDID reset check.
+	// The title's remaining jobs: gift and dungeon spells, re-download, the UDID reset check.
 	public class TitleMoreTests
 	{
 		static string Active()
@@ -21,25 +21,6 @@ namespace Game.Tests
 			}
 			game.Command("send EnterSpellMenu(Clone) SetSpell " + spell);
 			game.Command("send EnterSpellMenu(Clone) OnOk");
-		}
-
-		// The store holds no purchase of this player: the restore asks the purchase history and finds nothing.
-		[Fact]
-		public void RestoreFromTheOptionsAsksTheStoreAndFindsNothingToRestore()
-		{
-			using (TestGame game = TestGame.BootToTitle()) {
-				game.Command("send RoomViewController OnOptionOpen");
-				game.Frames(10);
-				game.Command("send OptionMenu(Clone) OnRestoreItem");
-				game.Frames(30);
-				game.Command("send SystemWindow01(Clone) OnSelectYes");
-				Assert.True(game.FramesUntil(() => game.log.Contains("[MainActivity] loadPurchaseHistory: 0 purchases") && TestGame.WindowShown(game), 120));
-				Assert.Equal("RestoreItem_Nothing", GameObject.Find("SystemWindow01(Clone)").GetComponent<MessageWindowView>().lb.text);
-				Assert.False(SaveDataManager.GetInstance().PersistentData.isRestoredItem);
-				game.Command("send SystemWindow01(Clone) OnTapArea");
-				game.Frames(10);
-				Assert.Equal("TitleOptionState", Active());
-			}
 		}
 
 		// A friend's gift spell opens with the region's key, gives its dungeon and is used up on this device.
