@@ -10,6 +10,18 @@ function EventSequenceParams.OnLoadResult()
 	EventSequenceParams.isSkipBigRewardExp = 0
 end
 
+-- The room's story events, each played once where the player reaches it (OnEnterToHome): the game starts on the
+-- first entry into the room (flag RoomEvent_101), the next chapter on the return from the first cleared dungeon
+-- (flag RoomEvent_201).
+function DispatchRoomStoryEvent(from)
+	local esf = EventSequenceFunctions.GetInstance()
+	if esf:ExecuteFlagGet("RoomEvent_101") ~= "true" then
+		DispatchEvent("RoomEvent.RoomEvent_101")
+	elseif from == "bigreward" and esf:ExecuteFlagGet("RoomEvent_201") ~= "true" then
+		DispatchEvent("RoomEvent.RoomEvent_201")
+	end
+end
+
 -- Actors an event added that stay on the player panel when it is hidden (RoomViewController.ActivePlayerPannelObj).
 EventSequence_AddActors = {}
 
@@ -60,6 +72,7 @@ function OnEnterToHome(from, exp, level, functions)
 	if from == "bigreward" then
 		EventSequenceFunctions.GetInstance():ExecuteUpdateUnlockDungeons(EventSequenceFunctions.GetInstance():ExcuteGetNowClearedDungeonID())
 	end
+	DispatchRoomStoryEvent(from)
 	return true
 end
 
