@@ -24,6 +24,31 @@ namespace Game.Tests
 			return GameState.GetInstance() != null && TestGame.SubState(GameState.GetInstance()) == state && GameState.GetInstance().GetPlayer().GetCurrentFloor() == floor;
 		}
 
+		// The tutorial's first dungeon (Dungeon_101) from its first floor's drag: both floors (the first by the potion, the
+		// second by the edge); the last floor's clear returns to the room with the big reward, and taps on the trophy's
+		// callout and the reward window take the reward chain through the demo to the room's idle state.
+		internal static void ClearTheTutorialDungeon(TestGame game)
+		{
+			game.Frames(30);
+			DragToGoal(game, "4/0", new string[] { "3/0", "2/0", "1/0", "0/0", "0/1", "0/2", "1/2", "2/2", "3/2", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" }, "0/4");
+			Assert.True(game.FramesUntil(() => OnFloor(2, "GameDragLineState"), 900));
+			game.Frames(30);
+			DragToGoal(game, "4/4", new string[] { "3/4", "2/4", "1/4", "0/4", "0/3", "0/2", "0/1" }, "0/0");
+			Assert.True(game.FramesUntil(() => OnFloor(2, "GameFloorClearState"), 900));
+			Assert.True(game.FramesUntil(() => RoomState.GetInstance() != null && RoomState.GetInstance().GetCurrentSubState() != null, 300));
+			Assert.Equal("RoomRewardState", TestGame.SubState(RoomState.GetInstance()));
+			Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
+			for (int i = 0; i < 120 && TestGame.SubState(RoomState.GetInstance()) != "RoomIdleState"; i++) {
+				if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
+					game.Command("send SystemWindow01(Clone) OnTapArea");
+				}
+				else if (DialogController.GetInstance().dialogUI.onPressTapAreaCallbackWhenBigReward != null) {
+					game.Command("send BigRewardWindowNew(Clone) OnTapArea");
+				}
+				game.Frames(10);
+			}
+		}
+
 		// Floor clear: the first floor's line to the goal, the penalty for the tiles left, then the clear banner,
 		// the player's exit and the closing door lead to the second floor's load, start and drag.
 		[Fact]
@@ -38,31 +63,12 @@ namespace Game.Tests
 			}
 		}
 
-		// Dungeon clear: both floors of the tutorial dungeon (the first by the potion, the second by the edge), the
-		// last floor's clear returns to the room with the big reward; taps on the trophy's callout and the reward
-		// window take the reward chain through the demo to the room's idle state.
+		// Dungeon clear: the tutorial dungeon's last floor returns to the room with the big reward, its chain to idle.
 		[Fact]
 		public void ClearingTheLastFloorReturnsToTheRoomWithTheBigReward()
 		{
 			using (TestGame game = DungeonRunTests.BootToRun()) {
-				game.Frames(30);
-				DragToGoal(game, "4/0", new string[] { "3/0", "2/0", "1/0", "0/0", "0/1", "0/2", "1/2", "2/2", "3/2", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" }, "0/4");
-				Assert.True(game.FramesUntil(() => OnFloor(2, "GameDragLineState"), 900));
-				game.Frames(30);
-				DragToGoal(game, "4/4", new string[] { "3/4", "2/4", "1/4", "0/4", "0/3", "0/2", "0/1" }, "0/0");
-				Assert.True(game.FramesUntil(() => OnFloor(2, "GameFloorClearState"), 900));
-				Assert.True(game.FramesUntil(() => RoomState.GetInstance() != null && RoomState.GetInstance().GetCurrentSubState() != null, 300));
-				Assert.Equal("RoomRewardState", TestGame.SubState(RoomState.GetInstance()));
-				Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
-				for (int i = 0; i < 120 && TestGame.SubState(RoomState.GetInstance()) != "RoomIdleState"; i++) {
-					if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
-						game.Command("send SystemWindow01(Clone) OnTapArea");
-					}
-					else if (DialogController.GetInstance().dialogUI.onPressTapAreaCallbackWhenBigReward != null) {
-						game.Command("send BigRewardWindowNew(Clone) OnTapArea");
-					}
-					game.Frames(10);
-				}
+				ClearTheTutorialDungeon(game);
 				Assert.Equal("RoomIdleState", TestGame.SubState(RoomState.GetInstance()));
 				Assert.Contains("RoomRewardInitState UpdateRewardItems", game.log);
 				// The cleared dungeon opens in the dungeon list.

@@ -23,13 +23,19 @@ namespace Game.Tests
 		internal static TestGame BootToRun(System.Action<SaveData.PlayerParams> save = null)
 		{
 			TestGame game = TestGame.BootToRoom();
+			Play(game, save);
+			return game;
+		}
+
+		// From the room's idle state, the desk's main menu and PLAY.
+		internal static void Play(TestGame game, System.Action<SaveData.PlayerParams> save = null)
+		{
 			game.Command("touch " + TestGame.ScreenPoint(70, -40));
 			game.FramesUntil(() => TestGame.SubState(RoomState.GetInstance().GetCurrentSubState()) == "RoomMainMenuIdleState", 30);
 			game.Frames(2);
 			save?.Invoke(SaveDataManager.GetInstance().PlayerParams);
 			game.Command("send ScalableMenuWindow(Clone)/gridObj/menuBtn OnPress true");
 			game.FramesUntil(() => GameState.GetInstance() != null && TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900);
-			return game;
 		}
 
 		// Play a floor: the player's finger on the start door, over a line of tiles to the goal and off the screen;

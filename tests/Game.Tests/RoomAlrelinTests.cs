@@ -118,60 +118,51 @@ namespace Game.Tests
 				Assert.DoesNotContain("NullReferenceException", game.log);
 			}
 		}
-		static void Lua(string code)
-		{
-			MelteRen.GetInstance().luaContext.doString(code);
-		}
-
-		// An event asks for a playable event: the room plays it and returns to idle.
+		// The app paused and resumed in the room: the event reserved for a resume (Home.lua's SuspendResumeEventID; it
+		// reserves itself as the room is entered and as it plays) plays, and the room returns to idle; so again at the
+		// next resume.
 		[Fact]
-		public void PlayableEventPlaysAndReturnsToIdle()
+		public void TheReservedEventPlaysOnEachResume()
 		{
 			using (TestGame game = RoomMenuTests.Room()) {
 				int from = game.log.Length;
-				Lua("EventSequenceFunctions.GetInstance():ExcutePlayPlayableEventRequest('RoomEvent.RoomEvent_901')");
-				Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlayPlayableEventState", 10));
-				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 300));
-				Assert.Contains("cfuncname:RoomEvent.RoomEvent_901.OnEnter", game.log);
+				for (int i = 1; i <= 2; i++) {
+					game.Command("pause");
+					game.Frames(2);
+					game.Command("resume");
+					Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlayResumeEventState", 10));
+					Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 300));
+					Assert.Equal(i, game.log.Substring(from).Split("ExecuteEventLua cfuncname:RoomEvent.RoomEventSub_Resume.OnEnter").Length - 1);
+				}
 				Assert.DoesNotContain("DispatchEvent: no event", game.log);
 				Assert.DoesNotContain("!_necessaryEventNameListUntilTutorial", game.log.Substring(from));
 			}
 		}
 
-		// An event reserved to play again after the app was paused is played on resume.
+		// The cleaning robot: the game's start (the first room entry) unlocks it, the next start's server time starts
+		// its timer; the return from the first cleared dungeon sends it out, and the sweep plays: the server's time,
+		// the sweep's events, the room's connect, back to idle.
 		[Fact]
-		public void ReservedEventPlaysOnResume()
+		public void TheFirstClearedDungeonSendsTheRobotOutAndItSweeps()
 		{
+			string folder;
 			using (TestGame game = RoomMenuTests.Room()) {
-				int from = game.log.Length;
-				Lua("SuspendResumeEventID = 'RoomEvent.RoomEvent_901'");
-				game.Command("pause");
-				game.Frames(2);
-				game.Command("resume");
-				Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlayResumeEventState", 10));
-				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 300));
-				Assert.Contains("cfuncname:RoomEvent.RoomEvent_901.OnEnter", game.log);
-				Assert.DoesNotContain("DispatchEvent: no event", game.log);
-				Assert.DoesNotContain("!_necessaryEventNameListUntilTutorial", game.log.Substring(from));
+				folder = game.folder;
+				Assert.Contains("cfuncname:RoomEvent.RoomEvent_101.OnEnter", game.log);
 			}
-		}
-
-		// A sweep asked for by an event, after a playable event, takes the server's time and goes through
-		// the room's connect back to idle.
-		[Fact]
-		public void SweepEventTakesTheServerTimeAndConnects()
-		{
-			using (TestGame game = RoomMenuTests.Room()) {
-				int from = game.log.Length;
-				Lua("EventSequenceFunctions.GetInstance():ExcutePlaySweepEventRequest()");
-				Lua("EventSequenceFunctions.GetInstance():ExcutePlayPlayableEventRequest('RoomEvent.RoomEvent_901')");
-				Assert.True(game.FramesUntil(() => RoomSub() == "RoomPlaySweepEventState", 300));
-				Assert.True(game.FramesUntil(() => RoomSub() != "RoomPlaySweepEventState", 600));
-				Assert.Contains("GET /api/time 200", game.log.Substring(from));
+			using (TestGame game = TestGame.Boot(true, 30, folder: folder)) {
+				Assert.True(game.FramesUntil(() => App.GetInstance().GetActiveState().name == "TitleIdleState", 600));
+				game.Frames(60);
+				game.Command("touch " + TestGame.ScreenPoint(0, 300));
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomIdleState", 600));
+				DungeonRunTests.Play(game);
+				DungeonClearTests.ClearTheTutorialDungeon(game);
+				Assert.Equal("RoomIdleState", RoomSub());
+				string sweep = game.log.Substring(game.log.IndexOf("cfuncname:RoomEvent.RoomEvent_201.OnEnter"));
+				Assert.Contains("GET /api/time 200", sweep);
+				Assert.Contains("cfuncname:RoomEvent.RoomEventSub_009.OnEnter", sweep);
 				Assert.False(RoomState.GetInstance().isPlaySweepEventRequest);
 				Assert.DoesNotContain("DispatchEvent: no event", game.log);
-				Assert.DoesNotContain("!_necessaryEventNameListUntilTutorial", game.log.Substring(from));
 			}
 		}
 	}

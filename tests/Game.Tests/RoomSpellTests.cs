@@ -12,6 +12,15 @@ namespace Game.Tests
 			return RoomMenuTests.RoomSub(depth);
 		}
 
+		// A new install's first dungeon cleared, back in the room's idle state.
+		static TestGame FirstDungeonCleared()
+		{
+			TestGame game = DungeonRunTests.BootToRun();
+			DungeonClearTests.ClearTheTutorialDungeon(game);
+			game.Frames(5);
+			return game;
+		}
+
 		// The save's scrolls in the lock-dungeon list (as a cleared lock dungeon leaves one, the scroll guide
 		// seen); its row is tapped into the detail.
 		static void OpenScroll(TestGame game)
@@ -34,10 +43,9 @@ namespace Game.Tests
 		[Fact]
 		public void AScrollsDetailCreatesItsSpellAndSharingItBringsTheTweetBonus()
 		{
-			using (TestGame game = RoomMenuTests.Room()) {
+			using (TestGame game = FirstDungeonCleared()) {
 				// The lock dungeon a cleared level-1 dungeon leaves, with the player's equipment.
 				EventSequenceFunctions.GetInstance().ExcuteGetLockDungeonID(1);
-				SaveDataManager.GetInstance().Flag.setVal("RoomEvent_201", "true");
 				OpenScroll(game);
 				Assert.NotNull(GameObject.Find("LimitedDungeonSpell(Clone)"));
 				Assert.DoesNotContain("Exception", game.log);
@@ -74,14 +82,14 @@ namespace Game.Tests
 		}
 
 		// The room's Lua opens Alrelin's free tweet button as the room is entered; a tweet from it brings the
-		// event's tweet bonus once the tweet bonus is open to the player (after room event 201).
+		// event's tweet bonus once the tweet bonus is open to the player (room event 201, on the return from the
+		// first cleared dungeon).
 		[Fact]
 		public void AFreeTweetFromTheRoomBringsTheTweetBonus()
 		{
-			using (TestGame game = TestGame.BootToRoom()) {
-				game.Frames(5);
+			using (TestGame game = FirstDungeonCleared()) {
+				Assert.Contains("cfuncname:RoomEvent.RoomEvent_201.OnEnter", game.log);
 				Assert.True(RoomViewController.GetInstance().freeTweetBtn.activeSelf);
-				SaveDataManager.GetInstance().Flag.setVal("RoomEvent_201", "true");
 				game.Command("send RoomViewController OnFreeTweetOpen");
 				Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitter(Clone)") != null, 60));
 				game.Frames(5);

@@ -287,6 +287,42 @@ namespace Game.Tests
 			}
 		}
 
+		// The game starts as the player first enters the room (room event 101): back at the title (the room reloads it
+		// to fetch the maps), a player nobody invited gets the invite button; the invite menu copies the player's
+		// invite spell and shares it on Twitter as its text.
+		[Fact]
+		public void AfterTheFirstRoomEntryTheTitleSharesTheInviteSpell()
+		{
+			using (TestGame game = TestGame.BootToTitle()) {
+				game.Frames(60);
+				game.Command("touch " + TestGame.ScreenPoint(0, 300));
+				DungeonRunTests.TapUntilReload(game);
+				Assert.True(game.FramesUntil(() => game.log.Contains("[DOWNLOAD:DONE] fileName:ScriptableObjectBundlesForAndroid.zip"), 600));
+				game.Frames(10);
+				DungeonRunTests.TapUntilReload(game);
+				Assert.True(game.FramesUntil(() => Active() == "TitleIdleState" && RoomViewController.GetInstance().onPressInviteButtonCallback != null, 600));
+				Assert.Contains("cfuncname:RoomEvent.RoomEvent_101.OnEnter", game.log);
+				Assert.True(RoomViewController.GetInstance().inviteBtn.activeSelf);
+				string spell = InviteSpellUtils.CreateInviteSpell(PlayerParamsManager.GetInstance().GetUserID());
+				game.Command("send RoomViewController OnInviteOpen");
+				Assert.True(game.FramesUntil(() => Active() == "TitleInviteState", 30));
+				game.Frames(10);
+				game.Command("send InvitationMenuWindow(Clone) OnCopyInviteSpell");
+				Assert.Equal(spell, ClipboardPlugin.GetTextFromClipboard());
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => GameObject.Find("SystemWindow01(Clone)") == null));
+				game.Command("send InvitationMenuWindow(Clone) OnTwitterlInviteSpell");
+				Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitterTextOnly(Clone)") != null, 60));
+				game.Frames(5);
+				game.Command("send postToTwitterTextOnly(Clone) OnPostButtonClicked");
+				Assert.True(game.FramesUntil(() => game.log.Contains("[MSPTwitter] Post "), 60));
+				// The post carries the spell in the share text, not the text's key.
+				string post = game.log.Substring(game.log.IndexOf("[MSPTwitter] Post ")).Split('\n')[0];
+				Assert.Contains(spell, post);
+				Assert.DoesNotContain("InviteSpell_ShareText", post);
+				Assert.DoesNotContain("Exception", game.log);
+			}
+		}
+
 		// The server's content with master settings changed (name, value, ...).
 		static string ContentWith(params string[] settings)
 		{
