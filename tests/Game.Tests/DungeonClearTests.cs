@@ -38,31 +38,44 @@ namespace Game.Tests
 			}
 		}
 
-		// Dungeon clear: both floors of the tutorial dungeon (the first by the potion, the second by the edge), the
-		// last floor's clear returns to the room with the big reward; taps on the trophy's callout and the reward
-		// window take the reward chain through the demo to the room's idle state.
+		// Clears the tutorial's first dungeon from its first floor's drag: both floors (the first by the potion, the
+		// second by the edge), then taps on the trophy's callout and the reward window take the big reward's chain
+		// through the demo back to the room's idle state.
+		internal static void ClearTheFirstDungeon(TestGame game)
+		{
+			game.Frames(30);
+			DragToGoal(game, "4/0", new string[] { "3/0", "2/0", "1/0", "0/0", "0/1", "0/2", "1/2", "2/2", "3/2", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" }, "0/4");
+			Assert.True(game.FramesUntil(() => OnFloor(2, "GameDragLineState"), 900));
+			game.Frames(30);
+			DragToGoal(game, "4/4", new string[] { "3/4", "2/4", "1/4", "0/4", "0/3", "0/2", "0/1" }, "0/0");
+			Assert.True(game.FramesUntil(() => OnFloor(2, "GameFloorClearState"), 900));
+			Assert.True(game.FramesUntil(() => RoomState.GetInstance() != null && RoomState.GetInstance().GetCurrentSubState() != null, 300));
+			Assert.Equal("RoomRewardState", TestGame.SubState(RoomState.GetInstance()));
+			Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
+			TapRewardsToIdle(game);
+		}
+
+		// Taps on the trophy's callout and the reward window take the reward's chain to the room's idle state.
+		internal static void TapRewardsToIdle(TestGame game)
+		{
+			for (int i = 0; i < 120 && TestGame.SubState(RoomState.GetInstance()) != "RoomIdleState"; i++) {
+				if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
+					game.Command("send SystemWindow01(Clone) OnTapArea");
+				}
+				else if (DialogController.GetInstance().dialogUI.onPressTapAreaCallbackWhenBigReward != null) {
+					game.Command("send BigRewardWindowNew(Clone) OnTapArea");
+				}
+				game.Frames(10);
+			}
+		}
+
+		// Dungeon clear: the last floor's clear returns to the room with the big reward, whose chain ends in the
+		// room's idle state.
 		[Fact]
 		public void ClearingTheLastFloorReturnsToTheRoomWithTheBigReward()
 		{
 			using (TestGame game = DungeonRunTests.BootToRun()) {
-				game.Frames(30);
-				DragToGoal(game, "4/0", new string[] { "3/0", "2/0", "1/0", "0/0", "0/1", "0/2", "1/2", "2/2", "3/2", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" }, "0/4");
-				Assert.True(game.FramesUntil(() => OnFloor(2, "GameDragLineState"), 900));
-				game.Frames(30);
-				DragToGoal(game, "4/4", new string[] { "3/4", "2/4", "1/4", "0/4", "0/3", "0/2", "0/1" }, "0/0");
-				Assert.True(game.FramesUntil(() => OnFloor(2, "GameFloorClearState"), 900));
-				Assert.True(game.FramesUntil(() => RoomState.GetInstance() != null && RoomState.GetInstance().GetCurrentSubState() != null, 300));
-				Assert.Equal("RoomRewardState", TestGame.SubState(RoomState.GetInstance()));
-				Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
-				for (int i = 0; i < 120 && TestGame.SubState(RoomState.GetInstance()) != "RoomIdleState"; i++) {
-					if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
-						game.Command("send SystemWindow01(Clone) OnTapArea");
-					}
-					else if (DialogController.GetInstance().dialogUI.onPressTapAreaCallbackWhenBigReward != null) {
-						game.Command("send BigRewardWindowNew(Clone) OnTapArea");
-					}
-					game.Frames(10);
-				}
+				ClearTheFirstDungeon(game);
 				Assert.Equal("RoomIdleState", TestGame.SubState(RoomState.GetInstance()));
 				Assert.Contains("RoomRewardInitState UpdateRewardItems", game.log);
 				// The cleared dungeon opens in the dungeon list.

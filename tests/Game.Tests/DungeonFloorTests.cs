@@ -10,9 +10,23 @@ namespace Game.Tests
 		// The tutorial's second dungeon (Dungeon_103), the first being cleared: PLAY starts it on its first floor, with
 		// the start door at 4/2, the special door at 4/0, the skip door (to floor 3) at 4/4, a warp trap at 3/2 and the
 		// goal at 0/2.
-		static TestGame BootToTheSecondTutorialDungeon()
+		internal static TestGame BootToTheSecondTutorialDungeon()
 		{
 			return DungeonRunTests.BootToRun(player => player.removeTutorialDungeon());
+		}
+
+		// Clears the tutorial's second dungeon by its special door, whose floor set's only floor is the last: the big
+		// reward's chain ends the tutorial in the room's idle state.
+		internal static void ClearTheSecondTutorialDungeon(TestGame game)
+		{
+			List<string> states = DungeonFightTests.Charge(game, new string[] { "4/1" }, "4/2", "4/0");
+			Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Special, 1));
+			DungeonFightTests.Charge(game, new string[] { "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" });
+			DungeonFightTests.RunUntil(game, states, () => false, 3000);
+			Assert.True(game.FramesUntil(() => RoomSub() != null && RoomSub().StartsWith("RoomReward"), 600));
+			Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
+			DungeonClearTests.TapRewardsToIdle(game);
+			Assert.Equal("RoomIdleState", RoomSub());
 		}
 
 		// Until the run takes the drag on the floor of the given kind and number.

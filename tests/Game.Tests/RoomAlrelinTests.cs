@@ -75,12 +75,12 @@ namespace Game.Tests
 			}
 		}
 
-		// To title, once an event has unlocked it, leaves the room for the title.
+		// To title, which the first cleared dungeon unlocks (the tutorial's first, played), leaves the room for the title.
 		[Fact]
 		public void ToTitleLeavesTheRoom()
 		{
-			using (TestGame game = TestGame.BootToRoom()) {
-				SaveDataManager.GetInstance().PlayerParams.updateUnlockAlrelinMenus("AlrelinMenu_GoTitle");
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				DungeonClearTests.ClearTheFirstDungeon(game);
 				game.Frames(5);
 				game.Command("touch " + TestGame.ScreenPoint(0, -40));
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
@@ -91,15 +91,29 @@ namespace Game.Tests
 			}
 		}
 
-		// Music, once its events have unlocked it and a tune: the list plays a tune and
-		// adds it to the play list, whose edit is decided; Back returns to the menu.
+		// Music, once bought (a test's own purchase on the store, restored from the title's options): the room's entry
+		// unlocks it with the title's tune; the list plays the tune and adds it to the play list, whose edit is decided;
+		// Back returns to the menu.
 		[Fact]
 		public void MusicPlaysAndThePlayListTakesATune()
 		{
-			using (TestGame game = TestGame.BootToRoom()) {
-				// As the events that give them do.
-				EventSequenceFunctions.GetInstance().UnlockJalnotorMusic();
-				EventSequenceFunctions.GetInstance().UnlockBouzeMusicBGM("Music_001");
+			using (TestGame game = TestGame.BootToTitle()) {
+				jp.dratara.plugin.MainActivity.RecordPurchaseForTest("jalnotor");
+				game.Frames(10);
+				game.Command("send RoomViewController OnOptionOpen");
+				game.Frames(10);
+				game.Command("send OptionMenu(Clone) OnRestoreItem");
+				game.Frames(30);
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
+				Assert.True(game.FramesUntil(() => game.log.Contains("[MainActivity] loadPurchaseHistory: 1 purchases") && TestGame.WindowShown(game), 120));
+				Assert.True(SaveDataManager.GetInstance().UnConsumableData.hasJalnotorMusic);
+				// (The purchase's own message found no shop row here: it was made on the store, not in this shop.)
+				int from = game.log.Length;
+				game.Command("send SystemWindow01(Clone) OnTapArea");
+				game.Frames(10);
+				game.Command("key Escape");
+				game.Frames(60);
+				TestGame.EnterRoom(game);
 				game.Frames(5);
 				game.Command("touch " + TestGame.ScreenPoint(0, -40));
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
@@ -115,7 +129,7 @@ namespace Game.Tests
 				Assert.True(game.PressUntil("send JalnotorMusic(Clone) OnDecide", () => MusicSub() == "RoomAlrelinMenuJalnotorMusicPlayListState"));
 				Assert.Equal(new[] { "Music_001" }, SaveDataManager.GetInstance().PlayerParams.jalnotorMusicPlayList);
 				Assert.True(game.PressUntil("key Escape", () => RoomSub() == "RoomAlrelinMenuState"));
-				Assert.DoesNotContain("NullReferenceException", game.log);
+				Assert.DoesNotContain("NullReferenceException", game.log.Substring(from));
 			}
 		}
 		static void Lua(string code)

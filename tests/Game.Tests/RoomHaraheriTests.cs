@@ -55,15 +55,16 @@ namespace Game.Tests
 			}
 		}
 
-		// The Yamanote line, once its event has opened it (the line's dungeon and its menu function): its list shows the
-		// released station, the detail opens, and the start hands over to the game state.
+		// The Yamanote line, which the tutorial's end opens (its second dungeon cleared, played: the line's station and
+		// its menu function): its list shows the released station, the detail opens, and the start hands over to the
+		// game state.
 		[Fact]
 		public void YamanoteLineOpensItsDetailAndStarts()
 		{
-			using (TestGame game = RoomJobTests.BootToRoomAs(player => {
-				EventSequenceFunctions.GetInstance().ExecuteUpdateUnlockKingDevilDungeons("Dungeon_Yamanote_Shibuya");
-				EventSequenceFunctions.GetInstance().ExecuteUpdateUnlockAlrelinFunctions("AlrelinFunction_010");
-			})) {
+			using (TestGame game = DungeonFloorTests.BootToTheSecondTutorialDungeon()) {
+				DungeonFloorTests.ClearTheSecondTutorialDungeon(game);
+				game.Frames(330);
+				RoomJobTests.OpenMainMenu(game);
 				StartFromDetail(game, "KINGDEVIL", "RoomMainMenuYamanoteDungeonListState");
 				Assert.True(game.FramesUntil(RoomJobTests.InGame, 600));
 				Assert.Equal("Dungeon_Yamanote_Shibuya", SaveDataManager.GetInstance().PlayerParams.currentDungeonID);
@@ -101,7 +102,7 @@ namespace Game.Tests
 			return done();
 		}
 
-		// The hungry adventurer, once an event has brought him (his unlock) and at level 5 (the menu's unlock): the list
+		// The hungry adventurer, whom the room's entry at level 5 (the menu's unlock) brings: the list
 		// opens his detail after his walk-in; feeding him a rice ball sends him on his expedition, whose boxes and gold
 		// are the player's and which levels him up; with no rice ball left, the start offers the rice-ball shop, whose
 		// close returns to the detail; cancel walks him out to the list.
@@ -109,7 +110,7 @@ namespace Game.Tests
 		public void HaraheriAdventurerIsFedGoesOnHisExpeditionAndOffersTheShop()
 		{
 			const string sato = "HaraheriAdventurer_Sato";
-			using (TestGame game = RoomJobTests.BootToRoomAs(player => EventSequenceFunctions.GetInstance().ExecuteUpdateUnlockHaraheriAdventurers(sato))) {
+			using (TestGame game = RoomJobTests.BootToRoomAs(player => { })) {
 				SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
 				int gold = player.gp;
 				int items = player.getUserItemNum();

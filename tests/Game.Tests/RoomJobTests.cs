@@ -24,7 +24,7 @@ namespace Game.Tests
 		}
 
 		// A tap on the desk opens the main menu.
-		static void OpenMainMenu(TestGame game)
+		internal static void OpenMainMenu(TestGame game)
 		{
 			game.Command("touch " + TestGame.ScreenPoint(70, -40));
 			Until(game, "RoomMainMenuIdleState", 30);
@@ -109,12 +109,16 @@ namespace Game.Tests
 			}
 		}
 
-		// An event dungeon asks for a key or five key fragments; the fragments open it.
+		// The event dungeon, which the tutorial's end opens (its second dungeon cleared, played), asks for a key or
+		// five key fragments; the fragments (the player's, as no shipped content drops one) open it.
 		[Fact]
 		public void EventDungeonStartsWithKeyFragments()
 		{
-			using (TestGame game = BootToRoomAs(player => { player.unlockEventDungeons.Add("Dungeon_EventSlime"); player.kakera = 5; })) {
-				PressMenu("EVENTDUNGEON");
+			using (TestGame game = DungeonFloorTests.BootToTheSecondTutorialDungeon()) {
+				DungeonFloorTests.ClearTheSecondTutorialDungeon(game);
+				Assert.Contains("Home: Yamanote line and event dungeon open", game.log);
+				SaveDataManager.GetInstance().PlayerParams.kakera = 5;
+				RoomMenuTests.PressMainMenu(game, "EVENTDUNGEON");
 				Until(game, "RoomMainMenuSpecialDungeonListState", 30);
 				game.Frames(30);
 				game.Command("send 01 OnPress true");

@@ -12,8 +12,7 @@ namespace Game.Tests
 			return RoomMenuTests.RoomSub(depth);
 		}
 
-		// The save's scrolls in the lock-dungeon list (as a cleared lock dungeon leaves one, the scroll guide
-		// seen); its row is tapped into the detail.
+		// The scrolls in the lock-dungeon list (the scroll guide seen); its row is tapped into the detail.
 		static void OpenScroll(TestGame game)
 		{
 			SaveDataManager.GetInstance().PlayerParams.guide[DungeonSpellGuide.UseDungeonSpellKey] = 1;
@@ -27,16 +26,18 @@ namespace Game.Tests
 			game.Frames(30);
 		}
 
-		// Once the map bundle is in, a scroll's detail previews its floor; Yes creates its spell at the server's
-		// time and plays the spell event; the scroll's detail then shares the spell on Twitter, the stand-in
-		// keeps the post, and the first share of the day brings the tweet bonus (the onigiri); the shared
-		// scroll leaves the list.
+		// The scroll a cleared dungeon leaves (the tutorial's first, played); its detail previews its floor; Yes
+		// creates its spell at the server's time and plays the spell event; the scroll's detail then shares the
+		// spell on Twitter, the stand-in keeps the post, and the first share of the day brings the tweet bonus (the
+		// onigiri); the shared scroll leaves the list.
 		[Fact]
 		public void AScrollsDetailCreatesItsSpellAndSharingItBringsTheTweetBonus()
 		{
-			using (TestGame game = RoomMenuTests.Room()) {
-				// The lock dungeon a cleared level-1 dungeon leaves, with the player's equipment.
-				EventSequenceFunctions.GetInstance().ExcuteGetLockDungeonID(1);
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				DungeonClearTests.ClearTheFirstDungeon(game);
+				game.Frames(5);
+				Assert.Contains("Home: lock dungeon scroll ", game.log);
+				Assert.Single(SaveDataManager.GetInstance().PlayerParams.lockDungeonList);
 				SaveDataManager.GetInstance().Flag.setVal("RoomEvent_201", "true");
 				OpenScroll(game);
 				Assert.NotNull(GameObject.Find("LimitedDungeonSpell(Clone)"));

@@ -60,6 +60,7 @@ function OnEnterToHome(from, exp, level, functions)
 	if from == "bigreward" then
 		EventSequenceFunctions.GetInstance():ExecuteUpdateUnlockDungeons(EventSequenceFunctions.GetInstance():ExcuteGetNowClearedDungeonID())
 	end
+	UnlockOnEnterToHome(from)
 	return true
 end
 
@@ -125,5 +126,43 @@ function SetKutipackVoiceForCSharp(actorName, animTalk, animEnd, message, emotio
 			end
 		end
 		EventSequenceFunctions.GetInstance():ExcuteShowMessageWithActor("CSharpEvent", { "message", message, "position", position or "bottom" })
+	end
+end
+
+-- What play brings as the room is entered (OnEnterToHome): a dungeon's reward event, a cleared dungeon's rewards
+-- (from "bigreward"), the music player once it is the player's, and what the player's level brings.
+function UnlockOnEnterToHome(from)
+	local esf = EventSequenceFunctions.GetInstance()
+	-- Back from a dungeon, the reward's event (reserved by ReserveEventForReward) plays: it shows the exp gained,
+	-- and its end hands play back to the room (RoomRewardPlayEventState waits for it).
+	if from == "bigreward" or from == "middlereward" or from == "smallreward" then
+		DispatchEvent("RoomEvent.RoomEvent_INIT")
+	end
+	local level = tonumber(esf:ExecuteBridgeGetStringByName("PlayerParams.level")) or 1
+	if from == "bigreward" then
+		-- A cleared dungeon leaves a lock-dungeon scroll of the player's level while the scroll list has room.
+		if esf:GetCurrentLockDungeonListCount() < tonumber(esf:GetLockDungeonListMax()) then
+			esf:ForceDebugLog("Home: lock dungeon scroll " .. esf:ExcuteGetLockDungeonID(level))
+		end
+		-- Once a dungeon is cleared, Alrelin can take the player back to the title.
+		esf:ExecuteUpdateUnlockAlrelinMenus("AlrelinMenu_GoTitle")
+		esf:ForceDebugLog("Home: AlrelinMenu_GoTitle")
+		-- The tutorial's last dungeon cleared: the Yamanote line (its released station and its menu) and the
+		-- slime event dungeon open.
+		if esf:ExecuteHasClearedDungeon("Dungeon_103") and not esf:IsUnlockEventDungeon("Dungeon_EventSlime") then
+			esf:ExecuteUpdateUnlockKingDevilDungeons("Dungeon_Yamanote_Shibuya")
+			esf:ExecuteUpdateUnlockAlrelinFunctions("AlrelinFunction_010")
+			esf:ExecuteUpdateUnlockEventDungeons("Dungeon_EventSlime")
+			esf:ForceDebugLog("Home: Yamanote line and event dungeon open")
+		end
+	end
+	-- The music player, once bought (or restored): its menu and the title's tune, which every player has heard.
+	if esf:HasJalnotorMusic() and not esf:IsUnlockJalnotorMusic() then
+		esf:UnlockJalnotorMusic()
+		esf:UnlockBouzeMusicBGM("Music_001")
+	end
+	-- The level that opens the hungry adventurers' menu brings the first of them.
+	if level >= AlrelinFunctions.AlrelinFunction_007.unlockLevel then
+		esf:ExecuteUpdateUnlockHaraheriAdventurers("HaraheriAdventurer_Sato")
 	end
 end

@@ -41,6 +41,7 @@ Master = {
 	isDisableAnnouncementButton = false,
 	isEventAnnouncementForce = false,
 	isStampSheetEnable = true,
+	isEnabledItemCollection = true,
 	updateEventAnnouncementDate = "20240401",
 
 	-- Lists fetched and checked against the player's user ID.
