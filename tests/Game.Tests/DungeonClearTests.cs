@@ -23,15 +23,7 @@ namespace Game.Tests
 			Assert.True(game.FramesUntil(() => RoomState.GetInstance() != null && RoomState.GetInstance() == App.GetInstance().GetCurrentSubState() && RoomState.GetInstance().GetCurrentSubState() != null, 300));
 			Assert.Equal("RoomRewardState", TestGame.SubState(RoomState.GetInstance()));
 			Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
-			for (int i = 0; i < 120 && TestGame.SubState(RoomState.GetInstance()) != "RoomIdleState"; i++) {
-				if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
-					game.Command("send SystemWindow01(Clone) OnTapArea");
-				}
-				else if (DialogController.GetInstance().dialogUI.onPressTapAreaCallbackWhenBigReward != null) {
-					game.Command("send BigRewardWindowNew(Clone) OnTapArea");
-				}
-				game.Frames(10);
-			}
+			TapRewardsToIdle(game);
 		}
 
 		// Floor clear: the first floor's line to the goal, the penalty for the tiles left, then the clear banner,
@@ -44,6 +36,20 @@ namespace Game.Tests
 				Assert.True(game.FramesUntil(() => OnFloor(1, "GameFloorClearState"), 600));
 				Assert.True(game.FramesUntil(() => OnFloor(2, "GameLoadMapState"), 300));
 				Assert.True(game.FramesUntil(() => OnFloor(2, "GameDragLineState"), 300));
+			}
+		}
+
+		// Taps on the trophy's callout and the reward window take the reward's chain to the room's idle state.
+		internal static void TapRewardsToIdle(TestGame game)
+		{
+			for (int i = 0; i < 120 && TestGame.SubState(RoomState.GetInstance()) != "RoomIdleState"; i++) {
+				if (DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null) {
+					game.Command("send SystemWindow01(Clone) OnTapArea");
+				}
+				else if (DialogController.GetInstance().dialogUI.onPressTapAreaCallbackWhenBigReward != null) {
+					game.Command("send BigRewardWindowNew(Clone) OnTapArea");
+				}
+				game.Frames(10);
 			}
 		}
 

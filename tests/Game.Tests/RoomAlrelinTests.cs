@@ -81,12 +81,12 @@ namespace Game.Tests
 			}
 		}
 
-		// To title, once an event has unlocked it, leaves the room for the title.
+		// To title, which the first cleared dungeon unlocks (the tutorial's first, played), leaves the room for the title.
 		[Fact]
 		public void ToTitleLeavesTheRoom()
 		{
-			using (TestGame game = TestGame.BootToRoom()) {
-				SaveDataManager.GetInstance().PlayerParams.updateUnlockAlrelinMenus("AlrelinMenu_GoTitle");
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				DungeonClearTests.ClearTheTutorialDungeon(game);
 				game.Frames(5);
 				game.Command("touch " + TestGame.ScreenPoint(0, -40));
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
@@ -97,15 +97,15 @@ namespace Game.Tests
 			}
 		}
 
-		// Music, once its events have unlocked it and a tune: the list plays a tune and
-		// adds it to the play list, whose edit is decided; Back returns to the menu.
+		// Music, once bought (the test's own purchase: the store stand-in answers unpaid): the room's entry unlocks it
+		// with the title's tune; the list plays the tune and adds it to the play list, whose edit is decided; Back
+		// returns to the menu.
 		[Fact]
 		public void MusicPlaysAndThePlayListTakesATune()
 		{
-			using (TestGame game = TestGame.BootToRoom()) {
-				// As the events that give them do.
-				EventSequenceFunctions.GetInstance().UnlockJalnotorMusic();
-				EventSequenceFunctions.GetInstance().UnlockBouzeMusicBGM("Music_001");
+			using (TestGame game = TestGame.BootToTitle()) {
+				SaveDataManager.GetInstance().UnConsumableData.hasJalnotorMusic = true;
+				TestGame.EnterRoom(game);
 				game.Frames(5);
 				game.Command("touch " + TestGame.ScreenPoint(0, -40));
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
@@ -124,6 +124,7 @@ namespace Game.Tests
 				Assert.DoesNotContain("NullReferenceException", game.log);
 			}
 		}
+
 		// The app paused and resumed in the room: the event reserved for a resume (Home.lua's SuspendResumeEventID; it
 		// reserves itself as the room is entered and as it plays) plays, and the room returns to idle; so again at the
 		// next resume.

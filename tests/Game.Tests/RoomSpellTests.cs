@@ -21,8 +21,7 @@ namespace Game.Tests
 			return game;
 		}
 
-		// The save's scrolls in the lock-dungeon list (as a cleared lock dungeon leaves one, the scroll guide
-		// seen); its row is tapped into the detail.
+		// The scrolls in the lock-dungeon list (the scroll guide seen); its row is tapped into the detail.
 		static void OpenScroll(TestGame game)
 		{
 			SaveDataManager.GetInstance().PlayerParams.guide[DungeonSpellGuide.UseDungeonSpellKey] = 1;
@@ -36,16 +35,17 @@ namespace Game.Tests
 			game.Frames(30);
 		}
 
-		// Once the map bundle is in, a scroll's detail previews its floor; Yes creates its spell at the server's
-		// time and plays the spell event; the scroll's detail then shares the spell on Twitter, the stand-in
-		// keeps the post, and the first share of the day brings the tweet bonus (the onigiri); the shared
-		// scroll leaves the list.
+		// The scroll a cleared dungeon leaves (the tutorial's first, played); its detail previews its floor; Yes
+		// creates its spell at the server's time and plays the spell event; the scroll's detail then shares the
+		// spell on Twitter, the stand-in keeps the post, and the first share of the day brings the tweet bonus (the
+		// onigiri); the shared scroll leaves the list.
 		[Fact]
 		public void AScrollsDetailCreatesItsSpellAndSharingItBringsTheTweetBonus()
 		{
 			using (TestGame game = FirstDungeonCleared()) {
-				// The lock dungeon a cleared level-1 dungeon leaves, with the player's equipment.
-				EventSequenceFunctions.GetInstance().ExcuteGetLockDungeonID(1);
+				// The cleared dungeon leaves a lock-dungeon scroll.
+				Assert.Contains("Home: lock dungeon scroll ", game.log);
+				Assert.Single(SaveDataManager.GetInstance().PlayerParams.lockDungeonList);
 				OpenScroll(game);
 				Assert.NotNull(GameObject.Find("LimitedDungeonSpell(Clone)"));
 				Assert.DoesNotContain("Exception", game.log);
