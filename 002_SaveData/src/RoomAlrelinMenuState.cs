@@ -6,6 +6,7 @@ using UnityEngine;
 // RoomState
 // ├ RoomAlrelinMenuState (メニュー、モンスター図鑑、セット装備図鑑、スタンプ、タイトルへ)
 // ├ RoomAlrelinMenuSearchInfoState
+// ├ RoomAlrelinMenuOptionState
 // └ RoomAlrelinMenuJalnotorMusicState
 public class RoomAlrelinMenuState : StateMachine
 {
@@ -66,6 +67,10 @@ public class RoomAlrelinMenuState : StateMachine
 		case AlrelinMenuActionType.JALNOTOR:
 			RoomViewController.GetInstance().SetActiveAlrelinMenu(false);
 			ChangeState("RoomAlrelinMenuJalnotorMusicState");
+			break;
+		case AlrelinMenuActionType.OPTION:
+			RoomViewController.GetInstance().SetActiveAlrelinMenu(false);
+			ChangeState("RoomAlrelinMenuOptionState");
 			break;
 		case AlrelinMenuActionType.GOTITLE:
 			RoomState.GetInstance().ChangeTitleState();

@@ -41,31 +41,44 @@ namespace Game.Tests
 			return false;
 		}
 
-		// Search info, shown on a new install, opens its page; Back returns to the menu, whose schedule and options
-		// rows take their touches too (their new marks go).
+		// Search info, shown on a new install, opens its page, which asks the game for the posts; Back returns to
+		// the menu. Schedule has no action in the code: its touch is taken (its new mark goes) and the menu stays.
+		// Options open the option view, which Back closes to the menu.
 		[Fact]
-		public void SearchInfoOpensAndBackReturnsToTheMenu()
+		public void SearchInfoScheduleAndOptionsTakeTheirTouches()
 		{
 			using (TestGame game = AlrelinMenu()) {
 				Assert.True(PressAlrelinMenu(game, "SEARCHINFO"));
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuSearchInfoState", 30));
-				game.Frames(10);
+				Assert.True(game.FramesUntil(() => game.log.Contains("[WebViewObject] LoadURL file:///android_asset/Contents/html/search_info.html\n[WebViewObject] SetVisibility True\n[WebViewObject] HideIndicator"), 30));
+				game.Command("send SearchInfoMenu(Clone) CallFromJS getTwitterApi?max_id=");
+				Assert.True(game.FramesUntil(() => game.log.Contains("[WebViewObject] EvaluateJS getTweetResultWithNothing(true);"), 10));
 				game.Command("key Escape");
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
 				game.Frames(5);
-				Assert.True(PressAlrelinMenu(game, "SCHEDULE") && PressAlrelinMenu(game, "OPTION"));
+				Assert.True(PressAlrelinMenu(game, "SCHEDULE"));
 				Assert.Contains("SCHEDULE", SaveDataManager.GetInstance().PlayerParams.yamadamenuSelected);
-				Assert.Contains("OPTION", SaveDataManager.GetInstance().PlayerParams.yamadamenuSelected);
-				Assert.DoesNotContain("NullReferenceException", game.log);
+				Assert.True(RoomViewController.GetInstance().IsAlrelinMenuActive());
+				Assert.True(PressAlrelinMenu(game, "OPTION"));
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuOptionState", 30));
+				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().IsOptionOpen(), 5));
+				game.Command("key Escape");
+				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 30));
+				Assert.False(RoomViewController.GetInstance().IsOptionOpen());
+				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().IsAlrelinMenuActive(), 5));
+				Assert.DoesNotContain("Exception", game.log);
 			}
 		}
-			// The stamp sheet and the set-equipment collection open from the menu; Back closes each to the menu.
+
+		// The stamp sheet and the set-equipment collection open from the menu; Back closes each to the menu.
 		[Fact]
 		public void StampsAndSetEquipmentOpenAndBackCloses()
 		{
 			using (TestGame game = AlrelinMenu()) {
 				Assert.True(PressAlrelinMenu(game, "STAMPSHEET"));
 				Assert.True(RoomViewController.GetInstance().IsExistStampSheetView());
+				game.Frames(30);
+				Assert.Equal("30", GameObject.Find("stamp_29").transform.Find("Number").GetComponent<UILabel>().text);
 				game.Command("key Escape");
 				game.Frames(10);
 				Assert.False(RoomViewController.GetInstance().IsExistStampSheetView());
@@ -77,7 +90,7 @@ namespace Game.Tests
 				game.Frames(10);
 				Assert.True(RoomViewController.GetInstance().IsAlrelinMenuActive());
 				Assert.Equal("RoomAlrelinMenuState", RoomSub());
-				Assert.DoesNotContain("NullReferenceException", game.log);
+				Assert.DoesNotContain("Exception", game.log);
 			}
 		}
 
