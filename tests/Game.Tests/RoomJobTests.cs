@@ -110,14 +110,14 @@ namespace Game.Tests
 		}
 
 		// The event dungeon, which the tutorial's end opens (its second dungeon cleared, played), asks for a key or
-		// five key fragments; the fragments (the player's, as no shipped content drops one) open it.
+		// five key fragments; the five picked up on the special floor on the way (counted at the big reward) open it.
 		[Fact]
 		public void EventDungeonStartsWithKeyFragments()
 		{
 			using (TestGame game = DungeonFloorTests.BootToTheSecondTutorialDungeon()) {
 				DungeonFloorTests.ClearTheSecondTutorialDungeon(game);
 				Assert.Contains("Home: Yamanote line and event dungeon open", game.log);
-				SaveDataManager.GetInstance().PlayerParams.kakera = 5;
+				Assert.Equal(5, SaveDataManager.GetInstance().PlayerParams.kakera);
 				RoomMenuTests.PressMainMenu(game, "EVENTDUNGEON");
 				Until(game, "RoomMainMenuSpecialDungeonListState", 30);
 				game.Frames(30);
