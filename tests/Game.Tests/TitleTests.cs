@@ -91,6 +91,15 @@ namespace Game.Tests
 				game.Command("send RoomViewController OnOptionOpen");
 				game.Frames(10);
 				Assert.Equal("TitleOptionState", Active());
+				// The window stays shown without its restore row (always hidden) and the recording row (no recorder
+				// on Android): 332 - 28 - 28 high; the other rows as the master turns them on.
+				OptionView view = RoomViewController.GetInstance().GetOptionView();
+				Assert.True(view.gameObject.activeSelf);
+				Assert.False(view.restoreLabel.transform.parent.gameObject.activeSelf);
+				Assert.False(view.restoreBtn.activeInHierarchy);
+				Assert.False(view.recordingLabelObject.transform.parent.gameObject.activeSelf);
+				Assert.True(view.gokiLabel.activeInHierarchy && view.autoEventSkipLabelObject.activeInHierarchy && view.horizonLine.activeInHierarchy && view.resourceBtn.activeInHierarchy);
+				Assert.Equal(276, view.WinBg.height);
 				SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
 				// Sound and mute, both ways.
 				string bgm = "";
