@@ -53,6 +53,16 @@ namespace Game.Tests
 				Assert.True(game.FramesUntil(() => game.log.Contains("[WebViewObject] LoadURL file:///android_asset/Contents/html/search_info.html\n[WebViewObject] SetVisibility True\n[WebViewObject] HideIndicator"), 30));
 				game.Command("send SearchInfoMenu(Clone) CallFromJS getTwitterApi?max_id=");
 				Assert.True(game.FramesUntil(() => game.log.Contains("[WebViewObject] EvaluateJS getTweetResultWithNothing(true);"), 10));
+				// A tweet from the page (its share text) is found by the page's next search for its hashtag.
+				game.Command("send SearchInfoMenu(Clone) OnTweet");
+				Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitterTextOnly(Clone)") != null, 60));
+				game.Frames(5);
+				game.Command("send postToTwitterTextOnly(Clone) OnPostButtonClicked");
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 60));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => GameObject.Find("SystemWindow01(Clone)") == null));
+				game.Command("send SearchInfoMenu(Clone) CallFromJS getTwitterApi?max_id=");
+				Assert.True(game.FramesUntil(() => game.log.Contains("[WebViewObject] EvaluateJS getTweetResult(true,'[{\"id_str\":\"1\""), 10));
+				Assert.Contains("[MSPTwitter] Search #ヤマダ情報局 count=20", game.log);
 				game.Command("key Escape");
 				Assert.True(game.FramesUntil(() => RoomSub() == "RoomAlrelinMenuState", 60));
 				game.Frames(5);

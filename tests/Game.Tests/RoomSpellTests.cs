@@ -13,7 +13,7 @@ namespace Game.Tests
 		}
 
 		// A new install's first dungeon cleared, back in the room's idle state.
-		static TestGame FirstDungeonCleared()
+		internal static TestGame FirstDungeonCleared()
 		{
 			TestGame game = DungeonRunTests.BootToRun();
 			DungeonClearTests.ClearTheTutorialDungeon(game);
@@ -35,6 +35,25 @@ namespace Game.Tests
 			game.Frames(30);
 		}
 
+		// The scroll's detail creates its spell (Yes; the spell event plays into idle), then shares it on Twitter and
+		// the post's window is out; gives the scroll's fields.
+		internal static string[] ShareTheScroll(TestGame game)
+		{
+			OpenScroll(game);
+			Assert.NotNull(GameObject.Find("LimitedDungeonSpell(Clone)"));
+			Assert.DoesNotContain("Exception", game.log);
+			game.Command("send LimitedDungeonSpell(Clone) OnYes");
+			Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomIdleState", 300));
+			string[] fields = SaveDataManager.GetInstance().PlayerParams.lockDungeonList[0].Split('|');
+			OpenScroll(game);
+			game.Command("send LimitedDungeonSpell(Clone) OnTwitter");
+			Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitter(Clone)") != null, 60));
+			game.Frames(5);
+			game.Command("send postToTwitter(Clone) OnPostButtonClicked");
+			Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 60));
+			return fields;
+		}
+
 		// The scroll a cleared dungeon leaves (the tutorial's first, played); its detail previews its floor; Yes
 		// creates its spell at the server's time and plays the spell event; the scroll's detail then shares the
 		// spell on Twitter, the stand-in keeps the post, and the first share of the day brings the tweet bonus (the
@@ -46,26 +65,14 @@ namespace Game.Tests
 				// The cleared dungeon leaves a lock-dungeon scroll.
 				Assert.Contains("Home: lock dungeon scroll ", game.log);
 				Assert.Single(SaveDataManager.GetInstance().PlayerParams.lockDungeonList);
-				OpenScroll(game);
-				Assert.NotNull(GameObject.Find("LimitedDungeonSpell(Clone)"));
-				Assert.DoesNotContain("Exception", game.log);
-
-				game.Command("send LimitedDungeonSpell(Clone) OnYes");
-				Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomIdleState", 300));
+				string[] fields = ShareTheScroll(game);
 				Assert.Contains("CreateSpellRequest createDate:", game.log);
 				Assert.Contains("RoomEvent.RoomEventSub_LockDungeon_Input: ", game.log);
-				string scroll = SaveDataManager.GetInstance().PlayerParams.lockDungeonList[0];
-				string[] fields = scroll.Split('|');
 				Assert.Equal(8, fields.Length);
 				Assert.True(Utility.IsSpellCodeValid(fields[6]) && Utility.IsLockDungeonSpellLengthValid(fields[6]));
-
-				OpenScroll(game);
-				game.Command("send LimitedDungeonSpell(Clone) OnTwitter");
-				Assert.True(game.FramesUntil(() => GameObject.Find("postToTwitter(Clone)") != null, 60));
-				game.Frames(5);
-				game.Command("send postToTwitter(Clone) OnPostButtonClicked");
-				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 60));
-				Assert.Contains("[MSPTwitter] Post ", game.log);
+				// The JP share: the dungeon's name, its stars, the spell's end (JST, to the minute) and the spell.
+				string end = LocaleTimeInfo.GetUnixTimeStampForJP((long)double.Parse(fields[7])).Substring(2, 14);
+				Assert.Matches("\\[MSPTwitter\\] Post 【挑戦者募集】[^★\n]+★+ 出現！" + end + "まで有効な呪文「" + fields[6] + "」 #勇者ヤマダ", game.log);
 				Assert.Contains("/spell?t=tw&s=", game.log);
 				Assert.DoesNotContain("INVALID [JP] SPELL", game.log);
 				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnTapArea", () => GameObject.Find("SystemWindow01(Clone)") == null));
