@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,22 +9,27 @@ namespace Game.Tests
 	// country places a new install there.
 	public class RoomSpellSearchTests
 	{
-		// A friend's share (a spell made on another device, in the region's share text) is on Twitter; the search
-		// page asks the game for the posts with the region's hashtag, gets the spell as castable, and its tap opens
-		// the spell form with it pasted: OK unlocks its dungeon, the spell is used up here and its event plays.
+		// A friend's share (another install on this machine, its first dungeon's scroll shared on the Twitter
+		// timeline the two installs share) is on Twitter; the search page asks the game for the posts with the
+		// region's hashtag, gets the spell as castable, and its tap opens the spell form with it pasted: OK unlocks
+		// its dungeon, the spell is used up here and its event plays.
 		[Fact]
 		public void ASpellFoundOnTwitterIsCastAndUnlocksItsDungeon()
 		{
 			string country = Environment.GetEnvironmentVariable("GAME_SERVER_COUNTRY");
+			string posts = Environment.GetEnvironmentVariable("GAME_TWITTER_POSTS");
 			Environment.SetEnvironmentVariable("GAME_SERVER_COUNTRY", "US");
+			Environment.SetEnvironmentVariable("GAME_TWITTER_POSTS", Path.Combine(Path.GetTempPath(), "game-tests-twitter-" + Guid.NewGuid().ToString("N")));
 			try {
+				string[] fields;
+				using (TestGame friend = RoomSpellTests.FirstDungeonCleared()) {
+					fields = RoomSpellTests.ShareTheScroll(friend);
+				}
+				string spell = fields[6];
 				using (TestGame game = RoomMenuTests.Room()) {
 					Assert.True(RegionInfo.IsRegionOTHER);
 					// Lock dungeons have appeared in the room (their first event seen).
 					SaveDataManager.GetInstance().Flag.setVal("RoomEvent_LockDungeon_FirstAppear", "true");
-					string spell = InAppPurchasePlugin.CreateGiftSpell(RegionInfo.Region, 112, 1, (int)PlayerParamsManager.GetInstance().GetServerTime());
-					string share = string.Format(LocalizedStringManager.GetInstance().getLocalizedString("LockDungeon_ShareText_REGION_OTHER"), "Cave", string.Empty, "71h59m", spell);
-					new MSPTwitter().Post(share, null);
 
 					RoomMenuTests.PressMainMenu(game, "LOCKDUNGEON");
 					Assert.True(game.FramesUntil(() => RoomMenuTests.RoomSub(2) == "RoomMainMenuLockDungeonListState", 30));
@@ -47,12 +53,13 @@ namespace Game.Tests
 					Assert.True(game.FramesUntil(() => RoomMenuTests.RoomSub(0) == "RoomPlayPlayableEventState", 300));
 					Assert.True(game.FramesUntil(() => RoomMenuTests.RoomSub(0) == "RoomIdleState", 300));
 					Assert.Contains("RoomEvent.RoomEventSub_LockDungeon_Input: " + spell, game.log);
-					Assert.Equal(1, LockDungeonHistoryMasterManager.GetInstance().GetUnlockDungeonCount(112, -1));
+					Assert.Equal(1, LockDungeonHistoryMasterManager.GetInstance().GetUnlockDungeonCount(int.Parse(fields[0]), -1));
 					Assert.NotEqual(0, InAppPurchasePlugin.VerifyGiftSpell(RegionInfo.Region, spell));
 				}
 			}
 			finally {
 				Environment.SetEnvironmentVariable("GAME_SERVER_COUNTRY", country);
+				Environment.SetEnvironmentVariable("GAME_TWITTER_POSTS", posts);
 			}
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Android Twitter plug-in (MSPTwitter): posts (text, image) are kept in a file under the data folder and reported done; a search answers from them.
+// Stand-in for the Android Twitter plug-in (MSPTwitter): posts (text, image) are kept in a file under the data folder (or the folder GAME_TWITTER_POSTS names, one timeline for the installs that share it) and reported done; a search answers from them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -36,9 +36,10 @@ public class MSPTwitter
 		get { return s_isAuthenticated; }
 	}
 
+	// The service's one timeline: a posts folder the installs on this machine share, when set.
 	static string FolderPath
 	{
-		get { return Path.Combine(Application.persistentDataPath, "twitter"); }
+		get { return Environment.GetEnvironmentVariable("GAME_TWITTER_POSTS") ?? Path.Combine(Application.persistentDataPath, "twitter"); }
 	}
 
 	static string PostsPath
