@@ -51,7 +51,7 @@ namespace Game.Tests
 
 		// A fight: the line crosses a slime; the player's and the slime's turns run through the game's damage code,
 		// the slime's AI picks its poison on its first attack, the poison's first-time guide blocks the charge until
-		// its button is clicked, and the beaten slime gives its exp.
+		// its button is clicked, the beaten slime gives its exp, and the poison takes HP on each step after.
 		[Fact]
 		public void ASlimeOnTheLineFightsPoisonsWithItsGuideAndIsBeaten()
 		{
@@ -71,7 +71,13 @@ namespace Game.Tests
 				Assert.True(guideShown);
 				Assert.True(gameState.GetPlayer().ContainsGuideID("Guide_Poison"));
 				Assert.Equal(2, gameState.acquiredPlayerExp);
-				Assert.True(RunUntil(game, states, () => gameState.GetActiveState().name == "GameChargePlayerMoveState" && states.Count > 4, 300));
+				// The poison ticks on the steps' turns: by the goal each of its turns left took its value, and it is gone.
+				GamePlayerStatus player = gameState.GetPlayer().status;
+				BasePhaseChangeInfo poison = Array.Find(player.GetPhaseChangeInfoArray(), x => x.master.phaseChange == PhaseChangeMasterData.ePhaseChange.Poison);
+				int hp = player.currentHP - poison.currentRemainingTurn * poison.master.value;
+				Assert.True(RunUntil(game, states, () => gameState.GetActiveState().name == "GameChargePlayerGoalState", 600));
+				Assert.Equal(hp, player.currentHP);
+				Assert.False(player.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Poison));
 			}
 		}
 
