@@ -73,6 +73,7 @@ public class RoomAlrelinMenuState : StateMachine
 			ChangeState("RoomAlrelinMenuOptionState");
 			break;
 		case AlrelinMenuActionType.GOTITLE:
+			RoomViewController.GetInstance().DestroyAlrelinMenu();
 			RoomState.GetInstance().ChangeTitleState();
 			break;
 		}

@@ -335,7 +335,11 @@ public partial class RoomViewController : MonoBehaviour
             // than the shared array index.
             QUABERENActionDelay.Action(0.003f * ii).Play(() =>
             {
-                CreateSetEquipCollectionObject(matchId);
+                // An entry made on demand, or by the title's earlier load (a return to the title loads again), stays.
+                if (!setEquipContents.ContainsKey(matchId))
+                {
+                    CreateSetEquipCollectionObject(matchId);
+                }
             });
         }
 
@@ -384,8 +388,7 @@ public partial class RoomViewController : MonoBehaviour
         }
 
         // An entry is stored even when no sprite exists, as null, so the lookup below returns null
-        // instead of creating it again. Add throws if the same id is created twice, for example
-        // when a delayed creation runs after an on-demand one for that id.
+        // instead of creating it again.
         setEquipContents.Add(matchId, obj);
     }
 

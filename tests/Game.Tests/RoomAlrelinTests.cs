@@ -94,9 +94,10 @@ namespace Game.Tests
 			}
 		}
 
-		// To title, which the first cleared dungeon unlocks (the tutorial's first, played), leaves the room for the title.
+		// To title, which the first cleared dungeon unlocks (the tutorial's first, played), leaves the room for the title,
+		// whose tap takes the player back into the room.
 		[Fact]
-		public void ToTitleLeavesTheRoom()
+		public void ToTitleLeavesTheRoomAndTheTitleTapReturns()
 		{
 			using (TestGame game = DungeonRunTests.BootToRun()) {
 				DungeonClearTests.ClearTheTutorialDungeon(game);
@@ -106,7 +107,11 @@ namespace Game.Tests
 				game.Frames(5);
 				Assert.True(PressAlrelinMenu(game, "GOTITLE"));
 				Assert.True(game.FramesUntil(() => App.GetInstance().GetActiveState().name == "TitleState", 300));
-				Assert.DoesNotContain("NullReferenceException", game.log);
+				Assert.True(game.FramesUntil(() => TestGame.SubState(TitleState.GetInstance()) == "TitleIdleState", 600));
+				game.Frames(60);
+				game.Command("touch " + TestGame.ScreenPoint(0, 300));
+				Assert.True(game.FramesUntil(() => App.GetInstance().GetActiveState().name == "RoomIdleState", 600));
+				Assert.DoesNotContain("Exception", game.log);
 			}
 		}
 
