@@ -44,6 +44,7 @@ namespace UnityEngine
 			GameObject clone = new GameObject(original.name);
 			clone.m_activeSelf = original.m_activeSelf;
 			clone.m_blank = original.m_blank;
+			clone.m_absent = original.m_absent;
 			clone.layer = original.layer;
 			if (parent != null) {
 				clone.transform.AttachLocal(parent);

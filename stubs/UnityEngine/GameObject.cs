@@ -19,6 +19,8 @@ namespace UnityEngine
 		internal bool m_blank;
 		// Where the blank parts of this object's components are made, when a prefab description names a place (see Blank).
 		internal Transform m_parts;
+		// The components a prefab description says the object lacks: asked for, they are not supplied (see Blank).
+		internal string[] m_absent;
 		internal bool m_isAsset;
 		int m_layer;
 		Transform m_transform;

@@ -65,5 +65,23 @@ namespace Game.Tests
 				Assert.Contains("Dungeon_101", SaveDataManager.GetInstance().PlayerParams.unlockDungeons);
 			}
 		}
+
+		// In the other region (the server's country places a new install there) the tutorial's last dungeon's big
+		// reward, whose key fragments' popup is the region's language's, returns to the room as well.
+		[Fact]
+		public void ClearingTheTutorialsLastDungeonInTheOtherRegionReturnsToTheRoom()
+		{
+			string country = System.Environment.GetEnvironmentVariable("GAME_SERVER_COUNTRY");
+			System.Environment.SetEnvironmentVariable("GAME_SERVER_COUNTRY", "US");
+			try {
+				using (TestGame game = DungeonFloorTests.BootToTheSecondTutorialDungeon()) {
+					Assert.True(RegionInfo.IsRegionOTHER);
+					DungeonFloorTests.ClearTheSecondTutorialDungeon(game);
+				}
+			}
+			finally {
+				System.Environment.SetEnvironmentVariable("GAME_SERVER_COUNTRY", country);
+			}
+		}
 	}
 }

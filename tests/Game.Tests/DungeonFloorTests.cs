@@ -16,9 +16,10 @@ namespace Game.Tests
 		}
 
 		// Clears the tutorial's second dungeon by its special door, whose floor set's only floor is the last: the big
-		// reward's chain ends the tutorial in the room's idle state.
+		// reward's chain (its key fragments' step too) ends the tutorial in the room's idle state, with no exception.
 		internal static void ClearTheSecondTutorialDungeon(TestGame game)
 		{
+			int logged = game.log.Length;
 			List<string> states = DungeonFightTests.Charge(game, new string[] { "4/1" }, "4/2", "4/0");
 			Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Special, 1));
 			DungeonFightTests.Charge(game, new string[] { "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" });
@@ -27,6 +28,7 @@ namespace Game.Tests
 			Assert.Equal("bigreward", RoomState.GetInstance().rewardType);
 			DungeonClearTests.TapRewardsToIdle(game);
 			Assert.Equal("RoomIdleState", RoomSub());
+			Assert.DoesNotContain("Exception", game.log.Substring(logged));
 		}
 
 		// Until the run takes the drag on the floor of the given kind and number.
