@@ -88,17 +88,16 @@ namespace Game.Tests
 			}
 		}
 
-		// Three gold ores and some gold from a dungeon: two ores enhance the sword to its highest level (the sword the
-		// base, the ores its materials; yes pays the gold and takes them; the result is tapped through); the third evolves
-		// it into the second sword, worn in its place, through the evolution demo; Close goes back to the main menu.
+		// The tutorial's first dungeon, cleared (DungeonClearTests), gives three gold ores and gold from its chests: two ores
+		// enhance the sword to its highest level (the sword the base, the ores its materials; yes pays the gold and takes
+		// them; the result is tapped through); the third evolves it into the second sword, worn in its place, through the
+		// evolution demo; Close goes back to the main menu.
 		[Fact]
 		public void EnhanceTheSwordToItsHighestLevelThenEvolveIt()
 		{
-			using (TestGame game = RoomMenuTests.Room()) {
-				for (int i = 0; i < 3; i++) {
-					PlayerParamsManager.GetInstance().AddUserItem("Weapon_MaterialKin", PlayerParamsManager.GetInstance().GetActualItemID("Weapon_MaterialKin"), "0", SaveData.UserItem.eLogFrom.Dng.ToString());
-				}
-				PlayerParamsManager.GetInstance().updateGp(200, SaveData.UserItem.eLogFrom.Dng.ToString());
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				DungeonClearTests.ClearTheTutorialDungeon(game);
+				Assert.Equal(3, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_MaterialKin"));
 				RoomMenuTests.PressMainMenu(game, "ENHANCE");
 				RoomJobTests.Until(game, "RoomMainMenuEnhanceState", 30);
 				game.Frames(30);
@@ -130,41 +129,24 @@ namespace Game.Tests
 			}
 		}
 
-		// Two axes and two gold ores from a dungeon, the second axe found at its highest level: the ores enhance the first
-		// axe to its highest level; then it is the evolution's base and the second axe, the axe's legend material (which
-		// must be at its highest level too), evolves it into its legend form (the master's Weapon_Den row) through the
-		// evolution demo.
+		// The tutorial's first dungeon, cleared, gives two axes from its chests, each found at its highest level: the first
+		// is the evolution's base and the second, the axe's legend material (which must be at its highest level too),
+		// evolves it into its legend form (the master's Weapon_Den row) through the evolution demo.
 		[Fact]
 		public void LegendWeaponEvolvesIntoItsLegendForm()
 		{
-			using (TestGame game = RoomMenuTests.Room()) {
-				foreach (string itemID in new string[] { "Weapon_Axe", "Weapon_Axe", "Weapon_MaterialKin", "Weapon_MaterialKin" }) {
-					PlayerParamsManager.GetInstance().AddUserItem(itemID, PlayerParamsManager.GetInstance().GetActualItemID(itemID), "0", SaveData.UserItem.eLogFrom.Dng.ToString());
-				}
-				PlayerParamsManager.GetInstance().updateGp(200, SaveData.UserItem.eLogFrom.Dng.ToString());
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				DungeonClearTests.ClearTheTutorialDungeon(game);
 				RoomMenuTests.PressMainMenu(game, "ENHANCE");
 				RoomJobTests.Until(game, "RoomMainMenuEnhanceState", 30);
 				game.Frames(30);
 				// The pages' rows are reused as they re-sort: each axe is found again by its own id.
 				InventoryItemViewBtns[] axes = Array.FindAll(Rows("WeaponPanel"), row => row.itemID == "Weapon_Axe");
-				string first = axes[0].id, second = axes[1].id;
-				InventryItemManager.GetInstance().GetUserItemsTable(null, second).EnhanceLevel = EquipmentsMasterManager.GetInstance().GetMasterData("Weapon_Axe").enhanceMaxLevel;
-				Func<string, InventoryItemViewBtns> axe = id => Array.Find(Rows("WeaponPanel"), row => row.id == id);
-				Tap(game, axe(first));
-				EnhanceWithTwoOres(game);
-				Assert.True(game.PressUntil("send EnhanceResultWindow(Clone) OnNextMessage", () => RoomViewController.GetInstance().GetEnhanceResultView() == null));
-				Assert.Equal(5, InventryItemManager.GetInstance().GetUserItemsTable(null, first).EnhanceLevel);
-				// The page is opened afresh.
-				game.Command("send Inventory_New(Clone) OnClose");
-				RoomJobTests.Until(game, "RoomMainMenuIdleState", 30);
-				RoomMenuTests.PressMainMenu(game, "ENHANCE");
-				RoomJobTests.Until(game, "RoomMainMenuEnhanceState", 30);
-				game.Frames(30);
-
-				// At its highest level the first axe is the evolution's base; the page then lists the second as its legend material.
-				Tap(game, axe(first));
-				// The pool row now showing it was tapped before, and a tapped row takes back the scale it woke with (1 under the
-				// stand-ins, where its prefab isn't described), which the scroll list hides: it is found among the hidden rows too.
+				Assert.Equal(2, axes.Length);
+				string second = axes[1].id;
+				Tap(game, axes[0]);
+				// A tapped row takes back the scale it woke with (1 under the stand-ins, where its prefab isn't described),
+				// which the scroll list hides: the second is found among the hidden rows too.
 				Tap(game, Array.Find(GameObject.Find("Inventory_New(Clone)").transform.Find("Pages/WeaponPanel/Grid").GetComponentsInChildren<InventoryItemViewBtns>(true), row => row.id == second));
 				game.Command("send Inventory_New(Clone) OnEnhance");
 				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
