@@ -158,16 +158,27 @@ namespace Game.Tests
 			}
 		}
 
-		// The exchange tab: with too few materials the exchange's yes does nothing and no goes back; with enough,
-		// the materials are taken and the rice ball given.
+		// The exchange tab, after the tutorial's first dungeon (its chests give three gold ores): the materials are taken and
+		// the rice ball given; with too few left, the exchange's yes does nothing and no goes back.
 		[Fact]
-		public void ExchangeNeedsItsMaterialsThenGivesTheRiceBall()
+		public void ExchangeGivesTheRiceBallThenNeedsItsMaterials()
 		{
-			using (TestGame game = BootToRoomAs(player => { })) {
-				PressMenu("ITEMSHOP");
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				DungeonClearTests.ClearTheTutorialDungeon(game);
+				RoomMenuTests.PressMainMenu(game, "ITEMSHOP");
 				Until(game, "RoomMainMenuBuyListState", 60);
 				game.Command("send ItemShopMenu(Clone) OnExchangeShop");
 				game.Frames(30);
+				int riceBalls = PlayerParamsManager.GetInstance().getRiceBall();
+				Tap(game, "00");
+				game.Command("send SystemWIndow02(Clone) OnYesButton");
+				Until(game, "RoomMainMenuBuyResultExchangeItemState", 30);
+				Assert.Equal(0, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_MaterialKin"));
+				Assert.Equal(riceBalls + 1, PlayerParamsManager.GetInstance().getRiceBall());
+				game.Frames(10);
+				game.Command("send SkillDetailWindow(Clone) OnClick");
+				Until(game, "RoomMainMenuBuyListState", 30);
+
 				Tap(game, "00");
 				Assert.Equal("RoomMainMenuBuySelectedExchangeItemState", ActiveState());
 				game.Command("send SystemWIndow02(Clone) OnYesButton");
@@ -175,16 +186,6 @@ namespace Game.Tests
 				Assert.Equal("RoomMainMenuBuySelectedExchangeItemState", ActiveState());
 				game.Command("send SystemWIndow02(Clone) OnNoButton");
 				Until(game, "RoomMainMenuBuyListState", 30);
-
-				for (int i = 0; i < 3; i++) {
-					PlayerParamsManager.GetInstance().AddUserItem("Weapon_MaterialKin", PlayerParamsManager.GetInstance().GetActualItemID("Weapon_MaterialKin"), "0", SaveData.UserItem.eLogFrom.Dng.ToString());
-				}
-				int riceBalls = PlayerParamsManager.GetInstance().getRiceBall();
-				Tap(game, "00");
-				game.Command("send SystemWIndow02(Clone) OnYesButton");
-				Until(game, "RoomMainMenuBuyResultExchangeItemState", 30);
-				Assert.Equal(0, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_MaterialKin"));
-				Assert.Equal(riceBalls + 1, PlayerParamsManager.GetInstance().getRiceBall());
 			}
 		}
 	}
