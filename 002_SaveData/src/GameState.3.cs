@@ -357,7 +357,12 @@ public partial class GameState : StateMachine
         if (isUse)
         {
             InventoryItemInfo itemInfo = view.GetItemInfo();
-            GameViewController.GetInstance().GetGameUIView().GetItemInventoryView().RemoveItemContents(view);
+            // The full bag's new item, used where it lies, is not an inventory entry: the bag's
+            // leave answer throws its view away, as ShowReleaseItemDialog's drop answer does.
+            if (GameViewController.GetInstance().GetGameUIView().GetFloorPickUpContentView() != view)
+            {
+                GameViewController.GetInstance().GetGameUIView().GetItemInventoryView().RemoveItemContents(view);
+            }
             bool isUpdateSaveLuaText = true;
             // In the drag-line state, the save text is updated only when that state reports an
             // item use. Otherwise it is written once, after the removal.

@@ -1161,7 +1161,7 @@ public class GameUIView : MonoBehaviour {
 
 		_floorPickUpContentView = floorPickUpContentViewObj.GetComponent<ItemContentView>();
 
-		_floorPickUpContentView.InitItemContent(itemID, null, icon, callback);
+		_floorPickUpContentView.InitItemContent(itemID, string.Empty, icon, callback);
 
 		return _floorPickUpContentView;
 	}

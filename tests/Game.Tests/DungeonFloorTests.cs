@@ -10,9 +10,9 @@ namespace Game.Tests
 		// The tutorial's second dungeon (Dungeon_103), the first being cleared: PLAY starts it on its first floor, with
 		// the start door at 4/2, the special door at 4/0, the skip door (to floor 3) at 4/4, a warp trap at 3/2 and the
 		// goal at 0/2.
-		internal static TestGame BootToTheSecondTutorialDungeon()
+		internal static TestGame BootToTheSecondTutorialDungeon(Action<SaveData.PlayerParams> save = null)
 		{
-			return DungeonRunTests.BootToRun(player => player.removeTutorialDungeon());
+			return DungeonRunTests.BootToRun(player => { player.removeTutorialDungeon(); save?.Invoke(player); });
 		}
 
 		// Clears the tutorial's second dungeon by its special door, whose floor set's only floor is the last: the big
@@ -70,18 +70,53 @@ namespace Game.Tests
 			}
 		}
 
-		// The special door: the line ends on it; the floor clears into the first floor of the door's special floor set
-		// (Special_103).
+		// The special door: the line over the first floor's potion (2/2) ends on it; the floor clears into the first floor
+		// of the door's special floor set (Special_103). The bag is full (five potions carried in, as picked up in
+		// earlier runs: filling it by play takes the tutorial and more runs): each new potion's message is tapped and the
+		// bag's choice waits on a touch. The new potion touched offers its use (its break rate) where it lies: Yes uses
+		// and leaves it, the bag keeps its five. On the special floor a bag potion touched and used breaks and the new
+		// potion takes its place. The run goes on each time.
 		[Fact]
 		public void TheSpecialDoorLeadsToItsSpecialFloor()
 		{
-			using (TestGame game = BootToTheSecondTutorialDungeon()) {
-				List<string> states = DungeonFightTests.Charge(game, new string[] { "4/1" }, "4/2", "4/0");
+			using (TestGame game = BootToTheSecondTutorialDungeon(player => {
+				for (int i = 0; i < GamePlayer.MAX_INVENTORY_ITEM_COUNT; i++) {
+					string actualItemID = PlayerParamsManager.GetInstance().GetActualItemID("PotionP");
+					PlayerParamsManager.GetInstance().AddUserItem("PotionP", actualItemID, "1", SaveData.UserItem.eLogFrom.DnR.ToString());
+					player.updateEquipedItems(actualItemID);
+				}
+			})) {
+				GameState gameState = GameState.GetInstance();
+				List<string> carried = gameState.GetPlayer().GetInventoryItemInfoList().ConvertAll(item => item.actualItemID);
+				List<string> states = DungeonFightTests.Charge(game, new string[] { "4/3", "3/3", "2/3", "2/2", "2/1", "2/0", "3/0" }, "4/2", "4/0");
+				ReleaseFromTheFullBag(game, states, "GameUIBase(Clone)/ItemWindow_Content(Clone)");
+				Assert.Contains("CallLuaSkillFunction skillID:Skill_ItemPotionP", game.log);
+				Assert.Equal(carried, gameState.GetPlayer().GetInventoryItemInfoList().ConvertAll(item => item.actualItemID));
 				Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Special, 1));
 				Assert.Contains("GameFloorClearSpecialState", states);
-				Assert.Equal("Special_103", GameState.GetInstance().GetPlayer().specialFloorID);
-				Assert.Contains("Map_103_2", GameState.GetInstance().GetPlayer().GetReadFloorIDs());
+				Assert.Equal("Special_103", gameState.GetPlayer().specialFloorID);
+				Assert.Contains("Map_103_2", gameState.GetPlayer().GetReadFloorIDs());
+
+				DungeonFightTests.Charge(game, new string[] { "3/0", "3/1", "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" });
+				ReleaseFromTheFullBag(game, states, "itemContentGrid/ItemWindow_Content(Clone)");
+				List<string> bag = gameState.GetPlayer().GetInventoryItemInfoList().ConvertAll(item => item.actualItemID);
+				Assert.Equal(GamePlayer.MAX_INVENTORY_ITEM_COUNT, bag.Count);
+				Assert.DoesNotContain(carried[0], bag);
+				Assert.Equal(carried.GetRange(1, carried.Count - 1), bag.GetRange(0, carried.Count - 1));
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameFloorClearState"), 1500));
 			}
+		}
+
+		// The full bag's message on a pick-up is tapped; the item at the path is touched and its use window's Yes uses it;
+		// the bag's choice ends.
+		static void ReleaseFromTheFullBag(TestGame game, List<string> states, string item)
+		{
+			GameState gameState = GameState.GetInstance();
+			Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.IsSelectThrowAwayItem() && DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null, 1500));
+			Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnTapArea", () => gameState.IsShowItemInventoryMaxDialog()));
+			game.Command("send " + item + "/buttonMessage OnClick");
+			Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnSelectYes", () => gameState.requestInventoryItemList.Count > 0));
+			Assert.True(game.FramesUntil(() => !gameState.IsShowItemInventoryMaxDialog() && !gameState.IsSelectThrowAwayItem(), 900));
 		}
 
 		// A skip door: the line ends on it; its number is the floor it leads to (the third, the boss's), which loads
@@ -104,7 +139,7 @@ namespace Game.Tests
 
 		// An item in the run: the potion picked up on the first floor shows its name (a coin shows none) and goes into
 		// the inventory; on the next floor it is tapped while the drag waits and its window's Yes uses it through its skill in Lua: the player's HP rises by
-		// the potion's hp and the use is counted.
+		// the potion's hp and, used up, it leaves the bag.
 		[Fact]
 		public void APotionPickedUpAndUsedFromTheInventoryHealsThePlayer()
 		{
@@ -123,8 +158,8 @@ namespace Game.Tests
 				Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnSelectYes", () => gameState.requestInventoryItemList.Count > 0));
 				Assert.True(game.FramesUntil(() => gameState.GetPlayer().status.currentHP == 11, 900));
 				Assert.True(game.FramesUntil(() => !GameSkillFunctions.GetInstance().IsActiveSkill() && gameState.requestInventoryItemList.Count == 0, 300));
-				// The potion breaks only by its master's break rate; one use is in its history.
-				Assert.Equal(1, gameState.GetPlayer().GetUseItemHistory(gameState.GetPlayer().GetInventoryItemInfoList()[0].actualItemID));
+				// The potion breaks by its master's break rate and leaves the bag.
+				Assert.Empty(gameState.GetPlayer().GetInventoryItemInfoList());
 				Assert.Contains("CallLuaSkillFunction skillID:Skill_ItemPotionP", game.log);
 				Assert.Equal("GameDragLineState", TestGame.SubState(gameState));
 			}
