@@ -10,14 +10,14 @@ namespace Game.Tests
 			return GameState.GetInstance() != null && TestGame.SubState(GameState.GetInstance()) == state && GameState.GetInstance().GetPlayer().GetCurrentFloor() == floor;
 		}
 
-		// The tutorial's first dungeon (Dungeon_101) from its first floor's drag: both floors (the first by the potion, the
-		// second by the edge); the last floor's clear returns to the room with the big reward, and taps on the trophy's
-		// callout and the reward window take the reward chain through the demo to the room's idle state.
+		// The tutorial's first dungeon (Dungeon_101) from its first floor's drag: both floors (each over its potion); the
+		// last floor's clear returns to the room with the big reward, and taps on the trophy's callout and the reward window
+		// take the reward chain through the demo to the room's idle state.
 		internal static void ClearTheTutorialDungeon(TestGame game)
 		{
 			DungeonFightTests.Charge(game, new string[] { "3/0", "2/0", "1/0", "0/0", "0/1", "0/2", "1/2", "2/2", "3/2", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" });
 			Assert.True(game.FramesUntil(() => OnFloor(2, "GameDragLineState"), 900));
-			DungeonFightTests.Charge(game, new string[] { "3/4", "2/4", "1/4", "0/4", "0/3", "0/2", "0/1" }, "4/4", "0/0");
+			DungeonFightTests.Charge(game, new string[] { "3/4", "3/3", "2/3", "2/4", "1/4", "0/4", "0/3", "0/2", "0/1" }, "4/4", "0/0");
 			Assert.True(game.FramesUntil(() => OnFloor(2, "GameFloorClearState"), 900));
 			// The room state the run left stays, inactive, until the scene unloads: wait for the new one.
 			Assert.True(game.FramesUntil(() => RoomState.GetInstance() != null && RoomState.GetInstance() == App.GetInstance().GetCurrentSubState() && RoomState.GetInstance().GetCurrentSubState() != null, 300));

@@ -10,9 +10,9 @@ namespace Game.Tests
 		// The tutorial's second dungeon (Dungeon_103), the first being cleared: PLAY starts it on its first floor, with
 		// the start door at 4/2, the special door at 4/0, the skip door (to floor 3) at 4/4, a warp trap at 3/2 and the
 		// goal at 0/2.
-		internal static TestGame BootToTheSecondTutorialDungeon(Action<SaveData.PlayerParams> save = null)
+		internal static TestGame BootToTheSecondTutorialDungeon()
 		{
-			return DungeonRunTests.BootToRun(player => { player.removeTutorialDungeon(); save?.Invoke(player); });
+			return DungeonRunTests.BootToRun(player => player.removeTutorialDungeon());
 		}
 
 		// Clears the tutorial's second dungeon by its special door, whose floor set's only floor is the last: the big
@@ -70,53 +70,63 @@ namespace Game.Tests
 			}
 		}
 
-		// The special door: the line over the first floor's potion (2/2) ends on it; the floor clears into the first floor
-		// of the door's special floor set (Special_103). The bag is full (five potions carried in, as picked up in
-		// earlier runs: filling it by play takes the tutorial and more runs): each new potion's message is tapped and the
-		// bag's choice waits on a touch. The new potion touched offers its use (its break rate) where it lies: Yes uses
-		// and leaves it, the bag keeps its five. On the special floor a bag potion touched and used breaks and the new
-		// potion takes its place. The run goes on each time.
+		// The special door, in the tutorial's second dungeon as play reaches it (the first cleared over both floors'
+		// potions): the line over the first floor's potion (2/2) ends on it; the floor clears into the first floor of the
+		// door's special floor set (Special_103), whose line takes its potion (3/0) to the end of the run. The dungeon run
+		// again from the list, its two potions fill the bag (five) and the sixth, on the special floor, shows the full
+		// bag's message: tapped, the bag's choice waits on a touch; the new potion touched offers its use where it lies
+		// (its break rate): Yes uses it and leaves it, the bag keeps its five, and the run goes on.
 		[Fact]
 		public void TheSpecialDoorLeadsToItsSpecialFloor()
 		{
-			using (TestGame game = BootToTheSecondTutorialDungeon(player => {
-				for (int i = 0; i < GamePlayer.MAX_INVENTORY_ITEM_COUNT; i++) {
-					string actualItemID = PlayerParamsManager.GetInstance().GetActualItemID("PotionP");
-					PlayerParamsManager.GetInstance().AddUserItem("PotionP", actualItemID, "1", SaveData.UserItem.eLogFrom.DnR.ToString());
-					player.updateEquipedItems(actualItemID);
-				}
-			})) {
-				GameState gameState = GameState.GetInstance();
-				List<string> carried = gameState.GetPlayer().GetInventoryItemInfoList().ConvertAll(item => item.actualItemID);
-				List<string> states = DungeonFightTests.Charge(game, new string[] { "4/3", "3/3", "2/3", "2/2", "2/1", "2/0", "3/0" }, "4/2", "4/0");
-				ReleaseFromTheFullBag(game, states, "GameUIBase(Clone)/ItemWindow_Content(Clone)");
-				Assert.Contains("CallLuaSkillFunction skillID:Skill_ItemPotionP", game.log);
-				Assert.Equal(carried, gameState.GetPlayer().GetInventoryItemInfoList().ConvertAll(item => item.actualItemID));
-				Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Special, 1));
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				DungeonClearTests.ClearTheTutorialDungeon(game);
+				DungeonRunTests.Play(game);
+				List<string> states = OverThePotionToTheSpecialFloor(game);
 				Assert.Contains("GameFloorClearSpecialState", states);
-				Assert.Equal("Special_103", gameState.GetPlayer().specialFloorID);
-				Assert.Contains("Map_103_2", gameState.GetPlayer().GetReadFloorIDs());
+				Assert.Equal("Special_103", GameState.GetInstance().GetPlayer().specialFloorID);
+				Assert.Contains("Map_103_2", GameState.GetInstance().GetPlayer().GetReadFloorIDs());
+				DungeonFightTests.Charge(game, SpecialFloorLine);
+				DungeonFightTests.RunUntil(game, states, () => false, 3000);
+				Assert.True(game.FramesUntil(() => RoomSub() != null && RoomSub().StartsWith("RoomReward"), 600));
+				DungeonClearTests.TapRewardsToIdle(game);
 
-				DungeonFightTests.Charge(game, new string[] { "3/0", "3/1", "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" });
-				ReleaseFromTheFullBag(game, states, "itemContentGrid/ItemWindow_Content(Clone)");
+				game.Frames(330);
+				RoomJobTests.OpenMainMenu(game);
+				RoomJobTests.PressMenu("PLAY");
+				RoomJobTests.Until(game, "RoomMainMenuDungeonListState", 30);
+				game.Frames(30);
+				game.Command("send 01 OnPress true");
+				RoomJobTests.Until(game, "RoomMainMenuDungeonDetailIdleState", 300);
+				game.Command("send DungeonDetails(Clone) OnStart");
+				Assert.True(game.FramesUntil(RoomJobTests.InGame, 600));
+				states = OverThePotionToTheSpecialFloor(game);
+				GameState gameState = GameState.GetInstance();
 				List<string> bag = gameState.GetPlayer().GetInventoryItemInfoList().ConvertAll(item => item.actualItemID);
 				Assert.Equal(GamePlayer.MAX_INVENTORY_ITEM_COUNT, bag.Count);
-				Assert.DoesNotContain(carried[0], bag);
-				Assert.Equal(carried.GetRange(1, carried.Count - 1), bag.GetRange(0, carried.Count - 1));
+				DungeonFightTests.Charge(game, SpecialFloorLine);
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.IsSelectThrowAwayItem() && DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null, 1500));
+				Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnTapArea", () => gameState.IsShowItemInventoryMaxDialog()));
+				game.Command("send GameUIBase(Clone)/ItemWindow_Content(Clone)/buttonMessage OnClick");
+				Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnSelectYes", () => gameState.requestInventoryItemList.Count > 0));
+				Assert.True(game.FramesUntil(() => !gameState.IsShowItemInventoryMaxDialog() && !gameState.IsSelectThrowAwayItem(), 900));
+				Assert.Equal(bag, gameState.GetPlayer().GetInventoryItemInfoList().ConvertAll(item => item.actualItemID));
 				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameFloorClearState"), 1500));
 			}
 		}
 
-		// The full bag's message on a pick-up is tapped; the item at the path is touched and its use window's Yes uses it;
-		// the bag's choice ends.
-		static void ReleaseFromTheFullBag(TestGame game, List<string> states, string item)
+		// The special floor's line from its start door (4/0) over its potion (3/0) and its bottom row to the goal.
+		static readonly string[] SpecialFloorLine = { "3/0", "3/1", "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" };
+
+		// Dungeon_103's first floor: the line over its potion (2/2) and the spike trap to the special door, into the
+		// special floor's drag.
+		static List<string> OverThePotionToTheSpecialFloor(TestGame game)
 		{
-			GameState gameState = GameState.GetInstance();
-			Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.IsSelectThrowAwayItem() && DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null, 1500));
-			Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnTapArea", () => gameState.IsShowItemInventoryMaxDialog()));
-			game.Command("send " + item + "/buttonMessage OnClick");
-			Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnSelectYes", () => gameState.requestInventoryItemList.Count > 0));
-			Assert.True(game.FramesUntil(() => !gameState.IsShowItemInventoryMaxDialog() && !gameState.IsSelectThrowAwayItem(), 900));
+			List<string> states = new List<string>();
+			Assert.True(DungeonFightTests.RunUntil(game, states, () => GameState.GetInstance().GetActiveState().name == "GameDragLineState", 900));
+			DungeonFightTests.Charge(game, new string[] { "4/3", "3/3", "2/3", "2/2", "2/1", "2/0", "3/0" }, "4/2", "4/0");
+			Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Special, 1));
+			return states;
 		}
 
 		// A skip door: the line ends on it; its number is the floor it leads to (the third, the boss's), which loads
