@@ -72,18 +72,63 @@ namespace Game.Tests
 			}
 		}
 
-		// The special door: the line ends on it; the floor clears into the first floor of the door's special floor set
-		// (Special_103).
+		// The special door, in the tutorial's second dungeon as play reaches it (the first cleared over both floors'
+		// potions): the line over the first floor's potion (2/2) ends on it; the floor clears into the first floor of the
+		// door's special floor set (Special_103), whose line takes its potion (3/0) to the end of the run. The dungeon run
+		// again from the list, its two potions fill the bag (five) and the sixth, on the special floor, shows the full
+		// bag's message: tapped, the bag's choice waits on a touch; the new potion touched offers its use where it lies
+		// (its break rate): Yes uses it and leaves it, the bag keeps its five, and the run goes on.
 		[Fact]
 		public void TheSpecialDoorLeadsToItsSpecialFloor()
 		{
-			using (TestGame game = BootToTheSecondTutorialDungeon()) {
-				List<string> states = DungeonFightTests.Charge(game, new string[] { "4/1" }, "4/2", "4/0");
-				Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Special, 1));
+			using (TestGame game = DungeonRunTests.BootToRun()) {
+				DungeonClearTests.ClearTheTutorialDungeon(game);
+				DungeonRunTests.Play(game);
+				List<string> states = OverThePotionToTheSpecialFloor(game);
 				Assert.Contains("GameFloorClearSpecialState", states);
 				Assert.Equal("Special_103", GameState.GetInstance().GetPlayer().specialFloorID);
 				Assert.Contains("Map_103_2", GameState.GetInstance().GetPlayer().GetReadFloorIDs());
+				DungeonFightTests.Charge(game, SpecialFloorLine);
+				DungeonFightTests.RunUntil(game, states, () => false, 3000);
+				Assert.True(game.FramesUntil(() => RoomSub() != null && RoomSub().StartsWith("RoomReward"), 600));
+				DungeonClearTests.TapRewardsToIdle(game);
+
+				game.Frames(330);
+				RoomJobTests.OpenMainMenu(game);
+				RoomJobTests.PressMenu("PLAY");
+				RoomJobTests.Until(game, "RoomMainMenuDungeonListState", 30);
+				game.Frames(30);
+				game.Command("send 01 OnPress true");
+				RoomJobTests.Until(game, "RoomMainMenuDungeonDetailIdleState", 300);
+				game.Command("send DungeonDetails(Clone) OnStart");
+				Assert.True(game.FramesUntil(RoomJobTests.InGame, 600));
+				states = OverThePotionToTheSpecialFloor(game);
+				GameState gameState = GameState.GetInstance();
+				List<string> bag = gameState.GetPlayer().GetInventoryItemInfoList().ConvertAll(item => item.actualItemID);
+				Assert.Equal(GamePlayer.MAX_INVENTORY_ITEM_COUNT, bag.Count);
+				DungeonFightTests.Charge(game, SpecialFloorLine);
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => gameState.IsSelectThrowAwayItem() && DialogController.GetInstance().dialogUI.didPressMessageWindowDelegate != null, 1500));
+				Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnTapArea", () => gameState.IsShowItemInventoryMaxDialog()));
+				game.Command("send GameUIBase(Clone)/ItemWindow_Content(Clone)/buttonMessage OnClick");
+				Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnSelectYes", () => gameState.requestInventoryItemList.Count > 0));
+				Assert.True(game.FramesUntil(() => !gameState.IsShowItemInventoryMaxDialog() && !gameState.IsSelectThrowAwayItem(), 900));
+				Assert.Equal(bag, gameState.GetPlayer().GetInventoryItemInfoList().ConvertAll(item => item.actualItemID));
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameFloorClearState"), 1500));
 			}
+		}
+
+		// The special floor's line from its start door (4/0) over its potion (3/0) and its bottom row to the goal.
+		static readonly string[] SpecialFloorLine = { "3/0", "3/1", "4/1", "4/2", "4/3", "4/4", "3/4", "2/4", "1/4" };
+
+		// Dungeon_103's first floor: the line over its potion (2/2) and the spike trap to the special door, into the
+		// special floor's drag.
+		static List<string> OverThePotionToTheSpecialFloor(TestGame game)
+		{
+			List<string> states = new List<string>();
+			Assert.True(DungeonFightTests.RunUntil(game, states, () => GameState.GetInstance().GetActiveState().name == "GameDragLineState", 900));
+			DungeonFightTests.Charge(game, new string[] { "4/3", "3/3", "2/3", "2/2", "2/1", "2/0", "3/0" }, "4/2", "4/0");
+			Assert.True(UntilFloor(game, states, MapLoader.eFloorType.Special, 1));
+			return states;
 		}
 
 		// A skip door: the line ends on it; its number is the floor it leads to (the third, the boss's), which loads
@@ -106,7 +151,7 @@ namespace Game.Tests
 
 		// An item in the run: the potion picked up on the first floor shows its name (a coin shows none) and goes into
 		// the inventory; on the next floor it is tapped while the drag waits and its window's Yes uses it through its skill in Lua: the player's HP rises by
-		// the potion's hp and the use is counted.
+		// the potion's hp and, used up, it leaves the bag.
 		[Fact]
 		public void APotionPickedUpAndUsedFromTheInventoryHealsThePlayer()
 		{
@@ -125,8 +170,8 @@ namespace Game.Tests
 				Assert.True(game.PressUntil("send SystemWIndow01_Dungeon(Clone) OnSelectYes", () => gameState.requestInventoryItemList.Count > 0));
 				Assert.True(game.FramesUntil(() => gameState.GetPlayer().status.currentHP == 11, 900));
 				Assert.True(game.FramesUntil(() => !GameSkillFunctions.GetInstance().IsActiveSkill() && gameState.requestInventoryItemList.Count == 0, 300));
-				// The potion breaks only by its master's break rate; one use is in its history.
-				Assert.Equal(1, gameState.GetPlayer().GetUseItemHistory(gameState.GetPlayer().GetInventoryItemInfoList()[0].actualItemID));
+				// The potion breaks by its master's break rate and leaves the bag.
+				Assert.Empty(gameState.GetPlayer().GetInventoryItemInfoList());
 				Assert.Contains("CallLuaSkillFunction skillID:Skill_ItemPotionP", game.log);
 				Assert.Equal("GameDragLineState", TestGame.SubState(gameState));
 			}
