@@ -95,12 +95,7 @@ namespace Game.Tests
 
 				game.Frames(330);
 				RoomJobTests.OpenMainMenu(game);
-				RoomJobTests.PressMenu("PLAY");
-				RoomJobTests.Until(game, "RoomMainMenuDungeonListState", 30);
-				game.Frames(30);
-				game.Command("send 01 OnPress true");
-				RoomJobTests.Until(game, "RoomMainMenuDungeonDetailIdleState", 300);
-				game.Command("send DungeonDetails(Clone) OnStart");
+				RoomHaraheriTests.StartFromDetail(game, "PLAY", "RoomMainMenuDungeonListState");
 				Assert.True(game.FramesUntil(RoomJobTests.InGame, 600));
 				states = OverThePotionToTheSpecialFloor(game);
 				GameState gameState = GameState.GetInstance();

@@ -9,7 +9,7 @@ namespace Game.Tests
 	public class RoomHaraheriTests
 	{
 		// The detail's start: the dungeon list's first row, its detail, and the start button.
-		static void StartFromDetail(TestGame game, string menu, string listState)
+		internal static void StartFromDetail(TestGame game, string menu, string listState)
 		{
 			RoomJobTests.PressMenu(menu);
 			RoomJobTests.Until(game, listState, 30);
