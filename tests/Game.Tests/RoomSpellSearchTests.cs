@@ -26,14 +26,22 @@ namespace Game.Tests
 					fields = RoomSpellTests.ShareTheScroll(friend);
 				}
 				string spell = fields[6];
-				using (TestGame game = RoomMenuTests.Room()) {
+				// A player at the scroll menu's level: the room's entry plays the lock dungeons' first appearance.
+				using (TestGame game = RoomJobTests.BootToRoomAs(player => { })) {
 					Assert.True(RegionInfo.IsRegionOTHER);
-					// Lock dungeons have appeared in the room (their first event seen).
-					SaveDataManager.GetInstance().Flag.setVal("RoomEvent_LockDungeon_FirstAppear", "true");
+					Assert.Contains("cfuncname:RoomEvent.RoomEvent_LockDungeon_FirstAppear.OnEnter", game.log);
 
 					RoomMenuTests.PressMainMenu(game, "LOCKDUNGEON");
 					Assert.True(game.FramesUntil(() => RoomMenuTests.RoomSub(2) == "RoomMainMenuLockDungeonListState", 30));
 					game.Frames(5);
+					// The search's close returns to the list with no Lua error; it is opened again.
+					game.Command("send LimitedDungeonSelect(Clone) OnSearch");
+					Assert.True(game.FramesUntil(() => RoomMenuTests.RoomSub(3) == "RoomMainMenuLockDungeonSearchSpellIdleState", 30));
+					game.Frames(5);
+					game.Command("send SearchSpellMenu(Clone) OnClose");
+					Assert.True(game.FramesUntil(() => RoomMenuTests.RoomSub(2) == "RoomMainMenuLockDungeonListState", 30));
+					game.Frames(5);
+					Assert.DoesNotContain("attempt to index a nil value", game.log);
 					game.Command("send LimitedDungeonSelect(Clone) OnSearch");
 					Assert.True(game.FramesUntil(() => RoomMenuTests.RoomSub(3) == "RoomMainMenuLockDungeonSearchSpellIdleState", 30));
 					game.Frames(5);

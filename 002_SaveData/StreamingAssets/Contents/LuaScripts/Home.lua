@@ -25,6 +25,9 @@ end
 -- Actors an event added that stay on the player panel when it is hidden (RoomViewController.ActivePlayerPannelObj).
 EventSequence_AddActors = {}
 
+-- Closing the lock-dungeon spell search runs its OnClose once (C#: RoomMainMenuLockDungeonSearchSpellState).
+EventSequence_AlrelinMenuEvent = EventSequence_AlrelinMenuEvent or {}
+
 -- Sweep (souji) cycle in seconds (C#: MelteRen.GetSoujiCountTimeSec, RoomPlaySweepEventState).
 souji_count_time_sec = 6 * 60 * 60
 
@@ -173,6 +176,10 @@ function UnlockOnEnterToHome(from)
 	if esf:HasJalnotorMusic() and not esf:IsUnlockJalnotorMusic() then
 		esf:UnlockJalnotorMusic()
 		esf:UnlockBouzeMusicBGM("Music_001")
+	end
+	-- The level that opens the scroll menu shows the lock dungeons: their first appearance's event plays once.
+	if level >= AlrelinFunctions.AlrelinFunction_005.unlockLevel and esf:ExecuteFlagGet("RoomEvent_LockDungeon_FirstAppear") ~= "true" then
+		DispatchEvent("RoomEvent.RoomEvent_LockDungeon_FirstAppear")
 	end
 	-- The level that opens the hungry adventurers' menu brings the first of them.
 	if level >= AlrelinFunctions.AlrelinFunction_007.unlockLevel then
