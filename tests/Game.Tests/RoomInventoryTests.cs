@@ -6,7 +6,8 @@ namespace Game.Tests
 {
 	// The room's inventory jobs from the main menu (inventory, sell, enhance and evolve), as the player goes at level 5 past
 	// the first download turn-on. The player's things are the new save's starting equipment and what the game itself
-	// hands over; the list rows (one name for all) are reached by their page's path, first row first.
+	// hands over; the list rows (one name for all) are reached by their page's path, first row first, or touched where
+	// they lie on their page.
 	public class RoomInventoryTests
 	{
 		// The room once the downloads are on (RoomAlrelinTests), then the main menu's function at level 5 (RoomMenuTests).
@@ -70,7 +71,7 @@ namespace Game.Tests
 				game.Frames(10);
 				Assert.Null(GameObject.Find("SystemWindow01(Clone)"));
 
-				TapRow(game, "ItemPanel");
+				Touch(game, Row("ItemPanel", "PotionP"));
 				game.Command("send Inventory_New(Clone) OnSell");
 				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
 				game.Command("send SystemWindow01(Clone) OnSelectYes");
@@ -103,7 +104,7 @@ namespace Game.Tests
 				game.Frames(30);
 				SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
 				int gp = player.gp;
-				TapRow(game, "WeaponPanel");
+				Touch(game, Row("WeaponPanel", "Weapon_First"));
 				Assert.Contains("EnhanceView AddBaseItem _bonusType:Sword itemID:Weapon_First", game.log);
 				EnhanceWithTwoOres(game);
 				Assert.True(player.gp < gp);
@@ -111,10 +112,12 @@ namespace Game.Tests
 				Assert.Equal(5, InventryItemManager.GetInstance().GetUserItemsTableByCategory("Weapon", "Weapon_First", player.weaponActualID).EnhanceLevel);
 				Assert.True(game.PressUntil("send EnhanceResultWindow(Clone) OnNextMessage", () => RoomViewController.GetInstance().GetEnhanceResultView() == null));
 
-				// At its highest level the sword is the evolution's base; the ore left is its material.
+				// At its highest level the sword is the evolution's base; the ore left, which then shows on the weapon page
+				// (found by its id where the page re-sorted it), is its material.
 				gp = player.gp;
-				TapRow(game, "WeaponPanel");
-				TapRow(game, "WeaponPanel");
+				string ore = Row("ItemPanel", "Weapon_MaterialKin").id;
+				Touch(game, Row("WeaponPanel", "Weapon_First"));
+				Touch(game, Array.Find(Rows("WeaponPanel"), row => row.id == ore));
 				game.Command("send Inventory_New(Clone) OnEnhance");
 				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
 				Assert.Contains("cfuncname:EquipmentEvent.Demo_Evolution.OnEnter", game.log);
@@ -140,14 +143,14 @@ namespace Game.Tests
 				RoomMenuTests.PressMainMenu(game, "ENHANCE");
 				RoomJobTests.Until(game, "RoomMainMenuEnhanceState", 30);
 				game.Frames(30);
-				// The pages' rows are reused as they re-sort: each axe is found again by its own id.
+				// The pages' rows are reused as they re-sort: each axe is found again by its own id, and the first, once
+				// touched, stays on its page.
 				InventoryItemViewBtns[] axes = Array.FindAll(Rows("WeaponPanel"), row => row.itemID == "Weapon_Axe");
 				Assert.Equal(2, axes.Length);
-				string second = axes[1].id;
-				Tap(game, axes[0]);
-				// A tapped row takes back the scale it woke with (1 under the stand-ins, where its prefab isn't described),
-				// which the scroll list hides: the second is found among the hidden rows too.
-				Tap(game, Array.Find(GameObject.Find("Inventory_New(Clone)").transform.Find("Pages/WeaponPanel/Grid").GetComponentsInChildren<InventoryItemViewBtns>(true), row => row.id == second));
+				string first = axes[0].id, second = axes[1].id;
+				Touch(game, axes[0]);
+				Touch(game, Array.Find(Rows("WeaponPanel"), row => row.id == second));
+				Assert.NotNull(Array.Find(Rows("WeaponPanel"), row => row.id == first));
 				game.Command("send Inventory_New(Clone) OnEnhance");
 				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
 				Assert.Contains("cfuncname:EquipmentEvent.Demo_Evolution.OnEnter", game.log);
@@ -157,25 +160,30 @@ namespace Game.Tests
 			}
 		}
 
-		// A tap on a row that shares its name with the others: NGUI presses and releases it.
-		// The first two ores (the item page's first rows, one name for all: each tapped as NGUI taps it) onto the
-		// chosen base, enhanced and confirmed: the result view opens.
+		// Two ores (each touched where its row lies, the second found again after the first's re-sort) onto the chosen
+		// base, enhanced and confirmed: the result view opens.
 		static void EnhanceWithTwoOres(TestGame game)
 		{
-			InventoryItemViewBtns[] ores = Rows("ItemPanel");
-			Tap(game, ores[0]);
-			Tap(game, ores[1]);
+			InventoryItemViewBtns[] ores = Array.FindAll(Rows("ItemPanel"), row => row.itemID == "Weapon_MaterialKin");
+			string second = ores[1].id;
+			Touch(game, ores[0]);
+			Touch(game, Array.Find(Rows("ItemPanel"), row => row.id == second));
 			game.Command("send Inventory_New(Clone) OnEnhance");
 			Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
 			game.Command("send SystemWindow01(Clone) OnSelectYes");
 			Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
 		}
 
-		static void Tap(TestGame game, InventoryItemViewBtns row)
+		// A touch where the row lies on its page: NGUI's UICamera presses and releases the row's collider.
+		static void Touch(TestGame game, InventoryItemViewBtns row)
 		{
-			row.OnItemClick();
-			row.OnItemRelease();
+			game.Command("touch " + TestGame.ScreenPoint(row.transform.position.x, row.transform.position.y));
 			game.Frames(10);
+		}
+
+		static InventoryItemViewBtns Row(string page, string itemID)
+		{
+			return Array.Find(Rows(page), row => row.itemID == itemID);
 		}
 
 		static InventoryItemViewBtns[] Rows(string page)

@@ -98,14 +98,17 @@ public class UIScrollView : MonoBehaviour
 		}
 	}
 
-	// Puts the content back where it was when the scroll view came up.
+	// Puts the content back where it was when the scroll view came up, along the axes it moves on.
 	public void InitScrollPosition()
 	{
 		KeepStart();
 		StopScroll();
 		Vector3 move = mStartPosition - transform.localPosition;
+		move.x = canMoveHorizontally ? move.x : 0f;
+		move.y = canMoveVertically ? move.y : 0f;
 		MoveRelative(move);
-		panel.clipOffset = mStartClipOffset;
+		Vector2 co = panel.clipOffset;
+		panel.clipOffset = new Vector2(canMoveHorizontally ? mStartClipOffset.x : co.x, canMoveVertically ? mStartClipOffset.y : co.y);
 	}
 
 	public void ResetPosition()
