@@ -173,6 +173,8 @@ public class MapLoader
 		foreach( FloorMapSaveData data in floorMapData )
 		{
 			PipeObjectInfo pipe = string.IsNullOrEmpty( data.pipeDirection ) ? null : new PipeObjectInfo( data.pipeDirection, data.pipeMonsterGroupID, data.pipeRate );
+			// 取ったアイテム・開けた宝箱（設置物無しで保存される）は何も無い床（RemoveObjectInfo( …, true )と同じ）
+			if( string.IsNullOrEmpty( data.objectID ) && ( data.type == TileInfo.eType.Item || data.type == TileInfo.eType.Treasure ) ) data.type = TileInfo.eType.Normal;
 			TileInfo tileInfo = new TileInfo( (int)data.type, (int)data.top, (int)data.bottom, (int)data.left, (int)data.right,
 				data.designID, (int)data.subType, pipe, data.subDesignID, data.subTypeGroupID, data.bigMonsterID, data.drawIndex,
 				(int)data.topDesign, (int)data.bottomDesign, (int)data.leftDesign, (int)data.rightDesign, data.isDeployRandomItem );

@@ -43,9 +43,12 @@ namespace Game.Tests
 		}
 
 		// Pause mid-run saves it; the next boot offers to resume: Yes goes back to the saved floor with its move event
-		// (the coin), and after another pause, No (confirmed) discards the run and the room idles.
+		// (the coin). Its line over the chest (3/1) and the potion (2/2) at 1 HP dies at the penalty, which saves the
+		// walked floor; the app is closed at the continue's question. At the next boot No asks once more whether to give
+		// the run up, No there offers it again, and Yes resumes the floor as it was left (the chest opened, the potion
+		// taken: plain floor) at the continue's question: the rice ball brings the player back and the run goes on.
 		[Fact]
-		public void APausedRunIsOfferedAtTheNextBootYesResumesItNoDiscardsIt()
+		public void APausedRunIsOfferedAtTheNextBootAndYesResumesItAlsoAfterItsFloorWasWalked()
 		{
 			string folder;
 			using (TestGame game = DungeonRunTests.BootToRun()) {
@@ -60,21 +63,34 @@ namespace Game.Tests
 				Assert.True(game.FramesUntil(() => TestGame.SubState(GameState.GetInstance()) == "GameDragLineState", 900));
 				Assert.Equal(1, GameState.GetInstance().GetPlayer().GetCurrentFloor());
 				Assert.Equal("Dungeon_101", PlayerParamsManager.GetInstance().dungeonID);
-				// The resumed floor keeps its move event: the line over the coin's tile plays it.
+				GameState.GetInstance().GetPlayer().status.currentHP = 1;
 				List<string> states = DungeonFightTests.Charge(game, new string[] { "4/1", "3/1", "3/2", "2/2", "2/3", "2/4", "1/4" });
-				Assert.True(DungeonFightTests.RunUntil(game, states, () => game.log.Contains("ExecuteEventLua cfuncname:DungeonEvent.Dungeon_101_Coin.OnEnter"), 900));
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => states.Contains("GameContinueCheckResurrectionState"), 1500));
+				Assert.Contains("ExecuteEventLua cfuncname:DungeonEvent.Dungeon_101_Coin.OnEnter", game.log);
+				Assert.Contains("GamePenaltyState", states);
 				game.Command("pause");
 				game.Frames(2);
+				game.Command("quit");
 			}
 			using (TestGame game = RebootToResumeDialog(folder)) {
-				// No asks once more whether to give the run up; Yes there discards it.
+				int logged = game.log.Length;
 				game.Command("send SystemWindow01(Clone) OnSelectNo");
 				game.Frames(10);
 				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 300));
-				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnSelectYes", () => !PlayerParamsManager.GetInstance().HasIncompleteDungeonID()));
-				// The title takes its start tap again, now into the room.
-				Assert.True(game.PressUntil("touch " + TestGame.ScreenPoint(0, 300), () => RoomSub() == "RoomIdleState"));
-				Assert.Null(GameState.GetInstance());
+				game.Command("send SystemWindow01(Clone) OnSelectNo");
+				game.Frames(10);
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 300));
+				Assert.True(game.PressUntil("send SystemWindow01(Clone) OnSelectYes", () => GameState.GetInstance() != null));
+				Assert.True(game.FramesUntil(() => GameState.GetInstance().GetActiveState().name == "GameContinueCheckResurrectionState", 900));
+				TileInfo[,] map = GameState.GetInstance().GetCurrentMapData();
+				Assert.Equal(TileInfo.eType.Normal, map[3, 1].type);
+				Assert.Equal(TileInfo.eType.Normal, map[2, 2].type);
+				List<string> states = new List<string> { "GameContinueCheckResurrectionState" };
+				Assert.True(DungeonFloorTests.AnswerUntil(game, states, state => state == "GameContinueCheckResurrectionState" ? "send SystemWIndow01_Dungeon(Clone) OnSelectYes" : null,
+					() => !GameState.GetInstance().GetActiveState().name.StartsWith("GameContinue")));
+				Assert.Contains("GameContinueResurrectionState", states);
+				Assert.True(DungeonFightTests.RunUntil(game, states, () => GameState.GetInstance().GetPlayer().GetCurrentFloor() == 2 && GameState.GetInstance().GetActiveState().name == "GameDragLineState", 1500));
+				Assert.DoesNotContain("Exception", game.log.Substring(logged));
 			}
 		}
 	}

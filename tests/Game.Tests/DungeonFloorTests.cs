@@ -181,7 +181,7 @@ namespace Game.Tests
 		}
 
 		// Taps the continue's messages and answers its questions by the active state until the condition holds.
-		static bool AnswerUntil(TestGame game, List<string> states, Func<string, string> answer, Func<bool> done)
+		internal static bool AnswerUntil(TestGame game, List<string> states, Func<string, string> answer, Func<bool> done)
 		{
 			for (int i = 0; i < 90 && !done(); i++) {
 				string state = GameState.GetInstance().GetActiveState().name;
