@@ -6,8 +6,8 @@ namespace Game.Tests
 {
 	// The room's inventory jobs from the main menu (inventory, sell, enhance and evolve), as the player goes at level 5 past
 	// the first download turn-on. The player's things are the new save's starting equipment and what the game itself
-	// hands over; the list rows (one name for all) are reached by their page's path, first row first, or touched where
-	// they lie on their page.
+	// hands over; the pages' rows are touched where they lie once a swipe has brought their page on screen, the bag's row
+	// (one name for all) is reached by its path.
 	public class RoomInventoryTests
 	{
 		// The room once the downloads are on (RoomAlrelinTests), then the main menu's function at level 5 (RoomMenuTests).
@@ -16,14 +16,6 @@ namespace Game.Tests
 			TestGame game = RoomMenuTests.Room();
 			RoomMenuTests.PressMainMenu(game, actionType);
 			return game;
-		}
-
-		// A tap on a row: NGUI presses and releases it.
-		static void TapRow(TestGame game, string page)
-		{
-			game.Command("send " + page + "/Grid/InventoryContent_Item(Clone) OnItemClick");
-			game.Command("send " + page + "/Grid/InventoryContent_Item(Clone) OnItemRelease");
-			game.Frames(10);
 		}
 
 		// The starting set is worn. Taking the sword off and putting it back on completes the set again: its event shows
@@ -39,9 +31,13 @@ namespace Game.Tests
 				// A touch on the inventory takes its swipe guide away.
 				game.Command("touch " + TestGame.ScreenPoint(0, 0));
 				Assert.False(RoomViewController.GetInstance().IsGuideActive());
-				TapRow(game, "WeaponPanel");
+				// The weapon page is the item page's right neighbour.
+				Swipe(game, true);
+				Assert.Equal(3, RoomViewController.GetInstance().GetInventoryView().currentIndex);
+				string sword = Row("WeaponPanel", "Weapon_First").id;
+				Touch(game, Array.Find(Rows("WeaponPanel"), row => row.id == sword));
 				Assert.Equal("Weapon_999", SaveDataManager.GetInstance().PlayerParams.weapon);
-				TapRow(game, "WeaponPanel");
+				Touch(game, Array.Find(Rows("WeaponPanel"), row => row.id == sword));
 				Assert.Equal("Weapon_First", SaveDataManager.GetInstance().PlayerParams.weapon);
 				Assert.Contains("TrackEvent equip_set Match_First", game.log);
 				Assert.True(game.FramesUntil(() => EventSequenceFunctions.GetInstance().IsExistEquipmentSetView(), 60));
@@ -53,7 +49,9 @@ namespace Game.Tests
 				// shows it back. Put in again, its own row takes it out.
 				InventoryItemViewBtns potion = Array.Find(Rows("ItemPanel"), row => row.itemID == "PotionP");
 				InventoryEquipedItemView bag = potion.GetComponentInParent<InventoryItemView>().GetEquipedView();
-				TapRow(game, "ItemPanel");
+				Swipe(game, false);
+				Assert.Equal(1, RoomViewController.GetInstance().GetInventoryView().currentIndex);
+				Touch(game, potion);
 				Assert.Single(SaveDataManager.GetInstance().PlayerParams.equipedItems);
 				Assert.Equal("Window01_Bg_Equip", potion.bgSpr.spriteName);
 				Assert.Single(bag.GetComponentsInChildren<InventoryItemViewBtns>());
@@ -63,8 +61,8 @@ namespace Game.Tests
 				Assert.Empty(SaveDataManager.GetInstance().PlayerParams.equipedItems);
 				Assert.Equal(InventoryItemViewBtns.eEquipedStatus.None, potion.equipedStatus);
 				Assert.Equal("Window01_Bg2", potion.bgSpr.spriteName);
-				TapRow(game, "ItemPanel");
-				TapRow(game, "ItemPanel");
+				Touch(game, potion);
+				Touch(game, potion);
 				Assert.Empty(SaveDataManager.GetInstance().PlayerParams.equipedItems);
 				Assert.Empty(bag.GetComponentsInChildren<InventoryItemViewBtns>());
 
@@ -125,6 +123,9 @@ namespace Game.Tests
 				int gp = player.gp;
 				Touch(game, Row("WeaponPanel", "Weapon_First"));
 				Assert.Contains("EnhanceView AddBaseItem _bonusType:Sword itemID:Weapon_First", game.log);
+				// The enhance opens on the weapon page; the item page is its left neighbour.
+				Swipe(game, false);
+				Assert.Equal(1, RoomViewController.GetInstance().GetEnhanceView().currentIndex);
 				EnhanceWithTwoOres(game);
 				Assert.True(player.gp < gp);
 				Assert.Equal(1, EventSequenceFunctions.GetInstance().GetOwnedItemCount("Weapon_MaterialKin"));
@@ -132,9 +133,10 @@ namespace Game.Tests
 				Assert.True(game.PressUntil("send EnhanceResultWindow(Clone) OnNextMessage", () => RoomViewController.GetInstance().GetEnhanceResultView() == null));
 
 				// At its highest level the sword is the evolution's base; the ore left, which then shows on the weapon page
-				// (found by its id where the page re-sorted it), is its material.
+				// (found by its id where the page re-sorted it), is its material. The result brought the weapon page back.
 				gp = player.gp;
 				string ore = Row("ItemPanel", "Weapon_MaterialKin").id;
+				Assert.Equal(3, RoomViewController.GetInstance().GetEnhanceView().currentIndex);
 				Touch(game, Row("WeaponPanel", "Weapon_First"));
 				Touch(game, Array.Find(Rows("WeaponPanel"), row => row.id == ore));
 				game.Command("send Inventory_New(Clone) OnEnhance");
@@ -193,11 +195,22 @@ namespace Game.Tests
 			Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
 		}
 
-		// A touch where the row lies on its page: NGUI's UICamera presses and releases the row's collider.
+		// A touch where the row lies on its page, on the screen (the page shown): NGUI's UICamera presses and releases the
+		// row's collider.
 		static void Touch(TestGame game, InventoryItemViewBtns row)
 		{
-			game.Command("touch " + TestGame.ScreenPoint(row.transform.position.x, row.transform.position.y));
+			string[] point = TestGame.ScreenPoint(row.transform.position.x, row.transform.position.y).Split(' ');
+			Assert.InRange(float.Parse(point[0]), 0f, Screen.width);
+			Assert.InRange(float.Parse(point[1]), 0f, Screen.height);
+			game.Command("touch " + point[0] + " " + point[1]);
 			game.Frames(10);
+		}
+
+		// A swipe over the page, above its rows, to the page on the right (a drag to the left) or on the left.
+		static void Swipe(TestGame game, bool toRight)
+		{
+			game.Command("drag " + TestGame.ScreenPoint(toRight ? 200 : -200, 100) + " " + TestGame.ScreenPoint(toRight ? -200 : 200, 100) + " 10");
+			game.Frames(15);
 		}
 
 		static InventoryItemViewBtns Row(string page, string itemID)
@@ -207,7 +220,7 @@ namespace Game.Tests
 
 		static InventoryItemViewBtns[] Rows(string page)
 		{
-			return Array.FindAll(GameObject.Find("Inventory_New(Clone)").transform.Find("Pages/" + page + "/Grid").GetComponentsInChildren<InventoryItemViewBtns>(), row => row.id != "");
+			return Array.FindAll(GameObject.Find("Inventory_New(Clone)").transform.Find("Pages/ScrollPannel/" + page + "/Grid").GetComponentsInChildren<InventoryItemViewBtns>(), row => row.id != "");
 		}
 	}
 }
