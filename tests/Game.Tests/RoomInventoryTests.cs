@@ -48,6 +48,25 @@ namespace Game.Tests
 				game.Command("send SetEquip_Front(Clone) OnClose");
 				RoomJobTests.Until(game, "RoomMainMenuInventoryIdleState", 30);
 
+				// The new save's potion is put into the run's bag by its row and taken out by the bag's row: the item page
+				// shows it back. Put in again, its own row takes it out.
+				InventoryItemViewBtns potion = Array.Find(Rows("ItemPanel"), row => row.itemID == "PotionP");
+				InventoryEquipedItemView bag = potion.GetComponentInParent<InventoryItemView>().GetEquipedView();
+				TapRow(game, "ItemPanel");
+				Assert.Single(SaveDataManager.GetInstance().PlayerParams.equipedItems);
+				Assert.Equal("Window01_Bg_Equip", potion.bgSpr.spriteName);
+				Assert.Single(bag.GetComponentsInChildren<InventoryItemViewBtns>());
+				game.Command("send EquipedItemView/InventoryContent_Item(Clone) OnItemClick");
+				game.Command("send EquipedItemView/InventoryContent_Item(Clone) OnItemRelease");
+				game.Frames(10);
+				Assert.Empty(SaveDataManager.GetInstance().PlayerParams.equipedItems);
+				Assert.Equal(InventoryItemViewBtns.eEquipedStatus.None, potion.equipedStatus);
+				Assert.Equal("Window01_Bg2", potion.bgSpr.spriteName);
+				TapRow(game, "ItemPanel");
+				TapRow(game, "ItemPanel");
+				Assert.Empty(SaveDataManager.GetInstance().PlayerParams.equipedItems);
+				Assert.Empty(bag.GetComponentsInChildren<InventoryItemViewBtns>());
+
 				game.Command("send Inventory_New(Clone) OnClose");
 				Assert.True(game.FramesUntil(() => RoomJobTests.ActiveState() == "RoomPlayPlayableEventState", 30), RoomJobTests.ActiveState());
 				Assert.True(game.FramesUntil(() => RoomJobTests.ActiveState() == "RoomIdleState", 300), RoomJobTests.ActiveState());
