@@ -17,7 +17,7 @@ namespace Game.Tests
 			view.UpdateInitializeScroll();
 
 			Assert.Equal(3, view.panels.Length);
-			Assert.Same(inventory.transform, view.panels[0].transform.parent.parent);
+			Assert.Same(inventory.transform, view.panels[0].transform.parent.parent.parent);
 			Assert.Equal(view.panels, inventory.GetComponent<SellView>().panels);
 			InventoryItemView items = view.panels[0].GetComponentsInChildren<InventoryItemView>()[0];
 			Assert.Same(view.panels[0].GetComponent<UIScrollView>(), items.GetComponent<ScrollManager>().GetUIScrollView());
