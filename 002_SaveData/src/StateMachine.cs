@@ -57,7 +57,7 @@ public class StateMachine : MonoBehaviour
 
 	/// <summary>
 	/// ネストしたステートマシンに状態遷移.
-	/// 現在のサブステートを終了して非アクティブにし、指定のクラスのステートを子として生成する(開始は次のStart).
+	/// 現在のサブステートを(その配下のサブステートを深い方から先に)終了して非アクティブにし、指定のクラスのステートを子として生成する(開始は次のStart).
 	/// 抜けたステートのオブジェクトはシーンのアンロードまで残る(報酬の処理がダンジョンのGameStateを読む).
 	/// </summary>
 	public void ChangeSubState(string stateName)
@@ -66,10 +66,7 @@ public class StateMachine : MonoBehaviour
 		{
 			// 終了処理の間は、まだ現在のサブステート(App.GetCurrentSubState().nameで呼び出し元を見分ける処理がある).
 			StateMachine prevState = _currentSubState;
-			if (prevState._isEntered)
-			{
-				prevState.EvStateExit();
-			}
+			prevState.ExitState();
 			_currentSubState = null;
 			prevState.gameObject.SetActive(false);
 		}
@@ -87,6 +84,20 @@ public class StateMachine : MonoBehaviour
 		StateMachine nextState = stateObject.AddComponent(stateType) as StateMachine;
 		nextState._parentStateMachine = this;
 		_currentSubState = nextState;
+	}
+
+	// 配下のサブステートを深い方から終了してから、自分を終了する.
+	private void ExitState()
+	{
+		if (_currentSubState != null)
+		{
+			_currentSubState.ExitState();
+			_currentSubState = null;
+		}
+		if (_isEntered)
+		{
+			EvStateExit();
+		}
 	}
 
 	public StateMachine GetParentStateMachine()

@@ -19,8 +19,8 @@ namespace Game.Tests
 		}
 
 		// The starting set is worn. Taking the sword off and putting it back on completes the set again: its event shows
-		// the set's view, whose close returns to the inventory; the first close of the inventory plays its room event
-		// and the room idles after it.
+		// the set's view, whose close returns to the inventory; the first close of the inventory plays its room event,
+		// takes the inventory away and the room idles after it.
 		[Fact]
 		public void EquipTheSwordAgainCompletesTheSetAndItsEventPlays()
 		{
@@ -70,6 +70,11 @@ namespace Game.Tests
 				Assert.True(game.FramesUntil(() => RoomJobTests.ActiveState() == "RoomPlayPlayableEventState", 30), RoomJobTests.ActiveState());
 				Assert.True(game.FramesUntil(() => RoomJobTests.ActiveState() == "RoomIdleState", 300), RoomJobTests.ActiveState());
 				Assert.Contains("cfuncname:RoomEvent.RoomEvent_106_INIT.OnEnter", game.log);
+				// The close took the inventory off the screen, so the desk's place opens the main menu again and the
+				// weapon stays worn.
+				Assert.Equal(-10000f, GameObject.Find("Inventory_New(Clone)").transform.localPosition.y);
+				RoomJobTests.OpenMainMenu(game);
+				Assert.Equal("Weapon_First", SaveDataManager.GetInstance().PlayerParams.weapon);
 				Assert.DoesNotContain("Exception", game.log);
 			}
 		}
