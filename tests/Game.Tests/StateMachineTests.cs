@@ -29,7 +29,7 @@ public class SmFirstState : StateMachine
 
 	protected override void EvStateExit()
 	{
-		SmRootState.log.Add("exit first");
+		SmRootState.log.Add("exit first " + passedIn);
 	}
 
 	public void EvPing()
@@ -73,11 +73,15 @@ namespace Game.Tests
 			Assert.Same(root.transform, first.transform.parent);
 			Assert.Same(root, first.GetParentStateMachine());
 
-			// A state replaces itself inside its parent: the old one exits, its object stays inactive until the scene unloads.
+			first.ChangeSubState("SmFirstState");
+			(first.GetCurrentSubState() as SmFirstState).passedIn = "inner";
+			PlayerLoop.Frame();
+
+			// A state replaces itself inside its parent: the old one exits after its own sub-state, its object stays
+			// inactive until the scene unloads.
 			first.ChangeState("SmSecondState");
 			PlayerLoop.Frame();
-			Assert.Equal("exit first", SmRootState.log[2]);
-			Assert.Equal("enter second", SmRootState.log[3]);
+			Assert.Equal(new[] { "exit first inner", "exit first reward", "enter second" }, SmRootState.log.GetRange(3, 3));
 			Assert.False(first == null || first.gameObject.activeSelf);
 			Assert.Equal("SmSecondState", root.GetActiveState().name);
 			Assert.Null(root.GetSubState("SmFirstState"));

@@ -14,6 +14,8 @@ namespace Game.Tests
 	public sealed class TestGame : IDisposable
 	{
 		readonly StringWriter m_log = new StringWriter();
+		// The server stand-in logs from its own threads: the log is written through one lock and read under it.
+		readonly TextWriter m_logWriter;
 		readonly TextWriter m_stdout = Console.Out;
 		readonly string m_serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
 		GameServer.Server m_server;
@@ -23,11 +25,12 @@ namespace Game.Tests
 		TestGame(string folder)
 		{
 			this.folder = folder ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			m_logWriter = TextWriter.Synchronized(m_log);
 		}
 
 		public string log
 		{
-			get { return m_log.ToString(); }
+			get { lock (m_logWriter) { return m_log.ToString(); } }
 		}
 
 		// serverData: the server's data folder of an earlier boot (its data transfers), else its own (its country
@@ -46,7 +49,7 @@ namespace Game.Tests
 			}
 			// The earlier game's process ends: nothing of it, such as a kept request's coroutine, runs on into this one.
 			PlayerLoop.Unload();
-			Console.SetOut(game.m_log);
+			Console.SetOut(game.m_logWriter);
 			PlayerLoop.SetDataPaths(Path.Combine(game.folder, "persistent"), Path.Combine(game.folder, "caches"), null, null);
 			ClearSingletons();
 			GameHost.Program.Boot(1536, 2048);
