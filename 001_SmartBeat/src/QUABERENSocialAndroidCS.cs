@@ -93,7 +93,7 @@ public static class QUABERENSocialAndroidCS
     public static void ShareWithMailAndroid(string title, string message)
     {
         string toRecipients = string.Empty;
-        Application.OpenURL("mailto:"+ toRecipients + "?subject=" + title + "&body=" + message);
+        Application.OpenURL("mailto:"+ toRecipients + "?subject=" + Uri.EscapeDataString(title ?? string.Empty) + "&body=" + Uri.EscapeDataString(message ?? string.Empty));
     }
     
     /// <summary>
