@@ -27,7 +27,7 @@ public class AIMasterManager
 	public void LoadMonsterAIScript() {
 		try {
 			// Loading runs the bundled common script at once. Any failure leaves the bundled table
-			// null, which the lookups below then dereference.
+			// null, which the lookups below then treat as holding no ids.
 			this.monsterAITableLuaObject = Resources.Load<MonsterAITableLuaObject> ("ScriptableObject/Monster/MonsterAITableLuaObject");
 			if (this.monsterAITableLuaObject != null) {
 				MelteRen.GetInstance ().luaContext.doString (this.monsterAITableLuaObject.commonLuaScript);
@@ -52,7 +52,7 @@ public class AIMasterManager
 		// lacks the id.
 		MonsterAITableData tableData = this.monsterAITableLuaObjectAdd == null ? null : this.monsterAITableLuaObjectAdd.GetLuaTableData(id);
 		if (tableData == null) {
-			tableData = this.monsterAITableLuaObject.GetLuaTableData(id);
+			tableData = this.monsterAITableLuaObject == null ? null : this.monsterAITableLuaObject.GetLuaTableData(id);
 			if (tableData==null)
 			{
 				Debug.LogError("AIMasterManager LoadFunctionData tableData is null. id:"+id);
@@ -68,7 +68,7 @@ public class AIMasterManager
 	public string[] GetNecessarySkillIDs(string id) {
 		MonsterAITableData tableData = this.monsterAITableLuaObjectAdd == null ? null : this.monsterAITableLuaObjectAdd.GetLuaTableData(id);
 		if (tableData == null) {
-			tableData = this.monsterAITableLuaObject.GetLuaTableData(id);
+			tableData = this.monsterAITableLuaObject == null ? null : this.monsterAITableLuaObject.GetLuaTableData(id);
 			if (tableData==null)
 			{
 				Debug.LogError("AIMasterManager GetNecessarySkillIDs tableData is null. id:"+id);
