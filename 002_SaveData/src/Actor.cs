@@ -361,8 +361,9 @@ public class Actor : MonoBehaviour {
 		if( hasComplete == "true" )
 		{
 			MultiEventManager.GetInstance().AddWait( _eventname );
+			string waitName = _eventname;
 			QUABERENActionDelay.Action( float.Parse(speed) ).Play (() => {
-				OnCompleteMove();
+				MultiEventManager.GetInstance().ResetWait( waitName );
 			});
 		}
 
