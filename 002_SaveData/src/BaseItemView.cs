@@ -182,7 +182,7 @@ public class BaseItemView : MonoBehaviour {
 		case "Exp":
 			{
 				int expSort = Mathf.Max(0, MAX_SORT_ENHANCE_EXP_VALUE - data.enhanceSortVal);
-				sort = expSort * 10000 + masterIndex;
+				sort = expSort * 10000L + masterIndex;
 			}
 			break;
 		case "SetEquip":
