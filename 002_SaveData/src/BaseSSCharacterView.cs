@@ -603,18 +603,19 @@ public class BaseSSCharacterView : MonoBehaviour
 				iTween.MoveTo( ssDarknessOverlayPartsRoot.transform.parent.gameObject, iTween.Hash( "x", animPosition.x, "y", animPosition.y, "time", animTime, "islocal", true, "easetype", iTween.EaseType.easeOutCubic ) );
 				iTween.ScaleTo( ssDarknessOverlayPartsRoot.transform.parent.gameObject, iTween.Hash( "x", animScale.x, "y", animScale.y, "time", animTime, "islocal", true, "easetype", iTween.EaseType.easeOutCubic ) );
 			
+				Script_SpriteStudio_PartsRoot overlayRoot = ssDarknessOverlayPartsRoot;
 				// Waits one extra frame so the tween has finished before the object is destroyed.
 				// The overlay is checked for null again because it may already have been removed
 				// or replaced.
 				QUABERENActionDelay.Action(animTime + Time.deltaTime).Play(() =>
 					                                                      {
-						if( ssDarknessOverlayPartsRoot != null )
+						if( ssDarknessOverlayPartsRoot != null && ssDarknessOverlayPartsRoot == overlayRoot )
 						{
 							iTween.Stop(ssDarknessOverlayPartsRoot.transform.parent.gameObject);
 							GameObject.Destroy( ssDarknessOverlayPartsRoot.transform.parent.gameObject );							
+							ssDarknessOverlayPartsRoot = null;
+							ssDarknessOverlayPartsName = null;
 						}
-						ssDarknessOverlayPartsRoot = null;
-						ssDarknessOverlayPartsName = null;
 					}
 				);
 			}
@@ -849,9 +850,10 @@ public class BaseSSCharacterView : MonoBehaviour
 
 		Destroy( obj );
 		obj = null;
-		// This object was loaded and released inside this coroutine. Its path also stays in
-		// referenceSSObjectPathList, so OnDestroy releases it one more time.
+		// This object was loaded and released inside this coroutine. Its path is taken out of
+		// referenceSSObjectPathList, so OnDestroy does not release it again.
 		DRAssetBundleManager.GetInstance().SubtractionSpriteStudioReferenceCounter( ssPrefPass , "BaseSSCharacterView_" + ssPrefPass );
+		referenceSSObjectPathList.Remove( ssPrefPass );
 
 		//最後に終了までのフレームを開ける
 		yield return new WaitForSeconds( finishDelay );
@@ -2020,10 +2022,17 @@ public class BaseSSCharacterView : MonoBehaviour
 				{
 					// しっかりと減らせた所を表示させるため
 					UpdatePhaseChangeAnimation( PhaseChangeMasterData.eType.PhysicsDefense, 0, PhaseChangeMasterData.ePhaseChange.PhysicsAbatement );
+					Script_SpriteStudio_PartsRoot barrierRoot = ssPartsRootPhysicsDefense;
 					QUABERENActionDelay.Action(1.0f).Play(() =>
 					{
-						GameObject.Destroy( ssPartsRootPhysicsDefense.gameObject );
-						ssPartsRootPhysicsDefense = null;
+						if( barrierRoot != null )
+						{
+							GameObject.Destroy( barrierRoot.gameObject );
+						}
+						if( ssPartsRootPhysicsDefense == barrierRoot )
+						{
+							ssPartsRootPhysicsDefense = null;
+						}
 					}
 					);
 				}
