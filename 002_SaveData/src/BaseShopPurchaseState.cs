@@ -73,6 +73,7 @@ public class BaseShopPurchaseState : StateMachine
                     GameObject pannelPref = RoomViewController.GetInstance().roomAlertPannelPref;
                     string text = LocalizedStringManager.GetInstance().getLocalizedString("Purchase_Date_Error_000", true);
 
+                    SystemUIController.GetInstance().HideConnectionLoopText();
                     DialogController.GetInstance().dialogUI.AddModal(false, false, false);
                     // An out-of-period item shows an alert and returns to the idle state once it
                     // is dismissed.
