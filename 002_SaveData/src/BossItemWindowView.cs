@@ -106,6 +106,10 @@ public class BossItemWindowView : MonoBehaviour
 		// Item containers stay active until the shrink ends so they remain visible while the
 		// background closes.
 		QUABERENActionDelay.Action(time).Play(() => {
+			if(this._isShowItem)
+			{
+				return;
+			}
 			this.gameObject.GetComponent<BoxCollider>().enabled = isActiveCollider;
 			for(int i = 0; i < this.itemContainer.Length; i++)
 			{
