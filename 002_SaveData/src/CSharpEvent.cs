@@ -285,6 +285,8 @@ public class CSharpEvent : MonoBehaviour
 				DialogController.GetInstance().HideCommonWindow();
 				// SEを鳴らす
 				DRAudioManager.GetInstance().PlaySE("system_button_possitive", null);
+				// プレイ開始
+				DebugUtility.updateForcePlayableHistory(true, true);
 			}
 		}),
 															  new System.Action(() => {
@@ -294,8 +296,7 @@ public class CSharpEvent : MonoBehaviour
 				s_nMessageWindowSelected = 1;
 				// 終了
 				DialogController.GetInstance().HideCommonWindow();
-				// Only the second choice resumes play here. The first choice does not call
-				// updateForcePlayableHistory.
+				// Both choices resume play here.
 				DebugUtility.updateForcePlayableHistory(true, true);
 			}
 		}));
