@@ -13,6 +13,7 @@ public class CSharpEventManager : MonoBehaviour
     public string m_strOptionReserved = "";
 
     public CSharpEvent m_curEvent = null;
+    protected Coroutine m_curEventCoroutine = null;
 
     /// <summary>
     /// イベントの終了時のコールバック
@@ -102,7 +103,7 @@ public class CSharpEventManager : MonoBehaviour
         m_strOptionReserved = "";
 
         m_curEvent.OnInit();
-        StartCoroutine(m_curEvent.OnEnter());
+        m_curEventCoroutine = StartCoroutine(m_curEvent.OnEnter());
         return true;
     }
 
@@ -112,6 +113,11 @@ public class CSharpEventManager : MonoBehaviour
         {
             // Destroying the component does not stop a coroutine already started by StartCoroutine
             // on the manager.
+            if (m_curEventCoroutine != null)
+            {
+                StopCoroutine(m_curEventCoroutine);
+                m_curEventCoroutine = null;
+            }
             Object.Destroy(m_curEvent);
             m_curEvent = null;
         }

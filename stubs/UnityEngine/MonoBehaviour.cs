@@ -39,6 +39,11 @@ namespace UnityEngine
 		{
 			PlayerLoop.StopCoroutines(this, null, methodName);
 		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			PlayerLoop.StopCoroutine(routine);
+		}
 	}
 
 	public sealed class Coroutine

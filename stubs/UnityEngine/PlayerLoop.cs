@@ -440,6 +440,12 @@ namespace UnityEngine
 			}
 		}
 
+		internal static void StopCoroutine(Coroutine co)
+		{
+			co.m_done = true;
+			s_coroutines.Remove(co);
+		}
+
 		static void StepCoroutines(bool endOfFrame)
 		{
 			foreach (Coroutine co in s_coroutines.ToArray()) {
