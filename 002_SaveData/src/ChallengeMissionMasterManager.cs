@@ -252,11 +252,10 @@ public class ChallengeMissionMasterManager
 
         for (int i = 0; i < splitRecordStrings.Length; i++)
         {
-            // RemoveEmptyEntries drops empty cells and shifts the later columns left, so an empty
-            // value in the middle of a row would misalign every field after it against the header
-            // indices.
-            string[] fields = splitRecordStrings[i].Split(splitFieldStrings, StringSplitOptions.RemoveEmptyEntries);
-            if (fields == null || fields.Length <= 0)
+            // Empty cells are kept so that every field stays aligned with the header indices.
+            // Rows made only of empty cells are skipped.
+            string[] fields = splitRecordStrings[i].Split(splitFieldStrings, StringSplitOptions.None);
+            if (fields == null || fields.Length <= 0 || Array.TrueForAll(fields, string.IsNullOrEmpty))
             {
                 continue;
             }
@@ -268,7 +267,10 @@ public class ChallengeMissionMasterManager
                 {
                     // Header names must be unique, because a duplicate column name makes Add
                     // throw.
-                    fieldIndexDictionary.Add(fields[j], j);
+                    if (fields[j].Length > 0)
+                    {
+                        fieldIndexDictionary.Add(fields[j], j);
+                    }
                 }
             }
             else
