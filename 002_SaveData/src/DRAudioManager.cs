@@ -22,6 +22,7 @@ public class DRAudioManager : MonoBehaviour
     private int seAudioSourceIndex;
     private bool isPauseLoopSE;
     private bool isPauseBGM;
+    private bool isMuteSe;
     private string currentPlayBgmName;
     private float sePitch;
     private float[] addSEPitchArray;
@@ -72,6 +73,7 @@ public class DRAudioManager : MonoBehaviour
         seVolumeMax = volume;
         loopSEAudioSource.volume = volume;
         bool mute = (volume <= 0) ? true : false;
+        this.isMuteSe = mute;
         loopSEAudioSource.mute = mute;
         foreach(var seAudioSource in seAudioSourceList)
         {
@@ -145,7 +147,7 @@ public class DRAudioManager : MonoBehaviour
         }
         // A zero volume also mutes the source, in line with SetupBgmVolumeMax and
         // SetupSeVolumeMax.
-        source.mute = (source.volume == 0) ? true : false;
+        source.mute = (source.volume == 0 || this.isMuteSe) ? true : false;
         // A pitch of 0 means "use the current global SE pitch", not silence or a stopped clip.
         if (pitch != 0)
         {
@@ -531,13 +533,13 @@ public class DRAudioManager : MonoBehaviour
         int sourceCount = this.multipleLoopSEAudioSourceList.Count;
         
         // While fewer keys are registered than there are sources, the first source that is not
-        // playing is returned.
+        // playing and not yet assigned to a key is returned.
         int playCount = this.multipleLoopSEAudioIndexDictionary.Count;
         if( playCount < sourceCount )
         {
             for (int i = 0; i < this.multipleLoopSEAudioSourceList.Count; i++)
             {
-                if (!this.multipleLoopSEAudioSourceList[i].isPlaying)
+                if (!this.multipleLoopSEAudioSourceList[i].isPlaying && !this.multipleLoopSEAudioIndexDictionary.ContainsValue(i))
                 {
                     return i;
                 }
@@ -796,8 +798,8 @@ public class DRAudioManager : MonoBehaviour
         }
 
         // The tween is named after the SE, so StopFadeTween can cancel it. When it completes,
-        // OnCompleteFadeSE stops the SE by the same name.
-        iTween.AudioTo(this.gameObject, iTween.Hash("time", time, "volume", this.seVolumeMax, "audiosource", source, "name", name, "oncompletetarget", this.gameObject, "oncomplete", "OnCompleteFadeSE", "oncompleteparams", name));
+        // the SE keeps playing at full volume.
+        iTween.AudioTo(this.gameObject, iTween.Hash("time", time, "volume", this.seVolumeMax, "audiosource", source, "name", name));
     }
 
     /// <summary>
@@ -1029,6 +1031,7 @@ public class DRAudioManager : MonoBehaviour
     /// </summary>
     public void MuteSe(bool mute)
     {
+        this.isMuteSe = mute;
         this.loopSEAudioSource.mute = mute;
         for (int i = 0; i < this.seAudioSourceList.Count; i++)
         {
