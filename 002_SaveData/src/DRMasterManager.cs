@@ -603,6 +603,9 @@ public class DRMasterManager {
                 if (masterOsVersion > userOsVersion) {
                     return true;
                 }
+                if (masterOsVersion < userOsVersion) {
+                    return false;
+                }
             }
         }
         return false;
@@ -884,7 +887,7 @@ public class DRMasterManager {
 
     public bool IsFreeTweetEnable() {
         if (masterData != null) {
-            return masterData.isSearchInfoEnable;
+            return masterData.isFreeTweetEnable;
         }
         return false;
     }

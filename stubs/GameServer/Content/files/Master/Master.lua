@@ -33,6 +33,7 @@ Master = {
 	legendEnhanceEnable = true,
 	spellTweetEnable = true,
 	isSearchInfoEnable = true,
+	isFreeTweetEnable = true,
 	isSpellCastAllEnable = true,
 	resourceReloadDisable = false,
 	isUnlockAutoEventSkip = true,
