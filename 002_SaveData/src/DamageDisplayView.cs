@@ -65,7 +65,7 @@ public class DamageDisplayView : MonoBehaviour {
 
 		// A coroutine cannot start on an inactive object, so an inactive display is destroyed at
 		// once.
-		if (this.gameObject.activeSelf) {
+		if (this.gameObject.activeInHierarchy) {
 			StartCoroutine("RemoveDamageDisplay");
 		} else {
 			Destroy(this.gameObject);
