@@ -117,12 +117,13 @@ public class DialogController : MonoBehaviour
 		{
 			this.dialogUI.Hide(false, delegate
 			{
-				// The finish delegate is cleared after it fires, so it runs once per dialog. The
+				// The finish delegate is cleared just before it fires, so it runs once per dialog. The
 				// Lua "OnDialogClosed" event is raised on every hide.
 				if (this.didFinishDialogDelegate != null)
 				{
-					this.didFinishDialogDelegate();
+					Action finishDelegate = this.didFinishDialogDelegate;
 					this.didFinishDialogDelegate = null;
+					finishDelegate();
 				}
 				MelteRen.GetInstance().RaiseEvent("OnDialogClosed", new object[0]);
 			});
