@@ -1694,9 +1694,8 @@ public class DialogUIController : MonoBehaviour
 			this._bigrewardDemoTxt = null;
 			this._bigRewardDemoText = null;
 			
-			// Passes false so the action finishes now, unless it is neither immediate nor
-			// dontWaitForCompletion.
-			this.FinishActionIfNecessary(arguments, false);
+			// The text is removed at once, so the action finishes now.
+			this.FinishActionIfNecessary(arguments);
 		}
 		
 		//ビッグリワードスコア表示
@@ -3020,24 +3019,29 @@ public class DialogUIController : MonoBehaviour
         }
 		
 		/// <summary>
-		/// Swaps the top window out before a lower window is rebuilt. Clearing _messageWindow here
-		/// stops the caller from destroying the top window as if it were the lower one.
+		/// Swaps the top window out before a lower window is rebuilt. Putting the parked lower
+		/// window into _messageWindow here stops the caller from destroying the top window and
+		/// lets it destroy the old lower window instead.
 		/// RecoverTopWindow must run after the rebuild to put the top window back.
 		/// </summary>
 		private void EscapeTopWindow()
 		{
 			if (this._isTopActive == true) {
-	            // With a top window active, the "0" slots are expected to be empty before a lower
-	            // window is rebuilt. Anything left in them is about to be overwritten by
-	            // RecoverTopWindow.
+	            // With a top window active, anything in the "0" slots is the parked lower window.
+	            // It is moved back into the current slots so the caller destroys it before the
+	            // rebuild.
 	            if ((this._didPressMessageWindowDelegate0 != null)
 					||((UnityEngine.Object)this._messageWindowView0 != null)
 					||((UnityEngine.Object)this._messageWindow0 != null)) {
 	                Debug.LogError("@@@ EscapeTopWindow: UNEXPECTED STATUS!!");
 	            }
 				
-	            this._messageWindow = null;
-	            this._messageWindowView = null;
+	            this._messageWindow = this._messageWindow0;
+	            this._messageWindowView = this._messageWindowView0;
+	            this.didPressMessageWindowDelegate = this._didPressMessageWindowDelegate0;
+	            this._messageWindow0 = null;
+	            this._messageWindowView0 = null;
+	            this._didPressMessageWindowDelegate0 = null;
 			}
 		}
 		
