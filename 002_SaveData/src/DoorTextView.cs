@@ -275,9 +275,9 @@ public class DoorTextView : MonoBehaviour
     /// </summary>
     public void HideTextAnimation()
     {
-        // An inactive exit label stops the whole hide, even when the normal label is still
-        // showing.
+        // An inactive exit label stops the hide only while the exit label is the selected one.
         if (doorExitTextLabel != null &&
+            doorExitTextLabel.enabled == true &&
             doorExitTextLabel.gameObject.activeSelf == false) {
             return;
         }
