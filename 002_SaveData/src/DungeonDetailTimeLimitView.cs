@@ -63,8 +63,8 @@ public class DungeonDetailTimeLimitView : MonoBehaviour
             var min = Mathf.FloorToInt( ( float )ts.TotalMinutes ).ToString( "D2" );
             var sec = Mathf.FloorToInt( ( float )ts.Seconds ).ToString( "D2" );
 
-            this.m_RestTimeLabel1.text = min.Substring( 0, 1 );
-            this.m_RestTimeLabel2.text = min.Substring( 1, 1 );
+            this.m_RestTimeLabel1.text = min.Substring( 0, min.Length - 1 );
+            this.m_RestTimeLabel2.text = min.Substring( min.Length - 1, 1 );
             this.m_RestTimeLabel_Colon.text = ":";
             this.m_RestTimeLabel3.text = sec.Substring( 0, 1 );
             this.m_RestTimeLabel4.text = sec.Substring( 1, 1 );
