@@ -206,6 +206,7 @@ public class DungeonDetailView : MonoBehaviour
 		_id = id;
 		_isSelected = false;
 		_isCancel = false;
+		_hasTrophy = false;
 				
 		DungeonsMasterData ddata = DungeonsMasterManager.GetInstance().GetMasterData(_id, true, lockDungeonLevel);
 		_missionID = ddata.challengeMissionID;
@@ -571,7 +572,7 @@ public class DungeonDetailView : MonoBehaviour
 				bossItemWindow.SetActive(true);
 				bossItemWindow.GetComponent<BoxCollider>().enabled = true;
 				var exists = SaveDataManager.GetInstance().PlayerParams.dungeonBossExists;
-				Debug.Log(string.Format("DungeonDetailView Init bossExists.ContainsKey({0}):{1}", _id, exists.ContainsKey(_id)));
+				Debug.Log(string.Format("DungeonDetailView Init bossExists.ContainsKey({0}):{1}", _id, exists != null && exists.ContainsKey(_id)));
 				if (exists != null && exists.ContainsKey(_id))
 				{
 					bossLevelLb.text = "LV." + beatCount;
