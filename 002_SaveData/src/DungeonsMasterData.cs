@@ -403,6 +403,11 @@ public class DungeonsMasterData {
 		}
 		this.referenceDungeonID		= md.referenceDungeonID;
 
+		if( md.dungeonsGoldInfoArray != null && md.dungeonsGoldInfoArray.Length > 0 ){
+			this.dungeonsGoldInfoArray	= new DungeonsGoldInfo[ md.dungeonsGoldInfoArray.Length ];
+			md.dungeonsGoldInfoArray.CopyTo( this.dungeonsGoldInfoArray, 0 );
+		}
+
 		this.limitStartHour			= md.limitStartHour;
 		this.limitSpaceHour 		= md.limitSpaceHour;
 		this.limitDayOfWeek 		= md.limitDayOfWeek;
