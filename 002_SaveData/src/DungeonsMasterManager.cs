@@ -200,13 +200,14 @@ public class DungeonsMasterManager
 	
 	public DungeonsListData GetDungeonsListData(string id)
 	{
-		// Lock dungeon IDs are mapped back to their type key: the last four digits, e.g. "...1234"
-		// gives 1234 / 100 = 12, so "Type_12".
+		// Lock dungeon IDs are mapped back to their type key: the four digits after the prefix, e.g.
+		// "...1234" gives 1234 / 100 = 12, so "Type_12", followed by any special floor suffix.
 		if ( id.Contains( "Dungeon_Lock_" ) )
 		{
-			int dungeonNo = int.Parse( id.Substring( id.Length - 4, 4 ) );
+			string pattern = id.Substring( id.IndexOf( "Dungeon_Lock_" ) + 13 );
+			int dungeonNo = int.Parse( pattern.Substring( 0, 4 ) );
 			int dungeonType = dungeonNo / 100;
-			id = string.Format( "Type_{0}", dungeonType.ToString( "D2" ) );
+			id = string.Format( "Type_{0}", dungeonType.ToString( "D2" ) ) + pattern.Substring( 4 );
 		}
 
 		if(!this.dungeonsListDataDict.ContainsKey(id))
