@@ -27,6 +27,8 @@ public class EffectView : MonoBehaviour
 	
 	private float removeDelayCircleTime = 0f;
 
+	private bool isParticleMaterialInstanced = false;
+
 	/// <summary>
 	/// 初期化
 	/// </summary>
@@ -170,7 +172,8 @@ public class EffectView : MonoBehaviour
 			if (particles != null) {
 				foreach (var p in particles) {
 					
-					Material newMaterial = new Material(p.GetComponent<Renderer>().material);
+					Material newMaterial = p.GetComponent<Renderer>().material;
+					isParticleMaterialInstanced = true;
 					// Particles are drawn one step below the sprite animation; each gets its own
 					// material copy so shared materials are left as they are.
 					newMaterial.renderQueue = renderQueue - 1;
@@ -291,6 +294,14 @@ public class EffectView : MonoBehaviour
 
 	void OnDestroy()
 	{
+		if (isParticleMaterialInstanced) {
+			foreach (var p in this.gameObject.GetComponentsInChildren<ParticleSystem>(true)) {
+				Renderer r = p.GetComponent<Renderer>();
+				if (r != null && r.sharedMaterial != null) {
+					Destroy(r.sharedMaterial);
+				}
+			}
+		}
 		ssView = null;
 		ssPartsRoot = null;
 		playEndCallback = null;

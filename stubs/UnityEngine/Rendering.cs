@@ -20,6 +20,12 @@ namespace UnityEngine
 			}
 			set { m_material = value; }
 		}
+
+		// Headless, the renderer's own material is the one it shares.
+		public Material sharedMaterial
+		{
+			get { return material; }
+		}
 	}
 
 	public class MeshRenderer : Renderer
