@@ -887,6 +887,7 @@ public class EnhanceProtectionView : BaseItemView
                 _materialList[i].isOverlayActive = false;
                 this._iiList.Add(_materialList[i]);
             }
+            _materialList.Clear();
             // Unlike UpdateItemView, materials are already inside _iiList at this point, so the
             // slot count needs no extra material term.
             string maxPos = PlayerParamsManager.GetInstance().GetItemMax().ToString();
