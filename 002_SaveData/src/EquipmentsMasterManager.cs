@@ -508,9 +508,21 @@ public class EquipmentsMasterManager
             this.LoadMasterData();
         }
 
-		// When a downloaded asset exists, its array alone is returned and built-in rows aren't
-		// merged. Throws if neither asset is loaded.
-		return (this.masterDataObjectAdd != null) ? this.masterDataObjectAdd.masterDataArray : this.masterDataObject.masterDataArray;
+		// When both assets exist, downloaded rows come first, followed by built-in rows whose keys
+		// are absent from the downloaded asset. Throws if neither asset is loaded.
+		if (this.masterDataObjectAdd == null || this.masterDataObject == null)
+		{
+			return (this.masterDataObjectAdd != null) ? this.masterDataObjectAdd.masterDataArray : this.masterDataObject.masterDataArray;
+		}
+		List<EquipmentsMasterData> list = new List<EquipmentsMasterData>(this.masterDataObjectAdd.masterDataArray);
+		for (int i = 0; i < this.masterDataObject.masterDataKey.Length; ++i)
+		{
+			if (Array.IndexOf(this.masterDataObjectAdd.masterDataKey, this.masterDataObject.masterDataKey[i]) < 0)
+			{
+				list.Add(this.masterDataObject.masterDataArray[i]);
+			}
+		}
+		return list.ToArray();
     }
 	
 	//! マスターデータキーの一覧取得
@@ -526,6 +538,12 @@ public class EquipmentsMasterManager
 	//! マスターデータキーUpdate
     private void UpdateMasterDataKeyArray()
     {
+        if (masterDataObject == null &&
+            this.masterDataObjectFileNotFound == false)
+        {
+            this.LoadMasterData();
+        }
+
 		List<string> keys = new List<string>();
 		
 		if(masterDataObjectAdd != null)
@@ -592,6 +610,12 @@ public class EquipmentsMasterManager
 	//! マッチングマスターキーUpdate
     private void UpdateMatchEquipmentDataArray()
     {
+        if (masterDataObject == null &&
+            this.masterDataObjectFileNotFound == false)
+        {
+            this.LoadMasterData();
+        }
+
 		Dictionary<string, MatchEquipmentData> data_dic = new Dictionary<string, MatchEquipmentData>();
 		
 		if (masterDataObject != null)
