@@ -3938,7 +3938,13 @@ public class EventSequenceFunctions : MonoBehaviour
 	            // | で分割し 基本要素に <DUNGEON_BASE_ID>|<inRecomLv>|<weapon>|<shield>|<armor>|<helmet> が入ってるはず
 	            var splits = lockDungeon.Split(new char[] { '|' });
 	            string lockDungeonIDStr = splits[0];
-	            bool expired = (splits.Length >= 7);
+	            bool expired = false;
+	            if (splits.Length >= 8)
+	            {
+	                double expireTime = double.Parse(splits[7]);
+	                double nowTime = double.Parse(PlayerParamsManager.GetInstance().GetServerTime().ToString(), System.Globalization.CultureInfo.InvariantCulture);
+	                expired = (nowTime >= expireTime);
+	            }
 	            if (!expired)
 	            {
 	                if (lockDungeonIDStr == lockDungeonID)
