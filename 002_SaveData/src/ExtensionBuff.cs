@@ -72,8 +72,11 @@ public class ExtensionBuff
 		}
 
 		ExtensionBuffParam param = new ExtensionBuffParam (paramString);
-		// The turn may go to zero or below, after which the buff counts as inactive.
-		param.turn += addTurn;
+		// A turn of -1 (always active) stays. Others may go to zero or below, after which the buff
+		// counts as inactive.
+		if (param.turn != -1) {
+			param.turn += addTurn;
+		}
 
 		status.AddUniqueDataDictionaryStringValue(type.ToString(), param.GetParamString());
 	}
@@ -92,8 +95,8 @@ public class ExtensionBuff
 		
 		ExtensionBuffParam param = new ExtensionBuffParam(paramString);
 
-		// Only a positive turn counts, so a turn of -1 reads as inactive here.
-		return (param.turn > 0);
+		// A positive turn counts, and a turn of -1 means the buff is always active.
+		return (param.turn > 0 || param.turn == -1);
 	}
 
 	/// <summary>
