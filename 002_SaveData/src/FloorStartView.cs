@@ -105,7 +105,7 @@ public class FloorStartView : MonoBehaviour
             var duplicatedGameObject = Instantiate(pixel, Vector3.zero, Quaternion.identity) as GameObject;
             duplicatedGameObject.transform.parent = transform;
 
-            FloorStartEffect floorStartEffect = pixel.GetComponent<FloorStartEffect>();
+            FloorStartEffect floorStartEffect = duplicatedGameObject.GetComponent<FloorStartEffect>();
 
             floorStartEffect.targetPosY = i / 12 - 14;
             floorStartEffect.delay = i * 0.01f;
@@ -121,7 +121,7 @@ public class FloorStartView : MonoBehaviour
             var duplicatedGameObject = Instantiate(pixel, Vector3.zero, Quaternion.identity) as GameObject;
             duplicatedGameObject.transform.parent = transform;
 
-            FloorStartEffect floorStartEffect = pixel.GetComponent<FloorStartEffect>();
+            FloorStartEffect floorStartEffect = duplicatedGameObject.GetComponent<FloorStartEffect>();
 
             floorStartEffect.targetPosY = i / 12 + 2;
             floorStartEffect.delay = (i * 0.005f) + delayForDungeonName + 0.15f ;
