@@ -410,7 +410,7 @@ public class GameBaseStatus : BaseStatusInfo {
 		
 		// 無敵のチェック.
 		if( result.value<-1 && HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Invincible, true) ){
-			result.value = h;
+			result.value = -1;
 		}
 		
 		// rangeRate is applied after all reaction and defense steps, so it scales the final
