@@ -354,6 +354,10 @@ public class GameChargePlayerBattlePlayerAttackState : StateMachine
 				{
 					parent.ChangeState(nextStateName);
 				}
+				else
+				{
+					ChangeState(typeof(GameChargePlayerBattleNextState).Name);
+				}
 			});
 		}
 		else if(playerStatus.HasPhaseChange(PhaseChangeMasterData.ePhaseChange.Falcon, true) && attackCount == 0)
