@@ -2083,7 +2083,7 @@ public class GameChargePlayerState : StateMachine
 			}
 
 
-			if (string.IsNullOrEmpty(eventID))
+			else
 			{
 				if (callback != null)
 				{
