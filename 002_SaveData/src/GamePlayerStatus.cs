@@ -139,6 +139,7 @@ public class GamePlayerStatus : GameBaseStatus
 		equippedAccuracy = 0;
 		equippedLuck = 0;
 		equippedGuard = 0;
+		_isTwoHanded = false;
 		foreach (string cat in EQUIP_CATEGORY) {
 			UserItemsData items = UserItemsManager.GetInstance().GetEquipedData(cat);
 			equippedHP += items.hp;
@@ -149,7 +150,7 @@ public class GamePlayerStatus : GameBaseStatus
 			equippedLuck += items.luck;
 			equippedGuard += items.guard;
 
-			// _isTwoHanded is only ever set to true here and is never reset to false.
+			// _isTwoHanded is reset above and set to true here only when the weapon is two-handed.
 			if (cat == "weapon" && items.isTwoHanded) {
 				_isTwoHanded = true;
 			}
