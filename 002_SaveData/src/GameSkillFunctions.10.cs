@@ -504,7 +504,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 		else
 		{
 			status = GameState.GetInstance().GetFloorMonsterStatus(target);
-            view = GameViewController.GetInstance().GetMapView().GetMonsterView(status.floorUniqueID);
+            view = status != null ? GameViewController.GetInstance().GetMapView().GetMonsterView(status.floorUniqueID) : null;
         }
         if(status != null)
         {
