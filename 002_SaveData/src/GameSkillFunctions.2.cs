@@ -180,14 +180,14 @@ public partial class GameSkillFunctions : MonoBehaviour
 						if (tmpIndexVector.x >= 0 && tmpIndexVector.y >= 0 && tmpIndexVector.x < columnLength && tmpIndexVector.y < rowLength) {
 							TileInfo currentTile = mapData [((int)tmpIndexVector.y), (int)(tmpIndexVector.x)];
 							if (currentTile.type == TileInfo.eType.Monster) {
-								// The status fields are read without a null check on enemyInfo.
-								// This relies on Monster tiles always holding a TileEnemyInfo with
-								// a status.
+								// Tiles without a TileEnemyInfo are skipped. This relies on a
+								// TileEnemyInfo always holding a status.
 								TileEnemyInfo enemyInfo = currentTile.objectInfo as TileEnemyInfo;
 								// A candidate must have no Unique phase type, must not be an
 								// obstacle, must be on the map, and must not be immune to the Oil
 								// phase change.
-								if (enemyInfo.status.HasPhaseType (PhaseChangeMasterData.eType.Unique, true) == false
+								if (enemyInfo != null
+								    && enemyInfo.status.HasPhaseType (PhaseChangeMasterData.eType.Unique, true) == false
 								    && enemyInfo.status.isObstacle == false
 								    && enemyInfo.status.isAppear == true
 								    && enemyInfo.status.IsInvalidPhaseChange (PhaseChangeMasterData.ePhaseChange.Oil) == false) {
@@ -392,9 +392,9 @@ public partial class GameSkillFunctions : MonoBehaviour
 			} else {
 				//rangeが0でrangeタグが指定されると全域判定となります。
 				TileInfo[,] mapData = GameState.GetInstance ().GetCurrentMapData ();
-				// GetLength(0) is the row count, which bounds the scan in both axes. Tiles that
+				// The larger of the row and column counts bounds the scan in both axes. Tiles that
 				// fall off the map return null from the helper, so the extra steps are harmless.
-				int mapLength = mapData.GetLength (0);
+				int mapLength = Mathf.Max (mapData.GetLength (0), mapData.GetLength (1));
 				for (int tmpRange = 1; tmpRange <= mapLength; ++tmpRange) {
 					string tmpAimTarget = CalculateFrontTargetWithIndex (tmpRange, playerDirection, includeInvisible, isPerforate);
 					if (!string.IsNullOrEmpty (tmpAimTarget)) {
@@ -635,6 +635,10 @@ public partial class GameSkillFunctions : MonoBehaviour
 		int result = 0;
 		int callerStatus = 0;
 		int targetStatus = 0;
+		if ((caller != "Player" && GameState.GetInstance ().GetFloorMonsterStatus (caller) == null)
+			|| (target != "Player" && GameState.GetInstance ().GetFloorMonsterStatus (target) == null)) {
+			return Mathf.Clamp (result + correctionValue, minValue, maxValue);
+		}
 		if (parameterKey == "hp") {
 			if (caller == "Player") {
 				callerStatus = GameState.GetInstance ().GetPlayer ().status.GetCurrentMaxHP ();
@@ -929,8 +933,11 @@ public partial class GameSkillFunctions : MonoBehaviour
 	{
 		List<InventoryItemInfo> tmpInvItems = GameState.GetInstance ().GetPlayer ().GetInventoryItemInfoList ();
 		foreach (InventoryItemInfo tmpInvItem in tmpInvItems) {
+			if (string.IsNullOrEmpty (tmpInvItem.itemID)) {
+				continue;
+			}
 			ItemMasterData tmpItemMaster = ItemMasterManager.GetInstance ().GetMasterData (tmpInvItem.itemID);
-			if (string.IsNullOrEmpty (tmpItemMaster.skillID) == false) {
+			if (tmpItemMaster != null && string.IsNullOrEmpty (tmpItemMaster.skillID) == false) {
 				SkillMasterData tmpSkillMaster = SkillMasterManager.GetInstance ().GetMasterData (tmpItemMaster.skillID);
 				if (tmpSkillMaster.type == SkillMasterData.eType.MagicAttack) {
 					return true;
