@@ -512,6 +512,7 @@ public partial class GameSkillFunctions : MonoBehaviour
         // Ring i holds the tiles whose Chebyshev distance from the pivot is exactly i, so effects
         // spread outward one ring per step. The loop bound is the map's row count, so range tiles
         // farther away than that are never played.
+        bool isSEPlayed = false;
         for (int i = 0; i < rowMax; ++i) //四方に伸びていくので1ループあたり4つ出す
         {
             bool isPlay = false;
@@ -538,11 +539,12 @@ public partial class GameSkillFunctions : MonoBehaviour
                 if (string.IsNullOrEmpty(effectSEName) == false)
                 {
                     // With no wait every ring is played in the same frame, so the sound is limited
-                    // to the first ring (i == 0) to avoid stacking. With a wait it plays on every
+                    // to the first ring that is shown to avoid stacking. With a wait it plays on every
                     // ring that is shown.
-                    if (wait > 0.0f || i == 0)
+                    if (wait > 0.0f || isSEPlayed == false)
                     {
                         DRAudioManager.GetInstance().PlaySE(effectSEName);
+                        isSEPlayed = true;
                     }
                 }
 
