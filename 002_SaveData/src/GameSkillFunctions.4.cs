@@ -68,7 +68,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 					if (tileData [i, j].objectInfo != null) {
 						TileEnemyInfo enemy = tileData[i,j].objectInfo as TileEnemyInfo;
 						// Monsters with a takeover status are skipped and keep their sprites.
-						if (enemy.status.isTakeoverStatus) {
+						if (enemy == null || enemy.status == null || enemy.status.isTakeoverStatus) {
 							continue;
 						}
 
