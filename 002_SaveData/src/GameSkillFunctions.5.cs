@@ -105,11 +105,15 @@ public partial class GameSkillFunctions : MonoBehaviour
 			
 				int currentHP = status.currentHP;
 				// On Weakness the HP bar is animated with before and after swapped and a damage
-				// flag, because the heal lowered HP. If HP did not change, this branch never calls
-				// OnCompleteFunction.
+				// flag, because the heal lowered HP. If HP did not change, completion is called
+				// directly.
 				if(currentHP != beforeHP)
 				{
 					GameViewController.GetInstance().GetPlayerView().UpdateHPInfo(currentHP, beforeHP, true, true, time, OnCompleteFunction);
+				}
+				else
+				{
+					OnCompleteFunction();
 				}
 			}
 			else
@@ -147,13 +151,17 @@ public partial class GameSkillFunctions : MonoBehaviour
 			// Every array slot counts toward the total, including null slots, so each slot must
 			// end in exactly one OnCompleteHealHP call for the heal to finish.
 			maxHealCount = characterStatusArray.Length;
+			if(maxHealCount == 0)
+			{
+				OnCompleteFunction();
+			}
 			foreach(GameBaseStatus characterStatus in characterStatusArray)
 			{
 				if(characterStatus != null)
 				{
 					MonsterView view = GameViewController.GetInstance().GetMapView().GetMonsterView(characterStatus.floorUniqueID);
-					// A non-null status with no view never calls OnCompleteHealHP, so the count
-					// cannot reach maxHealCount in that case.
+					// A non-null status with no view still calls OnCompleteHealHP once, so the
+					// count can reach maxHealCount in that case.
 					if(view != null)
 					{
 						int beforeHP = characterStatus.currentHP;
@@ -218,6 +226,10 @@ public partial class GameSkillFunctions : MonoBehaviour
 							}
 						}
 					}
+					else
+					{
+						OnCompleteHealHP();
+					}
 				}
 				else
 				{
@@ -235,7 +247,7 @@ public partial class GameSkillFunctions : MonoBehaviour
 		completeHealCount++;
 	
 		// Uses >= rather than == so extra completions after the total is reached still trigger
-		// completion. With zero targets, maxHealCount is 0 and no call happens here.
+		// completion. With zero targets HealHP calls the completion itself.
 		if(completeHealCount >= maxHealCount)
 		{
 			OnCompleteFunction();
