@@ -21,6 +21,7 @@ public partial class GameSkillFunctions : MonoBehaviour
         // cannot block the completion wait.
         playDamageMonsterIDs = new List<string>();
         playDamageMonsterIDHistory = new List<string>();
+        pendingTrapRemoveCount = 0;
 
         TileInfo[,] tileInfos = GameState.GetInstance().GetCurrentMapData();
         int rowMax = tileInfos.GetLength(0);
@@ -326,7 +327,7 @@ public partial class GameSkillFunctions : MonoBehaviour
             // shared key prefix is left and no damage animation is pending.
             yield return new WaitForSeconds(Time.deltaTime);
 
-            if (!effectView.IsContainsKey("RatEffect_", true, "_Remove") && playDamageMonsterIDs.Count == 0)
+            if (!effectView.IsContainsKey("RatEffect_", true, "_Remove") && playDamageMonsterIDs.Count == 0 && pendingTrapRemoveCount <= 0)
             {
                 isFinish = true;
                 // The history is cleared only once everything has finished, so a monster cannot be
@@ -408,15 +409,20 @@ public partial class GameSkillFunctions : MonoBehaviour
         return nextIndex;
     }
 
+    // Number of trap removals still waiting for their removal effect to be added.
+    private int pendingTrapRemoveCount = 0;
+
     [DoNotToLua]
     private IEnumerator DelayRemoveTrap(string removeEffectkey, Vector2 currentPosition, string floorTrapID, Vector2 currentIndex)
     {
+        pendingTrapRemoveCount++;
         // The trap vanishes half a second after the rat arrives.
         float delay = 0.5f;
         yield return new WaitForSeconds(delay);
 
         EffectParentView effectView = GameViewController.GetInstance().GetEffectParentView();
         effectView.AddEffect(removeEffectkey, "Effect_02", currentPosition);
+        pendingTrapRemoveCount--;
         effectView.PlayEffect(removeEffectkey, "anime_1", true, 1, ()=>
             {
                 effectView.RemoveEffect(removeEffectkey);
