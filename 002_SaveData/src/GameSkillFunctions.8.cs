@@ -1070,9 +1070,9 @@ public partial class GameSkillFunctions : MonoBehaviour
     
     public float RandomRangeFloatValue(int from, int to)
     {
-        // The ints select the float overload, which includes both ends, so 1 to 6 returns any
-        // value from 1.0 to 6.0.
-        return UnityEngine.Random.Range(from, to);
+        // The ints are cast to select the float overload, which includes both ends, so 1 to 6
+        // returns any value from 1.0 to 6.0.
+        return UnityEngine.Random.Range((float)from, (float)to);
     }
 
     public bool IsCompleteGrowUp(string target)
