@@ -305,7 +305,7 @@ public partial class GameState : StateMachine
             }
 
             // Monsters flagged isNotPlayAvoidAnimation skip the dodge tween, and callback is
-            // invoked only from that tween. With the flag set, the callback passed in never runs.
+            // then invoked directly instead of from that tween.
             if (!isNotPlayAvoidAnimation)
             {
                 targetView.PlayAttackTween(direction, true, callback);
@@ -325,6 +325,10 @@ public partial class GameState : StateMachine
                 {
                     targetMonsterView.PlayDefaultAnimation();
                 }
+            }
+            else if (callback != null)
+            {
+                callback();
             }
 
             if (isShowHitEffect)
@@ -549,9 +553,10 @@ public partial class GameState : StateMachine
             // ターゲットの行動で決めた範囲を取得
             GameBaseStatus[] floorMonsters = GetInstance().GetTargetsStatusAndUpdateInfluence(range, target, false, "All", "Player");
             bool isCallback = false;
-            // Only the first monster that is not skipped gets an effect, because the loop returns
-            // on the first iteration that passes the filter. When every monster is skipped, the
-            // method returns null and the callback never runs.
+            GameObject firstObj = null;
+            // Every monster that is not skipped gets an effect, and only the first one carries the
+            // callback. When every monster is skipped, the method returns null and the callback
+            // never runs.
             foreach (GameBaseStatus monsterStatus in floorMonsters)
             {
                 // 障害物以外に出す場合、障害物であればスキップ
@@ -565,8 +570,13 @@ public partial class GameState : StateMachine
                     callback2 = callback;
                     isCallback = true;
                 }
-                return ExecureCreatePrefabObject(path, time, monsterStatus.floorUniqueID, subPartsName, effectPos, direction, useUICamera, callback2); //職人が用意したエフェクトの向きに表示できるものは表示方向を乗せてあげる
+                GameObject createdObj = ExecureCreatePrefabObject(path, time, monsterStatus.floorUniqueID, subPartsName, effectPos, direction, useUICamera, callback2); //職人が用意したエフェクトの向きに表示できるものは表示方向を乗せてあげる
+                if (firstObj == null)
+                {
+                    firstObj = createdObj;
+                }
             }
+            return firstObj;
         }
         else
         {
