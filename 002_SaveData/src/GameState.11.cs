@@ -77,7 +77,16 @@ public partial class GameState : StateMachine
 				}
 			
 				Vector2 position = GameViewController.GetInstance().GetMapView().GetTileRootPosition((int)nextIndex.y, (int)nextIndex.x);
-				if (animation)
+				if (monsterView == null)
+				{
+					// With no view to move, the callback still runs after the move's time, once both
+					// tiles are updated.
+					if (animation && onMoveCallback != null)
+					{
+						QUABERENActionDelay.Action(time).Play(onMoveCallback);
+					}
+				}
+				else if (animation)
 				{
 					monsterView.MoveTo(position, (string message) =>
 					{
@@ -109,7 +118,7 @@ public partial class GameState : StateMachine
 				}
 				
 				Vector2 position = GameViewController.GetInstance().GetMapView().GetTileRootPosition((int)nextIndex.y, (int)nextIndex.x);
-				if (animation)
+				if (animation && mapItemView != null)
 				{
 					// The item callback is kept in one shared field, so a second animated item
 					// move started before the first ends replaces the first one's callback.
@@ -119,6 +128,10 @@ public partial class GameState : StateMachine
 				else
 				{
 					mapObjectInfo.mapObject.transform.localPosition = position;
+					if (animation && onMoveCallback != null)
+					{
+						QUABERENActionDelay.Action(time).Play(onMoveCallback);
+					}
 				}
 			}
 			
