@@ -94,12 +94,12 @@ public partial class GameState : StateMachine
 									// created only when the view has none, for example after the
 									// UI bars were cleared.
 									if (mv.GetHPBarView() == null){
-										HPBarView hpBarView = GameViewController.GetInstance().GetGameUIView().AddMonsterHPBar(status.floorMonsterID, status.hpBarSize);
+										HPBarView hpBarView = GameViewController.GetInstance().GetGameUIView().AddMonsterHPBar(monsterStatus.floorMonsterID, monsterStatus.hpBarSize);
 										// The second flag hides the level display for non-bosses
 										// and for bosses at level 1 or below.
-										mv.SetHPBarView(hpBarView,status.type == MonsterMasterData.eType.Boss,status.type != MonsterMasterData.eType.Boss || status.monsterLevel <= 1);
-										mv.SetHPInfo(status.currentHP, status.GetCurrentMaxHP(), status.type == MonsterMasterData.eType.Boss);
-										mv.GetHPBarView().UpdateHPBarHeight(status.monsterSize, (status.ssObjectScale * status.scaleRate));
+										mv.SetHPBarView(hpBarView,monsterStatus.type == MonsterMasterData.eType.Boss,monsterStatus.type != MonsterMasterData.eType.Boss || monsterStatus.monsterLevel <= 1);
+										mv.SetHPInfo(monsterStatus.currentHP, monsterStatus.GetCurrentMaxHP(), monsterStatus.type == MonsterMasterData.eType.Boss);
+										mv.GetHPBarView().UpdateHPBarHeight(monsterStatus.monsterSize, (monsterStatus.ssObjectScale * monsterStatus.scaleRate));
 									}
 								}
 							}
@@ -154,7 +154,9 @@ public partial class GameState : StateMachine
 					}
 
 					// ループSEを止める処理を撃つ
-					StopLoopSERequest(status.floorMonsterID);
+					if (status != null){
+						StopLoopSERequest(status.floorMonsterID);
+					}
 				}
 			}
 		}
