@@ -97,7 +97,7 @@ public partial class GameState : StateMachine
                 {
                     var anim = PlayerView.eAnim.Attack1;
 
-                    if(exeAttackInfo.attackAnimName != null)
+                    if(!string.IsNullOrEmpty(exeAttackInfo.attackAnimName))
                     {
                         // attackAnimName must match a PlayerView.eAnim member name exactly;
                         // Enum.Parse throws on any other string.
