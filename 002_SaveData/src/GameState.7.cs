@@ -242,12 +242,9 @@ public partial class GameState : StateMachine{
 				indexList.Sort(delegate(Vector2 a, Vector2 b) {
 					Vector2 aPosition = GameViewController.GetInstance().GetMapView().GetTileRootPosition((int)a.y, (int)a.x);
 					Vector2 bPosition = GameViewController.GetInstance().GetMapView().GetTileRootPosition((int)b.y, (int)b.x);
-					if(isAscendingOrder && (startPosition - aPosition).sqrMagnitude < (startPosition - bPosition).sqrMagnitude){
-						return -1;
-					}else if(!isAscendingOrder && (startPosition - bPosition).sqrMagnitude < (startPosition - aPosition).sqrMagnitude){
-						return -1;
-					}
-					return 1;
+					float aDistance = (startPosition - aPosition).sqrMagnitude;
+					float bDistance = (startPosition - bPosition).sqrMagnitude;
+					return isAscendingOrder ? aDistance.CompareTo(bDistance) : bDistance.CompareTo(aDistance);
 				});
 				// Keeps tiles up to the first sorted pair with a wall between them. Diagonal pairs
 				// never count as walled.
