@@ -95,6 +95,10 @@ public partial class GameState : StateMachine {
             callerStatus.remainActionNoticeCount = Mathf.Max(callerStatus.remainActionNoticeCount - 1, 0);
             // Decrementing is clamped at zero, so a warning that has already fired stays at zero
             // until it is reset.
+            if (callerView == null)
+            {
+                return;
+            }
             callerView.GetHPBarView().SetCriticalNoticeCount(callerStatus.remainActionNoticeCount);
             callerView.UpdateCriticalNoticeEffect(callerStatus.remainActionNoticeCount);
 
