@@ -419,6 +419,9 @@ public class InventoryItemView : BaseItemView
 			_iDict[id].bgSpr.spriteName = "Window01_Bg2";
 		} else {
 			Utility.CustomSetActive (_iDict[id].equip, 1f);
+			_iDict[id].equipedStatus = InventoryItemViewBtns.eEquipedStatus.Equiped;
+			_iDict[id].equipSpr.spriteName = "Icon_Equip";
+			_iDict[id].bgSpr.spriteName = "Window01_Bg_Equip";
 		}
 	}
 
