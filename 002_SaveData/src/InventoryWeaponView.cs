@@ -122,9 +122,9 @@ public class InventoryWeaponView : BaseItemView
 												true);
 			//スキルの数を算出
 			if (em.hasSkill) {
-				iid.skillNum = em.atk + em.skillNum;
+				iid.skillNum = em.skillNum;
 			} else {
-				iid.skillNum = em.atk;
+				iid.skillNum = 0;
 			}
 			_iiList.Add (iid);
 		}
