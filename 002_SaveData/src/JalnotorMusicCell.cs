@@ -284,6 +284,7 @@ public class JalnotorMusicCell : MonoBehaviour
 	
 	public void ChangeMode(eMode mode)
 	{
+		_currentMode = mode;
 		// AddBGM matches neither branch, so the buttons and label positions stay as they were.
 		if(mode == eMode.Normal)
 		{
