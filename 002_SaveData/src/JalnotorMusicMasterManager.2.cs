@@ -136,11 +136,11 @@ public class JalnotorMusicMasterManager
     {
  		if (checkRegion)
  		{
-			// When downloaded data is present, its key list replaces the bundled key list
-			// entirely, so keys found only in the bundled asset are not listed. If neither object
-			// is loaded this throws.
-			string[] keys = ( _masterDataObjectAdd != null ) ?
-			_masterDataObjectAdd.masterDataKey : _masterDataObject.masterDataKey;
+			// When downloaded data is present, its keys are listed together with the keys of the
+			// bundled asset, if loaded. If neither object is loaded this throws.
+			List<string> keys = new List<string>();
+			if (_masterDataObjectAdd != null) keys.AddRange(_masterDataObjectAdd.masterDataKey);
+			if (_masterDataObjectAdd == null || _masterDataObject != null) keys.AddRange(_masterDataObject.masterDataKey);
 
 			List<string> ret = new List<string>();
 			string region = RegionInfo.Region;
