@@ -182,27 +182,28 @@ public class LockDungeonContentsManager {
 				List<LockDungeonContentsData> contentsDataList = null;
 				
 				for (int i = 0; i < lines.Length; i++) {
-					string [] line = lines [i].Split (kv , StringSplitOptions.RemoveEmptyEntries);
+					string [] cells = lines [i].Split (kv , StringSplitOptions.RemoveEmptyEntries);
+					string [] line = lines [i].Split (kv , StringSplitOptions.None);
 					if( line != null ) {
 						if( i == 0 ) {
-							for (int j = 0; j < line.Length; j++) {
-								headerMap.Add (line [j], j);
+							for (int j = 0; j < cells.Length; j++) {
+								headerMap.Add (cells [j], j);
 							}
 						} else {
 							if( ! string.IsNullOrEmpty( lockDungeonContentsID ) && contentsDataList != null && contentsDataList.Count > 0 ) {
 								// A single-cell line starts a new group, and the group collected
-								// so far is stored when the next group header or the last line is
-								// reached.
-								if( line.Length == 1 || i == lines.Length-1 ) {
+								// so far is stored when the next group header is reached; the
+								// final group is stored after the last line.
+								if( cells.Length == 1 ) {
 									lockDungeonContentsDictionary.Add( lockDungeonContentsID , contentsDataList );
 								}
 							}
 							
-							if( line.Length == 1 ) {
-								lockDungeonContentsID = line [0];
+							if( cells.Length == 1 ) {
+								lockDungeonContentsID = cells [0];
 								contentsDataList = new List<LockDungeonContentsData>();
 								
-							} else if( line.Length > 1 ) {
+							} else if( cells.Length > 1 ) {
 								bool isValid = true;
 								// Rows whose PrivateRegion lists the current region, matched
 								// without regard to case, are left out.
@@ -237,6 +238,9 @@ public class LockDungeonContentsManager {
 							}
 						}
 					}
+				}
+				if( ! string.IsNullOrEmpty( lockDungeonContentsID ) && contentsDataList != null && contentsDataList.Count > 0 ) {
+					lockDungeonContentsDictionary.Add( lockDungeonContentsID , contentsDataList );
 				}
 			}
 			
