@@ -51,6 +51,7 @@ public class LockDungeonListBtn : MonoBehaviour
 			levelLb.enabled = false;	
 			rare.enabled = false;
 			bg.spriteName = "Window01_Bg_Add";
+			timeLimitObj.SetActive(false);
 		} else {
 			icon.enabled = true;
 			nameLb.enabled = true;
@@ -100,6 +101,10 @@ public class LockDungeonListBtn : MonoBehaviour
 			} else {
 				timeLimitLb.text = string.Format(LocalizedStringManager.GetInstance().getLocalizedString("UI_LockDungeon_009_2", true),  strlist[0], strlist[1]);
 			}
+		}
+		else
+		{
+			timeLimitObj.SetActive(false);
 		}
 	}
 
