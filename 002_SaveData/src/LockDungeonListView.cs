@@ -126,11 +126,11 @@ public class LockDungeonListView : MonoBehaviour {
 			bool isValid = true;
 
 			// Entries with seven or more fields go to the unlock list; the rest go to the locked
-			// list. The unlock time is read from field 7, which is the eighth field.
+			// list. The unlock time is read from field 7, which is the eighth field, when present.
 			if(parts.Length >= 7)
 			{
 				data.isSpellUnlock=true;
-				double _crystalUnLockDate = double.Parse(parts[7]);
+				double _crystalUnLockDate = parts.Length > 7 ? double.Parse(parts[7]) : 0;
 				double _currentTime = PlayerParamsManager.GetInstance().GetServerTime();
 				if(_currentTime < _crystalUnLockDate)
 				{
@@ -665,10 +665,11 @@ public class LockDungeonListView : MonoBehaviour {
 			foreach (LockDungeonListBtn ldListBtn in ldListBtns) {
 				_unlockList.Remove(ldListBtn.Data);
 				_lockedList.Remove(ldListBtn.Data);	
-				// Rows are only dropped from the list here; UpdateItems then destroys the rest and
-				// rebuilds them. The remaining data keeps its old index values until Initialize
-				// runs again.
+				// Deleted rows are dropped from the list and destroyed here; UpdateItems then destroys
+				// the rest and rebuilds them. The remaining data keeps its old index values until
+				// Initialize runs again.
 				_ldBtnObj.Remove(ldListBtn.gameObject);
+				GameObject.DestroyImmediate(ldListBtn.gameObject);
 			}
 
 			this.UpdateItems();
