@@ -126,17 +126,18 @@ public class LockDungeonSpellFormView : MonoBehaviour
 				title1 = LocalizedStringManager.GetInstance().getLocalizedString("UI_LockDungeon_014");
 				this.field.value = spell;
 				this.AddQueryClipboardAlert(title1);
-				return;
 			}
-			
-			this.gameObject.SetActive(true);
-			this.CheckThenShowMultiSpellCastGuide();
-			_isBusy = false;
+			else
+			{
+				this.gameObject.SetActive(true);
+				this.CheckThenShowMultiSpellCastGuide();
+				_isBusy = false;
+			}
 		}
 
 		// Remembers where the first child button with "Button_No" in its name sits, so callers can
 		// place things relative to cancel.
-		UIButtonMessage[] buttons = this.gameObject.GetComponentsInChildren<UIButtonMessage>();
+		UIButtonMessage[] buttons = this.gameObject.GetComponentsInChildren<UIButtonMessage>(true);
 		if (buttons != null && buttons.Length > 0) {
 			for (int i = 0; i < buttons.Length; ++i) {
 				if (buttons [i].gameObject.name.Contains ("Button_No")) {
