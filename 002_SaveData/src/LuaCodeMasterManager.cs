@@ -69,6 +69,7 @@ public class LuaCodeMasterManager
 			// A warning is logged and an empty object is used instead, so later loads run over
 			// zero files.
 			m_oMasterData0 = new LuaCodeMasterDataObject();
+			m_oMasterData0.m_oArrMasterData = new LuaCodeMasterData[0];
 		}
 		this.m_oMasterData = this.m_oMasterData0;
 
