@@ -262,7 +262,7 @@ public class MainMenuWindowView: MonoBehaviour
         // When the widest label reaches the current background width, the background is widened to
         // that label. The background and title move right by half the extra width plus 3, e.g. a
         // 150 px label on a 120 px background moves them by 18.
-        if (widthList[longestNum]>=spriteBg.width)
+        if (longestNum >= 0 && widthList[longestNum]>=spriteBg.width)
         {
             float plusMenuWidth = widthList[longestNum] - spriteBg.width;
             spriteBg.width = widthList[longestNum];
