@@ -1453,7 +1453,6 @@ public class MapItemView : MonoBehaviour
 		ssPartsRoot                      = null;
 		playEndCallback                  = null;
 		onMoveCallback                   = null;
-		onCompleteAppearCallback         = null;
 		buttonMessage                    = null;
 		buttonCollider                   = null;
 		effectObject                     = null;
