@@ -1961,16 +1961,16 @@ public class MapView : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// objectID has the form "specialFloorID:doorType". Empty parts are dropped, so ":Foo" puts Foo
-	/// in the floor ID. Enum.Parse throws on an unknown door type.
+	/// objectID has the form "specialFloorID:doorType". An empty part counts as absent, so ":Foo"
+	/// gives no floor ID and door type Foo. Enum.Parse throws on an unknown door type.
 	/// </summary>
 	private void AddGuerrillaDoorView(Transform pivot, int row, int col, int designID, string objectID = null)
 	{
 		string specialFloorID = null;
 		string doorTypeStr = null;
 		if(!string.IsNullOrEmpty(objectID)) {
-			string[] dateArray = objectID.Split(new char[] {':'}, System.StringSplitOptions.RemoveEmptyEntries);
-			specialFloorID = (dateArray.Length >= 1) ? dateArray[0] : null;
+			string[] dateArray = objectID.Split(new char[] {':'}, System.StringSplitOptions.None);
+			specialFloorID = (dateArray.Length >= 1 && dateArray[0].Length > 0) ? dateArray[0] : null;
 			doorTypeStr = (dateArray.Length >= 2) ? dateArray[1] : null;
 		}
 		
