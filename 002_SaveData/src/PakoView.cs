@@ -149,7 +149,7 @@ public class PakoView : MonoBehaviour
 	public void PlayAnimation( eAnim anim, Action callback, int playTimes = 1, float rateTime = 1.0f )
 	{
 		// With the sprite hidden the callback fires at once and no clip starts.
-		if( ssPartsRoot.gameObject.activeSelf == false )
+		if( ssPartsRoot.gameObject.activeInHierarchy == false )
 		{
 			if( callback != null )
 			{
