@@ -113,8 +113,8 @@ public class PhaseChangeMasterData
 		updateSEName						= data.updateSEName;
 		isDamageUpdate						= data.isDamageUpdate;
 		updateText							= data.updateText;
-		effectPrefName						= null;
-		effectAnimName						= null;
+		effectPrefName						= data.effectPrefName;
+		effectAnimName						= data.effectAnimName;
 	}
 
 	//移動を止めるアクションフェイズを持っているかどうか
