@@ -255,10 +255,12 @@ public class PlayerParamsManager
                 {
                     nextExp = int.Parse(list["nextExp"].ToString());
                     ap = int.Parse(list["ap"].ToString());
-                    // When the surplus already covers the next level's threshold, this hands off
-                    // to a new call and returns without writing the level fields below.
+                    // When the surplus already covers the next level's threshold, this stores the
+                    // new level and threshold, then hands off to a new call and returns.
                     if (surplus >= nextExp)
                     {
+                        SaveDataManager.GetInstance().PlayerParams.level = nowLevel;
+                        SaveDataManager.GetInstance().PlayerParams.maxExp = nextExp;
                         updateLevel();
                         return true;
                     }
