@@ -35,7 +35,13 @@ public class PlayerStatusWindowView : MonoBehaviour {
 
 	private Vector3 defaultExitButtonPosition; // 戻るボタンのデフォルトの位置情報.
 
+	private int defaultWindowBgHeight; // 背景のデフォルトの高さ.
+
 	private void Awake() {
+
+		if(windowBg != null) {
+			defaultWindowBgHeight = windowBg.height;
+		}
 
 		// 戻るボタンの表示位置情報を参照しておく。
 		if(exitButtonEvent != null) {
@@ -148,8 +154,8 @@ public class PlayerStatusWindowView : MonoBehaviour {
 		}//ここまで
 
 		skillGrid.Reposition();
-		// The height is reduced from its current value, not from a stored default.
-		windowBg.height -= adjust;
+		// The height is reduced from the stored default, not from its current value.
+		windowBg.height = defaultWindowBgHeight - adjust;
 
 		// 下げた分移動(横の場合８個だが、もう１列足されて１０個までなら同じ。ひとつ足したら半分になって戻る)
 		TweenPosition tp = this.gameObject.GetComponent<TweenPosition>();
