@@ -214,7 +214,7 @@ public class PlayerView : BaseSSCharacterView
 		// アニメーション状態の保存
 		prevAnim = currentAnim;
 		// Saved before playEndCallback is overwritten; PlayPrevAnimation depends on this order.
-		isPrevPlayDefault = playDefault;
+		isPrevPlayDefault = isPlayDefault;
 		prevPlayEndCallback = playEndCallback;
 
 		playEndCallback = callBack;
