@@ -173,8 +173,7 @@ public class PresentListMasterManager
 		
 		// 行単位に分析
 		string[] separator1 = {"\r", "\n"};
-		// Empty lines and empty cells are removed, so an empty cell shifts every later column onto
-		// the wrong header name.
+		// Empty lines are removed; empty cells are kept so each column stays under its header name.
 		string[] lines = text.Split(separator1, StringSplitOptions.RemoveEmptyEntries);
 
 		// 前から読み取り
@@ -187,10 +186,10 @@ public class PresentListMasterManager
 
 			for(int i = 0; i < lines.Length; i++)
 			{
-				string[] column = lines[i].Split(separator2, StringSplitOptions.RemoveEmptyEntries);
+				string[] column = lines[i].Split(separator2, StringSplitOptions.None);
 
 				// カラムのある行なら
-				if(column != null && column.Length > 0)
+				if(column != null && lines[i].Trim(',').Length > 0)
 				{
 					// 先頭行はプロパティ名
 					if(i == 0)
