@@ -6,7 +6,7 @@ public class QUABERENLuaTriggerer : MonoBehaviour {
 		MelteRen.GetInstance().RaiseEvent( "ObObjectEnabled", new object[] { "\""+gameObject.name+"\"" } );
 	}
 
-	private void OnClick(){
+	private void OnDisable(){
 		MelteRen.GetInstance().RaiseEvent( "ObObjectDisabled", new object[] { "\""+gameObject.name+"\"" } );
 	}
 }
