@@ -754,7 +754,7 @@ public class RoomRewardInitState : StateMachine
 		if (cleardTrophyType != DungeonsMasterData.eTrophyState.Gold.ToString ()) {
 			// トロフィー判定取得
 			string acquisitionTrophy = CalculateAcquisitionTrophy ();
-			if (acquisitionTrophy != cleardTrophyType) {	// 今回獲得した場合、ダイアログに表示して保存 シルバークリア済みをゴールド獲得した場合も
+			if (!string.IsNullOrEmpty (acquisitionTrophy) && acquisitionTrophy != cleardTrophyType) {	// 今回獲得した場合、ダイアログに表示して保存 シルバークリア済みをゴールド獲得した場合も
 				bool isUpdateTrophy = false;
 				if (string.IsNullOrEmpty (cleardTrophyType)) {
 					isUpdateTrophy = true;
