@@ -715,9 +715,9 @@ public partial class RoomViewController : MonoBehaviour
 		inventoryView.DisposeInventry ();
 		_roomInventory.transform.localPosition = new Vector3 (0.0f, -10000.0f, 0.0f);
 		_roomInventory.transform.parent = roomContentsMenuPannelPref.transform;
-		// The close callback is cleared on the inventory view. itemViewCloseDelegate itself is not
-		// cleared.
+		// The close callback is cleared on the inventory view and in itemViewCloseDelegate.
 		inventoryView.onPressCloseButtonCallback = null;
+		itemViewCloseDelegate = null;
 	}
 	public GameObject GetRoomInventryObj()
 	{
