@@ -1053,15 +1053,10 @@ public partial class RoomViewController : MonoBehaviour
 			   go.name != "room_layer_04" &&
 			   go.name != "bg_effect")
 			{
-				// The actor check runs once per keepList entry, so a name matching one entry is
-				// still set by any other entry; with an empty keepList nothing under this object
-				// is touched.
-				for(int i=0; i < keepList.Count; i++)
-				{
-					if(go.name != keepList[i])
-					{  
-						go.SetActive(flg);
-					}
+				// Objects whose name is listed in keepList are left untouched.
+				if(!keepList.Contains(go.name))
+				{  
+					go.SetActive(flg);
 				}
 			}
 			else
@@ -1070,12 +1065,9 @@ public partial class RoomViewController : MonoBehaviour
 				{
 					GameObject go2 = trans2.gameObject;
 					
-					for(int i=0; i < keepList.Count; i++)
-					{
-						if(go2.name != keepList[i])
-						{  
-							go2.SetActive(flg);
-						}
+					if(!keepList.Contains(go2.name))
+					{  
+						go2.SetActive(flg);
 					}
 				}
 			}
