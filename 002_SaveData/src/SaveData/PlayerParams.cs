@@ -1109,6 +1109,7 @@ namespace SaveData {
 			if (this.incompleteEvent != string.Empty) {								sd.WriteId((int)eId.incompleteEvent); sd.WriteDataString(this.incompleteEvent); }
 			if (this.incompleteLoseBossEvent != string.Empty) {						sd.WriteId((int)eId.incompleteLoseBossEvent); sd.WriteDataString(this.incompleteLoseBossEvent); }
 			if (this.currentDungeonID != string.Empty) {							sd.WriteId((int)eId.currentDungeonID); sd.WriteDataString(this.currentDungeonID); }
+			if (this.currentFloor != 0) {											sd.WriteId((int)eId.currentFloor); sd.WriteDataInt(this.currentFloor); }
 			if (this.addExp != 0) {													sd.WriteId((int)eId.addExp); sd.WriteDataInt(this.addExp); }
 			if (this.isLevelUp != 0) {												sd.WriteId((int)eId.isLevelUp); sd.WriteDataInt(this.isLevelUp); }
 			if (this.badgeCount != 0) {												sd.WriteId((int)eId.badgeCount); sd.WriteDataInt(this.badgeCount); }
@@ -1203,11 +1204,10 @@ namespace SaveData {
 			if (this.finishReplaceDungeonInfos.Count > 0) {							sd.WriteId((int)eId.finishReplaceDungeonInfos); sd.WriteDataStringList(this.finishReplaceDungeonInfos); }
 			if (this.reservedBgNameForReward != string.Empty) {						sd.WriteId((int)eId.reservedBgNameForReward); sd.WriteDataString(this.reservedBgNameForReward); }
 			if (isUseUserItemsBackUp) {
-																					// Whether this tag is written is decided by the live
-																					// dictionary's count, but its content comes from the
-																					// backup. A non-empty backup is not written while
-																					// the live dictionary is empty.
-																					if(this.dungeonKeys.Count > 0) { sd.WriteId((int)eId.dungeonKeys); sd.WriteDataIntDictionary(this.m_nDictDungeonKeys0); }
+																					// Whether this tag is written is decided by the
+																					// backup dictionary's count, and its content comes
+																					// from the backup.
+																					if(this.m_nDictDungeonKeys0.Count > 0) { sd.WriteId((int)eId.dungeonKeys); sd.WriteDataIntDictionary(this.m_nDictDungeonKeys0); }
 			} else {
 																					if(this.dungeonKeys.Count > 0) { sd.WriteId((int)eId.dungeonKeys); sd.WriteDataIntDictionary(this.m_nDictDungeonKeys); }
 																					if(this.dungeonKeys.Count > 0) { m_nDictDungeonKeys0 = new Dictionary<string, int>(this.dungeonKeys); } else { m_nDictDungeonKeys0 = new Dictionary<string, int>(); }
@@ -1215,9 +1215,9 @@ namespace SaveData {
 			if (this.m_nLastTweetPresentUnixTime != 0) {							sd.WriteId((int)eId.lastTweetPresentUnixTime); sd.WriteDataLong(this.lastTweetPresentUnixTime); }
 			if (this.m_nTweetPresentReceiveCount != 0) {							sd.WriteId((int)eId.tweetPresentReceiveCount); sd.WriteDataInt(this.tweetPresentReceiveCount); }
 			if (isUseUserItemsBackUp) {
-																					// The count of the live eventItems decides whether
+																					// The count of the backup eventItems decides whether
 																					// the backup content is written.
-																					if(this.eventItems.Count > 0) { sd.WriteId((int)eId.eventItems); sd.WriteDataIntDictionary(this.m_nDictEventItems0); }
+																					if(this.m_nDictEventItems0.Count > 0) { sd.WriteId((int)eId.eventItems); sd.WriteDataIntDictionary(this.m_nDictEventItems0); }
 			} else {
 																					if(this.eventItems.Count > 0) { sd.WriteId((int)eId.eventItems); sd.WriteDataIntDictionary(this.m_nDictEventItems); }
 																					if(this.eventItems.Count > 0) { m_nDictEventItems0 = new Dictionary<string, int>(this.eventItems); } else { m_nDictEventItems0 = new Dictionary<string, int>(); }
