@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace SaveData {
@@ -84,12 +85,11 @@ namespace SaveData {
 		}
 		
 		/// <summary>
-		/// ToString uses the current culture, and float.Parse reads with the current culture too.
-		/// Writing and reading must run under the same culture or a decimal comma will split the
-		/// field.
+		/// ToString uses the invariant culture, and float.Parse reads with the invariant culture too,
+		/// so the decimal separator is always '.' and cannot split the field.
 		/// </summary>
 		public void WriteDataFloat( float val ) {
-			m_oStrBuilder.Append( val.ToString() );
+			m_oStrBuilder.Append( val.ToString( CultureInfo.InvariantCulture ) );
 			m_oStrBuilder.Append( s_cArrKeyWord[(int)eKeyWord.DATA_END] );
 		}
 		
@@ -401,7 +401,7 @@ namespace SaveData {
 
 		public float ReadNextDataFloat() {
 			string str = ReadNext(s_cArrKeyWord[(int)eKeyWord.DATA_END]);
-			return float.Parse(str);
+			return float.Parse(str, CultureInfo.InvariantCulture);
 		}
 		
 		public bool	ReadNextDataBool() {
