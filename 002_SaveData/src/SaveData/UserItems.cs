@@ -24,6 +24,7 @@ namespace SaveData
 						m_oListHelmet = new List<UserItem>();
 			foreach(UserItem userItem in userItems.m_oListHelmet) m_oListHelmet.Add(new UserItem(userItem));
 						m_nCurTimestamp = userItems.m_nCurTimestamp;
+						ConstructForWork();
 		}
         /// <summary>
         /// Read replaces the list instances, so ConstructForWork must run after it, or the grouped
