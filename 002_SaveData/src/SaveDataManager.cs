@@ -412,6 +412,8 @@ public class SaveDataManager
 					}
 				}
 
+				Reset();
+
 				if(m_oSD.CheckNextKeyWord(SaveData.StringData.eKeyWord.OBJECT_START)) {
 					while(!m_oSD.CheckNextKeyWord(SaveData.StringData.eKeyWord.OBJECT_END)) {
 						switch((eId)m_oSD.ReadNextId()) {
