@@ -678,7 +678,7 @@ public class SellView : BaseInventory
 		iTween.ValueTo(base.gameObject, iTween.Hash("from", _scrView.panel.transform.localPosition.x, "to", dx, "time", timer, "onupdatetarget", base.gameObject, "onupdate", "tweenOnUpdatePanelPosCallBack", "oncomplete", "OnCompletePanelMove", "oncompleteparams", "",  "easetype", iTween.EaseType.easeInOutCubic));
 		
 		//maskpos
-		iTween.ValueTo(base.gameObject, iTween.Hash("from", _scrView.panel.clipOffset.x, "to", dx, "time", timer, "onupdatetarget", base.gameObject, "onupdate", "tweenOnUpdatePanelClipPosCallBack" , "oncompleteparams", "",  "easetype", iTween.EaseType.easeInOutCubic));
+		iTween.ValueTo(base.gameObject, iTween.Hash("from", -_scrView.panel.clipOffset.x, "to", dx, "time", timer, "onupdatetarget", base.gameObject, "onupdate", "tweenOnUpdatePanelClipPosCallBack" , "oncompleteparams", "",  "easetype", iTween.EaseType.easeInOutCubic));
 	}
 	
 	private void OnCompletePanelMove()
