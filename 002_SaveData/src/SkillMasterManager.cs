@@ -23,7 +23,7 @@ public class SkillMasterManager : BaseToleranceMasterManager
 	
 	/// <summary>
 	/// Runs the common script from the built-in table. On any exception the table is dropped to
-	/// null, and later per-ID lookups that reach the built-in table will then fail.
+	/// null, and later per-ID lookups then use only the added table.
 	/// </summary>
 	public void LoadSkillScript()
 	{
@@ -61,10 +61,9 @@ public class SkillMasterManager : BaseToleranceMasterManager
 	public void LoadMasterDataWithSkillID(string skillID)
 	{
 		string str = (!(this.skillTableLuaObjectAdd != null)) ? null : this.skillTableLuaObjectAdd.GetLuaScript(skillID);
-		if (string.IsNullOrEmpty(str))
+		if (string.IsNullOrEmpty(str) && this.skillTableLuaObject != null)
 		{
-			// Reached whenever the added table has no entry, and this dereference assumes the
-			// built-in table loaded.
+			// Reached when the added table has no entry and the built-in table loaded.
 			str = this.skillTableLuaObject.GetLuaScript(skillID);
 		}
 		this.LoadMasterData(str);
@@ -80,7 +79,7 @@ public class SkillMasterManager : BaseToleranceMasterManager
 		foreach (string skillID in skillIDs)
 		{
 			string str = (!(this.skillTableLuaObjectAdd != null)) ? null : this.skillTableLuaObjectAdd.GetLuaScript(skillID);
-			if (string.IsNullOrEmpty(str))
+			if (string.IsNullOrEmpty(str) && this.skillTableLuaObject != null)
 			{
 				str = this.skillTableLuaObject.GetLuaScript(skillID);
 			}
