@@ -100,7 +100,7 @@ public class SokoWindowView : MonoBehaviour {
 					}else{
 					
 						GameObject newMenuBtn = NGUITools.AddChild(this.gameObject,menuBtn);
-						newMenuBtn.transform.localPosition = new Vector3(0,-distance*(menuCnt),0);
+						newMenuBtn.transform.localPosition = new Vector3(0,-distance*(allCnt),0);
 						newMenuBtn.transform.localScale = new Vector3(3,3,1);
 						sokoBtns = newMenuBtn.GetComponent<SokoBtns>();
 						sokoBtns.id = id;
@@ -143,12 +143,12 @@ public class SokoWindowView : MonoBehaviour {
 		}
 
 		sortLInt.Sort ();
-		// Throws if no function matched, since sortLInt is then empty and index -1 is read.
+		// sortLInt is empty when no function matched; masterNum is then -1.
 		int masterNum = sortLInt.Count -1;
 		// The frame only grows: when the widest label is at least the current sprite width, the
 		// sprite takes that width and the extra (dif) is split so bg and title shift right by
 		// half; otherwise the preset width stays.
-		if(sortLInt[masterNum] >= bgSprite.width){//今までの幅より長い時は全体を調整してあげる
+		if(masterNum >= 0 && sortLInt[masterNum] >= bgSprite.width){//今までの幅より長い時は全体を調整してあげる
 			int dif = sortLInt[masterNum] - bgSprite.width;
 			
 			bgSprite.width = sortLInt[masterNum];
