@@ -297,8 +297,8 @@ public class SpecialPowerStarView : MonoBehaviour
         float animTime = 0.3f;
         // 透明化
         iTween.ValueTo(gameObject,
-                        iTween.Hash("from", 0f,
-                                    "to", 1.0f,
+                        iTween.Hash("from", 1.0f,
+                                    "to", 0f,
                                     "time", animTime,
                                     "onupdate", "OnUpdateHideStarAnimation",
                                     "easetype", iTween.EaseType.easeOutCubic));
