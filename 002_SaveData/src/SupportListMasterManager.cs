@@ -17,6 +17,9 @@ public class SupportListMasterManager
 	//==========================================
 	private static SupportListMasterManager instance;
 
+	// User support ID waiting to be saved once the shared list has also been received.
+	private int? pendingUserSupportID;
+
 	public SupportListMasterManager ()
 	{
 	}
@@ -59,6 +62,7 @@ public class SupportListMasterManager
 
 	public void CheckUserSupoortList(Action<SupportListMasterData []> successCallback, Action<string> errorCallback, List<SupportListMasterData> supportList, string updateDate, bool isUserCheckOnly = false){
 		string userId = PlayerParamsManager.GetInstance ().GetUserID ();
+		pendingUserSupportID = null;
 		//ダウンロードパス作成
 		string fileName = userId + ".csv";
 		string path = FileUtility.contentsFolder + "LuaScripts/" + userId + "/";
@@ -88,7 +92,7 @@ public class SupportListMasterManager
 					// A user-only check reports entries without advancing the saved ID, so the
 					// same entries can be received later.
 					if(!isUserCheckOnly){
-						SaveDataManager.GetInstance().PersistentData.recievedUserSupportID = lastNo;
+						pendingUserSupportID = lastNo;
 					}
 					// The extracted folder is deleted only when the file had text, so an empty
 					// file's folder is left in place.
@@ -156,6 +160,10 @@ public class SupportListMasterManager
 					}
 				}
 				
+				if(pendingUserSupportID.HasValue){
+					SaveDataManager.GetInstance().PersistentData.recievedUserSupportID = pendingUserSupportID.Value;
+					pendingUserSupportID = null;
+				}
 				if(successCallback != null){
 					successCallback(supportList.ToArray());
 				}
@@ -193,9 +201,8 @@ public class SupportListMasterManager
 		Dictionary<int,string> headerDic = new Dictionary<int, string>();
 		string[] seps = new string[]{","};
 		for(int i=0;i<textAry.Length;i++){
-			// RemoveEmptyEntries drops empty cells, so a blank field shifts later values under the
-			// wrong headers.
-			string[] retAry = textAry[i].Split(seps,StringSplitOptions.RemoveEmptyEntries);
+			// Empty cells are kept, so each value stays under its own header.
+			string[] retAry = textAry[i].Split(seps,StringSplitOptions.None);
 			
 			if(retAry == null || retAry.Length == 0){
 				continue;
