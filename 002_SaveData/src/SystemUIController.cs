@@ -252,6 +252,7 @@ public class SystemUIController : MonoBehaviour
 			}
 			yield return new WaitForSeconds(interval);
 		}
+		this.loopCheckingTextCoroutine = null;
 		yield break;
 	}
 
