@@ -187,10 +187,9 @@ public class ThiefSatoRoulette : MonoBehaviour
             else
             {
                 m_ItemPicRoot.transform.AddEulerAnglesZ(rotateValue - m_NextStepAngleDiff);
-                // Here the wheel has just passed a boundary, so this value is the distance already
-                // covered in the new slot, not the distance left. It differs from the formula used
-                // below.
-                m_NextStepAngleDiff = m_ItemPicRoot.transform.eulerAngles.z % m_StepAngle;
+                // Here the wheel has just passed a boundary, and this value is the distance left
+                // to the next slot, as in the formula used below.
+                m_NextStepAngleDiff = (m_StepAngle - (m_ItemPicRoot.transform.eulerAngles.z % m_StepAngle));
                 return;
             }
         }
