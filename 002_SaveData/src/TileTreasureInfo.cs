@@ -9,6 +9,7 @@ public class TileTreasureInfo : TileObjectInfo
         Silver,
         Gold,
         Platinum,
+        Coffin,
     }
 
     public enum eContentsType
