@@ -347,7 +347,7 @@ public class TileView : MonoBehaviour
         // can play the fall in reverse.
         int count = 30;
         bool isPlaying = true;
-        while (isPlaying)
+        while (isPlaying && count >= 0)
         {
             string name = GetTileName(count);
 
