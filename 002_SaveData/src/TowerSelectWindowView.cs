@@ -911,7 +911,7 @@ public class TowerSelectWindowView : MonoBehaviour{
                 BoxCollider collider = obj.GetComponent<BoxCollider>();
                 collider.size = new Vector3(labels[0].printedSize.x + 10, 22f, 1f);
                 collider.center = new Vector3((labels[0].printedSize.x + 10) * 0.5f, 0f, 0f);
-                info.btn = this.menuBtn;
+                info.btn = obj;
                 info.bc = collider;
                 info.mBtn = towerSelectBtns;
                 info.lb = labels[0];
@@ -1102,7 +1102,7 @@ public class TowerSelectWindowView : MonoBehaviour{
             BoxCollider collider = btnObj.GetComponent<BoxCollider>();
             collider.size = new Vector3(labels[0].printedSize.x + 10, 22f, 1f);
             collider.center = new Vector3((labels[0].printedSize.x + 10) * 0.5f, 0f, 0f);
-            info.btn = this.menuBtn;
+            info.btn = btnObj;
             info.bc = collider;
             info.mBtn = towerSelectBtns;
             info.lb = labels[0];
