@@ -67,8 +67,8 @@ public class TweetBonusPresentManager {
 			//ツイートボーナスプレゼント抽選
 
 			List<TweetBonusPresent> tweetBonusPresentList = ( isMaxInventry )
-				? this.m_TweetBonusPresentList.Where( x => !this.isAddInventryItem( x ) ).ToList()
-				: this.m_TweetBonusPresentList;
+				? ( this.m_TweetBonusPresentList ?? new List<TweetBonusPresent>() ).Where( x => !this.isAddInventryItem( x ) ).ToList()
+				: ( this.m_TweetBonusPresentList ?? new List<TweetBonusPresent>() );
 
 			int rangeMax =
 				tweetBonusPresentList.Sum( x => x.weight );
