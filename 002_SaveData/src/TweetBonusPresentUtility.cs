@@ -31,7 +31,7 @@ public class TweetBonusPresentUtility {
 
         // サーバーから現在時刻を取得してツイートボーナスプレゼントを受け取れるかチェック
 		PlayerParamsManager.GetInstance ().UpdateUnixTime (delegate() {
-			// Rechecks with refreshed server time. Only this failure path removes the modal added
+			// Rechecks with refreshed server time. The failure paths remove the modal added
 			// above.
 			if (!CanReciveTweerBonusPresent(category)) {
                 DialogControllerTop.GetInstance ().dialogUI.RemoveModal ();
@@ -83,6 +83,7 @@ public class TweetBonusPresentUtility {
 		// With no present, nothing is shown or saved and the receive count stays unchanged.
 		if (tweetBonusPresent == null) {
 			Debug.LogError ("TweetBonusPresent is null");
+			DialogControllerTop.GetInstance ().dialogUI.RemoveModal ();
 			if (failedAction != null) {
 				failedAction ();
 			}
