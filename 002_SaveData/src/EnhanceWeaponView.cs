@@ -829,6 +829,7 @@ public class EnhanceWeaponView : BaseItemView {
                 _materialList[i].isOverlayActive = false;
                 _iiList.Add(_materialList[i]);
             }
+            _materialList.Clear();
 	
 		    string _num = PlayerParamsManager.GetInstance().GetItemMax().ToString();
 		    int num = int.Parse(_num);
