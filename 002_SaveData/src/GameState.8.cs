@@ -143,6 +143,10 @@ public partial class GameState : StateMachine {
         {
             callerStatus.countdownActionName = null;
             callerStatus.remainActionNoticeCount = 0;
+            if (callerView == null)
+            {
+                return;
+            }
             callerView.GetHPBarView().StopCriticalDisplayAnimation();
             callerView.GetHPBarView().SetActiveCriticalDisplay(false);
             callerView.HideCriticalNoticeEffect();
