@@ -106,9 +106,9 @@ namespace SaveData {
 		/// reads them back in that same order.
 		/// </summary>
 		public void	WriteDataVector2( Vector2 val ) {
-			m_oStrBuilder.Append( val.x );
+			m_oStrBuilder.Append( val.x.ToString( CultureInfo.InvariantCulture ) );
 			m_oStrBuilder.Append( s_cArrKeyWord[(int)eKeyWord.DATA_END] );
-			m_oStrBuilder.Append( val.y );
+			m_oStrBuilder.Append( val.y.ToString( CultureInfo.InvariantCulture ) );
 			m_oStrBuilder.Append( s_cArrKeyWord[(int)eKeyWord.DATA_END] );
 		}
 		
@@ -156,7 +156,7 @@ namespace SaveData {
 		public void	WriteDataFloatList( List< float > list ) {
 			m_oStrBuilder.Append( s_cArrKeyWord[(int)eKeyWord.LIST_START] );
 			for ( int i = 0, n = list.Count; i < n; i++ ) {
-				m_oStrBuilder.Append( list[i].ToString() );
+				m_oStrBuilder.Append( list[i].ToString( CultureInfo.InvariantCulture ) );
 				m_oStrBuilder.Append( s_cArrKeyWord[(int)eKeyWord.DATA_END] );
 			}
 			m_oStrBuilder.Append( s_cArrKeyWord[(int)eKeyWord.LIST_END] );
@@ -215,7 +215,7 @@ namespace SaveData {
 			foreach ( var key in dict.Keys ) {
 				m_oStrBuilder.Append( key );
 				m_oStrBuilder.Append( s_cArrKeyWord[(int)eKeyWord.ID_END] );
-				m_oStrBuilder.Append( dict[key].ToString() );
+				m_oStrBuilder.Append( dict[key].ToString( CultureInfo.InvariantCulture ) );
 				m_oStrBuilder.Append( s_cArrKeyWord[(int)eKeyWord.DATA_END] );
 			}
 			m_oStrBuilder.Append( s_cArrKeyWord[(int)eKeyWord.LIST_END] );
@@ -412,7 +412,7 @@ namespace SaveData {
 		public Vector2 ReadNextDataVector2() {
 			string str1 = ReadNext(s_cArrKeyWord[(int)eKeyWord.DATA_END]);
 			string str2 = ReadNext(s_cArrKeyWord[(int)eKeyWord.DATA_END]);
-			return new Vector2( float.Parse(str1), float.Parse(str2) );
+			return new Vector2( float.Parse(str1, CultureInfo.InvariantCulture), float.Parse(str2, CultureInfo.InvariantCulture) );
 		}
 
 		public string ReadNextDataString() {
@@ -453,7 +453,7 @@ namespace SaveData {
 			if ( CheckNextKeyWord( eKeyWord.LIST_START ) ) {
 				while ( CheckNextKeyWord( eKeyWord.LIST_END ) == false ) {
 					string str = ReadNext(s_cArrKeyWord[(int)eKeyWord.DATA_END]);
-					list.Add( float.Parse(str) );
+					list.Add( float.Parse(str, CultureInfo.InvariantCulture) );
 				}
 			}
 			return list;
@@ -516,7 +516,7 @@ namespace SaveData {
 				while ( CheckNextKeyWord( eKeyWord.LIST_END ) == false ) {
 					string key = ReadNext(s_cArrKeyWord[(int)eKeyWord.ID_END]);
 					string str = ReadNext(s_cArrKeyWord[(int)eKeyWord.DATA_END]);
-					dict.Add( key, float.Parse(str) );
+					dict.Add( key, float.Parse(str, CultureInfo.InvariantCulture) );
 				}
 			}
 			return dict;
