@@ -912,7 +912,7 @@ public class InventoryView : BaseInventory
 		// Both tweens share one duration and ease so panel position and clip offset move in step;
 		// only the first one calls OnCompletePanelMove.
 		iTween.ValueTo(gameObject, iTween.Hash("from", _scrView.panel.transform.localPosition.x, "to", targetX, "time", scrollTime, "onupdatetarget", gameObject, "onupdate", "tweenOnUpdatePanelPosCallBack", "oncomplete", "OnCompletePanelMove", "oncompleteparams", string.Empty, "easetype", iTween.EaseType.easeOutQuad));
-		iTween.ValueTo(gameObject, iTween.Hash("from", _scrView.panel.clipOffset.x, "to", targetX, "time", scrollTime, "onupdatetarget", gameObject, "onupdate", "tweenOnUpdatePanelClipPosCallBack", "oncompleteparams", string.Empty, "easetype", iTween.EaseType.easeOutQuad));
+		iTween.ValueTo(gameObject, iTween.Hash("from", -_scrView.panel.clipOffset.x, "to", targetX, "time", scrollTime, "onupdatetarget", gameObject, "onupdate", "tweenOnUpdatePanelClipPosCallBack", "oncompleteparams", string.Empty, "easetype", iTween.EaseType.easeOutQuad));
 	}
 		
 	//スワイプ終了
