@@ -811,7 +811,7 @@ public class EnhanceView : BaseInventory
 		iTween.ValueTo(base.gameObject, iTween.Hash(new object[]
 		{
 			"from",
-			this._scrView.panel.clipOffset.x,
+			-this._scrView.panel.clipOffset.x,
 			"to",
 			dx,
 			"time",
