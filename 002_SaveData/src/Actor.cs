@@ -391,7 +391,7 @@ public class Actor : MonoBehaviour {
 		{
 			MultiEventManager.GetInstance().AddWait( _eventname );
 			QUABERENActionDelay.Action( float.Parse(speed) ).Play (() => {
-				OnCompleteMove();
+				OnCompleteMove( eventname );
 			});
 		}
 		
@@ -429,9 +429,9 @@ public class Actor : MonoBehaviour {
 		}
 	}
 
-	private void OnCompleteMove()
+	private void OnCompleteMove( string eventname )
 	{
-		MultiEventManager.GetInstance().ResetWait( _eventname );
+		MultiEventManager.GetInstance().ResetWait( eventname );
 	}
 
 	public void ScaleTo( string eventname, string x, string y, string animeID, string speed, string hasComplete = "false" )
@@ -451,7 +451,7 @@ public class Actor : MonoBehaviour {
 			// the target even if the tween has not finished.
 			QUABERENActionDelay.Action( float.Parse(speed) ).Play (() => {
 				SetScale( x , y );
-				OnCompleteScale();
+				OnCompleteScale( eventname );
 			});
 		}
 
@@ -465,9 +465,9 @@ public class Actor : MonoBehaviour {
 		}
 	}
 
-	private void OnCompleteScale()
+	private void OnCompleteScale( string eventname )
 	{
-		MultiEventManager.GetInstance().ResetWait( _eventname );
+		MultiEventManager.GetInstance().ResetWait( eventname );
 	}
 
 	public void RotateTo( string eventname, string z, string speed, string loop )
@@ -507,7 +507,7 @@ public class Actor : MonoBehaviour {
 		{
 			MultiEventManager.GetInstance().AddWait( _eventname );
 			QUABERENActionDelay.Action( float.Parse(speed) ).Play (() => {
-				OnCompleteFadeIn();
+				OnCompleteFadeIn( eventname );
 			});
 		}
 
@@ -526,9 +526,9 @@ public class Actor : MonoBehaviour {
 		}
 	}
 
-	private void OnCompleteFadeIn()
+	private void OnCompleteFadeIn( string eventname )
 	{
-		MultiEventManager.GetInstance().ResetWait( _eventname );
+		MultiEventManager.GetInstance().ResetWait( eventname );
 	}
 
 	public void FadeOut( string eventname, string speed, string hasComplete = "false" )
@@ -543,7 +543,7 @@ public class Actor : MonoBehaviour {
 		{
 			MultiEventManager.GetInstance().AddWait( _eventname );
 			QUABERENActionDelay.Action( float.Parse(speed) ).Play (() => {
-				OnCompleteFadeOut();
+				OnCompleteFadeOut( eventname );
 			});
 		}
 
@@ -559,9 +559,9 @@ public class Actor : MonoBehaviour {
 		}
 	}
 
-	private void OnCompleteFadeOut()
+	private void OnCompleteFadeOut( string eventname )
 	{
-		MultiEventManager.GetInstance().ResetWait( _eventname );
+		MultiEventManager.GetInstance().ResetWait( eventname );
 	}
 
 	public void PlayAnimation( string animeID, string loop)
