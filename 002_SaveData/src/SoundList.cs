@@ -110,10 +110,10 @@ public class SoundList : MonoBehaviour
 
 			foreach (var line in lines)
 			{
-				string[] field = line.Split(comma, System.StringSplitOptions.RemoveEmptyEntries);
-				// Rows need at least four comma fields; field 1 is never read. Empty fields are
-				// removed, so a blank column shifts the later ones left.
-				if (field.Length >= 4)
+				string[] field = line.Split(comma, System.StringSplitOptions.None);
+				// Rows need at least four comma fields and a name; field 1 is never read. Empty
+				// fields are kept, so every column stays in its place.
+				if (field.Length >= 4 && field[0].Length > 0)
 				{
 					var item = new SoundListEntry();
 					item.name = field[0];
