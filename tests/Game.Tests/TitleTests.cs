@@ -101,14 +101,21 @@ namespace Game.Tests
 				Assert.True(view.gokiLabel.activeInHierarchy && view.autoEventSkipLabelObject.activeInHierarchy && view.horizonLine.activeInHierarchy && view.resourceBtn.activeInHierarchy);
 				Assert.Equal(276, view.WinBg.height);
 				SaveData.PlayerParams player = SaveDataManager.GetInstance().PlayerParams;
-				// Sound and mute, both ways.
+				// Sound and mute, both ways: the sound a button plays is muted only while SE is off.
+				List<AudioSource> se = new List<AudioSource>();
+				for (int i = 0; i < 4; i++) {
+					se.Add(DRAudioManager.GetInstance().transform.Find("SE" + i).GetComponent<AudioSource>());
+				}
 				string bgm = "";
 				for (int i = 0; i < 2; i++) {
 					game.Command("send OptionMenu(Clone) OnBgm");
+					Assert.All(se, s => Assert.False(s.mute));
 					game.Command("send OptionMenu(Clone) OnSe");
 					bgm += player.settingBgm + player.settingSe;
 				}
 				Assert.Contains("OFFOFF", bgm);
+				game.Command("send OptionMenu(Clone) OnBgm");
+				Assert.All(se, s => Assert.True(s.mute));
 				bool goki = player.isMaroyakaGoki;
 				foreach (string button in new string[] { "OnAp", "OnCleanup", "OnGoki", "OnPressAutoEventSkip" }) {
 					game.Command("send OptionMenu(Clone) " + button);
