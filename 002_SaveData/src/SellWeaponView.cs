@@ -128,8 +128,8 @@ public class SellWeaponView : BaseItemView
 			iiData.isFavorite = inv.isFavorite;
 			string key = category + "_" + iiData.time.ToString();
 			iiData.isNew = InventryItemManager.GetInstance().GetNewIcon(key);
-			if (ed.hasSkill) iiData.skillNum = ed.atk + ed.skillNum;
-			else iiData.skillNum = ed.atk;
+			if (ed.hasSkill) iiData.skillNum = ed.skillNum;
+			else iiData.skillNum = 0;
 			iiData.sortIndex = CalculateSortIndex(sortType.ToString(), iiData, index,
 				ItemSortMasterManager.GetInstance().weaponSortMaster, null, ed, false, true);
 			
