@@ -128,11 +128,11 @@ public class InventoryProtectionView : BaseItemView
             idata.sortIndex = CalculateSortIndex(sortType.ToString(), idata, index, ItemSortMasterManager.GetInstance().protectionSortMaster, null, ed, true, false);
             if (ed.hasSkill)
             {
-                idata.skillNum = ed.def + ed.skillNum;
+                idata.skillNum = ed.skillNum;
             }
             else
             {
-                idata.skillNum = ed.def;
+                idata.skillNum = 0;
             }
 
             this._iiList.Add(idata);
