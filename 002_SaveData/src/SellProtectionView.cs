@@ -159,9 +159,9 @@ public class SellProtectionView : BaseItemView
 			iis.isNew = InventryItemManager.GetInstance().GetNewIcon(newIconKey);
 			
 			if (emd.hasSkill) {
-				iis.skillNum = emd.def + emd.skillNum;
+				iis.skillNum = emd.skillNum;
 			} else {
-				iis.skillNum = emd.def;
+				iis.skillNum = 0;
 			}
 			
 			iis.sortIndex = CalculateSortIndex( sortType.ToString(), iis, protectionMasterIndex, ItemSortMasterManager.GetInstance().protectionSortMaster, null, emd, false, true);
