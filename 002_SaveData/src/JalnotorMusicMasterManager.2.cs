@@ -169,10 +169,18 @@ public class JalnotorMusicMasterManager
  		}
  		else
  		{
- 			// This returns the stored array itself, not a copy, so changes made by the caller
- 			// affect the master data.
- 			return ( _masterDataObjectAdd != null ) ?
- 				_masterDataObjectAdd.masterDataKey : _masterDataObject.masterDataKey;
+ 			// With one object loaded this returns its stored array itself, not a copy, so changes
+ 			// made by the caller affect the master data. With both, the bundled keys follow the
+ 			// downloaded ones.
+ 			if ( _masterDataObjectAdd == null || _masterDataObject == null )
+ 				return ( _masterDataObjectAdd != null ) ?
+ 					_masterDataObjectAdd.masterDataKey : _masterDataObject.masterDataKey;
+ 			List<string> keys = new List<string>(_masterDataObjectAdd.masterDataKey);
+ 			foreach (string key in _masterDataObject.masterDataKey)
+ 			{
+ 				if (!keys.Contains(key)) keys.Add(key);
+ 			}
+ 			return keys.ToArray();
  		}
     }
 	// ・・・・・・・・・・・・・・・・・・・・・ 読み込んだ全マスターデータのキー一覧を取得する関数 ・・
