@@ -164,10 +164,16 @@ public class ItemMasterManager
 	/// </summary>
 	public string[] GetMasterDataKey()
 	{
-		// Keys come from one table only: when the added table is set, the bundled table's keys are
-		// not merged in.
-		if ( masterDataObjectAdd != null )
-			return masterDataObjectAdd.masterDataKey;
+		// When the added table is set, the bundled table's keys not in it follow its keys.
+		if ( masterDataObjectAdd != null ) {
+			System.Collections.Generic.List<string> keys = new System.Collections.Generic.List<string>( masterDataObjectAdd.masterDataKey );
+			if ( masterDataObject != null ) {
+				foreach ( string key in masterDataObject.masterDataKey ) {
+					if ( ! keys.Contains( key ) ) keys.Add( key );
+				}
+			}
+			return keys.ToArray();
+		}
 		return masterDataObject.masterDataKey;
 			
 	}
