@@ -325,11 +325,11 @@ public class AlrelinMenuWindowView : MonoBehaviour
 				{
 
 					// After the ascending sort, the last element is the widest label. The list is
-					// empty, and this throws, if no menu is unlocked.
+					// empty, and num is -1, if no menu is unlocked.
 					nameSizeList.Sort();
 					int num = nameSizeList.Count - 1;
 
-					if (nameSizeList[num] >= _bgSpr.width)
+					if (num >= 0 && nameSizeList[num] >= _bgSpr.width)
 					{
 						_bgSpr.width = (int)nameSizeList[num] + 10;
 						panel.baseClipRegion = new Vector4(panel.baseClipRegion.x + nameSizeList[num], panel.baseClipRegion.y, panel.baseClipRegion.z + nameSizeList[num], panel.baseClipRegion.w);
