@@ -136,11 +136,11 @@ public class JalnotorMusicMasterManager
     {
  		if (checkRegion)
  		{
-			// When downloaded data is present, its key list replaces the bundled key list
-			// entirely, so keys found only in the bundled asset are not listed. If neither object
-			// is loaded this throws.
-			string[] keys = ( _masterDataObjectAdd != null ) ?
-			_masterDataObjectAdd.masterDataKey : _masterDataObject.masterDataKey;
+			// When downloaded data is present, its keys are listed together with the keys of the
+			// bundled asset, if loaded. If neither object is loaded this throws.
+			List<string> keys = new List<string>();
+			if (_masterDataObjectAdd != null) keys.AddRange(_masterDataObjectAdd.masterDataKey);
+			if (_masterDataObjectAdd == null || _masterDataObject != null) keys.AddRange(_masterDataObject.masterDataKey);
 
 			List<string> ret = new List<string>();
 			string region = RegionInfo.Region;
@@ -169,10 +169,18 @@ public class JalnotorMusicMasterManager
  		}
  		else
  		{
- 			// This returns the stored array itself, not a copy, so changes made by the caller
- 			// affect the master data.
- 			return ( _masterDataObjectAdd != null ) ?
- 				_masterDataObjectAdd.masterDataKey : _masterDataObject.masterDataKey;
+ 			// With one object loaded this returns its stored array itself, not a copy, so changes
+ 			// made by the caller affect the master data. With both, the bundled keys follow the
+ 			// downloaded ones.
+ 			if ( _masterDataObjectAdd == null || _masterDataObject == null )
+ 				return ( _masterDataObjectAdd != null ) ?
+ 					_masterDataObjectAdd.masterDataKey : _masterDataObject.masterDataKey;
+ 			List<string> keys = new List<string>(_masterDataObjectAdd.masterDataKey);
+ 			foreach (string key in _masterDataObject.masterDataKey)
+ 			{
+ 				if (!keys.Contains(key)) keys.Add(key);
+ 			}
+ 			return keys.ToArray();
  		}
     }
 	// ・・・・・・・・・・・・・・・・・・・・・ 読み込んだ全マスターデータのキー一覧を取得する関数 ・・
