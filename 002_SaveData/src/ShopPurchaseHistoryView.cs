@@ -10,7 +10,7 @@ public class ShopPurchaseHistoryView : MonoBehaviour {
     /// <summary>
     /// 課金履歴の行のプレハブ
     /// </summary>
-    private const string lapContentPrefName = "Prefabs/Room/IapContetnt";
+    private const string iapContentPrefName = "Prefabs/Room/IapContetnt";
 	
 	public GameObject historyContainer;		// 履歴が入るコンテナ
 	private GameObject _itemPref;
@@ -22,7 +22,7 @@ public class ShopPurchaseHistoryView : MonoBehaviour {
     /// </summary>
     private void Awake () {
 		// アイテムプレハブを作っておく
-		this._itemPref = FileUtility.LoadResource(lapContentPrefName) as GameObject;
+		this._itemPref = FileUtility.LoadResource(iapContentPrefName) as GameObject;
 	}
 	
 	/// <summary>

@@ -22,7 +22,7 @@ public class ShopView : MonoBehaviour
 	/// <summary>
 	/// 履歴の行のプレハブ
 	/// </summary>
-	private const string lapContentPrefName = "Prefabs/Room/IapContetnt";
+	private const string iapContentPrefName = "Prefabs/Room/IapContetnt";
 
 	public UIScrollView scrollView;                 // アイテム欄のスクロール
 	public UIGrid contentsGrid;                     // アイテム欄が入るグリッド
@@ -210,7 +210,7 @@ public class ShopView : MonoBehaviour
 		SaveData.ItemLogCell[] cells = itemLog.CreateCellArrayWithJsonString(InAppPurchasePlugin.getLog(), out countIAP, out totalSizeIAP, out countGame, out totalSizeGame);
 		SaveData.ItemLogLine[] lines = itemLog.ConvertCellToLine(cells);
 
-		GameObject rowPref = FileUtility.LoadResource(lapContentPrefName) as GameObject;
+		GameObject rowPref = FileUtility.LoadResource(iapContentPrefName) as GameObject;
 		if (lines.Length > 0)
 		{
 			foreach (SaveData.ItemLogLine line in lines)
