@@ -57,8 +57,8 @@ public class RasterScroll : ImageEffectBase
 			yield return new WaitForSeconds(Time.deltaTime);
 			// Local angle and radius shadow the fields; the fields change only through SetAngle
 			// and SetRadius.
-			float angle = Mathf.Lerp(0f, 3500f, time / animationTime);
-			float radius = Mathf.Lerp(0.1f, 0.5f, time / animationTime);
+			float angle = Mathf.Lerp(0f, MAX_WARP_ANIMATION_ANGLE, time / animationTime);
+			float radius = Mathf.Lerp(0.1f, MAX_WARP_ANIMATION_RADIUS, time / animationTime);
 			SetAngle(angle);
 			SetRadius(radius);
 			if (updateCallback != null)
@@ -66,8 +66,8 @@ public class RasterScroll : ImageEffectBase
 				updateCallback(time);
 			}
 		}
-		SetAngle(3500f);
-		SetRadius(0.5f);
+		SetAngle(MAX_WARP_ANIMATION_ANGLE);
+		SetRadius(MAX_WARP_ANIMATION_RADIUS);
 		if (completeCallback != null)
 		{
 			completeCallback();
@@ -88,8 +88,8 @@ public class RasterScroll : ImageEffectBase
 		for (float time = 0f; time < animationTime; time = Mathf.Min(time + Time.deltaTime, animationTime))
 		{
 			yield return new WaitForSeconds(Time.deltaTime);
-			float angle = Mathf.Lerp(3500f, 0f, time / animationTime);
-			float radius = Mathf.Lerp(0.5f, 0.1f, time / animationTime);
+			float angle = Mathf.Lerp(MAX_WARP_ANIMATION_ANGLE, 0f, time / animationTime);
+			float radius = Mathf.Lerp(MAX_WARP_ANIMATION_RADIUS, 0.1f, time / animationTime);
 			SetAngle(angle);
 			SetRadius(radius);
 			if (updateCallback != null)
