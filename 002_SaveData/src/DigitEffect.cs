@@ -64,7 +64,7 @@ public class DigitEffect : MonoBehaviour
 
 		_elapsedTime += Time.deltaTime;
 		float rate = Mathf.Clamp01(_elapsedTime / _time);
-		SetDigit(Mathf.RoundToInt(Mathf.Lerp((float)_from, (float)_to, rate)));
+		SetDigit(Mathf.RoundToInt(Mathf.Lerp(_from, _to, rate)));
 		if (rate >= 1f)
 		{
 			Complete();

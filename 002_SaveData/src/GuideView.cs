@@ -48,7 +48,7 @@ public class GuideView : MonoBehaviour
 		_guidePartsRoot.AnimationPlay(index, 0);
 
 		// 画面全体のタップで閉じる場合はコライダーを画面サイズにする
-		_guideCollider.size = isColliderScreenSize ? new Vector3((float)Screen.width, (float)Screen.height, 1f) : _defaultColliderSize;
+		_guideCollider.size = isColliderScreenSize ? new Vector3(Screen.width, Screen.height, 1f) : _defaultColliderSize;
 		_guideCollider.enabled = false;
 		_guideButtonMessage.target = gameObject;
 		_guideButtonMessage.functionName = "OnPressGuide";

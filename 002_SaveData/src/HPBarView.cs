@@ -67,7 +67,7 @@ public class HPBarView : MonoBehaviour
 		{
 			_hpElapsedTime += Time.deltaTime;
 			float rate = Mathf.Clamp01(_hpElapsedTime / _hpAnimTime);
-			SetHP(Mathf.RoundToInt(Mathf.Lerp((float)_fromHP, (float)_toHP, rate)));
+			SetHP(Mathf.RoundToInt(Mathf.Lerp(_fromHP, _toHP, rate)));
 			if (rate >= 1f)
 			{
 				_isAnimateHP = false;
@@ -198,7 +198,7 @@ public class HPBarView : MonoBehaviour
 	private void SetHP(int hp)
 	{
 		int currentHP = Mathf.Clamp(hp, 0, _maxHP);
-		hpBarSprite.fillAmount = (float)currentHP / (float)_maxHP;
+		hpBarSprite.fillAmount = (float)currentHP / _maxHP;
 		hpLabel.text = string.Format("{0}/{1}", currentHP, _maxHP);
 	}
 

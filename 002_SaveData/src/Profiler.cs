@@ -50,7 +50,7 @@ public static class Profiler
 	{
 		foreach (string tag in _tags)
 		{
-			double msec = (double)_totalTicks[tag] * 1000.0 / Stopwatch.Frequency;
+			double msec = _totalTicks[tag] * 1000.0 / Stopwatch.Frequency;
 			Debug.Log(string.Format("[Profiler] {0}: {1:0.000} ms ({2} calls)", tag, msec, _counts[tag]));
 		}
 	}

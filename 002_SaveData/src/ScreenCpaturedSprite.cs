@@ -22,7 +22,7 @@ public class ScreenCpaturedSprite : MonoBehaviour
 		int width = Screen.width;
 		int height = Screen.height;
 		Texture2D texture = new Texture2D(width, height);
-		texture.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+		texture.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
 		texture.Apply();
 		byte[] png = texture.EncodeToPNG();
 		Destroy(texture);
