@@ -222,15 +222,15 @@ public static class QUABERENSocialAndroidCS
             }
 
             string mimeType = "text/plain";
-            // With an image, the type becomes image/png whatever the file is. imagePath is handed
-            // to Uri.parse unchanged.
+            // With an image, the type becomes image/png whatever the file is. imagePath is a plain
+            // file path, handed to Uri.parse as a file URI.
             if (imagePath != null)
             {
                 mimeType = "image/png";
                 
                 // 画像のパスを Uri にして EXTRA_STREAM でセットする
                 AndroidJavaClass clsUri = new AndroidJavaClass("android.net.Uri");
-                AndroidJavaObject objUri = clsUri.CallStatic<AndroidJavaObject>("parse", new object[]{ imagePath });
+                AndroidJavaObject objUri = clsUri.CallStatic<AndroidJavaObject>("parse", new object[]{ "file://" + imagePath });
                 intent.Call<AndroidJavaObject>("putExtra", "android.intent.extra.STREAM", objUri);
             }
             

@@ -309,9 +309,8 @@ public class Actor : MonoBehaviour {
 		if( _obj != null )
 		{
 			iTween.Stop( _obj );
-			// The given number is written straight into the quaternion's z component, not used as
-			// an angle in degrees.
-			_obj.transform.localRotation = new Quaternion( _obj.transform.localRotation.x, _obj.transform.localRotation.y, float.Parse(z), _obj.transform.localRotation.w );
+			// The given number is the angle about z in degrees, as RotateTo takes it.
+			_obj.transform.localRotation = Quaternion.Euler( _obj.transform.localEulerAngles.x, _obj.transform.localEulerAngles.y, float.Parse(z) );
 		}
 	}
 

@@ -922,10 +922,11 @@ public class DRAudioManager : MonoBehaviour
         }
 
         // After the fade, only the one-shot sources that hold none of the listed clips are
-        // stopped. The loop source is stopped regardless.
+        // stopped. The loop source and the multiple loops are stopped regardless.
         QUABERENActionDelay.Action(time).Play(() =>
         {
             this.StopLoopSE();
+            this.StopAllMultipleLoopSE();
             this.StopAllExceptSelectedSE(list);
         });
     }

@@ -200,8 +200,8 @@ public class DarknessFloorView : MonoBehaviour {
 
 		for (int ii = 0; ii < maxRow; ii++) {
 			for (int jj = 0; jj < maxCol; jj++) {
-				// Places a wall marker on block tiles and on tiles whose sub-type is None.
-				if (mapData[ii, jj].type == TileInfo.eType.Block || mapData[ii, jj].subType == TileInfo.eSubType.None) {
+				// Places a wall marker on block tiles and on water tiles.
+				if (mapData[ii, jj].type == TileInfo.eType.Block || mapData[ii, jj].subType == TileInfo.eSubType.Water) {
 					//サークルを生成
 					GameObject circleObject = NGUITools.AddChild(darknessGuidePanel.gameObject, prefab);
 					circleObject.transform.localPosition = new Vector3(tileSize.x * (jj - center.x), -tileSize.y * (ii - center.y), 0);

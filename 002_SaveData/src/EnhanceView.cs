@@ -2007,15 +2007,15 @@ public class EnhanceView : BaseInventory
 			bool flag2 = this.IsEvoMaterialAllCollected();
 			if (flag2)
 			{
-				// Evolution charges gold only once every required material is collected, and stops
-				// here if the charge fails.
-				flag = this.UpdateGold(SaveData.UserItem.eLogFrom.Evo.ToString());
-				if (!flag)
-				{
-					return;
-				}
+				// Evolution charges gold only once every required material is collected and the
+				// warning is confirmed, and stops there if the charge fails.
 				this.ShowWaringDialogRequest(false, true, delegate
 				{
+					flag = this.UpdateGold(SaveData.UserItem.eLogFrom.Evo.ToString());
+					if (!flag)
+					{
+						return;
+					}
 					this._enhanceSetItemView.DisableButtonAction();
 					MultiEventManager.GetInstance().DestroyAllExecutedEvent(true);
 					ActorManager.GetInstance().DestroyAutoReleaseObj();

@@ -1041,6 +1041,12 @@ public partial class GameSkillFunctions : MonoBehaviour
 			data.effectAnimName = effectAnimName;
 		}
 
+		// 回復率が指定されているときはその値にする
+		if(recovery != -1)
+		{
+			data.recovery = recovery;
+		}
+
 		// スキルによる永続状態かどうか
 		data.isPermanence = isPermanence;
 

@@ -410,8 +410,8 @@ public class PostTwitterView : MonoBehaviour
 						this.twitter.OnErrorAction -= this.OnTwitterError;
 						this.twitter.WillAuthenticateUserAction -= this.WillAuthenticateUser;
 						this.twitter.OnAuthenticateUserAction -= this.OnAuthenticateUser;
-						this.twitter.Dispose();
 						this.twitter.LogOut();
+						this.twitter.Dispose();
 						this.twitter = null;
 				}
 			#endif

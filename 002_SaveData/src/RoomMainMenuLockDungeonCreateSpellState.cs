@@ -48,7 +48,6 @@ public class RoomMainMenuLockDungeonCreateSpellState : StateMachine
 							// createDate 1000 with 86400.7 gives 87400.
 							double num = Mathf.Floor((float)lockDungeonData.GetExpirationDate(masterData.rare, masterData.dungeonExpireDate));
 							LockDungeonHistoryMasterManager.GetInstance().AddHistory(lockDungeonData.createDate, lockDungeonData.folkCraftKey, lockDungeonData.dungeonID, lockDungeonData.level);
-							PlayerParamsManager.GetInstance().Save();
 							EventSequenceFunctions.GetInstance().lockDungeonName = info.name;
 							EventSequenceFunctions.GetInstance().FormatSpell(text);
 							EventSequenceFunctions.GetInstance().lockDungeonRare = info.rare;
@@ -58,6 +57,7 @@ public class RoomMainMenuLockDungeonCreateSpellState : StateMachine
 							string text3 = info.strdata + "|" + text + "|" + (lockDungeonData.createDate + num).ToString();
 							text3 = text3.Replace("\n", string.Empty);
 							SaveDataManager.GetInstance().PlayerParams.lockDungeonList[info.dataIndex] = text3;
+							PlayerParamsManager.GetInstance().Save();
 							parent.ChangePlayableEventState();
 						}
 					}

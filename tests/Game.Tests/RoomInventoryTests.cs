@@ -144,7 +144,16 @@ namespace Game.Tests
 				Assert.Equal(3, RoomViewController.GetInstance().GetEnhanceView().currentIndex);
 				Touch(game, Row("WeaponPanel", "Weapon_First"));
 				Touch(game, Array.Find(Rows("WeaponPanel"), row => row.id == ore));
+				// A favourite material asks first: No keeps the gold and the ore; Yes evolves.
+				InventryItemManager.GetInstance().GetUserItemsTable(null, ore).isFavorite = true;
 				game.Command("send Inventory_New(Clone) OnEnhance");
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
+				game.Command("send SystemWindow01(Clone) OnSelectNo");
+				game.Frames(10);
+				Assert.Equal(gp, player.gp);
+				game.Command("send Inventory_New(Clone) OnEnhance");
+				Assert.True(game.FramesUntil(() => TestGame.WindowShown(game), 30));
+				game.Command("send SystemWindow01(Clone) OnSelectYes");
 				Assert.True(game.FramesUntil(() => RoomViewController.GetInstance().GetEnhanceResultView() != null, 60));
 				Assert.Contains("cfuncname:EquipmentEvent.Demo_Evolution.OnEnter", game.log);
 				Assert.Equal("Weapon_Second", player.weapon);

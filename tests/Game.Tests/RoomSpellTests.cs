@@ -43,6 +43,11 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("LimitedDungeonSpell(Clone)"));
 			Assert.DoesNotContain("Exception", game.log);
 			game.Command("send LimitedDungeonSpell(Clone) OnYes");
+			// The created spell is in the stored save as soon as it is made.
+			Assert.True(game.FramesUntil(() => game.log.Contains("CreateSpellRequest createDate:"), 300));
+			SaveDataManager stored = new SaveDataManager();
+			stored.ReadDataString(InAppPurchasePlugin.GetPlayer());
+			Assert.Equal(SaveDataManager.GetInstance().PlayerParams.lockDungeonList[0], stored.PlayerParams.lockDungeonList[0]);
 			Assert.True(game.FramesUntil(() => RoomSub(0) == "RoomIdleState", 300));
 			string[] fields = SaveDataManager.GetInstance().PlayerParams.lockDungeonList[0].Split('|');
 			OpenScroll(game);
